@@ -1,0 +1,130 @@
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Shows the current story task's rewards four at a time, with buttons to scroll.
+/// </summary>
+public class MainRewardBar : MonoBehaviour
+{
+        public Button[] m_btRewardSlid = new Button[2];
+        public Transform[] m_ctList;
+        public Text[] m_txNum;
+        
+        /// <summary>
+        /// 奖励图标id列表
+        /// </summary>
+        private List<string> _itemIdList;
+        /// <summary>
+        /// 奖励图标路径列表
+        /// </summary>
+        private List<string> _itemPathList;
+
+	private int _showIndex;
+
+	void Awake()
+	{
+		Refresh();
+	}
+
+	/// <summary>
+	/// Nothing is rebuilt once every story task is done.
+	/// </summary>
+	public void Refresh()
+	{
+		var info = BaseAllSceneSingleton<MissionMgr>.GetInstance().GetCurMainInfo();
+	    if (info == null)
+	    {
+	        return;
+	    }
+	    _itemIdList = new List<string>();
+	    _itemPathList = new List<string>();
+	    for (int i = 0; i < info.m_rewardNumList.Count; i++)
+	    {
+	        m_txNum[i].text = "x" + info.m_rewardNumList[i];
+	    }
+	    var type = info.m_rewardTypeList;
+	    var id = info.m_rewardIdList;
+	    for (int i = 0; i < info.m_rewardTypeList.Count; i++)
+	    {
+	        BaseSingleInfo itemInfo = null;
+	        string itemId = null;
+	        string itemPath = null;
+	        switch (type[i])
+	        {
+	            case MissionRewardType.MATERIAL:
+	                itemInfo = BaseAllSceneSingleton<ConfigMgr>.GetInstance().m_configParse.libItemInfo.GetInfoByID(id[i]);
+	                itemId = ((SingleItemInfo)itemInfo).m_icon.ToString();
+	                itemPath = "Prefab/material/" + itemId;
+	                break;
+	            case MissionRewardType.WEAPON:
+	                itemInfo = BaseAllSceneSingleton<ConfigMgr>.GetInstance().m_configParse.libWeaponInfo.GetInfoByID(id[i]);
+	                itemId = ((SingleWeaponInfo)itemInfo).m_resId.ToString();
+	                itemPath = "Prefab/weapon/" + itemId;
+					// Scaling is applied on every Refresh and adds up over repeated refreshes.
+					m_ctList[i].localScale /= 4.8f;
+					break;
+	            case MissionRewardType.HERO:
+	                itemInfo = BaseAllSceneSingleton<ConfigMgr>.GetInstance().m_configParse.libHeroInfo.GetInfoByID(id[i]);
+	                itemId = ((SingleHeroInfo)itemInfo).m_headId.ToString();
+	                itemPath = "Prefab/head/" + itemId;
+	                break;
+	            case MissionRewardType.GOLD:
+	                itemId = "public_icon_coin";
+	                itemPath = "Prefab/com/" + itemId;
+					m_ctList[i].localScale *= 2;
+					break;
+	            case MissionRewardType.DIAMOND:
+	                itemId = "public_icon_diamond";
+	                itemPath = "Prefab/com/" + itemId;
+					m_ctList[i].localScale *= 2;
+					break;
+	            case MissionRewardType.TOOL:
+	                itemInfo = BaseAllSceneSingleton<ConfigMgr>.GetInstance().m_configParse.libToolInfo.GetInfoByID(id[i]);
+	                itemId = ((SingleToolInfo)itemInfo).m_icon.ToString();
+	                itemPath = "Prefab/skill/" + itemId;
+	                break;
+	        }
+	        _itemIdList.Add(itemId);
+	        _itemPathList.Add(itemPath);
+	    }
+	    ShowIcon(0);
+	}
+
+	public void OnClickBtLeft()
+	{
+		// Moves forward only while more than four icons remain after the start.
+		if (_itemIdList.Count > 4 && _itemIdList.Count - _showIndex > 4)
+		{
+			_showIndex ++;
+			ShowIcon(_showIndex);
+		}
+	}
+
+	public void OnClickBtRight()
+	{
+		if (_showIndex > 0)
+		{
+			_showIndex --;
+			ShowIcon(_showIndex);
+		}
+	}
+
+	private void ShowIcon(int startIndex)
+	{
+		// With four or more rewards, four are shown from startIndex; with fewer, all of them are
+		// shown.
+		int end = _itemIdList.Count >= 4 ? startIndex + 4 : (_itemIdList.Count);
+		int index = 0;
+		for (int add = startIndex; add < end; add++)
+		{
+		    var load = GameTool.GetLoadRequest(_itemIdList[add], _itemPathList[add]);
+		    BaseAllSceneSingleton<UIMgr>.GetInstance().ShowPreIcon(load, m_ctList[index], null, 1f);
+			index++;
+		}
+
+		int i = 0;
+		m_btRewardSlid[i++].gameObject.SetActive(startIndex > 0);
+		m_btRewardSlid[i++].gameObject.SetActive(end < _itemIdList.Count);
+	}
+}
