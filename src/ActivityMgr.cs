@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using Random = UnityEngine.Random;
 
+#if DUPLICATE_DEFINITIONS // the copy built is in ActivityType.cs
 public enum ActivityType
 {
     /// <summary>
@@ -13,6 +14,7 @@ public enum ActivityType
     HERO_MODEL_DISTANCE,    //单次飞行距离
     HERO_MODEL_ROUND,      //累计使用的次数
 }
+#endif
 
 public struct ActivityData {
     public ActivityType type;

@@ -300,7 +300,7 @@ public class Bat : MonoBehaviour {
 		if(attr == Attr.NONE)
 		{
 			Die();
-			if(bullet.feature == BulletFeature.NORMAL)
+			if(bullet.feature == BulletFeature.OneTime)
 			{
 				bullet.die();
 			}
@@ -308,7 +308,7 @@ public class Bat : MonoBehaviour {
 		else if(attr != this.attr.element)
 		{
 			Die();
-			if(bullet.feature == BulletFeature.NORMAL)
+			if(bullet.feature == BulletFeature.OneTime)
 			{
 				bullet.die();
 				

@@ -8,4 +8,8 @@ public enum CallCostType : int
 	unlock_null = 0,
 	unlock_coin,
 	unlock_diamond,
+	/// <summary>
+	/// The hero is obtained through its unlock route (gift, power mode, boss mode), not bought.
+	/// </summary>
+	call,
 }

@@ -115,7 +115,7 @@ public class CameraCtrl : MonoBehaviour
 
 
 			// Bit 1 (value 2) of LevelConfig turns on fog; fog is used only in COMMON mode.
-			if ((intNum & x) != 0 && BaseAllSceneSingleton<PlayerData>.GetInstance().m_curBattleModel == BattleModel.COMMON) 
+			if ((intNum & x) != 0 && BaseAllSceneSingleton<PlayerData>.GetInstance().m_curBattleModel == BattleModel.BATTLE_LEVEL) 
 			{
 				FogJudge ();
 			} else 
@@ -182,7 +182,7 @@ public class CameraCtrl : MonoBehaviour
         {
 
             //只有在主线上播，无尽不播
-            if (!hasShowWineff&& BaseAllSceneSingleton<PlayerData>.GetInstance().m_curBattleModel==BattleModel.COMMON) {
+            if (!hasShowWineff&& BaseAllSceneSingleton<PlayerData>.GetInstance().m_curBattleModel==BattleModel.BATTLE_LEVEL) {
                 BattleData.GetInstance().hero.GetHero().GetComponent<HeroMove>().PreWinCase();
 
 				BaseAllSceneSingleton<PlayerData>.GetInstance().m_coin +=  MapRoot.Instance.levelCoin;
@@ -194,7 +194,7 @@ public class CameraCtrl : MonoBehaviour
 
             } 
             // 小怪兽模式和连续战斗，不显示graded，直接游戏结束，
-		else if (!hasShowWineff&& BaseAllSceneSingleton<PlayerData>.GetInstance().m_curBattleModel!=BattleModel.COMMON) {
+		else if (!hasShowWineff&& BaseAllSceneSingleton<PlayerData>.GetInstance().m_curBattleModel!=BattleModel.BATTLE_LEVEL) {
                 BattleData.GetInstance().hero.GetHero().GetComponent<HeroMove>().PreWinCase();
 
                 BaseAllSceneSingleton<PlayerData>.GetInstance().m_coin +=  MapRoot.Instance.levelCoin;
@@ -250,7 +250,7 @@ public class CameraCtrl : MonoBehaviour
                 int x = 2;
 
 
-				if ((intNum & x) != 0 && BaseAllSceneSingleton<PlayerData>.GetInstance().m_curBattleModel == BattleModel.COMMON) 
+				if ((intNum & x) != 0 && BaseAllSceneSingleton<PlayerData>.GetInstance().m_curBattleModel == BattleModel.BATTLE_LEVEL) 
 				{
 					FogJudge ();
 				} else 

@@ -258,7 +258,7 @@ public class CurveObstacle : MonoBehaviour {
 		if(attr == Attr.NONE)
 		{
 			Die();
-			if(bullet.feature == BulletFeature.NORMAL)
+			if(bullet.feature == BulletFeature.OneTime)
 			{
 				bullet.die();
 			}
@@ -266,7 +266,7 @@ public class CurveObstacle : MonoBehaviour {
 		else if(attr != this.attr.element)
 		{
 			Die();
-			if(bullet.feature == BulletFeature.NORMAL)
+			if(bullet.feature == BulletFeature.OneTime)
 			{
 				bullet.die();
 				

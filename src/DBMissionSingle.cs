@@ -4,6 +4,7 @@ using System.Collections.Generic;
 /// These values are stored as integers in the mission table column, so the numbering must stay
 /// fixed.
 /// </summary>
+#if DUPLICATE_DEFINITIONS // the copy built is in MissionType.cs
 public enum MissionTable
 {
     MAIN = 0,
@@ -11,6 +12,7 @@ public enum MissionTable
     GROWTH = 2,
     DAY_ACTIVE = 3,
 }
+#endif
 
 public class DBSingleMission
 {

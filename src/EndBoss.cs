@@ -71,7 +71,7 @@ public class EndBoss : BaseScene<EndBoss>
 
     private void OnEnable()
     {
-        BaseAllSceneSingleton<UIMgr>.GetInstance().ShowDoor(null);
+        BaseAllSceneSingleton<UIMgr>.GetInstance().ShowDoor(null, "open");
     }
 
     private void RecordBest()

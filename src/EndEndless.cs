@@ -73,7 +73,7 @@ public class EndEndless : BaseScene<EndEndless>
 
     private void OnEnable()
     {
-        BaseAllSceneSingleton<UIMgr>.GetInstance().ShowDoor(null);
+        BaseAllSceneSingleton<UIMgr>.GetInstance().ShowDoor(null, "open");
     }
 
     public void GotoMain()

@@ -76,7 +76,7 @@ public class EndLimite : BaseScene<EndLimite>
 
     private void OnEnable()
     {
-        BaseAllSceneSingleton<UIMgr>.GetInstance().ShowDoor(null);
+        BaseAllSceneSingleton<UIMgr>.GetInstance().ShowDoor(null, "open");
     }
 
     /// <summary>

@@ -51,7 +51,7 @@ public class EndPower : BaseScene<EndPower>
 
     private void OnEnable()
     {
-        BaseAllSceneSingleton<UIMgr>.GetInstance().ShowDoor(null);
+        BaseAllSceneSingleton<UIMgr>.GetInstance().ShowDoor(null, "open");
     }
 
     public void GotoMain()

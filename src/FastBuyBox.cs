@@ -166,7 +166,7 @@ public class FastBuyBox : BasePanel {
         {
             case ShopType.SHOP_DIAMOND:
                 PayData data = new PayData();
-                data._payType = Msg.PayType.Pay_Shop;
+                data._payType = PayType.Pay_Shop;
                 data._payId = _info.m_id.ToString();
                 BaseAllSceneSingleton<UIMgr>.GetInstance().ShowUI("screenMask", BaseAllSceneSingleton<SceneMgr>.GetInstance().m_goCurScene.transform, null, null, delegate (GameObject go) {
                     // The mask is kept on ShopMgr so the payment flow can remove it later; this

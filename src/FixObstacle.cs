@@ -199,7 +199,7 @@ public class FixObstacle : MonoBehaviour
 		if (element == Attr.NONE)
 		{
 			this.Die(Attr.NONE);
-			if (component.feature == BulletFeature.NONE)
+			if (component.feature == BulletFeature.OneTime)
 			{
 				component.die();
 			}
@@ -207,7 +207,7 @@ public class FixObstacle : MonoBehaviour
 		else if (element != this.attr.element)
 		{
 			this.Die(Attr.NONE);
-			if (component.feature == BulletFeature.NONE)
+			if (component.feature == BulletFeature.OneTime)
 			{
 				component.die();
 			}

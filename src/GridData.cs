@@ -1,11 +1,13 @@
 /// <summary>
 /// Grid类型
 /// </summary>
+#if DUPLICATE_DEFINITIONS // the copy built is in GridType.cs
 public enum GridType
 {
     GRID_ITEM,
     GRID_WEAPON,
 }
+#endif
 
 /// <summary>
 /// Wraps either an owned item or an owned weapon for a bag cell; only the member matching

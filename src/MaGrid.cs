@@ -48,7 +48,7 @@ public class MaGrid : MonoBehaviour
 		_gridData = data;
 
 		// EXP materials stack, so each call adds one. Any other material sets the count to 1.
-		if (data.m_gridType == GridType.EXP) {
+		if (data.m_gridType == GridType.GRID_ITEM) {
 			m_ctIcon.localScale = Vector3.one * 0.8f;
 			m_num++;
 			m_spAni.gameObject.SetActive (true);

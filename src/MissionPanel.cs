@@ -70,7 +70,7 @@ public class MissionPanel : BasePanel
 	/// </summary>
 	void ShowRewardBox(object data)
 	{
-		RewardData rewardData = data as RewardData;
+		RewardData rewardData = (RewardData)data;
 		if (rewardData._type == RewardType.MISSION_DAY || rewardData._type == RewardType.MISSION_DAY_ACTIVE ||
 		    rewardData._type == RewardType.MISSION_MAIN)
 		{

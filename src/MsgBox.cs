@@ -3,7 +3,6 @@ using UnityEngine.UI;
 using DG.Tweening;
 using System;
 using ALDERO;
-using Msg;
 using UnityEngine.SceneManagement;
 
 public class MsgBox : BasePanel {

@@ -2423,7 +2423,7 @@ public class PlayerData : BaseAllSceneSingleton<PlayerData>
         List<DBSingleBossReward> dbList = BaseAllSceneSingleton<DataMgr>.GetInstance().m_dbBossRewardLib.m_infoList;
         foreach (DBSingleBossReward temp in dbList)
         {
-            if (temp.m_isGet == RewardState.None)
+            if (temp.m_isGet == RewardState.UnGet)
             {
                 m_tempBossData.m_tempBossRewardIdList.Add(temp.m_rewardId);
             }

@@ -167,7 +167,7 @@ public class PoolRoot
         Transform temTransform = null;
         // Attr.normal searches more pool types. Other values search only the line, meteorites,
         // curve and bat pools. The coin, fruit, spawn, speed and flycoin pools are never searched.
-        if(buAttr==Attr.normal)
+        if(buAttr==Attr.NONE)
         {
 
             temTransform = FixPool.GetInScreenLiveObj(buAttr);

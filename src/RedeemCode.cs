@@ -45,7 +45,7 @@ public class RedeemCode : MonoBehaviour
         }
         else
         {
-            RewardBox.Create(RewardType.REDEEM_CODE, data: gift, title: "兑换成功");
+            RewardBox.Create(RewardType.REDEEM_CODE, null, data: gift, title: "兑换成功");
         }
     }
 

@@ -96,6 +96,11 @@ public class ResMgr : BaseAllSceneSingleton<ResMgr>
         return obj;
     }
 
+    public T GetResFromMemory<T>(string id) where T : UnityEngine.Object
+    {
+        return GetResFromMemory(id) as T;
+    }
+
     /// <summary>
     /// 释放单个资源
     /// </summary>

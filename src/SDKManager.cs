@@ -65,6 +65,7 @@ public class SDKManager : MonoBehaviour
     {
         InitPackageList();
         ReadChannel();
+        ReadTimeUrl();
         RegisterMsgs();
     }
 
@@ -105,6 +106,16 @@ public class SDKManager : MonoBehaviour
             currentChannel = temp.Trim();
         }
         
+    }
+
+    private string timeUrl = string.Empty;
+    public void ReadTimeUrl()
+    {
+        string path = Application.streamingAssetsPath+"/TimeUrl.txt";
+        if (new FileInfo(path).Exists)
+        {
+            timeUrl = File.ReadAllText(path).Trim();
+        }
     }
     #region MSG
     private void RegisterMsgs()
@@ -423,7 +434,7 @@ public class SDKManager : MonoBehaviour
 
     public IEnumerator GetNetTime()
     {
-        string url = "http://www.hko.gov.hk/cgi-bin/gts/time5a.pr?a=2";
+        string url = timeUrl;
         WWW www = new WWW(url);
         yield return www;
         if (www.isDone)
@@ -452,7 +463,7 @@ public class SDKManager : MonoBehaviour
 
     public IEnumerator TryGetNetTime()
     {
-        string url = "http://www.hko.gov.hk/cgi-bin/gts/time5a.pr?a=2";
+        string url = timeUrl;
         WWW www = new WWW(url);
         yield return www;
         if (www.isDone)

@@ -29,7 +29,7 @@ public class ShopMgr : BaseAllSceneSingleton<ShopMgr>
     private void OnPaySuccess(System.Object data)
     {
         PayData payData = (PayData)data;
-        if (payData._payType != PayData.PayType.CONSUMPTION)
+        if (payData._payType != PayType.Pay_Shop)
         {
             return;
         }
@@ -62,7 +62,7 @@ public class ShopMgr : BaseAllSceneSingleton<ShopMgr>
     }
     private void OnPayFail(System.Object data)
     {
-        if (((PayData)data)._payType != PayData.PayType.CONSUMPTION)
+        if (((PayData)data)._payType != PayType.Pay_Shop)
         {
             return;
         }
@@ -72,7 +72,7 @@ public class ShopMgr : BaseAllSceneSingleton<ShopMgr>
     }
     private void OnPayCancel(System.Object data)
     {
-        if (((PayData)data)._payType != PayData.PayType.CONSUMPTION)
+        if (((PayData)data)._payType != PayType.Pay_Shop)
         {
             return;
         }

@@ -54,7 +54,7 @@ public class StarRewardGrid : MonoBehaviour
                     break;
                 }
         }
-        BaseAllSceneSingleton<UIMgr>.GetInstance().ShowPreIcon(req, m_ctIcon, null);
+        BaseAllSceneSingleton<UIMgr>.GetInstance().ShowPreIcon(req, m_ctIcon);
     }
 
     /// <summary>

@@ -92,7 +92,7 @@ public class TipUnlockChapterPanel : BasePanel
 
     private void OnPaySuccess(object data)
     {
-        PayData payData = data as PayData;
+        PayData payData = (PayData)data;
         // Pay results reach every listener, so only chapter-unlock payments are acted on here.
         if (payData._payType == PayType.Pay_UnlockChapter)
         {
@@ -102,7 +102,7 @@ public class TipUnlockChapterPanel : BasePanel
 
     private void OnPayFail(object data)
     {
-        PayData payData = data as PayData;
+        PayData payData = (PayData)data;
         if (payData._payType == PayType.Pay_UnlockChapter)
         {
             MsgBox.Create("解锁失败！", 60, MsgBtType.bt_sure, null);
@@ -111,7 +111,7 @@ public class TipUnlockChapterPanel : BasePanel
 
     private void OnPayCancel(object data)
     {
-        PayData payData = data as PayData;
+        PayData payData = (PayData)data;
         if (payData._payType == PayType.Pay_UnlockChapter)
         {
             MsgBox.Create("解锁已取消！", 60, MsgBtType.bt_sure, null);

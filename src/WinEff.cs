@@ -27,7 +27,7 @@ public class WinEff : MonoBehaviour {
             counter += Time.deltaTime; 
             // The hero's win move happens only if the battle is still in START state at that
             // moment.
-            if( counter >= WinTime && BattleData.GetInstance().State == BattleState.START )
+            if( counter >= WinTime && BattleData.GetInstance().State == BattleState.Running )
             {
                 BattleData.GetInstance().hero.GetHero().GetComponent<HeroMove>().WinCase();
             }

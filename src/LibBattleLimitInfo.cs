@@ -1,0 +1,7 @@
+public class LibBattleLimitInfo : BaseInfoLib<SingleBattleLimitInfo>
+{
+    public LibBattleLimitInfo()
+    {
+
+    }
+}

@@ -1,0 +1,11 @@
+using System.Collections.Generic;
+
+public class LibDayMissionInfo : BaseInfoLib<SingleDayMissionInfo>
+{
+    public List<SingleDayMissionInfo> m_infoList { get { return _singleInfoList; } }
+
+    public LibDayMissionInfo()
+    {
+
+    }
+}

@@ -1,0 +1,7 @@
+public class LibHelpInfo : BaseInfoLib<SingleHelpInfo>
+{
+    public LibHelpInfo()
+    {
+
+    }
+}

@@ -1,0 +1,7 @@
+public class LibHeroSound : BaseInfoLib<SingleHeroSound>
+{
+    public LibHeroSound()
+    {
+
+    }
+}

@@ -1,0 +1,7 @@
+public class LibMapInfo : BaseInfoLib<SingleMapInfo>
+{
+    public LibMapInfo()
+    {
+
+    }
+}

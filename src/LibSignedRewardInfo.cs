@@ -1,0 +1,11 @@
+using System.Collections.Generic;
+
+public class LibSignedRewardInfo : BaseInfoLib<SingleSignedRewardInfo>
+{
+    public List<SingleSignedRewardInfo> m_infoList { get { return _singleInfoList; } }
+
+    public LibSignedRewardInfo()
+    {
+
+    }
+}

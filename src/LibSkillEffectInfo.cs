@@ -1,0 +1,7 @@
+public class LibSkillEffectInfo : BaseInfoLib<SingleSkillEffectInfo>
+{
+    public LibSkillEffectInfo()
+    {
+
+    }
+}

@@ -1,0 +1,7 @@
+public class LibSkillInfo : BaseInfoLib<SingleSkillInfo>
+{
+    public LibSkillInfo()
+    {
+
+    }
+}

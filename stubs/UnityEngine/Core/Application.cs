@@ -1,0 +1,115 @@
+// Stand-in for UnityEngine.Application: paths (persistentDataPath from GAME_PERSISTENT_DATA_PATH), platform LinuxPlayer, Quit.
+using System;
+using System.IO;
+
+namespace UnityEngine
+{
+    public static class Application
+    {
+        static string _dataPath;
+
+        public static int targetFrameRate = -1;
+        public static bool runInBackground;
+
+        /// <summary>The absolute path of the Assets folder: found upward from the working folder, then from the program's folder.</summary>
+        public static string dataPath
+        {
+            get
+            {
+                if (_dataPath == null)
+                {
+                    string env = Environment.GetEnvironmentVariable("GAME_ASSETS_PATH");
+                    _dataPath = !string.IsNullOrEmpty(env) ? Path.GetFullPath(env) : FindAssets(Directory.GetCurrentDirectory()) ?? FindAssets(AppContext.BaseDirectory) ?? Path.GetFullPath("Assets");
+                }
+                return _dataPath;
+            }
+        }
+
+        static string FindAssets(string from)
+        {
+            for (DirectoryInfo d = new DirectoryInfo(from); d != null; d = d.Parent)
+            {
+                string candidate = Path.Combine(d.FullName, "Assets");
+                if (Directory.Exists(Path.Combine(candidate, "Resources"))) return candidate;
+            }
+            return null;
+        }
+
+        public static string streamingAssetsPath
+        {
+            get { return Path.Combine(dataPath, "StreamingAssets"); }
+        }
+
+        /// <summary>From the environment variable GAME_PERSISTENT_DATA_PATH (each test run gives its own); else ./save.</summary>
+        public static string persistentDataPath
+        {
+            get
+            {
+                string env = Environment.GetEnvironmentVariable("GAME_PERSISTENT_DATA_PATH");
+                string path = string.IsNullOrEmpty(env) ? Path.GetFullPath("save") : env;
+                Directory.CreateDirectory(path);
+                return path;
+            }
+        }
+
+        public static string temporaryCachePath
+        {
+            get { return Path.GetTempPath(); }
+        }
+
+        public static RuntimePlatform platform
+        {
+            get { return RuntimePlatform.LinuxPlayer; }
+        }
+
+        public static bool isPlaying
+        {
+            get { return true; }
+        }
+
+        public static bool isEditor
+        {
+            get { return false; }
+        }
+
+        public static bool isMobilePlatform
+        {
+            get { return false; }
+        }
+
+        public static string version
+        {
+            get { return "1.0"; }
+        }
+
+        public static NetworkReachability internetReachability
+        {
+            get { return NetworkReachability.ReachableViaLocalAreaNetwork; }
+        }
+
+        public static string loadedLevelName
+        {
+            get { return SceneManagement.SceneManager.GetActiveScene().name; }
+        }
+
+        /// <summary>Sends OnApplicationQuit and asks the Player to stop its frame loop.</summary>
+        public static void Quit()
+        {
+            if (Engine.QuitRequested) return;
+            Engine.SendToAll("OnApplicationQuit", null);
+            Engine.QuitRequested = true;
+        }
+
+        public static void OpenURL(string url)
+        {
+            Debug.Log("OpenURL " + url);
+        }
+    }
+
+    public enum NetworkReachability
+    {
+        NotReachable = 0,
+        ReachableViaCarrierDataNetwork = 1,
+        ReachableViaLocalAreaNetwork = 2,
+    }
+}

@@ -1,0 +1,222 @@
+// Stand-in for UnityEngine.Component and Behaviour: the lifecycle (Awake, OnEnable, OnDisable) and component lookups.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public partial class Component : Object
+    {
+        internal GameObject _gameObject;
+        internal bool _awoken;
+        internal bool _enableSent;
+        internal bool _started;
+
+        public GameObject gameObject
+        {
+            get { return _gameObject; }
+        }
+
+        public Transform transform
+        {
+            get { return ReferenceEquals(_gameObject, null) ? null : _gameObject._transform; }
+        }
+
+        public string tag
+        {
+            get { return _gameObject.tag; }
+            set { _gameObject.tag = value; }
+        }
+
+        internal virtual bool IsEnabledForMessages
+        {
+            get { return true; }
+        }
+
+        /// <summary>Awake the first time the object is active, then OnEnable when enabled.</summary>
+        internal void Activate()
+        {
+            if (this is Transform) return;
+            if (!_awoken)
+            {
+                _awoken = true;
+                Messages.Call(this, "Awake");
+            }
+            if (!_destroyed && IsEnabledForMessages && !_enableSent && _gameObject.activeInHierarchy)
+            {
+                _enableSent = true;
+                Messages.Call(this, "OnEnable");
+            }
+        }
+
+        internal void Deactivate()
+        {
+            if (_enableSent)
+            {
+                _enableSent = false;
+                Messages.Call(this, "OnDisable");
+            }
+            if (this is MonoBehaviour mb) Engine.StopCoroutinesOf(mb);
+        }
+
+        public T GetComponent<T>()
+        {
+            return _gameObject.GetComponent<T>();
+        }
+
+        public Component GetComponent(Type type)
+        {
+            return _gameObject.GetComponent(type);
+        }
+
+        public Component GetComponent(string type)
+        {
+            return _gameObject.GetComponent(type);
+        }
+
+        public T[] GetComponents<T>()
+        {
+            return _gameObject.GetComponents<T>();
+        }
+
+        public Component[] GetComponents(Type type)
+        {
+            return _gameObject.GetComponents(type);
+        }
+
+        public T GetComponentInChildren<T>()
+        {
+            return GetComponentInChildren<T>(false);
+        }
+
+        public T GetComponentInChildren<T>(bool includeInactive)
+        {
+            T[] all = GetComponentsInChildren<T>(includeInactive);
+            return all.Length > 0 ? all[0] : default(T);
+        }
+
+        public T[] GetComponentsInChildren<T>()
+        {
+            return GetComponentsInChildren<T>(false);
+        }
+
+        public T[] GetComponentsInChildren<T>(bool includeInactive)
+        {
+            List<T> list = new List<T>();
+            CollectInChildren(transform, includeInactive, list);
+            return list.ToArray();
+        }
+
+        public void GetComponentsInChildren<T>(List<T> result)
+        {
+            result.Clear();
+            CollectInChildren(transform, false, result);
+        }
+
+        public void GetComponentsInChildren<T>(bool includeInactive, List<T> result)
+        {
+            result.Clear();
+            CollectInChildren(transform, includeInactive, result);
+        }
+
+        static void CollectInChildren<T>(Transform t, bool includeInactive, List<T> list)
+        {
+            if (!includeInactive && !t._gameObject.activeInHierarchy) return;
+            foreach (Component c in t._gameObject._components)
+            {
+                if (!c._destroyed && c is T tc) list.Add(tc);
+            }
+            foreach (Transform child in t._children)
+            {
+                CollectInChildren(child, includeInactive, list);
+            }
+        }
+
+        public T GetComponentInParent<T>()
+        {
+            for (Transform t = transform; t != null; t = t._parent)
+            {
+                if (!t._gameObject.activeInHierarchy) continue;
+                T c = t._gameObject.GetComponent<T>();
+                if (c != null && !c.Equals(null)) return c;
+            }
+            return default(T);
+        }
+
+        public T[] GetComponentsInParent<T>(bool includeInactive = false)
+        {
+            List<T> list = new List<T>();
+            for (Transform t = transform; t != null; t = t._parent)
+            {
+                if (!includeInactive && !t._gameObject.activeInHierarchy) continue;
+                list.AddRange(t._gameObject.GetComponents<T>());
+            }
+            return list.ToArray();
+        }
+
+        public bool CompareTag(string tag)
+        {
+            return _gameObject.tag == tag;
+        }
+
+        public void SendMessage(string methodName)
+        {
+            _gameObject.SendMessage(methodName);
+        }
+
+        public void SendMessage(string methodName, object value)
+        {
+            _gameObject.SendMessage(methodName, value);
+        }
+
+        public void SendMessage(string methodName, object value, SendMessageOptions options)
+        {
+            _gameObject.SendMessage(methodName, value, options);
+        }
+
+        public void SendMessage(string methodName, SendMessageOptions options)
+        {
+            _gameObject.SendMessage(methodName, options);
+        }
+
+        public void BroadcastMessage(string methodName, object parameter = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
+        {
+            _gameObject.BroadcastMessage(methodName, parameter, options);
+        }
+    }
+
+    public partial class Behaviour : Component
+    {
+        [SerializeField] bool m_Enabled = true;
+
+        internal override bool IsEnabledForMessages
+        {
+            get { return m_Enabled; }
+        }
+
+        public bool enabled
+        {
+            get { return m_Enabled; }
+            set
+            {
+                if (m_Enabled == value) return;
+                m_Enabled = value;
+                if (ReferenceEquals(_gameObject, null) || !_gameObject.IsLive || !_awoken || !_gameObject.activeInHierarchy) return;
+                if (value && !_enableSent)
+                {
+                    _enableSent = true;
+                    Messages.Call(this, "OnEnable");
+                }
+                else if (!value && _enableSent)
+                {
+                    _enableSent = false;
+                    Messages.Call(this, "OnDisable");
+                }
+            }
+        }
+
+        public bool isActiveAndEnabled
+        {
+            get { return m_Enabled && !ReferenceEquals(_gameObject, null) && _gameObject.activeInHierarchy; }
+        }
+    }
+}

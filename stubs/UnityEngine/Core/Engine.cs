@@ -1,0 +1,461 @@
+// The engine stand-in's frame loop: the Player and the tests call Step() once per frame, as the Unity player would run frames.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public static class Engine
+    {
+        static readonly List<GameObject> _objects = new List<GameObject>();
+        static readonly List<Object> _pendingDestroy = new List<Object>();
+        static readonly List<KeyValuePair<Object, float>> _delayedDestroy = new List<KeyValuePair<Object, float>>();
+        static readonly List<Coroutine> _coroutines = new List<Coroutine>();
+        static readonly List<InvokeEntry> _invokes = new List<InvokeEntry>();
+        static readonly Dictionary<string, Type[]> _sceneTable = new Dictionary<string, Type[]>();
+        static readonly List<string> _errors = new List<string>();
+        static string _pendingScene;
+        static AsyncOperation _pendingOperation;
+        static float _fixedAccumulator;
+
+        /// <summary>Set by Application.Quit; the Player stops its loop.</summary>
+        public static bool QuitRequested { get; internal set; }
+
+        /// <summary>Errors and exceptions logged so far (Debug.LogError/LogException).</summary>
+        public static IReadOnlyList<string> Errors
+        {
+            get { return _errors; }
+        }
+
+        /// <summary>Where Debug.Log lines go; null drops them. Errors always go to standard error too.</summary>
+        public static System.IO.TextWriter LogWriter { get; set; }
+
+        /// <summary>Raised by Reset, so other stand-ins drop their static state.</summary>
+        public static event Action OnReset;
+
+        /// <summary>Registers a scene: its name and the classes of its root object, in order.</summary>
+        public static void RegisterScene(string sceneName, params Type[] rootClasses)
+        {
+            _sceneTable[sceneName] = rootClasses;
+        }
+
+        public static bool HasScene(string sceneName)
+        {
+            return _sceneTable.ContainsKey(sceneName);
+        }
+
+        /// <summary>Drops every object and every pending thing, as if the player had just started.</summary>
+        public static void Reset()
+        {
+            foreach (GameObject go in _objects.ToArray())
+            {
+                go._destroyed = true;
+                foreach (Component c in go._components) c._destroyed = true;
+            }
+            _objects.Clear();
+            _pendingDestroy.Clear();
+            _delayedDestroy.Clear();
+            _coroutines.Clear();
+            _invokes.Clear();
+            _errors.Clear();
+            _pendingScene = null;
+            _pendingOperation = null;
+            _fixedAccumulator = 0f;
+            QuitRequested = false;
+            SceneManagement.SceneManager._activeScene = new SceneManagement.Scene(string.Empty);
+            Time.ResetClock();
+            Input.ResetAll();
+            Resources.ClearCache();
+            Physics2D.ResetContacts();
+            PlayerPrefs.Reload();
+            OnReset?.Invoke();
+        }
+
+        /// <summary>Resets the world and asks for the first scene, which loads on the next Step.</summary>
+        public static void Boot(string firstScene)
+        {
+            Reset();
+            RequestScene(firstScene);
+        }
+
+        public static void RunFrames(int frames)
+        {
+            for (int i = 0; i < frames && !QuitRequested; i++) Step();
+        }
+
+        /// <summary>Runs frames for that many seconds of real (unscaled) time.</summary>
+        public static void RunSeconds(float seconds)
+        {
+            int frames = Mathf.Max(1, Mathf.CeilToInt(seconds / Time.FrameLength));
+            RunFrames(frames);
+        }
+
+        /// <summary>One frame: scene load, time, Start, FixedUpdate and triggers, Update, coroutines and invokes, LateUpdate, end of frame.</summary>
+        public static void Step()
+        {
+            if (_pendingScene != null) LoadPendingScene();
+            Input.BeginFrame();
+            Time.Advance();
+            DelayedDestroys();
+            CallStart();
+            _fixedAccumulator += Time.deltaTime;
+            while (Time.timeScale > 0f && _fixedAccumulator >= Time.fixedDeltaTime && Time.fixedDeltaTime > 0f)
+            {
+                _fixedAccumulator -= Time.fixedDeltaTime;
+                Time._inFixedStep = true;
+                ForEachBehaviour("FixedUpdate");
+                Time._inFixedStep = false;
+                ResumeCoroutines(c => c._wait is WaitForFixedUpdate);
+                Physics2D.Simulate();
+            }
+            ForEachBehaviour("Update");
+            ResumeCoroutines(IsDueAfterUpdate);
+            RunInvokes();
+            ForEachBehaviour("LateUpdate");
+            ResumeCoroutines(c => c._wait is WaitForEndOfFrame);
+            ProcessDestroys();
+            Input.EndFrame();
+        }
+
+        internal static void Register(GameObject go)
+        {
+            _objects.Add(go);
+        }
+
+        internal static IEnumerable<GameObject> LiveObjects()
+        {
+            foreach (GameObject go in _objects.ToArray())
+            {
+                if (!go._destroyed && !go._building) yield return go;
+            }
+        }
+
+        internal static List<GameObject> RootObjects()
+        {
+            List<GameObject> roots = new List<GameObject>();
+            foreach (GameObject go in LiveObjects())
+            {
+                if (go._transform._parent == null) roots.Add(go);
+            }
+            return roots;
+        }
+
+        internal static void LogError(string text)
+        {
+            _errors.Add(text);
+            Console.Error.WriteLine(text);
+        }
+
+        static void CallStart()
+        {
+            foreach (GameObject go in _objects.ToArray())
+            {
+                if (!go.IsLive || !go.activeInHierarchy) continue;
+                foreach (Component c in go._components.ToArray())
+                {
+                    if (c._started || !c._awoken || c._destroyed || !c.IsEnabledForMessages || !go.activeInHierarchy) continue;
+                    c._started = true;
+                    Messages.Call(c, "Start");
+                }
+            }
+        }
+
+        static void ForEachBehaviour(string message)
+        {
+            foreach (GameObject go in _objects.ToArray())
+            {
+                if (!go.IsLive || !go.activeInHierarchy) continue;
+                foreach (Component c in go._components.ToArray())
+                {
+                    if (!c._started || c._destroyed || !c.IsEnabledForMessages || !go.activeInHierarchy) continue;
+                    Messages.Call(c, message);
+                }
+            }
+        }
+
+        /// <summary>Sends OnApplicationPause or OnApplicationQuit style messages to every live behaviour.</summary>
+        public static void SendToAll(string message, object argument)
+        {
+            foreach (GameObject go in LiveObjects())
+            {
+                foreach (Component c in go._components.ToArray())
+                {
+                    if (c is MonoBehaviour && !c._destroyed) Messages.CallWithArgument(c, message, argument);
+                }
+            }
+        }
+
+        // ---- scenes ----
+
+        internal static AsyncOperation RequestScene(string sceneName)
+        {
+            _pendingScene = sceneName;
+            _pendingOperation = new AsyncOperation();
+            return _pendingOperation;
+        }
+
+        static void LoadPendingScene()
+        {
+            string sceneName = _pendingScene;
+            AsyncOperation op = _pendingOperation;
+            _pendingScene = null;
+            _pendingOperation = null;
+            foreach (GameObject root in RootObjects())
+            {
+                if (!root._dontDestroyOnLoad) DestroyNow(root);
+            }
+            SceneManagement.SceneManager._activeScene = new SceneManagement.Scene(sceneName);
+            Time._levelLoadTime = Time.time;
+            Type[] classes;
+            if (!_sceneTable.TryGetValue(sceneName, out classes))
+            {
+                LogError("Scene '" + sceneName + "' is not in the scene table");
+            }
+            else
+            {
+                GameObject root = new GameObject(sceneName, false, true);
+                foreach (Type t in classes) root.AddComponent(t);
+                Placeholders.Fill(root);
+                Placeholders.Activate(root);
+            }
+            op._isDone = true;
+        }
+
+        // ---- destroying ----
+
+        internal static void ScheduleDestroy(Object obj, float delay)
+        {
+            if (delay > 0f) _delayedDestroy.Add(new KeyValuePair<Object, float>(obj, Time.time + delay));
+            else if (!_pendingDestroy.Contains(obj)) _pendingDestroy.Add(obj);
+        }
+
+        static void DelayedDestroys()
+        {
+            for (int i = _delayedDestroy.Count - 1; i >= 0; i--)
+            {
+                if (_delayedDestroy[i].Value <= Time.time)
+                {
+                    ScheduleDestroy(_delayedDestroy[i].Key, 0f);
+                    _delayedDestroy.RemoveAt(i);
+                }
+            }
+        }
+
+        static void ProcessDestroys()
+        {
+            while (_pendingDestroy.Count > 0)
+            {
+                Object[] batch = _pendingDestroy.ToArray();
+                _pendingDestroy.Clear();
+                foreach (Object o in batch) DestroyNow(o);
+            }
+        }
+
+        /// <summary>OnDisable, then OnDestroy for what had woken, then the object and its children read as null.</summary>
+        internal static void DestroyNow(Object obj)
+        {
+            if (obj == null) return;
+            if (obj is GameObject go)
+            {
+                List<GameObject> subtree = new List<GameObject>();
+                go.CollectSubtree(subtree);
+                foreach (GameObject g in subtree)
+                {
+                    foreach (Component c in g._components.ToArray())
+                    {
+                        if (!c._destroyed) c.Deactivate();
+                    }
+                }
+                foreach (GameObject g in subtree)
+                {
+                    foreach (Component c in g._components.ToArray())
+                    {
+                        if (c._awoken && !c._destroyed) Messages.Call(c, "OnDestroy");
+                    }
+                }
+                if (go._transform._parent != null) go._transform._parent._children.Remove(go._transform);
+                go._transform._parent = null;
+                foreach (GameObject g in subtree)
+                {
+                    g._destroyed = true;
+                    foreach (Component c in g._components) c._destroyed = true;
+                    _objects.Remove(g);
+                    CancelInvokesOn(g);
+                }
+            }
+            else if (obj is Component comp)
+            {
+                if (comp is Transform)
+                {
+                    LogError("Can't destroy Transform component of " + comp.name);
+                    return;
+                }
+                comp.Deactivate();
+                if (comp._awoken) Messages.Call(comp, "OnDestroy");
+                comp._destroyed = true;
+                comp._gameObject._components.Remove(comp);
+                if (comp is MonoBehaviour mb) CancelInvoke(mb, null);
+            }
+            else
+            {
+                obj._destroyed = true;
+            }
+        }
+
+        // ---- coroutines ----
+
+        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
+        {
+            if (routine == null) return null;
+            if (!owner.gameObject.activeInHierarchy)
+            {
+                LogError("Coroutine couldn't be started because the game object '" + owner.name + "' is inactive!");
+                return null;
+            }
+            Coroutine c = new Coroutine { _owner = owner, _routine = routine };
+            _coroutines.Add(c);
+            Advance(c);
+            return c;
+        }
+
+        internal static void StopCoroutine(MonoBehaviour owner, Coroutine routine)
+        {
+            if (routine == null) return;
+            Finish(routine);
+        }
+
+        internal static void StopCoroutine(MonoBehaviour owner, IEnumerator routine)
+        {
+            foreach (Coroutine c in _coroutines.ToArray())
+            {
+                if (c._owner == owner && ReferenceEquals(c._routine, routine)) Finish(c);
+            }
+        }
+
+        internal static void StopCoroutine(MonoBehaviour owner, string methodName)
+        {
+            foreach (Coroutine c in _coroutines.ToArray())
+            {
+                if (ReferenceEquals(c._owner, owner) && c._methodName == methodName) Finish(c);
+            }
+        }
+
+        internal static void StopCoroutinesOf(MonoBehaviour owner)
+        {
+            foreach (Coroutine c in _coroutines.ToArray())
+            {
+                if (ReferenceEquals(c._owner, owner)) Finish(c);
+            }
+        }
+
+        static void Finish(Coroutine c)
+        {
+            c._done = true;
+            _coroutines.Remove(c);
+        }
+
+        /// <summary>Runs the routine to its next yield and records what it waits for.</summary>
+        static void Advance(Coroutine c)
+        {
+            bool more;
+            try
+            {
+                more = c._routine.MoveNext();
+            }
+            catch (Exception e)
+            {
+                Debug.LogException(e);
+                more = false;
+            }
+            if (!more)
+            {
+                Finish(c);
+                return;
+            }
+            object wait = c._routine.Current;
+            c._wait = wait;
+            c._yieldFrame = Time.frameCount;
+            if (wait is WaitForSeconds ws) c._resumeAt = Time.time + ws._seconds;
+            else if (wait is IEnumerator nested && !(wait is CustomYieldInstruction))
+            {
+                c._wait = StartCoroutine(c._owner, nested);
+            }
+        }
+
+        static bool IsDueAfterUpdate(Coroutine c)
+        {
+            object w = c._wait;
+            if (w == null) return Time.frameCount > c._yieldFrame;
+            if (w is WaitForSeconds) return Time.time >= c._resumeAt;
+            if (w is WaitForFixedUpdate || w is WaitForEndOfFrame) return false;
+            if (w is Coroutine other) return other._done;
+            if (w is AsyncOperation op) return op.isDone;
+            if (w is WWW www) return www.isDone;
+            if (w is CustomYieldInstruction cy) return !cy.keepWaiting;
+            return Time.frameCount > c._yieldFrame;
+        }
+
+        static void ResumeCoroutines(Predicate<Coroutine> due)
+        {
+            foreach (Coroutine c in _coroutines.ToArray())
+            {
+                if (c._done) continue;
+                if (c._owner == null || !c._owner.gameObject.activeInHierarchy)
+                {
+                    Finish(c);
+                    continue;
+                }
+                if (due(c)) Advance(c);
+            }
+        }
+
+        // ---- Invoke ----
+
+        class InvokeEntry
+        {
+            public MonoBehaviour owner;
+            public string method;
+            public float at;
+            public float repeat;
+        }
+
+        internal static void AddInvoke(MonoBehaviour owner, string method, float delay, float repeat)
+        {
+            _invokes.Add(new InvokeEntry { owner = owner, method = method, at = Time.time + delay, repeat = repeat });
+        }
+
+        internal static void CancelInvoke(MonoBehaviour owner, string method)
+        {
+            _invokes.RemoveAll(e => ReferenceEquals(e.owner, owner) && (method == null || e.method == method));
+        }
+
+        static void CancelInvokesOn(GameObject go)
+        {
+            _invokes.RemoveAll(e => ReferenceEquals(e.owner._gameObject, go));
+        }
+
+        internal static bool IsInvoking(MonoBehaviour owner, string method)
+        {
+            return _invokes.Exists(e => ReferenceEquals(e.owner, owner) && (method == null || e.method == method));
+        }
+
+        static void RunInvokes()
+        {
+            foreach (InvokeEntry e in _invokes.ToArray())
+            {
+                if (e.at > Time.time || !_invokes.Contains(e)) continue;
+                if (e.owner == null)
+                {
+                    _invokes.Remove(e);
+                    continue;
+                }
+                if (e.repeat > 0f) e.at += e.repeat;
+                else _invokes.Remove(e);
+                if (!Messages.CallWithArgument(e.owner, e.method, null))
+                {
+                    LogError("Trying to Invoke method: " + e.owner.GetType().Name + "." + e.method + " couldn't be called.");
+                }
+            }
+        }
+    }
+}

@@ -1,0 +1,258 @@
+// Stand-in for UnityEngine.Resources and TextAsset: text assets, prefab descriptions (*.prefab) and blank art placeholders from Assets/Resources.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text;
+
+namespace UnityEngine
+{
+    public class TextAsset : Object
+    {
+        readonly byte[] _bytes;
+
+        public TextAsset()
+        {
+            _bytes = new byte[0];
+        }
+
+        public TextAsset(string text)
+        {
+            _bytes = Encoding.UTF8.GetBytes(text ?? "");
+        }
+
+        internal TextAsset(byte[] bytes)
+        {
+            _bytes = bytes;
+        }
+
+        public string text
+        {
+            get { return Encoding.UTF8.GetString(_bytes); }
+        }
+
+        public byte[] bytes
+        {
+            get { return _bytes; }
+        }
+
+        public override string ToString()
+        {
+            return text;
+        }
+    }
+
+    public static class Resources
+    {
+        static readonly string[] TextExtensions = { ".json", ".txt", ".xml", ".bytes", ".csv" };
+        static readonly Dictionary<string, string> ArtTypes = new Dictionary<string, string>
+        {
+            { ".png", "UnityEngine.Texture2D" },
+            { ".jpg", "UnityEngine.Texture2D" },
+            { ".wav", "UnityEngine.AudioClip" },
+            { ".ogg", "UnityEngine.AudioClip" },
+            { ".mp3", "UnityEngine.AudioClip" },
+            { ".mat", "UnityEngine.Material" },
+        };
+        static readonly Dictionary<string, Object> _cache = new Dictionary<string, Object>();
+        static Dictionary<string, List<Type>> _componentTypes;
+
+        internal static string Root
+        {
+            get { return Path.Combine(Application.dataPath, "Resources"); }
+        }
+
+        internal static void ClearCache()
+        {
+            _cache.Clear();
+        }
+
+        public static Object Load(string path)
+        {
+            return Load(path, typeof(Object));
+        }
+
+        public static T Load<T>(string path) where T : Object
+        {
+            return Load(path, typeof(T)) as T;
+        }
+
+        public static Object Load(string path, Type systemTypeInstance)
+        {
+            string key = path + "|" + systemTypeInstance.FullName;
+            if (_cache.TryGetValue(key, out Object cached) && cached != null) return cached;
+            Object loaded = LoadFile(path, systemTypeInstance);
+            if (loaded != null) _cache[key] = loaded;
+            return loaded;
+        }
+
+        public static T[] LoadAll<T>(string path) where T : Object
+        {
+            return LoadAll(path, typeof(T)).OfType<T>().ToArray();
+        }
+
+        public static Object[] LoadAll(string path)
+        {
+            return LoadAll(path, typeof(Object));
+        }
+
+        public static Object[] LoadAll(string path, Type systemTypeInstance)
+        {
+            List<Object> result = new List<Object>();
+            string dir = Path.Combine(Root, path);
+            if (!Directory.Exists(dir)) return result.ToArray();
+            foreach (string file in Directory.GetFiles(dir, "*", SearchOption.AllDirectories).OrderBy(f => f, StringComparer.Ordinal))
+            {
+                string rel = Path.GetRelativePath(Root, file);
+                rel = Path.ChangeExtension(rel, null).Replace(Path.DirectorySeparatorChar, '/');
+                Object o = Load(rel, systemTypeInstance);
+                if (o != null && systemTypeInstance.IsInstanceOfType(o) && !result.Contains(o)) result.Add(o);
+            }
+            return result.ToArray();
+        }
+
+        public static void UnloadAsset(Object assetToUnload)
+        {
+            foreach (string key in _cache.Where(kv => ReferenceEquals(kv.Value, assetToUnload)).Select(kv => kv.Key).ToList())
+            {
+                _cache.Remove(key);
+            }
+        }
+
+        public static AsyncOperation UnloadUnusedAssets()
+        {
+            return new AsyncOperation { _isDone = true };
+        }
+
+        static Object LoadFile(string path, Type type)
+        {
+            string basePath = Path.Combine(Root, path);
+            if ((type == typeof(Object) || type == typeof(GameObject)) && File.Exists(basePath + ".prefab"))
+            {
+                return BuildPrefab(path, File.ReadAllLines(basePath + ".prefab"));
+            }
+            if (type == typeof(Object) || type == typeof(TextAsset))
+            {
+                foreach (string ext in TextExtensions)
+                {
+                    if (File.Exists(basePath + ext))
+                    {
+                        return new TextAsset(File.ReadAllBytes(basePath + ext)) { name = Path.GetFileName(path) };
+                    }
+                }
+            }
+            foreach (KeyValuePair<string, string> art in ArtTypes)
+            {
+                if (!File.Exists(basePath + art.Key)) continue;
+                Type made = typeof(Engine).Assembly.GetType(art.Value);
+                if (!type.IsAssignableFrom(made))
+                {
+                    Type asked = typeof(Engine).Assembly.GetType("UnityEngine.Sprite");
+                    if (asked == null || !type.IsAssignableFrom(asked)) continue;
+                    made = asked;
+                }
+                Object placeholder = (Object)Cloner.New(made);
+                placeholder.name = Path.GetFileName(path);
+                return placeholder;
+            }
+            return null;
+        }
+
+        /// <summary>
+        /// A prefab description: lines without ':' name the root's component classes; "child/path: A B" makes that child
+        /// with those components; '#' starts a comment.
+        /// </summary>
+        static GameObject BuildPrefab(string path, string[] lines)
+        {
+            GameObject root = new GameObject(Path.GetFileName(path), true, false);
+            foreach (string raw in lines)
+            {
+                string line = raw;
+                int hash = line.IndexOf('#');
+                if (hash >= 0) line = line.Substring(0, hash);
+                line = line.Trim();
+                if (line.Length == 0) continue;
+                GameObject target = root;
+                string classes = line;
+                int colon = line.IndexOf(':');
+                if (colon >= 0)
+                {
+                    target = MakePath(root, line.Substring(0, colon).Trim());
+                    classes = line.Substring(colon + 1);
+                }
+                foreach (string name in classes.Split(new[] { ' ', '\t', ',' }, StringSplitOptions.RemoveEmptyEntries))
+                {
+                    if (name == "inactive")
+                    {
+                        target._activeSelf = false;
+                        continue;
+                    }
+                    Type t = FindComponentType(name);
+                    if (t == null) throw new InvalidOperationException("Prefab " + path + ": no component class " + name);
+                    if (target.GetComponent(t) == null || t == typeof(Transform)) target.AddComponent(t);
+                }
+            }
+            Placeholders.Fill(root);
+            return root;
+        }
+
+        static GameObject MakePath(GameObject root, string childPath)
+        {
+            GameObject at = root;
+            foreach (string part in childPath.Split('/'))
+            {
+                if (part.Length == 0) continue;
+                Transform next = null;
+                foreach (Transform child in at._transform._children)
+                {
+                    if (child._gameObject.name == part)
+                    {
+                        next = child;
+                        break;
+                    }
+                }
+                if (next == null)
+                {
+                    GameObject made = new GameObject(part, true, false);
+                    made._transform._parent = at._transform;
+                    at._transform._children.Add(made._transform);
+                    next = made._transform;
+                }
+                at = next._gameObject;
+            }
+            return at;
+        }
+
+        /// <summary>A component class by simple or full name; the game's own (global namespace) first.</summary>
+        internal static Type FindComponentType(string name)
+        {
+            if (_componentTypes == null || !_componentTypes.ContainsKey(name))
+            {
+                _componentTypes = new Dictionary<string, List<Type>>();
+                foreach (var asm in AppDomain.CurrentDomain.GetAssemblies())
+                {
+                    Type[] types;
+                    try
+                    {
+                        types = asm.GetTypes();
+                    }
+                    catch (System.Reflection.ReflectionTypeLoadException e)
+                    {
+                        types = e.Types.Where(t => t != null).ToArray();
+                    }
+                    foreach (Type t in types)
+                    {
+                        if (!typeof(Component).IsAssignableFrom(t) || t.IsAbstract || t.ContainsGenericParameters) continue;
+                        foreach (string key in new[] { t.Name, t.FullName })
+                        {
+                            if (!_componentTypes.TryGetValue(key, out List<Type> list)) _componentTypes[key] = list = new List<Type>();
+                            if (!list.Contains(t)) list.Add(t);
+                        }
+                    }
+                }
+            }
+            if (!_componentTypes.TryGetValue(name, out List<Type> found)) return null;
+            return found.FirstOrDefault(t => t.Namespace == null) ?? found.FirstOrDefault(t => t.Namespace.StartsWith("UnityEngine")) ?? found[0];
+        }
+    }
+}
