@@ -325,6 +325,8 @@ public class TimeMgr : BaseAllSceneSingleton<TimeMgr> // 计时管理器
         // The setter also zeroes _gameRunTimer, so run time counts from this call.
         m_gameRunTime = m_curServerTime;
         _startGameTimer = true;
+        // Timing has started, so a quit or a pause may now stop it and save the offline time.
+        m_canStop = true;
     }
 
     public DateTime m_curServerTime
