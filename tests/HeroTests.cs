@@ -1,0 +1,110 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+/// <summary>The hero screen (HeroInfo): level-up and star-up, buying, unlocking and calling heroes, the detail popup.</summary>
+public class HeroTests
+{
+    static PlayerData Player => BaseAllSceneSingleton<PlayerData>.GetInstance();
+    static DataMgr Data => BaseAllSceneSingleton<DataMgr>.GetInstance();
+
+    /// <summary>From the hub to the hero screen, its carousel loaded.</summary>
+    internal static void OpenHeroScreen()
+    {
+        World.Do("click Main OnClickBtHero");
+        Assert.True(World.RunUntil(() => World.Scene == "HeroInfo" && BaseSingleSceneSingleton<HeroInfo>.GetInstance().m_curItem != null, 10));
+    }
+
+    internal static void AddItems(int itemId, int num)
+    {
+        Data.m_db.OpenDB();
+        Data.m_dbItemLib.UpdateItemNum(itemId, num);
+        Data.m_db.CloseDB();
+    }
+
+    internal static T Open<T>() where T : Component
+    {
+        return Object.FindObjectOfType<T>();
+    }
+
+    static int Level(int heroId) => Data.m_dbHeroLib.GetInfoByHeroId(heroId).m_heroLevel;
+
+    [Fact]
+    public void LevelUpSpendsCoinsAndStarUpSpendsCoinsAndMaterials()
+    {
+        World.StartGame();
+        OpenHeroScreen();
+        int hero = Player.m_curFightingHeroId;
+        int coins = Player.m_coin;
+        AddItems(200005, 2);
+
+        World.Do("click HeroInfo OnClickLevelUp");
+        Assert.Equal(2, Level(hero));
+        Assert.Equal(coins - 100, Player.m_coin);
+
+        // Level 2 is a star-up level: 300 coins and two hero badges.
+        World.Do("click HeroInfo OnClickBtJinHua");
+        Assert.Equal(3, Level(hero));
+        Assert.Equal(coins - 400, Player.m_coin);
+        Assert.Equal(0, Data.m_dbItemLib.GetInfoByItemId(200005).m_num);
+        Assert.Equal("LV.3/4", BaseSingleSceneSingleton<HeroInfo>.GetInstance().m_heroScroll.m_tfLevel.text);
+    }
+
+    /// <summary>Swipes the carousel one hero to the right of the centre one.</summary>
+    internal static void SwipeToNextHero()
+    {
+        World.Do("click HSInHeroInfo OnClickDownMouseTrigger");
+        World.Do("drag 600 300 100 300 10");
+        World.Do("wait 1");
+    }
+
+    [Fact]
+    public void HeroBoughtForDiamondsComesAtMaxLevelAndFights()
+    {
+        World.StartGame();
+        OpenHeroScreen();
+        SwipeToNextHero();
+        HeroInfo screen = BaseSingleSceneSingleton<HeroInfo>.GetInstance();
+        Assert.Equal(100002, screen.m_curItem.m_heroInfo.m_id);
+        Assert.Equal("300", screen.m_tfLockCost.text);
+
+        Player.m_diamond = 300;
+        World.Do("click HeroInfo OnClickBtLockBuy");
+        World.Do("wait 3");
+        Assert.Equal(0, Player.m_diamond);
+        Assert.Equal(5, Level(100002));
+        Assert.Equal(100002, Player.m_curFightingHeroId);
+        HeroGetPanel got = Open<HeroGetPanel>();
+        Assert.Equal("阿水", got.m_tfName.text);
+        Assert.Equal("Lv.5/5", got.m_tfLevel.text);
+
+        // Sharing the new hero pays 5 diamonds once.
+        World.Do("click HeroGetPanel OnClickBtShare");
+        World.Do("wait 1");
+        Assert.Equal(5, Player.m_diamond);
+        World.Do("click HeroGetPanel OnClickBtSure");
+        World.Do("wait 1");
+        Assert.Null(Open<HeroGetPanel>());
+        Assert.True(screen.m_ctHaveHero.activeSelf == false && screen.m_goDesMax.activeSelf);
+    }
+
+    [Fact]
+    public void DetailPopupShowsTheHerosSkillsAndUnlockLevels()
+    {
+        World.StartGame();
+        OpenHeroScreen();
+        World.Do("click HeroInfo OnClickBtInfo");
+        World.Do("wait 1");
+        HeroInfoPanel panel = Open<HeroInfoPanel>();
+        Assert.Equal("阿火", panel.m_tfName.text);
+        Assert.Equal("LV.1/5", panel.m_tfLevel.text);
+        Assert.Equal("聚宝", panel.m_tfTalentDes.text);
+        Assert.Equal("二段跳", panel.m_tfUnlock1.text);
+        Assert.Equal("LV.1解锁", panel.m_tfUnlockDes1.text);
+        Assert.Equal("替身", panel.m_tfUnlock2.text);
+        Assert.Equal("LV.3解锁", panel.m_tfUnlockDes2.text);
+        World.Do("click HeroInfoPanel OnClickBtClose");
+        World.Do("wait 1");
+        Assert.Null(Open<HeroInfoPanel>());
+    }
+}
