@@ -29,6 +29,8 @@ public class Loading : BaseScene<Loading>
                 BaseAllSceneSingleton<ConfigMgr>.GetInstance().Init();
                 BaseAllSceneSingleton<DataMgr>.GetInstance().InitDBTable();
                 BaseAllSceneSingleton<PlayerData>.GetInstance().InitData();
+                // From now on SDKManager reports the player's scores to the leaderboards.
+                SDKManager.GetSDKManager().isPlayerDataDone = true;
                 LoadNextScene();
             });
         }

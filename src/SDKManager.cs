@@ -73,6 +73,7 @@ public class SDKManager : MonoBehaviour
     {
         _instance.GetBroadText();
         StartCoroutine(GetNetTime());
+        LoginKTPlay(TalkingDataGA.GetDeviceId());
         
         if(Application.platform == RuntimePlatform.Android)
         {
