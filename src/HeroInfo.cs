@@ -955,8 +955,8 @@ public class HeroInfo : BaseScene<HeroInfo>
 
     /// <summary>
     /// Call-type heroes are obtained elsewhere. The gift type opens the configured gift box, and
-    /// the other two types close the door and load a battle scene. Unlisted types only block
-    /// scrolling.
+    /// the other two types close the door and load a battle scene. Other types open the call panel,
+    /// which buys the hero outright.
     /// </summary>
     public void OnClickBtCall()
     {
@@ -979,6 +979,9 @@ public class HeroInfo : BaseScene<HeroInfo>
                 {
                     BaseAllSceneSingleton<SceneMgr>.GetInstance().LoadScene("BattleBoss");
                 }, 0);
+                break;
+            default:
+                BaseAllSceneSingleton<UIMgr>.GetInstance().ShowPanel("heroCallPanel", BaseAllSceneSingleton<SceneMgr>.GetInstance().m_goCurScene.transform, _curItem);
                 break;
         }
     }

@@ -48,6 +48,9 @@ public class HeroTests
         Assert.Equal(coins - 400, Player.m_coin);
         Assert.Equal(0, Data.m_dbItemLib.GetInfoByItemId(200005).m_num);
         Assert.Equal("LV.3/4", BaseSingleSceneSingleton<HeroInfo>.GetInstance().m_heroScroll.m_tfLevel.text);
+        // A hero at level 3 unlocks the hero waiting for another's level (100003).
+        World.Do("wait 1");
+        Assert.True(Player.IsHeroUnlock(100003));
     }
 
     /// <summary>Swipes the carousel one hero to the right of the centre one.</summary>
@@ -106,5 +109,69 @@ public class HeroTests
         World.Do("click HeroInfoPanel OnClickBtClose");
         World.Do("wait 1");
         Assert.Null(Open<HeroInfoPanel>());
+    }
+
+    [Fact]
+    public void HeroUnlocksByItselfOnceTheCoinsAreThereAndIsThenBoughtForItsUnlockPrice()
+    {
+        World.StartGame();
+        OpenHeroScreen();
+        SwipeToNextHero();
+        HeroInfo screen = BaseSingleSceneSingleton<HeroInfo>.GetInstance();
+        Assert.False(Player.IsHeroUnlock(100002));
+        Assert.True(screen.m_btUnlockDisable.gameObject.activeSelf);
+
+        Player.m_coin = 3000;
+        World.Do("wait 1");
+        Assert.True(Player.IsHeroUnlock(100002));
+        Assert.True(screen.m_btUnlockBuy.gameObject.activeSelf);
+        Assert.Equal("1000", screen.m_tfUnlockCost.text);
+
+        World.Do("click HeroInfo OnClickBtUnlockBuy");
+        World.Do("wait 1");
+        Assert.Equal(2000, Player.m_coin);
+        Assert.Equal(1, Level(100002));
+        Assert.Equal(100002, Player.m_curFightingHeroId);
+    }
+
+    [Fact]
+    public void ShortMaterialsOpenTheTipThatBuysThemAndShortCoinsOpenTheQuickBuy()
+    {
+        World.StartGame();
+        OpenHeroScreen();
+        int hero = Player.m_curFightingHeroId;
+        World.Do("click HeroInfo OnClickLevelUp");
+        int coins = Player.m_coin;
+
+        // Star-up to level 3 needs two hero badges the player does not have.
+        World.Do("click HeroInfo OnClickBtJinHua");
+        World.Do("wait 1");
+        UnEnoughTipPanel tip = Open<UnEnoughTipPanel>();
+        Assert.Equal("英雄徽章 x2", tip.m_tfList.text);
+        Assert.Equal("400", tip.m_tfCost.text);
+        Assert.Equal(2, Level(hero));
+        Assert.Equal(coins, Player.m_coin);
+
+        // Buying them takes diamonds; without them the diamond quick-buy opens.
+        World.Do("click UnEnoughTipPanel OnClickBtBuy");
+        World.Do("wait 1");
+        Assert.NotNull(Open<FastBuyBox>());
+        Assert.Equal(0, Data.m_dbItemLib.GetInfoByItemId(200005).m_num);
+        World.Do("click FastBuyBox OnClickBtClose");
+        World.Do("wait 1");
+        Player.m_diamond = 400;
+        World.Do("click UnEnoughTipPanel OnClickBtBuy");
+        World.Do("wait 1");
+        Assert.Equal(0, Player.m_diamond);
+        Assert.Equal(2, Data.m_dbItemLib.GetInfoByItemId(200005).m_num);
+        Assert.Null(Open<UnEnoughTipPanel>());
+
+        // Now the badges are there but the coins are not.
+        Player.m_coin = 299;
+        World.Do("click HeroInfo OnClickBtJinHua");
+        World.Do("wait 1");
+        Assert.NotNull(Open<FastBuyBox>());
+        Assert.Equal(2, Level(hero));
+        Assert.Equal(2, Data.m_dbItemLib.GetInfoByItemId(200005).m_num);
     }
 }
