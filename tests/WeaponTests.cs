@@ -14,7 +14,7 @@ public class WeaponTests
     {
         HeroTests.OpenHeroScreen();
         World.Do("click HSInHeroInfo OnClikcBtAddWeapon");
-        Assert.True(World.RunUntil(() => World.Scene == "WeaponSelect" && Screen != null && Screen.m_curSelectItem != null, 10));
+        Assert.True(World.RunUntil(() => World.Scene == "WeaponSelect" && Screen != null && (Player.m_weaponDataList.Count == 0 || Screen.m_curSelectItem != null), 10));
     }
 
     static DBSingleHero Fighter => Data.m_dbHeroLib.GetInfoByHeroId(Player.m_curFightingHeroId);
@@ -105,5 +105,136 @@ public class WeaponTests
         Assert.Null(HeroTests.Open<WeaponUpPanel>());
         Assert.Equal("炎龙剑", Screen.m_panelTitle.text);
         Assert.True(Screen.m_goBtUp.activeSelf);
+    }
+
+    /// <summary>The weapon screen's collect button: the collection behind the door.</summary>
+    internal static CollectionPanel OpenCollection()
+    {
+        OpenWeaponScreen();
+        World.Do("click WeaponSelectPanel OnClickBtCollect");
+        Assert.True(World.RunUntil(() => HeroTests.Open<CollectionPanel>() != null, 5));
+        World.Do("wait 1");
+        return HeroTests.Open<CollectionPanel>();
+    }
+
+    [Fact]
+    public void CollectionListsEveryConfiguredWeapon()
+    {
+        World.StartGame();
+        Player.AddWeaponToDB(300005);
+        CollectionPanel panel = OpenCollection();
+        Assert.Equal(8, panel.m_bar.m_ctGrid.childCount);
+        Assert.Equal("火焰手套", panel.m_tfWeaponName.text);
+
+        World.Do("click CGridBar OnClickGrid 7");
+        Assert.Equal("风神弓", panel.m_tfWeaponName.text);
+        Assert.Equal("Lv.5/5", panel.m_tfLevel.text);
+        Assert.Equal("50%", panel.m_tfValue2.text);
+    }
+
+    /// <summary>The collection's collect button: the lucky box.</summary>
+    internal static LuckyBoxPanel OpenLuckyBox()
+    {
+        OpenCollection();
+        World.Do("click CollectionPanel OnClickBtCollect");
+        Assert.True(World.RunUntil(() => HeroTests.Open<LuckyBoxPanel>() != null, 5));
+        World.Do("wait 1");
+        return HeroTests.Open<LuckyBoxPanel>();
+    }
+
+    static int WeaponCount => Data.m_dbWeaponLib.m_infoList.Count;
+
+    [Fact]
+    public void PaidDrawSpendsItsPriceAndAddsTheDrawnWeapons()
+    {
+        World.StartGame();
+        LuckyBoxPanel box = OpenLuckyBox();
+        Assert.Equal("60", box.m_luckyBar.m_tfOnceCost.text);
+        Assert.Equal("540", box.m_luckyBar.m_tfTenCost.text);
+        Player.m_diamond = 600;
+        int before = WeaponCount;
+
+        World.Do("click LuckyBar OnClickBtTen");
+        World.Do("wait 1");
+        Assert.Equal(60, Player.m_diamond);
+        Assert.Equal(before + 10, WeaponCount);
+        // Only the lucky box's own weapons: three and five stars.
+        Assert.All(Data.m_dbWeaponLib.m_infoList, w => Assert.Contains(w.m_weaponId, new[] { 300006, 300007, 300008 }));
+        Assert.NotNull(HeroTests.Open<WeaponGetPanel>());
+        Assert.Equal(10, Player.m_weaponDataList.Count);
+    }
+
+    [Fact]
+    public void FreeDrawIsFreeOncePerItsTimer()
+    {
+        World.StartGame();
+        LuckyBoxPanel box = OpenLuckyBox();
+        Assert.True(box.m_threeBar.m_goFree.activeSelf);
+        Player.m_diamond = 100;
+
+        World.Do("click ThreeStarBar OnClickBtOnce");
+        World.Do("wait 1");
+        Assert.Equal(100, Player.m_diamond);
+        Assert.Equal(1, WeaponCount);
+        World.Do("click WeaponGetPanel OnClickBtSure");
+        World.Do("wait 1");
+        Assert.False(box.m_threeBar.m_goFree.activeSelf);
+
+        // Until the free timer runs out the same button charges the single-draw price.
+        World.Do("click ThreeStarBar OnClickBtOnce");
+        World.Do("wait 1");
+        Assert.Equal(70, Player.m_diamond);
+        Assert.Equal(2, WeaponCount);
+        World.Do("click WeaponGetPanel OnClickBtSure");
+
+        World.Do("wait 300");
+        Assert.True(box.m_threeBar.m_goFree.activeSelf);
+        World.Do("click ThreeStarBar OnClickBtOnce");
+        World.Do("wait 1");
+        Assert.Equal(70, Player.m_diamond);
+        Assert.Equal(3, WeaponCount);
+    }
+
+    [Fact]
+    public void DrawnWeaponIsRevealedAndTheFirstSharePaysFiveDiamonds()
+    {
+        World.StartGame();
+        OpenLuckyBox();
+        World.Do("click ThreeStarBar OnClickBtOnce");
+        World.Do("wait 3");
+        WeaponGetPanel got = HeroTests.Open<WeaponGetPanel>();
+        SingleWeaponInfo drawn = BaseAllSceneSingleton<ConfigMgr>.GetInstance().m_configParse.libWeaponInfo.GetInfoByID(Data.m_dbWeaponLib.GetLaseInfo().m_weaponId);
+        Assert.Equal(drawn.m_name, got.m_tfName.text);
+        Assert.Equal("分享次数：3/3", got.m_tfResidueNum.text);
+
+        World.Do("click WeaponGetPanel OnClickBtShare");
+        World.Do("wait 1");
+        Assert.Equal(5, Player.m_diamond);
+        Assert.Equal("分享次数：2/3", got.m_tfResidueNum.text);
+        World.Do("click WeaponGetPanel OnClickBtSure");
+        World.Do("wait 1");
+        Assert.Null(HeroTests.Open<WeaponGetPanel>());
+        Assert.True(LuckyBoxPanel.m_canClickBt);
+    }
+
+    [Fact]
+    public void DrawsAreRefusedWithoutDiamondsOrWhileTheRevealIsOpen()
+    {
+        World.StartGame();
+        OpenLuckyBox();
+        World.Do("click FiveStarBar OnClickBtOnce");
+        World.Do("wait 1");
+        Assert.NotNull(HeroTests.Open<FastBuyBox>());
+        Assert.Equal(0, WeaponCount);
+        World.Do("click FastBuyBox OnClickBtClose");
+        World.Do("wait 1");
+
+        Player.m_diamond = 200;
+        World.Do("click FiveStarBar OnClickBtOnce");
+        World.Do("click FiveStarBar OnClickBtOnce");
+        World.Do("wait 3");
+        Assert.Equal(100, Player.m_diamond);
+        Assert.Equal(1, WeaponCount);
+        Assert.Equal(300008, Data.m_dbWeaponLib.GetLaseInfo().m_weaponId);
     }
 }
