@@ -174,4 +174,28 @@ public class HeroTests
         Assert.Equal(2, Level(hero));
         Assert.Equal(2, Data.m_dbItemLib.GetInfoByItemId(200005).m_num);
     }
+
+    [Fact]
+    public void BuyingWithoutTheCurrencyOpensTheQuickBuyAndLeavingWithoutAnOwnedFighterIsRefused()
+    {
+        World.StartGame();
+        OpenHeroScreen();
+        // As the level map's hero button leaves it.
+        BaseAllSceneSingleton<SceneMgr>.GetInstance().m_rootScene = "SelectLevel";
+        SwipeToNextHero();
+        Assert.Equal(100002, Player.m_curFightingHeroId);
+
+        World.Do("click HeroInfo OnClickBtLockBuy");
+        World.Do("wait 1");
+        Assert.NotNull(Open<FastBuyBox>());
+        Assert.Null(Data.m_dbHeroLib.GetInfoByHeroId(100002));
+        World.Do("click FastBuyBox OnClickBtClose");
+        World.Do("wait 1");
+
+        // The centred hero fights, and it is not owned: the way back to the level map stays shut.
+        World.Do("click HeroInfo OnClickBtBack");
+        World.Do("wait 2");
+        Assert.Equal("HeroInfo", World.Scene);
+        Assert.NotNull(Open<MsgBox>());
+    }
 }
