@@ -30,6 +30,27 @@ public class HeroTests
     static int Level(int heroId) => Data.m_dbHeroLib.GetInfoByHeroId(heroId).m_heroLevel;
 
     [Fact]
+    public void HeroScreenShowsTheCentredHeroSwipesToTheNextAndGoesBackToMain()
+    {
+        World.StartGame();
+        OpenHeroScreen();
+        HeroInfo screen = BaseSingleSceneSingleton<HeroInfo>.GetInstance();
+        Assert.Equal("阿火", screen.m_heroScroll.m_tfName.text);
+        Assert.Equal("火   元   素 : ", screen.m_tfElementName.text);
+        Assert.Equal("100", screen.m_tfCost.text);
+        Assert.True(screen.m_ctUnlockInfo.activeSelf);
+
+        SwipeToNextHero();
+        Assert.Equal("阿水", screen.m_heroScroll.m_tfName.text);
+        Assert.True(screen.m_ctLockInfo.activeSelf);
+        SwipeToNextHero(-1);
+        Assert.Equal("阿火", screen.m_heroScroll.m_tfName.text);
+
+        World.Do("click HeroInfo OnClickBtBack");
+        Assert.True(World.RunUntil(() => World.Scene == "Main", 5));
+    }
+
+    [Fact]
     public void LevelUpSpendsCoinsAndStarUpSpendsCoinsAndMaterials()
     {
         World.StartGame();
@@ -53,11 +74,11 @@ public class HeroTests
         Assert.True(Player.IsHeroUnlock(100003));
     }
 
-    /// <summary>Swipes the carousel one hero to the right of the centre one.</summary>
-    internal static void SwipeToNextHero()
+    /// <summary>Swipes the carousel one hero on (or back, with -1).</summary>
+    internal static void SwipeToNextHero(int direction = 1)
     {
         World.Do("click HSInHeroInfo OnClickDownMouseTrigger");
-        World.Do("drag 600 300 100 300 10");
+        World.Do(direction > 0 ? "drag 600 300 100 300 10" : "drag 100 300 600 300 10");
         World.Do("wait 1");
     }
 

@@ -36,6 +36,10 @@ public class WeaponTests
         World.Do("click WeaponSelectPanel OnClickBtUnInstall");
         Assert.Equal(-1, Fighter.m_wearWeaponId);
         Assert.True(Screen.m_goWear.activeSelf);
+
+        // Back to the hero screen it came from.
+        World.Do("click WeaponSelectPanel OnClickBtBack");
+        Assert.True(World.RunUntil(() => World.Scene == "HeroInfo", 5));
     }
 
     [Fact]
