@@ -155,6 +155,8 @@ public class WeaponTests
         LuckyBoxPanel box = OpenLuckyBox();
         Assert.Equal("60", box.m_luckyBar.m_tfOnceCost.text);
         Assert.Equal("540", box.m_luckyBar.m_tfTenCost.text);
+        Assert.Equal("70%", box.m_luckyBar.m_tfProbabilityList[2].text);
+        Assert.Equal("30%", box.m_luckyBar.m_tfProbabilityList[4].text);
         Player.m_diamond = 600;
         int before = WeaponCount;
 
