@@ -243,4 +243,54 @@ public class WeaponTests
         Assert.Equal(1, WeaponCount);
         Assert.Equal(300008, Data.m_dbWeaponLib.GetLaseInfo().m_weaponId);
     }
+
+    [Fact]
+    public void UpgradeAndEvolveRefuseWhatIsMissingOrNoLongerNeeded()
+    {
+        World.StartGame();
+        DBSingleWeapon weapon = AddWeapon(300005, 4);
+        HeroTests.AddItems(200001, 6);
+        OpenWeaponScreen();
+        World.Do("click WeaponSelectPanel OnClickBtUp");
+        World.Do("wait 1");
+
+        // Nothing in the slots: a message, no upgrade.
+        World.Do("click WeaponIntensifyPanel OnClickBtUp");
+        World.Do("wait 1");
+        Assert.Equal("请点击材料框添加强化材料", HeroTests.Open<MsgBox>().m_txTip.text);
+        World.Do("click MsgBox OnClickBtSure");
+        World.Do("wait 1");
+        Assert.Equal(4, weapon.m_level);
+
+        // Four fire stones (400 exp) reach the last level; a fifth is refused.
+        World.Do("click m_bar/m_gridList[0] OnClickBtGrid");
+        World.Do("wait 1");
+        for (int i = 0; i < 5; i++) World.Do("click m_barList[0]/m_gridList[0] OnClickBtGrid");
+        World.Do("wait 1");
+        WeaponIntensifyPanel panel = HeroTests.Open<WeaponIntensifyPanel>();
+        Assert.Equal(4, panel.m_bar.m_gridList[0].m_num);
+        Assert.Equal("已可强化至最高等级，无需继续添加材料", HeroTests.Open<MsgBox>().m_txTip.text);
+        World.Do("click MsgBox OnClickBtSure");
+        World.Do("click BagPanel OnClickBtOk");
+        World.Do("wait 1");
+        World.Do("click WeaponIntensifyPanel OnClickBtUp");
+        Assert.Equal(5, weapon.m_level);
+        Assert.Equal(2, Data.m_dbItemLib.GetInfoByItemId(200001).m_num);
+        Assert.True(panel.m_btEvolve.gameObject.activeSelf);
+
+        // Evolving needs a hero badge too, and 500 coins.
+        World.Do("click WeaponIntensifyPanel OnClickBtEvolve");
+        World.Do("wait 1");
+        World.Do("click WeaponUpPanel OnClickBtUp");
+        World.Do("wait 1");
+        Assert.Equal("英雄徽章 x1", HeroTests.Open<UnEnoughTipPanel>().m_tfList.text);
+        World.Do("click UnEnoughTipPanel OnClickBtClose");
+        World.Do("wait 1");
+        Player.m_coin = 499;
+        World.Do("click WeaponUpPanel OnClickBtUp");
+        World.Do("wait 1");
+        Assert.NotNull(HeroTests.Open<FastBuyBox>());
+        Assert.Equal(300005, weapon.m_weaponId);
+        Assert.Equal(2, Data.m_dbItemLib.GetInfoByItemId(200001).m_num);
+    }
 }
