@@ -277,7 +277,8 @@ namespace UnityEngine
         {
             bool isGo = t == typeof(GameObject);
             bool isTransform = t == typeof(Transform) || t == typeof(RectTransform);
-            bool isComponent = typeof(Component).IsAssignableFrom(t) && !t.IsAbstract && !t.ContainsGenericParameters;
+            // An abstract type (a field of a base class) takes a child a description made with a derived component.
+            bool isComponent = typeof(Component).IsAssignableFrom(t) && !t.ContainsGenericParameters;
             if (!isGo && !isTransform && !isComponent) return null;
             if (isComponent && !isTransform && IsSingleton(t)) return null;
             GameObject found = FindDescendant(owner.gameObject, name);
@@ -300,7 +301,7 @@ namespace UnityEngine
             }
             if (found == null)
             {
-                if (isComponent && !isTransform && (depth >= MaxDepth || stack.Contains(t))) return null;
+                if (isComponent && !isTransform && (t.IsAbstract || depth >= MaxDepth || stack.Contains(t))) return null;
                 found = new GameObject(name, owner.gameObject._isAsset, owner.gameObject._building);
                 found._transform._parent = owner.transform;
                 owner.transform._children.Add(found._transform);
@@ -308,7 +309,7 @@ namespace UnityEngine
             if (isGo) return found;
             if (isTransform) return found._transform;
             Component existing = found.GetComponent(t);
-            if (existing != null) return existing;
+            if (existing != null || t.IsAbstract) return existing;
             Component added = found.AddComponent(t);
             if (IsGameComponent(t)) FillComponent(added, root, depth + 1, stack);
             return added;
