@@ -4,7 +4,8 @@ using UnityEngine;
 
 /// <summary>
 /// The scenes of the game, each with the classes of its root object, in the order Unity's scene files would
-/// hold them. The Player and the tests register the same table.
+/// hold them, and the objects under it that the code finds by name (Scenes/&lt;scene&gt;.txt, lines in the prefab
+/// description form; none for most scenes). The Player and the tests register the same table.
 /// </summary>
 public static class SceneTable
 {
@@ -31,6 +32,18 @@ public static class SceneTable
         ("EndPower", new[] { "EndPower" }),
     };
 
+    static string[] SceneObjects(string scene)
+    {
+        using (System.IO.Stream stream = typeof(SceneTable).Assembly.GetManifestResourceStream("Scenes/" + scene + ".txt"))
+        {
+            if (stream == null) return new string[0];
+            using (System.IO.StreamReader reader = new System.IO.StreamReader(stream))
+            {
+                return reader.ReadToEnd().Split('\n');
+            }
+        }
+    }
+
     /// <summary>Registers every scene whose root classes are in the build; the others are reported and left out.</summary>
     public static void Register()
     {
@@ -43,7 +56,7 @@ public static class SceneTable
                 Console.Error.WriteLine("scene " + scene + ": root class not in the build (" + string.Join(", ", classes) + ")");
                 continue;
             }
-            Engine.RegisterScene(scene, types);
+            Engine.RegisterScene(scene, types, SceneObjects(scene));
         }
     }
 }
