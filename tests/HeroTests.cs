@@ -219,4 +219,24 @@ public class HeroTests
         Assert.Equal("HeroInfo", World.Scene);
         Assert.NotNull(Open<MsgBox>());
     }
+
+    [Fact]
+    public void ClipHerosCallLeadsToThePowerLobbyWhereItsFragmentsClaimIt()
+    {
+        World.StartGame();
+        AddItems(200006, 10);
+        OpenHeroScreen();
+        for (int i = 0; i < 3; i++) SwipeToNextHero(-1);
+        Assert.Equal(100006, BaseSingleSceneSingleton<HeroInfo>.GetInstance().m_curItem.m_heroInfo.m_id);
+        Assert.True(BaseSingleSceneSingleton<HeroInfo>.GetInstance().m_btHeroCall.gameObject.activeSelf);
+
+        World.Do("click HeroInfo OnClickBtCall");
+        Assert.True(World.RunUntil(() => World.Scene == "BattlePower", 5));
+        World.Do("wait 1");
+        World.Do("click NeedBar OnClickBtGet");
+        DBSingleHero hero = Data.m_dbHeroLib.GetInfoByHeroId(100006);
+        Assert.Equal(5, hero.m_heroLevel);
+        Assert.Equal((int)HeroGetType.CLIP, hero.m_upStarNum);
+        Assert.Equal(0, Data.m_dbItemLib.GetInfoByItemId(200006).m_num);
+    }
 }
