@@ -166,8 +166,13 @@ public class WeaponTests
         Assert.Equal(before + 10, WeaponCount);
         // Only the lucky box's own weapons: three and five stars.
         Assert.All(Data.m_dbWeaponLib.m_infoList, w => Assert.Contains(w.m_weaponId, new[] { 300006, 300007, 300008 }));
-        Assert.NotNull(HeroTests.Open<WeaponGetPanel>());
         Assert.Equal(10, Player.m_weaponDataList.Count);
+        // The ten are revealed one slot after the other; the panel names the last one shown.
+        World.Do("wait 6");
+        WeaponGetPanel got = HeroTests.Open<WeaponGetPanel>();
+        SingleWeaponInfo last = BaseAllSceneSingleton<ConfigMgr>.GetInstance().m_configParse.libWeaponInfo.GetInfoByID(Data.m_dbWeaponLib.GetLaseInfo().m_weaponId);
+        Assert.Equal(last.m_name, got.m_tfName.text);
+        Assert.True(got.m_btOk.gameObject.activeSelf);
     }
 
     [Fact]
