@@ -15,7 +15,7 @@ public static class SceneTable
         ("OpenAni", new[] { "OpenAni" }),
         ("GameStart", new[] { "GameStart" }),
         ("Loading", new[] { "Loading" }),
-        ("Main", new[] { "Main" }),
+        ("Main", new[] { "Main", "TopRegion" }),
         ("SelectLevel", new[] { "SelectLevel" }),
         ("HeroInfo", new[] { "HeroInfo" }),
         ("WeaponSelect", new[] { "WeaponSelectPanel" }),

@@ -85,14 +85,14 @@ public class SignedWeeklyPanel : BasePanel
                 isToday = true;
                 isCon = false;
             }
-            else if (Convert.ToDateTime(firstDay).AddDays(signedWeek_dayCount).Date < dt.Date)
+            else if (Convert.ToDateTime(firstDay).AddDays(1).Date < dt.Date)
             {
                 firstDay = string.Empty;
                 isCon = true;
             }
             else
             {
-                isToday = Convert.ToDateTime(firstDay).AddDays(signedWeek_dayCount).Date == dt.Date;
+                isToday = Convert.ToDateTime(firstDay).AddDays(1).Date == dt.Date;
                 isCon = false;
             }
         } while (isCon);
