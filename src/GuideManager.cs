@@ -10,7 +10,7 @@ using UnityEngine.UI;
 /// next step becomes current; a next step of 0 or less ends the guide. The player may skip the
 /// whole guide from the cancel panel. IsGuideActive is true only while a step is on screen, so a
 /// player between steps, or past the guide, is not held by it.
-/// The guide layer is the prefab "Prefab/guide/guide", kept under this object across scenes.
+/// The guide layer is the prefab "Prefab/guide/guide", a screen of its own kept across scenes.
 /// </summary>
 public class GuideManager : BaseAllSceneSingleton<GuideManager>
 {
@@ -26,6 +26,7 @@ public class GuideManager : BaseAllSceneSingleton<GuideManager>
     private const string KEY_CUR_STEP = "guideCurStep";
     private const string KEY_BACK_STEP = "guideBackStep";
 
+    private GameObject _goLayer;
     private Image _imgBg;
     private Transform _trfMask;
     private Transform _trfHand;
@@ -51,8 +52,11 @@ public class GuideManager : BaseAllSceneSingleton<GuideManager>
     {
         base.Awake();
 
+        // The layer is a screen of its own, kept across scenes and shown only while it has
+        // something to show.
         GameObject go = Instantiate(Resources.Load("Prefab/guide/guide")) as GameObject;
-        go.transform.SetParent(transform, false);
+        DontDestroyOnLoad(go);
+        _goLayer = go;
         _imgBg = go.transform.Find("bg").GetComponent<Image>();
         _imgBg.GetComponent<Button>().onClick.AddListener(OnClickBg);
         _trfMask = go.transform.Find("mask");
@@ -207,6 +211,7 @@ public class GuideManager : BaseAllSceneSingleton<GuideManager>
     private void RefreshView()
     {
         bool show = _isActive && _isVisible;
+        _goLayer.SetActive(show || _goCancelPanel.activeSelf);
         _imgBg.gameObject.SetActive(show);
         _txDesc.gameObject.SetActive(show);
         _trfMask.gameObject.SetActive(show && _showMask);
@@ -258,6 +263,7 @@ public class GuideManager : BaseAllSceneSingleton<GuideManager>
     public void OpenCancelPanel()
     {
         _goCancelPanel.SetActive(true);
+        RefreshView();
     }
 
     /// <summary>
@@ -281,6 +287,7 @@ public class GuideManager : BaseAllSceneSingleton<GuideManager>
     public void OnClickBtCancelClose()
     {
         _goCancelPanel.SetActive(false);
+        RefreshView();
     }
     #endregion
 }
