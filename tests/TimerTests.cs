@@ -1,0 +1,114 @@
+using System;
+using UnityEngine;
+using Xunit;
+
+/// <summary>Stamina coming back, the midnight reset and the offline bookkeeping, as TimeMgr and PlayerData run them from the start.</summary>
+public class TimerTests
+{
+    [Fact]
+    public void SpentStaminaComesBackOnePointEvery300SecondsUpToTen()
+    {
+        StartWorld.Hub();
+        TopRegion top = StartWorld.TopBar;
+        StartWorld.Player.m_power -= 12;
+        World.Do("wait 1.5");
+        Assert.Equal("8", top.m_powerNum.text);
+        Assert.StartsWith("04 : 5", top.m_recoverTime.text);
+
+        World.Do("wait 297.5");
+        Assert.Equal(8, StartWorld.Player.m_power);
+        World.Do("wait 1.5");
+        Assert.Equal(9, StartWorld.Player.m_power);
+        Assert.Equal("9", top.m_powerNum.text);
+        World.Do("wait 300");
+        Assert.Equal(10, StartWorld.Player.m_power);
+        World.Do("wait 301");
+        Assert.Equal(10, StartWorld.Player.m_power);
+        Assert.Equal("精力充沛", top.m_recoverTime.text);
+    }
+
+    [Fact]
+    public void OfflineTimeAfterAQuitOrInTheBackgroundCountsForStamina()
+    {
+        string save = StartWorld.Hub();
+        StartWorld.Player.m_power = 5;
+        World.Do("wait 100");
+        Application.Quit();
+        TimeMgr time = BaseAllSceneSingleton<TimeMgr>.GetInstance();
+        Assert.Equal(100, StartWorld.Player.m_powerTimer);
+        // 550 s more away: 650 s give two points, 50 s carried into the timer.
+        time.m_offlineTime = Convert.ToDateTime(time.m_offlineTime).AddSeconds(-550).ToString("yyyy-MM-dd HH:mm:ss");
+
+        StartWorld.Hub(save);
+        Assert.Equal(7, StartWorld.Player.m_power);
+        Assert.InRange(BaseAllSceneSingleton<TimeMgr>.GetInstance().m_powerTimer, 50, 53);
+
+        // The app in the background for 300 s: the timers stop, and on return the time away counts.
+        time = BaseAllSceneSingleton<TimeMgr>.GetInstance();
+        Engine.SendToAll("OnApplicationPause", true);
+        Assert.False(time.m_canUpdateTimer);
+        time.m_offlineTime = Convert.ToDateTime(time.m_offlineTime).AddSeconds(-300).ToString("yyyy-MM-dd HH:mm:ss");
+        World.Do("wait 10");
+        Assert.Equal(7, StartWorld.Player.m_power);
+        Engine.SendToAll("OnApplicationPause", false);
+        World.Do("wait 0.1");
+        Assert.True(time.m_canUpdateTimer);
+        Assert.Equal(8, StartWorld.Player.m_power);
+        Assert.Equal("主场景", PlayerPrefs.GetString("quitPos"));
+    }
+
+    [Fact]
+    public void APassedMidnightResetsTheDailyCountsOnce()
+    {
+        string save = StartWorld.Hub();
+        DataMgr data = BaseAllSceneSingleton<DataMgr>.GetInstance();
+        data.m_db.OpenDB();
+        data.m_dbToolLib.GetInfoByToolId(500002).m_buyTimes = 2;
+        data.m_db.CloseDB();
+        StartWorld.Player.m_hasGetFreeWeapon = true;
+        World.Do("wait 1");
+        Application.Quit();
+        // The last login was yesterday.
+        DateTime yesterday = DateTime.Today.AddDays(-1);
+        PlayerPrefs.SetInt("loginDay", yesterday.DayOfYear);
+        PlayerPrefs.SetInt("lastLoginYear", yesterday.Year);
+
+        int resets = 0;
+        StartWorld.Hub(save);
+        BaseAllSceneSingleton<MSGCenter>.GetInstance().Register("updateReset", d => resets++);
+        World.Do("wait 1");
+        data = BaseAllSceneSingleton<DataMgr>.GetInstance();
+        Assert.Equal(0, data.m_dbToolLib.GetInfoByToolId(500002).m_buyTimes);
+        Assert.False(StartWorld.Player.m_hasGetFreeWeapon);
+        Assert.Equal(DateTime.Today.DayOfYear, PlayerPrefs.GetInt("loginDay"));
+        Assert.True(BaseAllSceneSingleton<TipMgr>.GetInstance().m_needTipForLucky);
+        World.Do("wait 30");
+        Assert.Equal(0, resets);
+    }
+
+    [Fact]
+    public void TheFreeDrawComesBackAfterItsTimerAndLightsTheLuckyDotOnTheHub()
+    {
+        StartWorld.Hub();
+        TimeMgr time = BaseAllSceneSingleton<TimeMgr>.GetInstance();
+        Main main = BaseSingleSceneSingleton<Main>.GetInstance();
+        TipMgr tips = BaseAllSceneSingleton<TipMgr>.GetInstance();
+        tips.m_needTipForLucky = false;
+        main.SetFunUnlockAndTip();
+        Assert.False(main.m_goTipLucky.activeSelf);
+        // A free draw was taken: its timer runs.
+        StartWorld.Player.m_hasGetFreeWeapon = true;
+        time.m_starFreeTimer = true;
+        int refreshed = 0;
+        BaseAllSceneSingleton<MSGCenter>.GetInstance().Register("updateFree", d => refreshed++);
+
+        World.Do("wait 150");
+        Assert.StartsWith("02 : 3", time.GetCountDownForNextFree());
+        Assert.True(StartWorld.Player.m_hasGetFreeWeapon);
+        World.Do("wait 151");
+        Assert.False(StartWorld.Player.m_hasGetFreeWeapon);
+        Assert.False(time.m_starFreeTimer);
+        Assert.Equal(1, refreshed);
+        Assert.True(main.m_goTipLucky.activeSelf);
+    }
+}
