@@ -21,7 +21,7 @@ public class StartTests
         World.Start("GameStart");
         GameStart start = BaseSingleSceneSingleton<GameStart>.GetInstance();
         World.Do("click GameStart OnClickEnter");
-        World.Do("wait 0.1");
+        Engine.Step();
         Assert.Equal("GameStart", World.Scene);
         Assert.True(start.m_ctWaite.activeSelf);
 
