@@ -4,7 +4,8 @@ using UnityEngine;
 
 /// <summary>
 /// The scenes of the game, each with the classes of its root object, in the order Unity's scene files would
-/// hold them. The Player and the tests register the same table.
+/// hold them. The Player and the tests register the same table. An entry "child/path: A B" is another object of the
+/// scene, under the root, in the prefab description form (components, `inactive`, `tag=`, `Class.member=value`).
 /// </summary>
 public static class SceneTable
 {
@@ -12,10 +13,18 @@ public static class SceneTable
 
     static readonly (string scene, string[] classes)[] Scenes =
     {
-        ("OpenAni", new[] { "OpenAni" }),
+        ("OpenAni", new[] { "OpenAni",
+            // The intro comic: three pages, each showing its panels one tween after the other.
+            "page1/clip1: Image DOTweenAnimation", "page1/clip2: Image DOTweenAnimation",
+            "page1: OnePage OnePage.m_doTweenList=clip1|clip2 inactive",
+            "page2/clip1: Image DOTweenAnimation", "page2/clip2: Image DOTweenAnimation",
+            "page2: OnePage OnePage.m_doTweenList=clip1|clip2 inactive",
+            "page3/clip1: Image DOTweenAnimation", "page3/clip2: Image DOTweenAnimation",
+            "page3: OnePage OnePage.m_doTweenList=clip1|clip2 inactive",
+            ": OpenAni.m_pageList=page1|page2|page3" }),
         ("GameStart", new[] { "GameStart" }),
         ("Loading", new[] { "Loading" }),
-        ("Main", new[] { "Main", "TopRegion" }),
+        ("Main", new[] { "Main", "TopRegion: TopRegion" }),
         ("SelectLevel", new[] { "SelectLevel" }),
         ("HeroInfo", new[] { "HeroInfo" }),
         ("WeaponSelect", new[] { "WeaponSelectPanel" }),
@@ -37,13 +46,14 @@ public static class SceneTable
         Assembly game = Assembly.Load("Game");
         foreach (var (scene, classes) in Scenes)
         {
-            Type[] types = Array.ConvertAll(classes, name => game.GetType(name));
+            string[] rootClasses = Array.FindAll(classes, name => !name.Contains(':'));
+            Type[] types = Array.ConvertAll(rootClasses, name => game.GetType(name));
             if (Array.IndexOf(types, null) >= 0)
             {
                 Console.Error.WriteLine("scene " + scene + ": root class not in the build (" + string.Join(", ", classes) + ")");
                 continue;
             }
-            Engine.RegisterScene(scene, types);
+            Engine.RegisterScene(scene, types, Array.FindAll(classes, name => name.Contains(':')));
         }
     }
 }

@@ -12,7 +12,17 @@ public class StartTests
     {
         World.Start(SceneTable.FirstScene);
         Assert.Equal("OpenAni", World.Scene);
-        Assert.True(World.RunUntil(() => World.Scene == "GameStart", 5));
+        OpenAni intro = BaseSingleSceneSingleton<OpenAni>.GetInstance();
+        // Each page shows its panels one tween after the other, stays a second, and gives way to the next.
+        Assert.True(intro.m_pageList[0].gameObject.activeSelf);
+        Assert.False(intro.m_pageList[1].gameObject.activeSelf);
+        World.Do("wait 2.1");
+        Assert.False(intro.m_pageList[0].gameObject.activeSelf);
+        Assert.True(intro.m_pageList[1].gameObject.activeSelf);
+        World.Do("wait 2");
+        Assert.True(intro.m_pageList[2].gameObject.activeSelf);
+        Assert.Equal("OpenAni", World.Scene);
+        Assert.True(World.RunUntil(() => World.Scene == "GameStart", 2.5f));
     }
 
     [Fact]

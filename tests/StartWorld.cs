@@ -50,7 +50,7 @@ public static class StartWorld
 
     public static TopRegion TopBar
     {
-        get { return BaseSingleSceneSingleton<Main>.GetInstance().GetComponent<TopRegion>(); }
+        get { return BaseSingleSceneSingleton<Main>.GetInstance().GetComponentInChildren<TopRegion>(); }
     }
 
     /// <summary>Frames with a little real time each, so an answer of the stand-in time server can land (as on a phone).</summary>
