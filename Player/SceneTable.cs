@@ -4,8 +4,8 @@ using UnityEngine;
 
 /// <summary>
 /// The scenes of the game, each with the classes of its root object, in the order Unity's scene files would
-/// hold them. The Player and the tests register the same table. An entry "child/path: A B" is another object of the
-/// scene, under the root, in the prefab description form (components, `inactive`, `tag=`, `Class.member=value`).
+/// hold them, and the objects under it that the code finds by name (Scenes/&lt;scene&gt;.txt, lines in the prefab
+/// description form; none for most scenes). The Player and the tests register the same table.
 /// </summary>
 public static class SceneTable
 {
@@ -13,18 +13,10 @@ public static class SceneTable
 
     static readonly (string scene, string[] classes)[] Scenes =
     {
-        ("OpenAni", new[] { "OpenAni",
-            // The intro comic: three pages, each showing its panels one tween after the other.
-            "page1/clip1: Image DOTweenAnimation", "page1/clip2: Image DOTweenAnimation",
-            "page1: OnePage OnePage.m_doTweenList=clip1|clip2 inactive",
-            "page2/clip1: Image DOTweenAnimation", "page2/clip2: Image DOTweenAnimation",
-            "page2: OnePage OnePage.m_doTweenList=clip1|clip2 inactive",
-            "page3/clip1: Image DOTweenAnimation", "page3/clip2: Image DOTweenAnimation",
-            "page3: OnePage OnePage.m_doTweenList=clip1|clip2 inactive",
-            ": OpenAni.m_pageList=page1|page2|page3" }),
+        ("OpenAni", new[] { "OpenAni" }),
         ("GameStart", new[] { "GameStart" }),
         ("Loading", new[] { "Loading" }),
-        ("Main", new[] { "Main", "TopRegion: TopRegion" }),
+        ("Main", new[] { "Main" }),
         ("SelectLevel", new[] { "SelectLevel" }),
         ("HeroInfo", new[] { "HeroInfo" }),
         ("WeaponSelect", new[] { "WeaponSelectPanel" }),
@@ -40,20 +32,31 @@ public static class SceneTable
         ("EndPower", new[] { "EndPower" }),
     };
 
+    static string[] SceneObjects(string scene)
+    {
+        using (System.IO.Stream stream = typeof(SceneTable).Assembly.GetManifestResourceStream("Scenes/" + scene + ".txt"))
+        {
+            if (stream == null) return new string[0];
+            using (System.IO.StreamReader reader = new System.IO.StreamReader(stream))
+            {
+                return reader.ReadToEnd().Split('\n');
+            }
+        }
+    }
+
     /// <summary>Registers every scene whose root classes are in the build; the others are reported and left out.</summary>
     public static void Register()
     {
         Assembly game = Assembly.Load("Game");
         foreach (var (scene, classes) in Scenes)
         {
-            string[] rootClasses = Array.FindAll(classes, name => !name.Contains(':'));
-            Type[] types = Array.ConvertAll(rootClasses, name => game.GetType(name));
+            Type[] types = Array.ConvertAll(classes, name => game.GetType(name));
             if (Array.IndexOf(types, null) >= 0)
             {
                 Console.Error.WriteLine("scene " + scene + ": root class not in the build (" + string.Join(", ", classes) + ")");
                 continue;
             }
-            Engine.RegisterScene(scene, types, Array.FindAll(classes, name => name.Contains(':')));
+            Engine.RegisterScene(scene, types, SceneObjects(scene));
         }
     }
 }
