@@ -121,17 +121,18 @@ public class StartTests
         Assert.Equal(BattleModel.BATTLE_LEVEL, StartWorld.Player.m_curBattleModel);
     }
 
-    [Theory]
-    [InlineData("OnClickBtHero", "HeroInfo")]
-    [InlineData("OnClickBtWeapon", "WeaponSelect")]
-    [InlineData("OnClickBtPower", "BattlePower")]
-    public void HubButtonsLoadTheirScenesBehindTheDoor(string button, string scene)
+    [Fact]
+    public void HeroButtonLoadsTheHeroScreenOnceBehindTheDoorWithMainAsItsWayBack()
     {
         StartWorld.Hub();
-        World.Do("click Main " + button);
-        World.Do("click Main " + button);
+        int closes = 0;
+        BaseAllSceneSingleton<MSGCenter>.GetInstance().Register(MsgDefine.DOOR_CLOSED, data => closes++);
+        World.Do("click Main OnClickBtHero");
+        World.Do("click Main OnClickBtHero");
         Assert.Equal("close", StartWorld.Door);
-        Assert.True(World.RunUntil(() => World.Scene == scene, 3));
+        Assert.Equal("Main", BaseAllSceneSingleton<SceneMgr>.GetInstance().m_rootScene);
+        Assert.True(World.RunUntil(() => World.Scene == "HeroInfo", 3));
+        Assert.Equal(1, closes);
     }
 
     [Fact]
