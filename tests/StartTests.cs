@@ -30,8 +30,8 @@ public class StartTests
     {
         World.Start("GameStart");
         GameStart start = BaseSingleSceneSingleton<GameStart>.GetInstance();
+        // Pressed on the first frames, before the time service can have answered.
         World.Do("click GameStart OnClickEnter");
-        Engine.Step();
         Assert.Equal("GameStart", World.Scene);
         Assert.True(start.m_ctWaite.activeSelf);
 
