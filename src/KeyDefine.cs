@@ -33,7 +33,7 @@ public class KeyDefine
 	public const string m_firstFlyBox = "firstFlyBox";
 
 	public const string m_quitPos = "quitPos"; //推出位置
-	public const string m_signedWeeklyFirstDay = "signedWeeklyFirstDay"; //周签到的第一天
+	public const string m_signedWeeklyFirstDay = "signedWeeklyFirstDay"; //周签到上次签到的日期
 	public const string m_signedWeeklyDayCount = "signedWeeklyDayCount"; //周签到的天数
 	public const string m_signedWeeklyWeekCount = "signedWeeklyWeekCount"; //周签到的周数
 	public const string m_signedMonthlyDayCount = "signedMonthlyDayCount"; //月签到的天数

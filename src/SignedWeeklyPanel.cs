@@ -47,7 +47,7 @@ public class SignedWeeklyPanel : BasePanel
         //总签到列表
         List<SingleSignedWeeklyInfo> totalInfo = BaseAllSceneSingleton<ConfigMgr>.GetInstance().m_configParse.libSignedWeeklyInfo.m_infoList;
 
-        //获取签到的第一天
+        //获取上次签到的日期
         string firstDay = BaseAllSceneSingleton<PlayerData>.GetInstance().GetDataString ("signedWeeklyFirstDay");
 
         //获取已经签到了的天数
