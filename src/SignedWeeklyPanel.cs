@@ -47,7 +47,7 @@ public class SignedWeeklyPanel : BasePanel
         //总签到列表
         List<SingleSignedWeeklyInfo> totalInfo = BaseAllSceneSingleton<ConfigMgr>.GetInstance().m_configParse.libSignedWeeklyInfo.m_infoList;
 
-        //获取签到的第一天
+        //获取上次签到的日期
         string firstDay = BaseAllSceneSingleton<PlayerData>.GetInstance().GetDataString ("signedWeeklyFirstDay");
 
         //获取已经签到了的天数
@@ -85,14 +85,14 @@ public class SignedWeeklyPanel : BasePanel
                 isToday = true;
                 isCon = false;
             }
-            else if (Convert.ToDateTime(firstDay).AddDays(signedWeek_dayCount).Date < dt.Date)
+            else if (Convert.ToDateTime(firstDay).AddDays(1).Date < dt.Date)
             {
                 firstDay = string.Empty;
                 isCon = true;
             }
             else
             {
-                isToday = Convert.ToDateTime(firstDay).AddDays(signedWeek_dayCount).Date == dt.Date;
+                isToday = Convert.ToDateTime(firstDay).AddDays(1).Date == dt.Date;
                 isCon = false;
             }
         } while (isCon);
