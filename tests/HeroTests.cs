@@ -22,6 +22,8 @@ public class HeroTests
         Data.m_db.CloseDB();
     }
 
+    internal static int Items(int itemId) => Data.m_dbItemLib.GetInfoByItemId(itemId).m_num;
+
     internal static T Open<T>() where T : Component
     {
         return Object.FindObjectOfType<T>();
@@ -32,7 +34,7 @@ public class HeroTests
     [Fact]
     public void HeroScreenShowsTheCentredHeroSwipesToTheNextAndGoesBackToMain()
     {
-        World.StartGame();
+        StartWorld.Hub();
         OpenHeroScreen();
         HeroInfo screen = BaseSingleSceneSingleton<HeroInfo>.GetInstance();
         Assert.Equal("阿火", screen.m_heroScroll.m_tfName.text);
@@ -53,11 +55,12 @@ public class HeroTests
     [Fact]
     public void LevelUpSpendsCoinsAndStarUpSpendsCoinsAndMaterials()
     {
-        World.StartGame();
+        StartWorld.Hub();
         OpenHeroScreen();
         int hero = Player.m_curFightingHeroId;
         int coins = Player.m_coin;
         AddItems(200005, 2);
+        int badges = Items(200005);
 
         World.Do("click HeroInfo OnClickLevelUp");
         Assert.Equal(2, Level(hero));
@@ -67,7 +70,7 @@ public class HeroTests
         World.Do("click HeroInfo OnClickBtJinHua");
         Assert.Equal(3, Level(hero));
         Assert.Equal(coins - 400, Player.m_coin);
-        Assert.Equal(0, Data.m_dbItemLib.GetInfoByItemId(200005).m_num);
+        Assert.Equal(badges - 2, Items(200005));
         Assert.Equal("LV.3/4", BaseSingleSceneSingleton<HeroInfo>.GetInstance().m_heroScroll.m_tfLevel.text);
         // A hero at level 3 unlocks the hero waiting for another's level (100003).
         World.Do("wait 1");
@@ -85,7 +88,7 @@ public class HeroTests
     [Fact]
     public void HeroBoughtForDiamondsComesAtMaxLevelAndFights()
     {
-        World.StartGame();
+        StartWorld.Hub();
         OpenHeroScreen();
         SwipeToNextHero();
         HeroInfo screen = BaseSingleSceneSingleton<HeroInfo>.GetInstance();
@@ -115,7 +118,7 @@ public class HeroTests
     [Fact]
     public void DetailPopupShowsTheHerosSkillsAndUnlockLevels()
     {
-        World.StartGame();
+        StartWorld.Hub();
         OpenHeroScreen();
         World.Do("click HeroInfo OnClickBtInfo");
         World.Do("wait 1");
@@ -135,7 +138,7 @@ public class HeroTests
     [Fact]
     public void HeroUnlocksByItselfOnceTheCoinsAreThereAndIsThenBoughtForItsUnlockPrice()
     {
-        World.StartGame();
+        StartWorld.Hub();
         OpenHeroScreen();
         SwipeToNextHero();
         HeroInfo screen = BaseSingleSceneSingleton<HeroInfo>.GetInstance();
@@ -158,33 +161,34 @@ public class HeroTests
     [Fact]
     public void ShortMaterialsOpenTheTipThatBuysThemAndShortCoinsOpenTheQuickBuy()
     {
-        World.StartGame();
+        StartWorld.Hub();
         OpenHeroScreen();
         int hero = Player.m_curFightingHeroId;
         World.Do("click HeroInfo OnClickLevelUp");
         int coins = Player.m_coin;
 
-        // Star-up to level 3 needs two hero badges the player does not have.
+        // Star-up to level 3 needs two hero badges; the first day's sign-in gave one.
+        Assert.Equal(1, Items(200005));
         World.Do("click HeroInfo OnClickBtJinHua");
         World.Do("wait 1");
         UnEnoughTipPanel tip = Open<UnEnoughTipPanel>();
-        Assert.Equal("英雄徽章 x2", tip.m_tfList.text);
-        Assert.Equal("400", tip.m_tfCost.text);
+        Assert.Equal("英雄徽章 x1", tip.m_tfList.text);
+        Assert.Equal("200", tip.m_tfCost.text);
         Assert.Equal(2, Level(hero));
         Assert.Equal(coins, Player.m_coin);
 
-        // Buying them takes diamonds; without them the diamond quick-buy opens.
+        // Buying it takes diamonds; without them the diamond quick-buy opens.
         World.Do("click UnEnoughTipPanel OnClickBtBuy");
         World.Do("wait 1");
         Assert.NotNull(Open<FastBuyBox>());
-        Assert.Equal(0, Data.m_dbItemLib.GetInfoByItemId(200005).m_num);
+        Assert.Equal(1, Items(200005));
         World.Do("click FastBuyBox OnClickBtClose");
         World.Do("wait 1");
-        Player.m_diamond = 400;
+        Player.m_diamond = 200;
         World.Do("click UnEnoughTipPanel OnClickBtBuy");
         World.Do("wait 1");
         Assert.Equal(0, Player.m_diamond);
-        Assert.Equal(2, Data.m_dbItemLib.GetInfoByItemId(200005).m_num);
+        Assert.Equal(2, Items(200005));
         Assert.Null(Open<UnEnoughTipPanel>());
 
         // Now the badges are there but the coins are not.
@@ -193,13 +197,13 @@ public class HeroTests
         World.Do("wait 1");
         Assert.NotNull(Open<FastBuyBox>());
         Assert.Equal(2, Level(hero));
-        Assert.Equal(2, Data.m_dbItemLib.GetInfoByItemId(200005).m_num);
+        Assert.Equal(2, Items(200005));
     }
 
     [Fact]
     public void BuyingWithoutTheCurrencyOpensTheQuickBuyAndLeavingWithoutAnOwnedFighterIsRefused()
     {
-        World.StartGame();
+        StartWorld.Hub();
         OpenHeroScreen();
         // As the level map's hero button leaves it.
         BaseAllSceneSingleton<SceneMgr>.GetInstance().m_rootScene = "SelectLevel";
@@ -223,7 +227,7 @@ public class HeroTests
     [Fact]
     public void ClipHerosCallLeadsToThePowerLobbyWhereItsFragmentsClaimIt()
     {
-        World.StartGame();
+        StartWorld.Hub();
         AddItems(200006, 10);
         OpenHeroScreen();
         for (int i = 0; i < 3; i++) SwipeToNextHero(-1);
@@ -237,6 +241,6 @@ public class HeroTests
         DBSingleHero hero = Data.m_dbHeroLib.GetInfoByHeroId(100006);
         Assert.Equal(5, hero.m_heroLevel);
         Assert.Equal((int)HeroGetType.CLIP, hero.m_upStarNum);
-        Assert.Equal(0, Data.m_dbItemLib.GetInfoByItemId(200006).m_num);
+        Assert.Equal(0, Items(200006));
     }
 }

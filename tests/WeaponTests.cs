@@ -22,7 +22,7 @@ public class WeaponTests
     [Fact]
     public void WeaponIsWornByTheFighterAndUnequipped()
     {
-        World.StartGame();
+        StartWorld.Hub();
         Player.AddWeaponToDB(300005);
         int uid = Data.m_dbWeaponLib.GetLaseInfo().m_id;
         OpenWeaponScreen();
@@ -45,7 +45,7 @@ public class WeaponTests
     [Fact]
     public void UpgradeAddsTheMaterialsExpRaisesTheLevelAndSpendsThem()
     {
-        World.StartGame();
+        StartWorld.Hub();
         Player.AddWeaponToDB(300005);
         DBSingleWeapon weapon = Data.m_dbWeaponLib.GetLaseInfo();
         HeroTests.AddItems(200001, 3);
@@ -67,7 +67,7 @@ public class WeaponTests
         World.Do("click WeaponIntensifyPanel OnClickBtUp");
         Assert.Equal(2, weapon.m_level);
         Assert.Equal(100f, weapon.m_curExp);
-        Assert.Equal(1, Data.m_dbItemLib.GetInfoByItemId(200001).m_num);
+        Assert.Equal(1, HeroTests.Items(200001));
         Assert.Equal("Lv.2/5", panel.m_tfLevel.text);
     }
 
@@ -84,10 +84,10 @@ public class WeaponTests
     [Fact]
     public void EvolveAtMaxLevelTurnsTheWeaponIntoItsConfiguredTarget()
     {
-        World.StartGame();
+        StartWorld.Hub();
         DBSingleWeapon weapon = AddWeapon(300005, 5);
         HeroTests.AddItems(200001, 2);
-        HeroTests.AddItems(200005, 1);
+        int badges = HeroTests.Items(200005);
         int coins = Player.m_coin;
         OpenWeaponScreen();
         Assert.True(Screen.m_goBtJinHua.activeSelf);
@@ -104,8 +104,8 @@ public class WeaponTests
         Assert.Equal(1, weapon.m_level);
         Assert.Equal(3, weapon.m_curStar);
         Assert.Equal(coins - 500, Player.m_coin);
-        Assert.Equal(0, Data.m_dbItemLib.GetInfoByItemId(200001).m_num);
-        Assert.Equal(0, Data.m_dbItemLib.GetInfoByItemId(200005).m_num);
+        Assert.Equal(0, HeroTests.Items(200001));
+        Assert.Equal(badges - 1, HeroTests.Items(200005));
         Assert.Null(HeroTests.Open<WeaponUpPanel>());
         Assert.Equal("炎龙剑", Screen.m_panelTitle.text);
         Assert.True(Screen.m_goBtUp.activeSelf);
@@ -124,7 +124,7 @@ public class WeaponTests
     [Fact]
     public void CollectionListsEveryConfiguredWeapon()
     {
-        World.StartGame();
+        StartWorld.Hub();
         Player.AddWeaponToDB(300005);
         CollectionPanel panel = OpenCollection();
         Assert.Equal(8, panel.m_bar.m_ctGrid.childCount);
@@ -151,7 +151,7 @@ public class WeaponTests
     [Fact]
     public void PaidDrawSpendsItsPriceAndAddsTheDrawnWeapons()
     {
-        World.StartGame();
+        StartWorld.Hub();
         LuckyBoxPanel box = OpenLuckyBox();
         Assert.Equal("60", box.m_luckyBar.m_tfOnceCost.text);
         Assert.Equal("540", box.m_luckyBar.m_tfTenCost.text);
@@ -178,7 +178,7 @@ public class WeaponTests
     [Fact]
     public void FreeDrawIsFreeOncePerItsTimer()
     {
-        World.StartGame();
+        StartWorld.Hub();
         LuckyBoxPanel box = OpenLuckyBox();
         Assert.True(box.m_threeBar.m_goFree.activeSelf);
         Player.m_diamond = 100;
@@ -209,7 +209,7 @@ public class WeaponTests
     [Fact]
     public void DrawnWeaponIsRevealedAndTheFirstSharePaysFiveDiamonds()
     {
-        World.StartGame();
+        StartWorld.Hub();
         OpenLuckyBox();
         World.Do("click ThreeStarBar OnClickBtOnce");
         World.Do("wait 3");
@@ -231,7 +231,7 @@ public class WeaponTests
     [Fact]
     public void DrawsAreRefusedWithoutDiamondsOrWhileTheRevealIsOpen()
     {
-        World.StartGame();
+        StartWorld.Hub();
         OpenLuckyBox();
         World.Do("click FiveStarBar OnClickBtOnce");
         World.Do("wait 1");
@@ -252,9 +252,9 @@ public class WeaponTests
     [Fact]
     public void UpgradeAndEvolveRefuseWhatIsMissingOrNoLongerNeeded()
     {
-        World.StartGame();
+        StartWorld.Hub();
         DBSingleWeapon weapon = AddWeapon(300005, 4);
-        HeroTests.AddItems(200001, 6);
+        HeroTests.AddItems(200001, 5);
         OpenWeaponScreen();
         World.Do("click WeaponSelectPanel OnClickBtUp");
         World.Do("wait 1");
@@ -280,15 +280,15 @@ public class WeaponTests
         World.Do("wait 1");
         World.Do("click WeaponIntensifyPanel OnClickBtUp");
         Assert.Equal(5, weapon.m_level);
-        Assert.Equal(2, Data.m_dbItemLib.GetInfoByItemId(200001).m_num);
+        Assert.Equal(1, HeroTests.Items(200001));
         Assert.True(panel.m_btEvolve.gameObject.activeSelf);
 
-        // Evolving needs a hero badge too, and 500 coins.
+        // Evolving needs two fire stones (and a hero badge, which the first sign-in gave), and 500 coins.
         World.Do("click WeaponIntensifyPanel OnClickBtEvolve");
         World.Do("wait 1");
         World.Do("click WeaponUpPanel OnClickBtUp");
         World.Do("wait 1");
-        Assert.Equal("英雄徽章 x1", HeroTests.Open<UnEnoughTipPanel>().m_tfList.text);
+        Assert.Equal("火之石 x1", HeroTests.Open<UnEnoughTipPanel>().m_tfList.text);
         World.Do("click UnEnoughTipPanel OnClickBtClose");
         World.Do("wait 1");
         Player.m_coin = 499;
@@ -296,6 +296,6 @@ public class WeaponTests
         World.Do("wait 1");
         Assert.NotNull(HeroTests.Open<FastBuyBox>());
         Assert.Equal(300005, weapon.m_weaponId);
-        Assert.Equal(2, Data.m_dbItemLib.GetInfoByItemId(200001).m_num);
+        Assert.Equal(1, HeroTests.Items(200001));
     }
 }
