@@ -202,6 +202,7 @@ public class FastBuyBox : BasePanel {
                     //播放音效
                     BaseAllSceneSingleton<MSGCenter>.GetInstance().RunListener("PLAY_EFFECT", new MicData(AudioDefine.ui_GetHeart, true));
                     SDKManager.GetSDKManager().TDGAAddEvent("体力不够弹出体力包", "类型", "购买成功");
+                    BaseAllSceneSingleton<MSGCenter>.GetInstance().RunListener("msgBuySuccessful", null);
                 }
                 else
                 {

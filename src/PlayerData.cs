@@ -160,6 +160,8 @@ public class PlayerData : BaseAllSceneSingleton<PlayerData>
         BaseAllSceneSingleton<MSGCenter>.GetInstance().Register("resetShareForW", HandleUpdateResetSharForW);
         BaseAllSceneSingleton<MSGCenter>.GetInstance().Register("giftReward", HandleGiftRewardEvent);
         BaseAllSceneSingleton<MSGCenter>.GetInstance().Register("signedWeeklyReward", HandleSignWeeklyEvent);
+        BaseAllSceneSingleton<MSGCenter>.GetInstance().Register("signedMonthlyReward", HandleSignMonthlyEvent);
+        BaseAllSceneSingleton<MSGCenter>.GetInstance().Register("signedMonthlyCountReward", HandleSignMonthlyCountEvent);
         BaseAllSceneSingleton<MSGCenter>.GetInstance().Register("missionMainReward", HandleMissionMainRewardEvent);
         BaseAllSceneSingleton<MSGCenter>.GetInstance().Register("missionDayRewardNormal", HandleMissionDayRewardNormal);
         BaseAllSceneSingleton<MSGCenter>.GetInstance().Register("missionDayRewardActive", HandleMissionDayRewardActive);
@@ -281,6 +283,8 @@ public class PlayerData : BaseAllSceneSingleton<PlayerData>
         BaseAllSceneSingleton<MSGCenter>.GetInstance().Remove("resetShareForW", HandleUpdateResetSharForW);
         BaseAllSceneSingleton<MSGCenter>.GetInstance().Remove("giftReward", HandleGiftRewardEvent);
         BaseAllSceneSingleton<MSGCenter>.GetInstance().Remove("signedWeeklyReward", HandleSignWeeklyEvent);
+        BaseAllSceneSingleton<MSGCenter>.GetInstance().Remove("signedMonthlyReward", HandleSignMonthlyEvent);
+        BaseAllSceneSingleton<MSGCenter>.GetInstance().Remove("signedMonthlyCountReward", HandleSignMonthlyCountEvent);
         BaseAllSceneSingleton<MSGCenter>.GetInstance().Remove("missionMainReward", HandleMissionMainRewardEvent);
         BaseAllSceneSingleton<MSGCenter>.GetInstance().Remove("missionDayRewardNormal", HandleMissionDayRewardNormal);
         BaseAllSceneSingleton<MSGCenter>.GetInstance().Remove("missionDayRewardActive", HandleMissionDayRewardActive);
@@ -974,6 +978,22 @@ public class PlayerData : BaseAllSceneSingleton<PlayerData>
         RefreshDBForSignWeekly(info.m_typeId, info.m_number, info.m_type);
         BaseAllSceneSingleton<DataMgr>.GetInstance().m_db.CloseDB();
         BaseAllSceneSingleton<MSGCenter>.GetInstance().RunListener("PLAY_EFFECT", new MicData(AudioDefine.get_Tool, true));
+    }
+
+    private void HandleSignMonthlyEvent(object obj)
+    {
+        SingleSignedMonthlyInfo info = BaseAllSceneSingleton<ConfigMgr>.GetInstance().m_configParse.libSignedMonthlyInfo.GetInfoByID((int)obj);
+        BaseAllSceneSingleton<DataMgr>.GetInstance().m_db.OpenDB();
+        RefreshDBForSignWeekly(info.m_typeId, info.m_number, info.m_type);
+        BaseAllSceneSingleton<DataMgr>.GetInstance().m_db.CloseDB();
+    }
+
+    private void HandleSignMonthlyCountEvent(object obj)
+    {
+        SingleSignedRewardInfo info = BaseAllSceneSingleton<ConfigMgr>.GetInstance().m_configParse.libSignedRewardInfo.GetInfoByID((int)obj);
+        BaseAllSceneSingleton<DataMgr>.GetInstance().m_db.OpenDB();
+        RefreshDBForSignWeekly(info.m_typeId, info.m_number, info.m_type);
+        BaseAllSceneSingleton<DataMgr>.GetInstance().m_db.CloseDB();
     }
 
     private void HandleMissionMainRewardEvent(object obj)
