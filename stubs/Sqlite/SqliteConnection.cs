@@ -50,7 +50,15 @@ namespace Mono.Data.Sqlite
         public string Database { get { return _inner.Database; } }
         public ConnectionState State { get { return _inner.State; } }
 
-        public void Open() { _inner.Open(); }
+        /// <summary>
+        /// As in the SQLite Mono's plugin carried, double-quoted text that names no column is a string literal
+        /// (the game's SQL quotes dates that way); the packaged SQLite turns that off by default.
+        /// </summary>
+        public void Open()
+        {
+            _inner.Open();
+            SQLitePCL.raw.sqlite3_db_config(_inner.Handle, SQLitePCL.raw.SQLITE_DBCONFIG_DQS_DML, 1, out int _);
+        }
         public void Close() { _inner.Close(); }
         public void Dispose() { _inner.Dispose(); }
         public void ChangeDatabase(string databaseName) { _inner.ChangeDatabase(databaseName); }
