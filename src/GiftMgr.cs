@@ -88,7 +88,7 @@ public class GiftMgr : BaseAllSceneSingleton<GiftMgr>
 
     /// <summary>
     /// Opens the database once for the whole batch of deletes, then clears the list after they are
-    /// done.
+    /// done. The deleted rows also leave DataMgr's copy of the gift table.
     /// </summary>
     private void ClearTrash()
     {
@@ -100,6 +100,7 @@ public class GiftMgr : BaseAllSceneSingleton<GiftMgr>
         for (int i = 0; i < count; i++)
         {
             db.SQLDelete("gift", new string[] { "id" }, new string[] { _trashDBList[i].m_id.ToString() });
+            DataMgr.GetInstance().m_dbGiftLib.m_infoList.Remove(_trashDBList[i]);
 
         }
         db.CloseDB();

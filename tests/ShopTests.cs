@@ -1,0 +1,307 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>
+/// The way the shop, gift, mission and activity tests reach the game: the hub with the day's sign-in and the
+/// announcement closed, panels by their UIMgr key, bars picked by what they show.
+/// </summary>
+static class Hub
+{
+    /// <summary>World.StartGame, then the popups a first entry of the day puts over the hub are closed.</summary>
+    public static string Enter(string save = null)
+    {
+        save = World.StartGame(save);
+        World.Do("click SignedWeeklyPanel OnClickBtSure");
+        World.Do("wait 1");
+        World.Do("click AnnouncementPanel OnClickBtClose");
+        World.Do("wait 1");
+        return save;
+    }
+
+    public static PlayerData Player
+    {
+        get { return BaseAllSceneSingleton<PlayerData>.GetInstance(); }
+    }
+
+    public static DataMgr Data
+    {
+        get { return BaseAllSceneSingleton<DataMgr>.GetInstance(); }
+    }
+
+    public static T Panel<T>(string key) where T : BaseUI
+    {
+        return BaseAllSceneSingleton<UIMgr>.GetInstance().GetUIByKe<T>(key);
+    }
+
+    /// <summary>
+    /// A tap on tab toggle `to` of a panel: its toggle group turns `from` off and on `to`, and each toggle's
+    /// inspector-wired onValueChanged calls the panel's OnClickTag with its index.
+    /// </summary>
+    public static void Tab(string panel, int from, int to)
+    {
+        World.Do("click m_tg[" + from + "]");
+        World.Do("click " + panel + " OnClickTag " + from);
+        World.Do("click m_tg[" + to + "]");
+        World.Do("click " + panel + " OnClickTag " + to);
+        World.Do("wait 1");
+    }
+
+    /// <summary>The active object of type T the condition picks (a bar of a list, the gift of the gift list).</summary>
+    public static T Pick<T>(Func<T, bool> condition) where T : Component
+    {
+        return UnityEngine.Object.FindObjectsOfType<T>().Where(c => c.gameObject.activeInHierarchy).Single(condition);
+    }
+
+    /// <summary>What a tap on the button does: its OnClick handler, then a second of frames.</summary>
+    public static void Tap(Action onClick)
+    {
+        onClick();
+        World.Do("wait 1");
+    }
+
+    public static bool Showing(string key)
+    {
+        BaseUI ui = BaseAllSceneSingleton<UIMgr>.GetInstance().GetUIByKe<BaseUI>(key);
+        return ui != null && ui.gameObject.activeInHierarchy;
+    }
+
+    public static bool FlyTipSays(string text)
+    {
+        return UnityEngine.Object.FindObjectsOfType<FlyTip>().Any(t => t.GetComponentsInChildren<Text>().Any(x => x.text == text));
+    }
+
+    public static int ToolCount(int toolId)
+    {
+        return Data.m_dbToolLib.GetInfoByToolId(toolId).m_num;
+    }
+
+    public static int ActivityAdvance(int id)
+    {
+        return Data.m_dbActivityLib.GetDBById(id).m_advance;
+    }
+
+    public static DBSingleMission Mission(MissionTable table, int id)
+    {
+        return Data.m_dbMissionLib.GetInfoById(table, id);
+    }
+}
+
+/// <summary>Jobs C01-C08, H01, H02: the shop, the quick-buy box, the gift box and list, time-limited gifts, payments.</summary>
+public class ShopTests
+{
+    static void OpenShop(string plusButton)
+    {
+        World.Do("click Main " + plusButton);
+        World.Do("wait 2");
+        Assert.True(Hub.Showing("shopPanel"));
+    }
+
+    [Fact]
+    public void ShopOpensOnTheTabOfItsPlusButtonAndSwitchesTabs()
+    {
+        Hub.Enter();
+        OpenShop("OnClickBtPlusGold");
+        ShopPanel shop = Hub.Panel<ShopPanel>("shopPanel");
+        Assert.True(shop.m_coin.gameObject.activeSelf);
+        Assert.False(shop.m_diamond.gameObject.activeSelf);
+        Assert.Equal(new[] { "x2000", "x10000" }, shop.m_coin.GetComponentsInChildren<CoinBar>().Select(b => b.tfNm.text));
+
+        Hub.Tab("ShopPanel", 2, 1);
+        Assert.True(shop.m_diamond.gameObject.activeSelf);
+        Assert.False(shop.m_coin.gameObject.activeSelf);
+        Assert.False(shop.m_tg[1].interactable);
+        Assert.Equal(new[] { "￥6", "￥30" }, shop.m_diamond.GetComponentsInChildren<DiamondBar>().Select(b => b.tfPrice.text));
+
+        World.Do("click ShopPanel OnClickBtBack");
+        World.Do("wait 2");
+        Assert.False(Hub.Showing("shopPanel"));
+    }
+
+    [Fact]
+    public void CoinsStaminaAndMaterialsAreBoughtWithTheCurrencyThePlayerHas()
+    {
+        Hub.Enter();
+        PlayerData player = Hub.Player;
+        player.m_diamond = 100;
+        int coins = player.m_coin, power = player.m_power;
+        OpenShop("OnClickBtPlusGold");
+
+        Hub.Tap(Hub.Pick<CoinBar>(b => b.tfNm.text == "x2000").OnClickBtBuy);
+        Assert.Equal(coins + 2000, player.m_coin);
+        Assert.Equal(80, player.m_diamond);
+
+        Hub.Tab("ShopPanel", 2, 3);
+        Hub.Tap(Hub.Pick<PowerBar>(b => b.tfNm.text == "x10").OnClickBtBuy);
+        Assert.Equal(power + 10, player.m_power);
+        Assert.Equal(70, player.m_diamond);
+
+        Hub.Tab("ShopPanel", 3, 4);
+        MaterialItemBar material = Hub.Pick<MaterialItemBar>(b => b.m_tfName.text == ConfigMgr.GetInstance().m_configParse.libItemInfo.GetInfoByID(200001).m_name);
+        int owned = Hub.Data.m_dbItemLib.GetInfoByItemId(200001).m_num;
+        Hub.Tap(material.OnClickBtBuy);
+        Assert.Equal(owned + 1, Hub.Data.m_dbItemLib.GetInfoByItemId(200001).m_num);
+        Assert.Equal("当前拥有：" + (owned + 1), material.m_curNum.text);
+        Assert.Equal(coins + 2000 - 200, player.m_coin);
+    }
+
+    [Fact]
+    public void BuyingWithTooFewDiamondsOpensTheQuickBuyBoxWithTheBestPack()
+    {
+        Hub.Enter();
+        int coins = Hub.Player.m_coin;
+        OpenShop("OnClickBtPlusGold");
+        Hub.Tap(Hub.Pick<CoinBar>(b => b.tfNm.text == "x2000").OnClickBtBuy);
+        Assert.Equal(coins, Hub.Player.m_coin);
+        Assert.Equal(0, Hub.Player.m_diamond);
+        FastBuyBox box = Hub.Panel<FastBuyBox>("fastBuyBox");
+        Assert.True(Hub.Showing("fastBuyBox"));
+        Assert.Equal("60", box.m_txNum.text);
+        Assert.Equal("￥ 6", box.m_txPrice.text);
+
+        World.Do("click FastBuyBox OnClickBtClose");
+        World.Do("wait 1");
+        Assert.False(Hub.Showing("fastBuyBox"));
+    }
+
+    static void BuySixtyDiamonds()
+    {
+        OpenShop("OnClickBtPlusDiamond");
+        Hub.Tap(Hub.Pick<DiamondBar>(b => b.tfNm.text == "x60").OnClickBtBuy);
+    }
+
+    [Fact]
+    public void PaidDiamondPackAdvancesDiamondsTheChargeActivityAndTheChargeMission()
+    {
+        Hub.Enter();
+        Billing.AnswerPaid = true;
+        BuySixtyDiamonds();
+        Assert.Equal(60, Hub.Player.m_diamond);
+        Assert.Equal("1", Billing.LastPayId);
+        Assert.Equal(60, Hub.ActivityAdvance(1));
+        Assert.Equal(60, Hub.Mission(MissionTable.DAY, 3).m_advance);
+        Assert.True(Hub.FlyTipSays("购买成功！"));
+    }
+
+    [Fact]
+    public void MoneyPurchaseAnswersUnpaidAndGrantsNothing()
+    {
+        Hub.Enter();
+        BuySixtyDiamonds();
+        Assert.Equal("1", Billing.LastPayId);
+        Assert.Equal(0, Hub.Player.m_diamond);
+        Assert.Equal(0, Hub.ActivityAdvance(1));
+        Assert.Equal(0, Hub.Mission(MissionTable.DAY, 3).m_advance);
+        Assert.True(Hub.FlyTipSays("购买失败！"));
+    }
+
+    static GiftBox OpenGiftFromShop(string title)
+    {
+        OpenShop("OnClickBtPlusDiamond");
+        Hub.Tab("ShopPanel", 1, 0);
+        Hub.Tap(Hub.Pick<GiftBar>(b => b.m_txTitle.text == title).OnClickBtOpen);
+        World.Do("wait 1");
+        Assert.True(Hub.Showing("giftBox"));
+        return Hub.Panel<GiftBox>("giftBox");
+    }
+
+    [Fact]
+    public void DiamondPricedGiftGrantsEachOfItsRewards()
+    {
+        Hub.Enter();
+        PlayerData player = Hub.Player;
+        player.m_diamond = 80;
+        int coins = player.m_coin, power = player.m_power, tools = Hub.ToolCount(500001);
+        GiftBox box = OpenGiftFromShop("钻石礼包");
+        // Package level 1 (the default price level): the heart-price buy button and the white price.
+        Assert.True(box.m_btBuy.gameObject.activeSelf);
+        Assert.False(box.m_btGet.gameObject.activeSelf);
+        Assert.True(box.m_pic.GetComponentInChildren<GiftPicture>().m_priceWhite.gameObject.activeSelf);
+
+        Hub.Tap(box.OnClickBtBuy);
+        Assert.Equal(30, player.m_diamond);
+        Assert.Equal(coins + 1000, player.m_coin);
+        Assert.Equal(power + 5, player.m_power);
+        Assert.Equal(tools + 2, Hub.ToolCount(500001));
+        Assert.False(Hub.Showing("giftBox"));
+    }
+
+    static Gift SelectGift(int id)
+    {
+        Gift gift = Hub.Pick<Gift>(g => g.m_info.m_id == id);
+        gift.m_tgGift.isOn = true;
+        Hub.Tap(() => gift.OnClickTgGift(true));
+        return gift;
+    }
+
+    [Fact]
+    public void GiftListBuysTheChosenGiftWithMoney()
+    {
+        Hub.Enter();
+        Billing.AnswerPaid = true;
+        PlayerData player = Hub.Player;
+        int coins = player.m_coin, tools = Hub.ToolCount(500002);
+        World.Do("click Main OnClickBtGift");
+        World.Do("wait 2");
+        GiftPanel panel = Hub.Panel<GiftPanel>("giftPanel");
+        Assert.Equal(ConfigMgr.GetInstance().m_configParse.libGiftInfo.m_infoList.Count, panel.m_content.GetComponentsInChildren<Gift>().Length);
+
+        SelectGift(1);
+        Hub.Tap(panel.OnClickBtBuy);
+        Assert.Equal("1", Billing.LastPayId);
+        Assert.Equal(coins + 2000, player.m_coin);
+        Assert.Equal(50, player.m_diamond);
+        Assert.Equal(tools + 2, Hub.ToolCount(500002));
+        Assert.True(BaseAllSceneSingleton<GiftMgr>.GetInstance().IsOneTimeGiftSold(1));
+    }
+
+    [Fact]
+    public void OneTimeGiftCannotBeBoughtTwice()
+    {
+        string save = Hub.Enter();
+        Billing.AnswerPaid = true;
+        World.Do("click Main OnClickBtGift");
+        World.Do("wait 2");
+        GiftPanel panel = Hub.Panel<GiftPanel>("giftPanel");
+        SelectGift(1);
+        Hub.Tap(panel.OnClickBtBuy);
+        SelectGift(1);
+        Assert.False(panel.m_btBuy.interactable);
+        // A gift that may be bought again keeps its button.
+        SelectGift(2);
+        Assert.True(panel.m_btBuy.interactable);
+
+        // The next session's gift box offers it with both buttons disabled.
+        Hub.Enter(save);
+        GiftBox box = OpenGiftFromShop("新手礼包");
+        Assert.False(box.m_btBuy.interactable);
+        Assert.False(box.m_btGet.interactable);
+    }
+
+    [Fact]
+    public void TimeLimitedGiftIsOfferedUntilItsTimeRunsOut()
+    {
+        string save = Hub.Enter();
+        // What the end-of-level offer posts when the player dismisses it (EndBuyPop.OnclickClose).
+        BaseAllSceneSingleton<MSGCenter>.GetInstance().RunListener("activeTimeLimitedGift", 5);
+        World.Do("wait 1");
+        Assert.True(BaseAllSceneSingleton<GiftMgr>.GetInstance().IsTimeLimitedGiftActived());
+        GiftBox box = OpenGiftFromShop("限时礼包");
+        Assert.StartsWith("00:29:", box.m_time.text);
+
+        // The player comes back after the gift's 1800 seconds.
+        DateTime started = DateTime.Now.AddSeconds(-1801);
+        Hub.Data.m_db.OpenDB();
+        Hub.Data.m_db.SQLUpdateInto("gift", new[] { "startTime" }, new[] { "\"" + started + "\"" }, "id", "5");
+        Hub.Data.m_db.CloseDB();
+        Hub.Enter(save);
+        World.Do("wait 1");
+        Assert.False(BaseAllSceneSingleton<GiftMgr>.GetInstance().IsTimeLimitedGiftActived());
+        Assert.Null(Hub.Data.m_dbGiftLib.GetDBById(5));
+        OpenShop("OnClickBtPlusDiamond");
+        Hub.Tab("ShopPanel", 1, 0);
+        Assert.DoesNotContain("限时礼包", Hub.Panel<ShopPanel>("shopPanel").m_gift.GetComponentsInChildren<GiftBar>().Select(b => b.m_txTitle.text));
+    }
+}
