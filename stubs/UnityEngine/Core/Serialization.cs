@@ -236,16 +236,27 @@ namespace UnityEngine
                 }
                 else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))
                 {
-                    if (value == null) f.SetValue(comp, Activator.CreateInstance(t));
+                    if (value == null) f.SetValue(comp, value = Activator.CreateInstance(t));
+                    // The entries a description made under the field's name: "field[0]", "field[1]"...
+                    Type elem = t.GetGenericArguments()[0];
+                    IList list = (IList)value;
+                    if (list.Count == 0 && typeof(Object).IsAssignableFrom(elem))
+                    {
+                        for (int i = 0; FindDescendant(comp.gameObject, f.Name + "[" + i + "]") != null; i++)
+                            list.Add(FindOrCreate(comp, f.Name + "[" + i + "]", elem, root, depth, stack, false));
+                    }
                 }
                 else if (t.IsArray)
                 {
                     Type elem = t.GetElementType();
                     if (value == null)
                     {
-                        f.SetValue(comp, Array.CreateInstance(elem, 0));
+                        // An array no initializer sized has the entries a description made: "field[0]", "field[1]"...
+                        int n = 0;
+                        while (typeof(Object).IsAssignableFrom(elem) && FindDescendant(comp.gameObject, f.Name + "[" + n + "]") != null) n++;
+                        f.SetValue(comp, value = Array.CreateInstance(elem, n));
                     }
-                    else if (typeof(Object).IsAssignableFrom(elem))
+                    if (typeof(Object).IsAssignableFrom(elem))
                     {
                         Array arr = (Array)value;
                         for (int i = 0; i < arr.Length; i++)
@@ -274,7 +285,8 @@ namespace UnityEngine
         {
             bool isGo = t == typeof(GameObject);
             bool isTransform = t == typeof(Transform) || t == typeof(RectTransform);
-            bool isComponent = typeof(Component).IsAssignableFrom(t) && !t.IsAbstract && !t.ContainsGenericParameters;
+            // An abstract type (a field of a base class) takes a child a description made with a derived component.
+            bool isComponent = typeof(Component).IsAssignableFrom(t) && !t.ContainsGenericParameters;
             if (!isGo && !isTransform && !isComponent) return null;
             if (isComponent && !isTransform && IsSingleton(t)) return null;
             GameObject found = FindDescendant(owner.gameObject, name);
@@ -297,7 +309,7 @@ namespace UnityEngine
             }
             if (found == null)
             {
-                if (isComponent && !isTransform && (depth >= MaxDepth || stack.Contains(t))) return null;
+                if (isComponent && !isTransform && (t.IsAbstract || depth >= MaxDepth || stack.Contains(t))) return null;
                 found = new GameObject(name, owner.gameObject._isAsset, owner.gameObject._building);
                 found._transform._parent = owner.transform;
                 owner.transform._children.Add(found._transform);
@@ -305,7 +317,7 @@ namespace UnityEngine
             if (isGo) return found;
             if (isTransform) return found._transform;
             Component existing = found.GetComponent(t);
-            if (existing != null) return existing;
+            if (existing != null || t.IsAbstract) return existing;
             Component added = found.AddComponent(t);
             if (IsGameComponent(t)) FillComponent(added, root, depth + 1, stack);
             return added;
