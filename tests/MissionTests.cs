@@ -1,0 +1,122 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>Jobs D01-D04: the mission panel, main and daily missions with their activity chests, progress counting.</summary>
+public class MissionTests
+{
+    /// <summary>
+    /// A won level battle, the way the battle's own win path reports it: the level map's click set the level, and
+    /// BattleManager.GameOverClear posts the LEVEL mission and calls PlayerData.UpdateCurPointId.
+    /// </summary>
+    static void WinLevel(int name)
+    {
+        Hub.Player.m_curClickPointName = name;
+        BaseAllSceneSingleton<MSGCenter>.GetInstance().RunListener("updateMissionDB", new MissionData(MissionType.LEVEL, 1));
+        Hub.Player.UpdateCurPointId();
+        World.Do("wait 1");
+    }
+
+    static MissionPanel OpenMissions()
+    {
+        World.Do("click Main OnClickBtMission");
+        World.Do("wait 2");
+        Assert.True(Hub.Showing("missionPanel"));
+        return Hub.Panel<MissionPanel>("missionPanel");
+    }
+
+    static void CloseRewardBox()
+    {
+        Assert.True(Hub.Showing("rewardBox"));
+        World.Do("click RewardBox OnClickBtSure");
+        World.Do("wait 1");
+    }
+
+    [Fact]
+    public void WinningLevelsAdvancesTheMainMissionWhichPaysOnceWhenClaimed()
+    {
+        Hub.Enter();
+        for (int level = 1; level <= 3; level++) WinLevel(level);
+        Assert.Equal(3, Hub.Mission(MissionTable.MAIN, 1).m_advance);
+        Assert.Equal(3, Hub.Mission(MissionTable.MAIN, 2).m_advance);
+
+        MissionPanel panel = OpenMissions();
+        Assert.True(panel.m_main.gameObject.activeSelf);
+        Assert.True(panel.m_mainMark.gameObject.activeSelf);
+        Assert.Equal("当前进度：3/3", panel.m_main.m_txRate.text);
+        Assert.True(panel.m_main.m_btReward.gameObject.activeSelf);
+        Assert.False(panel.m_main.m_btGo.gameObject.activeSelf);
+
+        int coins = Hub.Player.m_coin, material = Hub.Data.m_dbItemLib.GetInfoByItemId(200001).m_num;
+        Hub.Tap(panel.m_main.OnClickBtReward);
+        Assert.Equal(coins + 500, Hub.Player.m_coin);
+        Assert.Equal(material + 1, Hub.Data.m_dbItemLib.GetInfoByItemId(200001).m_num);
+        Assert.True(Hub.Mission(MissionTable.MAIN, 1).m_isGet);
+        CloseRewardBox();
+
+        // The claimed mission is gone from the panel: the next one is offered, not yet finished, with Go only.
+        panel = OpenMissions();
+        Assert.Equal("小有成就", panel.m_main.m_txName.text);
+        Assert.Equal("当前进度：3/6", panel.m_main.m_txRate.text);
+        Assert.False(panel.m_main.m_btReward.gameObject.activeSelf);
+        Assert.False(panel.m_mainMark.gameObject.activeSelf);
+        Assert.Equal(coins + 500, Hub.Player.m_coin);
+    }
+
+    static DayRewardBar DailyBar(string describe)
+    {
+        return Hub.Pick<DayRewardBar>(b => b.m_txDes.text == describe);
+    }
+
+    [Fact]
+    public void WinningAndBuyingCoinsAdvanceDailyMissionsWhoseActivityOpensAChest()
+    {
+        Hub.Enter();
+        Hub.Player.m_diamond = 20;
+        for (int level = 1; level <= 3; level++) WinLevel(level);
+        World.Do("click Main OnClickBtPlusGold");
+        World.Do("wait 2");
+        Hub.Tap(Hub.Pick<CoinBar>(b => b.tfNm.text == "x2000").OnClickBtBuy);
+        World.Do("click ShopPanel OnClickBtBack");
+        World.Do("wait 2");
+        Assert.Equal(3, Hub.Mission(MissionTable.DAY, 1).m_advance);
+        Assert.Equal(2000, Hub.Mission(MissionTable.DAY, 2).m_advance);
+
+        MissionPanel panel = OpenMissions();
+        Assert.True(panel.m_dayMark.gameObject.activeSelf);
+        Hub.Tab("MissionPanel", 0, 1);
+        // Claimable rows come first.
+        Assert.Equal(new[] { "通关3次关卡", "购买1次金币" }, panel.m_day.m_content.GetComponentsInChildren<DayRewardBar>().Take(2).Select(b => b.m_txDes.text));
+        int coins = Hub.Player.m_coin, material = Hub.Data.m_dbItemLib.GetInfoByItemId(200005).m_num;
+        Hub.Tap(DailyBar("通关3次关卡").OnClickBtReward);
+        CloseRewardBox();
+        panel = OpenMissions();
+        Hub.Tab("MissionPanel", 0, 1);
+        Hub.Tap(DailyBar("购买1次金币").OnClickBtReward);
+        CloseRewardBox();
+        Assert.Equal(coins + 500, Hub.Player.m_coin);
+        Assert.Equal(material + 1, Hub.Data.m_dbItemLib.GetInfoByItemId(200005).m_num);
+
+        panel = OpenMissions();
+        Hub.Tab("MissionPanel", 0, 1);
+        Assert.Equal("30", panel.m_day.m_txActivity.text);
+        DayRewardBar claimed = DailyBar("通关3次关卡");
+        Assert.False(claimed.m_btReward.gameObject.activeSelf);
+        Assert.True(claimed.m_imgMark.gameObject.activeSelf);
+        // The 30-point chest opens; the 60-point one only shows what it holds.
+        coins = Hub.Player.m_coin;
+        Hub.Tap(() => panel.m_day.OnClickBtReward(1));
+        Assert.Equal("奖励内容", Hub.Panel<RewardBox>("rewardBox").m_title.text);
+        CloseRewardBox();
+        Assert.Equal(coins, Hub.Player.m_coin);
+        panel = OpenMissions();
+        Hub.Tab("MissionPanel", 0, 1);
+        Hub.Tap(() => panel.m_day.OnClickBtReward(0));
+        CloseRewardBox();
+        Assert.Equal(coins + 500, Hub.Player.m_coin);
+        panel = OpenMissions();
+        Hub.Tab("MissionPanel", 0, 1);
+        Assert.False(panel.m_day.m_btReward[0].interactable);
+        Assert.True(panel.m_day.m_imgMark[0].gameObject.activeSelf);
+    }
+}
