@@ -29,4 +29,33 @@ public class SocialTests
         Assert.Equal("闯关数", panel.m_txContent[0].text);
         Assert.Equal("3", panel.m_txMyCount.text);
     }
+
+    static string PlotLine(string bar)
+    {
+        BasePlotBar plot = Hub.Panel<BasePlotBar>(bar);
+        return plot != null && plot.gameObject.activeInHierarchy ? plot.m_tfContent.text : null;
+    }
+
+    [Fact]
+    public void InviteStartOpensTheLevelSheetWhoseStartPlaysThePlotBeforeTheBattle()
+    {
+        Hub.Enter();
+        PointData first = Hub.Player.m_mapDataList[0].m_pointDataList[0];
+        // No code of the game opens the invite panel; this is the call an opener would make.
+        BaseAllSceneSingleton<UIMgr>.GetInstance().ShowPanel("invitePanel", BaseAllSceneSingleton<SceneMgr>.GetInstance().m_goCurScene.transform, first);
+        World.Do("wait 1");
+        Assert.Equal(10, Hub.Panel<InvitePanel>("invitePanel").GetComponentsInChildren<InviteBar>().Length);
+
+        World.Do("click InvitePanel OnClickBtStartGame");
+        World.Do("wait 1");
+        Assert.False(Hub.Showing("invitePanel"));
+        Assert.Equal("第1关", Hub.Panel<LevelInfoPanel>("levelInfoPanel").m_tfIntroduce.text);
+
+        World.Do("click LevelInfoPanel OnClickBtGameStart");
+        Assert.True(World.RunUntil(() => PlotLine("plotLeftBar") == "前面就是森林了。", 2));
+        Assert.Equal("Main", World.Scene);
+        Assert.True(World.RunUntil(() => PlotLine("plotRightBar") == "小心脚下的障碍！", 5));
+        Assert.True(World.RunUntil(() => PlotLine("plotLeftBar") == "出发吧！", 5));
+        Assert.True(World.RunUntil(() => World.Scene == "test", 10));
+    }
 }
