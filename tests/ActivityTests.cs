@@ -61,6 +61,13 @@ public class ActivityTests
         Assert.False(panel.m_tgMark[0].gameObject.activeSelf);
         Assert.False(BaseSingleSceneSingleton<Main>.GetInstance().m_goTipActivity.activeSelf);
         Assert.Equal(coins + 1000, Hub.Player.m_coin);
+
+        // The unfinished spending activity's Go leads to the shop's material tab.
+        Hub.Tab("ActivityPanel", 0, 1);
+        Hub.Tap(panel.m_content[1].GetComponentInChildren<ActivityBar>().OnClickBtGo);
+        World.Do("wait 1");
+        Assert.True(Hub.Showing("shopPanel"));
+        Assert.True(Hub.Panel<ShopPanel>("shopPanel").m_material.gameObject.activeSelf);
     }
 
     static void Redeem(string code)

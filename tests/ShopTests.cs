@@ -166,6 +166,25 @@ public class ShopTests
         Assert.False(Hub.Showing("fastBuyBox"));
     }
 
+    [Fact]
+    public void QuickBuyBoxSellsStaminaForDiamondsAndTellsTheWaitingPanel()
+    {
+        Hub.Enter();
+        Hub.Player.m_diamond = 15;
+        int power = Hub.Player.m_power;
+        bool told = false;
+        BaseAllSceneSingleton<MSGCenter>.GetInstance().Register("msgBuySuccessful", data => told = true);
+        // What the ready panel does when the stamina is short (FightReadyPanel, which retries on msgBuySuccessful).
+        FastBuyBox.Create("Prefab/shop/", ConfigMgr.GetInstance().m_configParse.libShopInfo.getBestPower(), "fastBuyBox");
+        World.Do("wait 1");
+        World.Do("click FastBuyBox OnClickBtBuy");
+        World.Do("wait 1");
+        Assert.Equal(power + 10, Hub.Player.m_power);
+        Assert.Equal(5, Hub.Player.m_diamond);
+        Assert.True(told);
+        Assert.False(Hub.Showing("fastBuyBox"));
+    }
+
     static void BuySixtyDiamonds()
     {
         OpenShop("OnClickBtPlusDiamond");
