@@ -63,7 +63,7 @@ public class GiftContent : MonoBehaviour
         GiftBar giftBar;
         if (limitedGiftDic.TryGetValue(id, out giftBar))
         {
-            Destroy(giftBar);
+            Destroy(giftBar.gameObject);
             limitedGiftDic.Remove(id);
         }
     }

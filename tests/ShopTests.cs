@@ -299,16 +299,42 @@ public class ShopTests
         Assert.False(box.m_btGet.interactable);
     }
 
-    [Fact]
-    public void TimeLimitedGiftIsOfferedUntilItsTimeRunsOut()
+    /// <summary>What the end-of-level offer posts when the player dismisses it (EndBuyPop.OnclickClose).</summary>
+    static void ActivateTimeLimitedGift()
     {
-        string save = Hub.Enter();
-        // What the end-of-level offer posts when the player dismisses it (EndBuyPop.OnclickClose).
         BaseAllSceneSingleton<MSGCenter>.GetInstance().RunListener("activeTimeLimitedGift", 5);
         World.Do("wait 1");
         Assert.True(BaseAllSceneSingleton<GiftMgr>.GetInstance().IsTimeLimitedGiftActived());
+    }
+
+    /// <summary>The gift titles the shop's gift tab shows.</summary>
+    static string[] ShopGifts()
+    {
+        return Hub.Panel<ShopPanel>("shopPanel").m_gift.GetComponentsInChildren<Text>().Where(t => t.name == "m_txTitle").Select(t => t.text).ToArray();
+    }
+
+    [Fact]
+    public void TimeLimitedGiftIsOfferedFirstWithItsCountdownAndLeavesTheListWhenBought()
+    {
+        Hub.Enter();
+        Billing.AnswerPaid = true;
+        ActivateTimeLimitedGift();
         GiftBox box = OpenGiftFromShop("限时礼包");
+        Assert.Equal("限时礼包", ShopGifts()[0]);
         Assert.StartsWith("00:29:", box.m_time.text);
+        Hub.Tap(box.OnClickBtBuy);
+        World.Do("wait 1");
+        Assert.Equal("5", Billing.LastPayId);
+        Assert.Equal(100, Hub.Player.m_diamond);
+        Assert.False(BaseAllSceneSingleton<GiftMgr>.GetInstance().IsTimeLimitedGiftActived());
+        Assert.DoesNotContain("限时礼包", ShopGifts());
+    }
+
+    [Fact]
+    public void TimeLimitedGiftDisappearsAfterItsTime()
+    {
+        string save = Hub.Enter();
+        ActivateTimeLimitedGift();
 
         // The player comes back after the gift's 1800 seconds.
         DateTime started = DateTime.Now.AddSeconds(-1801);
@@ -321,6 +347,6 @@ public class ShopTests
         Assert.Null(Hub.Data.m_dbGiftLib.GetDBById(5));
         OpenShop("OnClickBtPlusDiamond");
         Hub.Tab("ShopPanel", 1, 0);
-        Assert.DoesNotContain("限时礼包", Hub.Panel<ShopPanel>("shopPanel").m_gift.GetComponentsInChildren<GiftBar>().Select(b => b.m_txTitle.text));
+        Assert.DoesNotContain("限时礼包", ShopGifts());
     }
 }
