@@ -118,5 +118,11 @@ public class MissionTests
         Hub.Tab("MissionPanel", 0, 1);
         Assert.False(panel.m_day.m_btReward[0].interactable);
         Assert.True(panel.m_day.m_imgMark[0].gameObject.activeSelf);
+
+        // An unfinished row's Go leads where it is done: charging, to the shop's diamond tab.
+        Hub.Tap(DailyBar("充值1次").OnClickBtGo);
+        World.Do("wait 1");
+        Assert.False(Hub.Showing("missionPanel"));
+        Assert.True(Hub.Panel<ShopPanel>("shopPanel").m_diamond.gameObject.activeSelf);
     }
 }
