@@ -37,14 +37,13 @@ static class Hub
     }
 
     /// <summary>
-    /// A tap on tab toggle `to` of a panel: its toggle group turns `from` off and on `to`, and each toggle's
-    /// inspector-wired onValueChanged calls the panel's OnClickTag with its index.
+    /// A tap on tab toggle `to` of a panel: its toggle group turns `from` off, and each of the two toggles' onValueChanged
+    /// (wired in the inspector, so here called as the Player calls it) calls the panel's OnClickTag with its index.
     /// </summary>
     public static void Tab(string panel, int from, int to)
     {
-        World.Do("click m_tg[" + from + "]");
-        World.Do("click " + panel + " OnClickTag " + from);
         World.Do("click m_tg[" + to + "]");
+        World.Do("click " + panel + " OnClickTag " + from);
         World.Do("click " + panel + " OnClickTag " + to);
         World.Do("wait 1");
     }
