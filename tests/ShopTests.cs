@@ -13,12 +13,7 @@ static class Hub
     /// <summary>World.StartGame, then the popups a first entry of the day puts over the hub are closed.</summary>
     public static string Enter(string save = null)
     {
-        save = World.StartGame(save);
-        World.Do("click SignedWeeklyPanel OnClickBtSure");
-        World.Do("wait 1");
-        World.Do("click AnnouncementPanel OnClickBtClose");
-        World.Do("wait 1");
-        return save;
+        return StartWorld.Hub(save);
     }
 
     public static PlayerData Player
