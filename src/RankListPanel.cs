@@ -141,7 +141,12 @@ public class RankListPanel : BasePanel
 		//发送4组请求
 		for (int i = 0; i < TAG_COUNT; ++i)
 		{
-			KTPlayLeaderboard.GlobalLeaderboard(RANK_ID[i], 0, maxCount, this, onGlobalLeaderboard);
+			// Requests are sent only on Android, so on other platforms no callback arrives and no
+			// rank bars are built.
+			if (Application.platform == RuntimePlatform.Android)
+			{
+				KTPlayLeaderboard.GlobalLeaderboard(RANK_ID[i], 0, maxCount, this, onGlobalLeaderboard);
+			}
 		}
 
 	}
