@@ -13,6 +13,7 @@ namespace UnityEngine
         static readonly List<Coroutine> _coroutines = new List<Coroutine>();
         static readonly List<InvokeEntry> _invokes = new List<InvokeEntry>();
         static readonly Dictionary<string, Type[]> _sceneTable = new Dictionary<string, Type[]>();
+        static readonly Dictionary<string, string[]> _sceneObjects = new Dictionary<string, string[]>();
         static readonly List<string> _errors = new List<string>();
         static string _pendingScene;
         static AsyncOperation _pendingOperation;
@@ -37,6 +38,16 @@ namespace UnityEngine
         public static void RegisterScene(string sceneName, params Type[] rootClasses)
         {
             _sceneTable[sceneName] = rootClasses;
+        }
+
+        /// <summary>
+        /// Registers a scene with the other objects its scene file would hold: lines in the prefab description form
+        /// ("child/path: A B", under the scene's root object).
+        /// </summary>
+        public static void RegisterScene(string sceneName, Type[] rootClasses, string[] objects)
+        {
+            _sceneTable[sceneName] = rootClasses;
+            _sceneObjects[sceneName] = objects;
         }
 
         public static bool HasScene(string sceneName)
@@ -215,6 +226,7 @@ namespace UnityEngine
             {
                 GameObject root = new GameObject(sceneName, false, true);
                 foreach (Type t in classes) root.AddComponent(t);
+                if (_sceneObjects.TryGetValue(sceneName, out string[] objects)) Resources.Describe(root, objects, "Scene " + sceneName);
                 Placeholders.Fill(root);
                 Placeholders.Activate(root);
             }

@@ -165,6 +165,20 @@ namespace UnityEngine
         static GameObject BuildPrefab(string path, string[] lines)
         {
             GameObject root = new GameObject(Path.GetFileName(path), true, false);
+            Describe(root, lines, "Prefab " + path);
+            Placeholders.Fill(root);
+            return root;
+        }
+
+        /// <summary>
+        /// Applies description lines to an object being built (a prefab, or a scene's root). Besides class names, a line
+        /// may hold `inactive`, `tag=&lt;tag&gt;`, and `Class.member=value`, which sets a field or property of that
+        /// component of the line's object (numbers, true/false, enum names, vectors as x|y|z; for a reference, the path of a
+        /// child of the line's object or, starting with '/', of the root; for a list or array, paths with '|' between them), as the values a
+        /// prefab or scene file would hold.
+        /// </summary>
+        internal static void Describe(GameObject root, IEnumerable<string> lines, string what)
+        {
             foreach (string raw in lines)
             {
                 string line = raw;
@@ -187,13 +201,74 @@ namespace UnityEngine
                         target._activeSelf = false;
                         continue;
                     }
+                    int eq = name.IndexOf('=');
+                    if (eq >= 0)
+                    {
+                        SetValue(root, target, name.Substring(0, eq), name.Substring(eq + 1), what);
+                        continue;
+                    }
                     Type t = FindComponentType(name);
-                    if (t == null) throw new InvalidOperationException("Prefab " + path + ": no component class " + name);
+                    if (t == null) throw new InvalidOperationException(what + ": no component class " + name);
                     if (target.GetComponent(t) == null || t == typeof(Transform)) target.AddComponent(t);
                 }
             }
-            Placeholders.Fill(root);
-            return root;
+        }
+
+        static void SetValue(GameObject root, GameObject target, string key, string text, string what)
+        {
+            if (key == "tag")
+            {
+                target.tag = text;
+                return;
+            }
+            int dot = key.LastIndexOf('.');
+            Type t = dot > 0 ? FindComponentType(key.Substring(0, dot)) : null;
+            Component c = t == null ? null : target.GetComponent(t);
+            if (c == null) throw new InvalidOperationException(what + ": no component for " + key + " on " + target.name);
+            string member = key.Substring(dot + 1);
+            const System.Reflection.BindingFlags flags = System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
+            System.Reflection.FieldInfo f = c.GetType().GetField(member, flags);
+            System.Reflection.PropertyInfo p = f == null ? c.GetType().GetProperty(member, flags) : null;
+            if (f == null && p == null) throw new InvalidOperationException(what + ": no member " + key);
+            Type type = f != null ? f.FieldType : p.PropertyType;
+            object value;
+            Type elem = type.IsArray ? type.GetElementType() : type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>) ? type.GetGenericArguments()[0] : null;
+            if (typeof(Object).IsAssignableFrom(elem ?? type))
+            {
+                // References: child paths under the line's object ('/' first: from the root), '|' between the entries of a list.
+                Object[] found = text.Split('|').Select(part => Reference(part.StartsWith("/") ? MakePath(root, part) : MakePath(target, part), elem ?? type)).ToArray();
+                if (elem == null) value = found[0];
+                else if (type.IsArray)
+                {
+                    Array arr = Array.CreateInstance(elem, found.Length);
+                    Array.Copy(found, arr, found.Length);
+                    value = arr;
+                }
+                else
+                {
+                    System.Collections.IList list = (System.Collections.IList)Activator.CreateInstance(type);
+                    foreach (Object o in found) list.Add(o);
+                    value = list;
+                }
+                if (f != null) f.SetValue(c, value);
+                else p.SetValue(c, value);
+                return;
+            }
+            System.Globalization.CultureInfo inv = System.Globalization.CultureInfo.InvariantCulture;
+            float[] n = type == typeof(Vector2) || type == typeof(Vector3) ? text.Split('|').Select(x => float.Parse(x, inv)).ToArray() : null;
+            if (type == typeof(Vector2)) value = new Vector2(n[0], n[1]);
+            else if (type == typeof(Vector3)) value = new Vector3(n[0], n[1], n.Length > 2 ? n[2] : 0f);
+            else if (type.IsEnum) value = Enum.Parse(type, text);
+            else value = Convert.ChangeType(text, type, inv);
+            if (f != null) f.SetValue(c, value);
+            else p.SetValue(c, value);
+        }
+
+        static Object Reference(GameObject go, Type t)
+        {
+            if (t == typeof(GameObject)) return go;
+            if (t == typeof(Transform) || t == typeof(RectTransform)) return go.transform;
+            return go.GetComponent(t) ?? go.AddComponent(t);
         }
 
         static GameObject MakePath(GameObject root, string childPath)
@@ -213,7 +288,7 @@ namespace UnityEngine
                 }
                 if (next == null)
                 {
-                    GameObject made = new GameObject(part, true, false);
+                    GameObject made = new GameObject(part, root._isAsset, root._building);
                     made._transform._parent = at._transform;
                     at._transform._children.Add(made._transform);
                     next = made._transform;
