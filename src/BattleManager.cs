@@ -117,6 +117,9 @@ public class BattleManager : MonoBehaviour
         mapRoot = MapRoot.Instance;
         mapRoot.managerGame = this.transform;
         mapRoot.obstacles = obstacles;
+        MapDataParser.Instance.Reset();
+        MapDataParser.Instance.maps.Add(mapRoot.LevelMapId);
+        MapDataParser.Instance.LoadXML();
 
         poolRoot.InitGamePools();
 
@@ -813,6 +816,7 @@ public class BattleManager : MonoBehaviour
 
         if (!poolInit)
         {
+            if (!mapRoot.Inited) return;
             poolInit = true;
             mapRoot.ResetBaseXY();
             CreateMap(null);

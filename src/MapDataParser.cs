@@ -575,9 +575,8 @@ public class MapDataParser : MonoBehaviour
                     }
                 }
             }
-            // Each group is registered under its id by both calls.
             MapRoot.Instance.AddGroupById(g.Id, g);
-            MapRoot.Instance.AddGroupByLevel(g.Id, g);
+            MapRoot.Instance.AddGroupByLevel(g.Level, g);
             
         }
         // Reached only if no exception was thrown; a parse error leaves this false and the loading

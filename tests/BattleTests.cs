@@ -1,0 +1,129 @@
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>The battle (scene "test", issue 13): jobs E01-E16 from the start, then the rules they rest on.</summary>
+public class BattleTests
+{
+    static PlayerData Player => PlayerData.GetInstance();
+    static BattleData Run => BattleData.GetInstance();
+
+    /// <summary>
+    /// From the start into a battle the way the ready panel sends the player: the fighting hero chosen, the level
+    /// clicked, the mode set, then LoadScene("test"); returns once the hero stands in the built map.
+    /// </summary>
+    static void EnterBattle(BattleModel model, int level = 1, int weapon = 0)
+    {
+        World.StartGame();
+        Player.m_curFightingHeroId = ConfigMgr.GetInstance().m_configParse.libHeroInfo.GetDefaultUnlockHeroInfo().m_id;
+        if (weapon != 0) Wear(weapon);
+        Enter(model, level);
+    }
+
+    /// <summary>The fighting hero wears a new weapon of that id, as the ready panel's quick equip does.</summary>
+    static void Wear(int weapon)
+    {
+        DataMgr data = DataMgr.GetInstance();
+        data.m_db.OpenDB();
+        DBSingleHero hero = data.m_dbHeroLib.GetInfoByHeroId(Player.m_curFightingHeroId);
+        data.m_dbWeaponLib.AddSingleInfo(weapon, 1, 1, 0);
+        hero.m_wearWeaponId = data.m_dbWeaponLib.GetLaseInfo().m_id;
+        data.m_db.CloseDB();
+    }
+
+    static void Enter(BattleModel model, int level)
+    {
+        Player.m_curClickPointName = level;
+        Player.m_curBattleModel = model;
+        SceneMgr.GetInstance().LoadScene("test", true);
+        Assert.True(World.RunUntil(() => World.Scene == "test" && Run.hero != null && Run.hero.AnyHeroAble() && MapRoot.Instance.Inited, 10),
+            "the battle never started");
+        World.Do("wait 0.2");
+    }
+
+    static Transform Hero => Run.hero.GetHero();
+
+    /// <summary>An object of the battle scene by name, active or not; loose objects (map pieces) when active.</summary>
+    static GameObject Find(string name)
+    {
+        GameObject scene = SceneMgr.GetInstance().m_goCurScene;
+        Transform found = scene == null ? null : scene.GetComponentsInChildren<Transform>(true).FirstOrDefault(t => t.name == name);
+        return found != null ? found.gameObject
+            : Object.FindObjectsOfType<Transform>().Select(t => t.gameObject).FirstOrDefault(g => g.name == name);
+    }
+
+    static string Text(string name) => Find(name).GetComponent<Text>().text;
+
+    static int Hearts => Enumerable.Range(1, 5).Count(i => Find("h" + i).activeSelf);
+
+    [Fact]
+    public void E01_StartUpBuildsTheHeroTheHudAndTheParsedMap()
+    {
+        EnterBattle(BattleModel.BATTLE_LEVEL);
+        Assert.Equal(101, MapRoot.Instance.LevelMapId);
+        Assert.Equal("hero01", Run.heroName);
+        Assert.Equal(3, Hearts);
+        Assert.NotNull(Find("end(Clone)"));
+        Assert.NotNull(Find("fix(Clone)"));
+        Assert.True(Find("RunnerProgress").activeInHierarchy);
+        Assert.False(Find("FeverProgress").activeSelf);
+    }
+
+    [Fact]
+    public void E02_TheHeroClimbsAndATapJumpsToTheOtherWall()
+    {
+        EnterBattle(BattleModel.BATTLE_LEVEL);
+        World.Do("wait 0.6");
+        float y = Hero.position.y;
+        Assert.True(Hero.position.x > 3f);
+        World.Do("touch 300 600");
+        World.Do("wait 0.5");
+        Assert.True(Hero.position.x < -3f, "the tap did not take the hero to the left wall");
+        Assert.True(Hero.position.y > y + 1f);
+        Assert.True(Run.meter > 0);
+        Assert.True(int.Parse(Text("Meter")) > 10);
+        Assert.True(Camera.main.transform.position.y > 0);
+    }
+
+    [Fact]
+    public void E03_FruitAndCoinsOnTheWayRaiseScoreCoinsAndEnergy()
+    {
+        EnterBattle(BattleModel.BATTLE_LEVEL, 1, 300002);
+        Assert.True(World.RunUntil(() => Run.fruitScore >= 100 && Run.coin >= 30, 3), "the fruits and coins were not all taken");
+        Assert.Equal(30, Run.coin);                      // a silver coin of 10, a gold one worth twice that
+        World.Do("wait 1");
+        Assert.Equal("30", Text("Coin"));
+        Assert.True(int.Parse(Text("Score")) >= 100 + (int)Run.distanceScore - 10);
+        Assert.Equal(100, Run.energy);                   // two energy orbs of 50 reached the skill button
+        Assert.Equal(1f, Find("EnergyProgress").GetComponent<Image>().fillAmount);
+    }
+
+    [Fact]
+    public void E04_AnObstacleOnTheOtherWallCostsAHeart()
+    {
+        EnterBattle(BattleModel.BATTLE_LEVEL);
+        World.Do("wait 0.6");
+        World.Do("touch 300 600");
+        Assert.Equal(3, Hearts);
+        Assert.True(World.RunUntil(() => Hearts == 2, 3), "the obstacle never hurt the hero");
+        Assert.False(Hero.GetComponent<HeroLife>().IsDie);
+        Assert.Equal(0, Run.obstacleScore);              // a hurt hero does not break it
+    }
+
+    [Fact]
+    public void E06_FullEnergyFiresTheWeaponSkill()
+    {
+        EnterBattle(BattleModel.BATTLE_LEVEL, 1, 300002);
+        Assert.True(World.RunUntil(() => Run.IsEnergyFull(), 4));
+        World.Do("wait 0.5");
+        Assert.True(Find("skillTool").activeSelf);
+        World.Do("click SkillButton HeroSkill");
+        HeroMove move = Hero.GetComponent<HeroMove>();
+        Assert.True(move.IsShield);                       // the ice gloves' skill: a shield
+        Assert.True(Run.IsOnEnergySKill);
+        Assert.NotNull(Hero.GetComponentInChildren<Shield>());
+        World.Do("wait 0.5");
+        Assert.InRange(Run.energy, 50, 99);               // the bar drains over the skill's 5 s
+    }
+}
