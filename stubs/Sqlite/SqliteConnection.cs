@@ -50,7 +50,13 @@ namespace Mono.Data.Sqlite
         public string Database { get { return _inner.Database; } }
         public ConnectionState State { get { return _inner.State; } }
 
-        public void Open() { _inner.Open(); }
+        public void Open()
+        {
+            _inner.Open();
+            // Mono's SQLite reads a double-quoted word that names no column as a string, as SQLite long did; the
+            // packaged SQLite is built without that, so it is turned back on for each connection.
+            SQLitePCL.raw.sqlite3_db_config(_inner.Handle, SQLitePCL.raw.SQLITE_DBCONFIG_DQS_DML, 1, out int _);
+        }
         public void Close() { _inner.Close(); }
         public void Dispose() { _inner.Dispose(); }
         public void ChangeDatabase(string databaseName) { _inner.ChangeDatabase(databaseName); }
