@@ -126,4 +126,67 @@ public class BattleTests
         World.Do("wait 0.5");
         Assert.InRange(Run.energy, 50, 99);               // the bar drains over the skill's 5 s
     }
+
+    [Fact]
+    public void E15_TheLevelsEndScoresTheRunAndLeadsThroughTheRewardsToTheWinScene()
+    {
+        EnterBattle(BattleModel.BATTLE_LEVEL);
+        int coins = Player.m_coin;
+        Assert.True(World.RunUntil(() => Run.GameOver, 5), "the hero never reached the end");
+        Assert.Equal(100, (int)Run.meter);               // the end line at the level's 100 m
+        Assert.True(World.RunUntil(() => Find("singleReward").activeSelf, 3), "no coin reward after the win effect");
+        Assert.Equal("X 100", Find("singleReward").GetComponent<SingleReward>().numTxt.text);
+        World.Do("click SingleReward OnclickBtn");
+        bool giftOffered = false;
+        // Then a card group, the level's gift pack or nothing, drawn by the map's weights.
+        Assert.True(World.RunUntil(() =>
+        {
+            if (World.Scene == "Win") return true;
+            if (Find("singleReward3").activeSelf)
+            {
+                giftOffered = true;
+                World.Do("click EndBuyPop OnclickClose");
+            }
+            else if (Find("cardGroup").activeSelf) World.Do("click CardGroupPanel OnClickCard 0");
+            return false;
+        }, 8), "the rewards never led to the Win scene");
+        DBSinglePoint point = DataMgr.GetInstance().m_dbPointLib.GetInfoByPointName(1);
+        Assert.Equal(Run.GetTotalScoreWithRatio(), (int)point.m_curScore);
+        Assert.True(Player.m_coin >= coins + 200);       // the level's coins, at the win and on the reward's button
+        if (giftOffered)                                 // closing the time-limited pack starts its offer
+            Assert.Contains(DataMgr.GetInstance().m_dbGiftLib.m_infoList, g => g.m_id == 5);
+    }
+
+    [Fact]
+    public void E09_FeverInAnEndlessRunFliesTheHeroOnAfterItsMeters()
+    {
+        EnterBattle(BattleModel.BATTLE_ENDLESS);
+        Assert.True(Find("FeverProgress").activeSelf);
+        Assert.False(Find("RunnerProgress").activeSelf);
+        World.Do("wait 5");
+        Assert.InRange(int.Parse(Text("ProgressNum").Split('/')[0]), 200, 250);   // about 45 m a second
+        Assert.EndsWith("/500m", Text("ProgressNum"));
+        Assert.True(World.RunUntil(() => MapRoot.Instance.FeverOut, 10), "no fever after 500 m");
+        Assert.True(Hero.GetComponent<HeroMove>().IsRush);    // the fever flight
+        Assert.True(Run.NoOption);                             // no jumps during it
+        World.Do("wait 0.5");
+        Assert.Equal("0/500m", Text("ProgressNum"));
+        float y = Hero.position.y;
+        Assert.True(World.RunUntil(() => !MapRoot.Instance.FeverOut && !Run.NoOption, 5), "the fever flight never ended");
+        Assert.True(Hero.position.y > y + 13f);
+        Assert.False(Hero.GetComponent<HeroLife>().IsDie);
+    }
+
+    [Fact]
+    public void E11_ALimitedRunEndsWhenItsTimeRunsOut()
+    {
+        EnterBattle(BattleModel.BATTLE_LIMIT);
+        Assert.False(Find("RunnerProgress").activeSelf);
+        World.Do("wait 1");
+        Assert.Equal("0:" + (int)Run.lastTime, Find("time(Clone)").transform.Find("txt").GetComponent<Text>().text);
+        Assert.InRange(Run.lastTime, 55f, 60f);
+        Assert.True(World.RunUntil(() => World.Scene == "EndLimite", 80), "the time ran out but the run went on");
+        Assert.Equal(Run.GetTotalScore(), Player.m_battleLimitCurScore);
+        Assert.True(Run.meter > 1000);
+    }
 }
