@@ -24,7 +24,7 @@ public static class SceneTable
             // The battle scene's other objects: the event system and the tap reader, the camera with its
             // fog/hurt masks and the screen-fixed move layer, the hero root, the sprites obstacles copy, and the HUD.
             "eventSystem: UnityEngine.EventSystems.EventSystem", "touch: TouchManager",
-            "Main Camera: Camera CameraCtrl Transform.localPosition=0|0|-10",
+            "Main Camera: Camera CameraCtrl CameraCtrl.Offset=400 Transform.localPosition=0|0|-10",
             "Main Camera/nightbig: SpriteRenderer inactive", "Main Camera/nightsmall: SpriteRenderer inactive",
             "Main Camera/hurteff: SpriteRenderer inactive", "Main Camera/moveLayer/SkillPos:",
             "hero: Hero AudioSource Rigidbody2D", "hero/speedUp: MeshRenderer", "hero/slowDown: MeshRenderer",

@@ -4,8 +4,21 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>The battle (scene "test", issue 13): jobs E01-E16 from the start, then the rules they rest on.</summary>
-public class BattleTests
+public class BattleTests : System.IDisposable
 {
+    public BattleTests() { FreshTimeScale(); }
+
+    /// <summary>A world that ends mid-pause or mid-slow-motion leaves GameState's static time-scale stack behind.</summary>
+    public void Dispose() { FreshTimeScale(); }
+
+    /// <summary>GameState as a new process has it: no instance, an empty time-scale stack.</summary>
+    static void FreshTimeScale()
+    {
+        var flags = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static;
+        typeof(GameState).GetField("_instance", flags).SetValue(null, null);
+        ((System.Collections.Generic.List<float>)typeof(GameState).GetField("TimeScaleStack", flags).GetValue(null)).Clear();
+    }
+
     static PlayerData Player => PlayerData.GetInstance();
     static BattleData Run => BattleData.GetInstance();
 
