@@ -165,14 +165,53 @@ namespace UnityEngine
                 }
             }
             HashSet<(Collider2D, Collider2D)> now = new HashSet<(Collider2D, Collider2D)>();
-            for (int i = 0; i < colliders.Count; i++)
+            // Only pairs whose heights overlap can touch: sweep the colliders sorted by their lowest point, then test the
+            // pairs found in the order of the collider list, as a test of every pair would.
+            int n = colliders.Count;
+            float[] low = new float[n], high = new float[n], radius = new float[n];
+            Vector2[] center = new Vector2[n], half = new Vector2[n];
+            for (int i = 0; i < n; i++)
             {
-                for (int j = i + 1; j < colliders.Count; j++)
+                center[i] = colliders[i].WorldCenter;
+                if (colliders[i] is CircleCollider2D circle) radius[i] = circle.WorldRadius;
+                else half[i] = ((BoxCollider2D)colliders[i]).WorldHalfSize;
+                float extent = colliders[i] is CircleCollider2D ? radius[i] : half[i].y;
+                low[i] = center[i].y - extent;
+                high[i] = center[i].y + extent;
+            }
+            // The same tests as Overlaps, on the shapes worked out once a step.
+            bool Touch(int i, int j)
+            {
+                bool ci = colliders[i] is CircleCollider2D, cj = colliders[j] is CircleCollider2D;
+                if (ci && cj) return (center[i] - center[j]).sqrMagnitude <= (radius[i] + radius[j]) * (radius[i] + radius[j]);
+                if (ci || cj)
+                {
+                    int c = ci ? i : j, b = ci ? j : i;
+                    float dx = Mathf.Max(Mathf.Abs(center[c].x - center[b].x) - half[b].x, 0f);
+                    float dy = Mathf.Max(Mathf.Abs(center[c].y - center[b].y) - half[b].y, 0f);
+                    return dx * dx + dy * dy <= radius[c] * radius[c];
+                }
+                return Mathf.Abs(center[i].x - center[j].x) <= half[i].x + half[j].x && Mathf.Abs(center[i].y - center[j].y) <= half[i].y + half[j].y;
+            }
+            int[] byLow = new int[colliders.Count];
+            for (int i = 0; i < byLow.Length; i++) byLow[i] = i;
+            System.Array.Sort(byLow, (x, y) => low[x].CompareTo(low[y]));
+            List<(int, int)> candidates = new List<(int, int)>();
+            for (int k = 0; k < byLow.Length; k++)
+            {
+                for (int m = k + 1; m < byLow.Length && low[byLow[m]] <= high[byLow[k]]; m++)
+                {
+                    candidates.Add(byLow[k] < byLow[m] ? (byLow[k], byLow[m]) : (byLow[m], byLow[k]));
+                }
+            }
+            candidates.Sort();
+            foreach ((int i, int j) in candidates)
+            {
                 {
                     Collider2D a = colliders[i], b = colliders[j];
                     if (!a.isTrigger && !b.isTrigger) continue;
                     if (ReferenceEquals(a.gameObject, b.gameObject)) continue;
-                    if (!a.Overlaps(b)) continue;
+                    if (!Touch(i, j)) continue;
                     var pair = a.GetInstanceID() < b.GetInstanceID() ? (a, b) : (b, a);
                     now.Add(pair);
                 }
@@ -196,11 +235,21 @@ namespace UnityEngine
             }
         }
 
+        static readonly Dictionary<System.Type, bool> _listens = new Dictionary<System.Type, bool>();
+
         static void Send(Collider2D to, Collider2D other, string message)
         {
             foreach (Component c in to.gameObject._components.ToArray())
             {
-                if (c is MonoBehaviour && !c._destroyed) Messages.CallWithArgument(c, message, other);
+                if (!(c is MonoBehaviour) || c._destroyed) continue;
+                // Most components take none of the trigger messages; that is looked up once a type.
+                if (!_listens.TryGetValue(c.GetType(), out bool listens))
+                {
+                    listens = Messages.FindMethod(c.GetType(), "OnTriggerEnter2D", -1) != null || Messages.FindMethod(c.GetType(), "OnTriggerStay2D", -1) != null
+                        || Messages.FindMethod(c.GetType(), "OnTriggerExit2D", -1) != null;
+                    _listens[c.GetType()] = listens;
+                }
+                if (listens) Messages.CallWithArgument(c, message, other);
             }
         }
     }
