@@ -202,4 +202,102 @@ public class BattleTests : System.IDisposable
         Assert.Equal(Run.GetTotalScore(), Player.m_battleLimitCurScore);
         Assert.True(Run.meter > 1000);
     }
+
+    [Fact]
+    public void E13_PauseStopsTheRunTheCountdownResumesItAndQuitLeavesForMain()
+    {
+        EnterBattle(BattleModel.BATTLE_ENDLESS);
+        World.Do("click BattleManager PauseGameWithoutParam");
+        Assert.True(Find("PauseLayer").activeSelf);
+        float y = Hero.position.y;
+        World.Do("wait 1");
+        Assert.Equal(y, Hero.position.y);
+        World.Do("touch 300 600");                        // no jumps while paused
+        Assert.True(Hero.position.x > 3f);
+        World.Do("click BattleUITxt ShowCountDown");
+        Assert.False(Find("PauseLayer").activeSelf);
+        Assert.Equal("3", Find("CounterLayer").GetComponent<CountDown>().txt.text);
+        World.Do("wait 1.5");
+        Assert.Equal("2", Find("CounterLayer").GetComponent<CountDown>().txt.text);
+        Assert.Equal(y, Hero.position.y);                 // the count runs on unscaled time
+        World.Do("wait 2");
+        Assert.False(Find("CounterLayer").activeSelf);
+        Assert.True(Hero.position.y > y + 2f);
+        World.Do("click BattleManager PauseGameWithoutParam");
+        World.Do("click BattleManager GameOver");
+        Assert.True(World.RunUntil(() => World.Scene == "Main", 5));
+        Assert.Equal(1f, Time.timeScale);
+    }
+
+    /// <summary>Jumps to the left wall whenever the hero runs on the right one, until the left wall's obstacles fell it.</summary>
+    static void DieOnTheLeftWall()
+    {
+        Assert.True(World.RunUntil(() =>
+        {
+            if (Hero.GetComponent<HeroMove>().curHeroState == HeroState.RunRight && !Run.NoOption) World.Do("touch 300 600");
+            return Hero.GetComponent<HeroLife>().IsDie;
+        }, 40), "the hero never fell");
+    }
+
+    [Fact]
+    public void E14_AFallenHeroIsOfferedARevivePaidRevivesAnswerUnpaidAndTheEndlessRunEndsWithItsDistance()
+    {
+        EnterBattle(BattleModel.BATTLE_ENDLESS);
+        World.Do("wait 0.6");
+        DieOnTheLeftWall();
+        Assert.Equal(0, Hearts);
+        Assert.True(World.RunUntil(() => Find("ReviveLayer").activeSelf, 1));
+        World.Do("wait 0.1");
+        Assert.True(Find("btnRevive1").activeSelf);       // no stored revives: the paid one
+        Assert.False(Find("btnRevive2").activeSelf);
+        World.Do("click RevivePanel OnClickRevive");
+        World.Do("wait 0.5");
+        Assert.Equal("15", Billing.LastPayId);            // the first-revive offer
+        Assert.Equal(1f, Time.timeScale);                 // unpaid: the game goes on counting down
+        Assert.True(Hero.GetComponent<HeroLife>().IsDie);
+        int meter = (int)Run.meter;
+        Assert.True(World.RunUntil(() => World.Scene == "EndEndless", 6), "the unused revive never ended the run");
+        Assert.Equal(meter, (int)Player.m_bestDisEndless);
+    }
+
+    /// <summary>Falls on the left wall, waits for the revive panel, takes the revive given by that click and its countdown.</summary>
+    static void DieAndRevive(string click)
+    {
+        DieOnTheLeftWall();
+        Assert.True(World.RunUntil(() => Find("ReviveLayer").activeSelf, 1), "no revive offered");
+        World.Do("wait 0.1");
+        World.Do(click);
+        World.Do("wait 0.2");
+        Assert.True(Find("CounterLayer").activeSelf);
+        Assert.True(World.RunUntil(() => !Hero.GetComponent<HeroLife>().IsDie, 4), "the countdown never revived the hero");
+        World.Do("wait 1");
+        Assert.Equal(3, Hearts);
+    }
+
+    [Fact]
+    public void RevivesSpendStoredOnesOrPayAndTheSixthFallEndsTheRun()
+    {
+        World.StartGame();
+        Player.m_curFightingHeroId = ConfigMgr.GetInstance().m_configParse.libHeroInfo.GetDefaultUnlockHeroInfo().m_id;
+        Player.m_reviveTimes = 1;
+        Enter(BattleModel.BATTLE_ENDLESS, 1);
+        World.Do("wait 0.6");
+        DieAndRevive("click RevivePanel OnClickReviveWithChance");     // 1: the stored revive
+        Assert.Equal(0, Player.m_reviveTimes);
+        Billing.AnswerPaid = true;
+        int diamonds = Player.m_diamond;
+        DieAndRevive("click RevivePanel OnClickRevive");                // 2: the first paid revive, with 100 diamonds
+        Assert.Equal("15", Billing.LastPayId);
+        Assert.Equal(diamonds + 100, Player.m_diamond);
+        DieAndRevive("click RevivePanel OnClickRevive");                // 3: after it, the normal one
+        Assert.Equal("13", Billing.LastPayId);
+        DieAndRevive("click RevivePanel OnClickRevive10");              // 4: the pack of ten stores four more
+        Assert.Equal("14", Billing.LastPayId);
+        Assert.Equal(4, Player.m_reviveTimes);
+        DieAndRevive("click RevivePanel OnClickReviveWithChance");     // 5
+        Assert.Equal(3, Player.m_reviveTimes);
+        Assert.Equal(1f, Time.timeScale);
+        DieOnTheLeftWall();                                             // 6: no more revives in this run
+        Assert.True(World.RunUntil(() => World.Scene == "EndEndless", 2), "a sixth revive was offered");
+    }
 }
