@@ -96,7 +96,16 @@ public class BattleTests : System.IDisposable
         Assert.True(Hero.position.y > y + 1f);
         Assert.True(Run.meter > 0);
         Assert.True(int.Parse(Text("Meter")) > 10);
-        Assert.True(Camera.main.transform.position.y > 0);
+        Assert.True(Camera.main.transform.position.y > Hero.position.y);   // the camera follows, the hero low on the screen
+        World.Do("touch 300 600");                                          // the hero's jump level allows one more jump in the air
+        World.Do("wait 0.1");
+        Assert.Equal(HeroState.Jump1, Hero.GetComponent<HeroMove>().curHeroState);
+        World.Do("touch 300 600");
+        Assert.Equal(HeroState.Jump2, Hero.GetComponent<HeroMove>().curHeroState);
+        World.Do("touch 300 600");                                          // but no third
+        Assert.Equal(HeroState.Jump2, Hero.GetComponent<HeroMove>().curHeroState);
+        World.Do("wait 0.5");
+        Assert.True(Hero.position.x < -3f);
     }
 
     [Fact]
@@ -299,5 +308,115 @@ public class BattleTests : System.IDisposable
         Assert.Equal(1f, Time.timeScale);
         DieOnTheLeftWall();                                             // 6: no more revives in this run
         Assert.True(World.RunUntil(() => World.Scene == "EndEndless", 2), "a sixth revive was offered");
+    }
+
+    [Fact]
+    public void E05_AnElementZoneSlowsTimeShowsItsEffectAndWordUntilItsEnd()
+    {
+        EnterBattle(BattleModel.BATTLE_LEVEL, 3);                       // level 3: map 102, a fire zone
+        Assert.Equal(102, MapRoot.Instance.LevelMapId);
+        Assert.True(World.RunUntil(() => Time.timeScale == 0.2f, 2), "the zone never slowed time");
+        World.Do("wait 0.5");
+        Assert.NotNull(Find("fire(Clone)"));                             // the banner and the burst
+        Assert.NotNull(Find("eff_fire(Clone)"));
+        Assert.True(World.RunUntil(() => Find("elementword").activeSelf, 2));
+        Assert.Equal(1f, Time.timeScale);
+        Assert.True(World.RunUntil(() => !Find("elementword").activeSelf, 3), "the zone's end never came");
+        World.Do("wait 0.1");
+        Assert.Null(Find("fire(Clone)"));
+    }
+
+    /// <summary>Tools in the bag, as the ready panel's purchases leave them.</summary>
+    static void Buy(params int[] tools)
+    {
+        DataMgr data = DataMgr.GetInstance();
+        data.m_db.OpenDB();
+        foreach (int tool in tools) data.m_dbToolLib.UpdateToolNum(tool, 1);
+        data.m_db.CloseDB();
+    }
+
+    [Fact]
+    public void E07_TheHerosPassivesAndTheToolsBoughtStartTheRun()
+    {
+        World.StartGame();
+        Player.m_curFightingHeroId = ConfigMgr.GetInstance().m_configParse.libHeroInfo.GetDefaultUnlockHeroInfo().m_id;
+        Buy(500002, 500004, 500006);                                    // shield, rush, +20% gold
+        Enter(BattleModel.BATTLE_LEVEL, 1);
+        Assert.Equal(35, Run.GetCoinRatio());                            // the hero's +10% and level bonus +5%, the tool's +20%
+        World.Do("wait 1");
+        Assert.True(Hero.GetComponent<HeroMove>().IsShield);             // the shield tool at the start
+        Assert.Equal("35%", Find("heroInfo(Clone)").GetComponent<HeroShortInfo>().coin.text);
+        Assert.True(Find("RushBtn").activeSelf);                         // the rush tool waits for its button
+        World.Do("click RushButton OnClick");
+        Assert.True(Hero.GetComponent<HeroMove>().IsRush);
+        Assert.Equal(500004, Run.rushToolId);
+        Assert.True(World.RunUntil(() => Run.GameOver, 3));
+        Assert.True(World.RunUntil(() => !Hero.GetComponent<HeroMove>().IsRush, 4));
+        World.Do("wait 2");
+        World.Do("click SingleReward OnclickBtn");                       // the run ends: the rush tool is spent
+        Assert.True(World.RunUntil(() =>
+        {
+            if (World.Scene == "Win") return true;
+            if (Find("singleReward3").activeSelf) World.Do("click EndBuyPop OnclickClose");
+            else if (Find("cardGroup").activeSelf) World.Do("click CardGroupPanel OnClickCard 0");
+            return false;
+        }, 8));
+        Assert.Equal(0, DataMgr.GetInstance().m_dbToolLib.GetInfoByToolId(500004).m_num);
+    }
+
+    [Fact]
+    public void E08_ShieldAndRushBoughtWithDiamondsMidRun()
+    {
+        World.StartGame();
+        Player.m_curFightingHeroId = ConfigMgr.GetInstance().m_configParse.libHeroInfo.GetDefaultUnlockHeroInfo().m_id;
+        Player.m_diamond = 20;
+        Enter(BattleModel.BATTLE_ENDLESS, 1);
+        World.Do("wait 1");
+        World.Do("click BattleUITxt OnClickShield");
+        Assert.Equal(15, Player.m_diamond);
+        Assert.True(Hero.GetComponent<HeroMove>().IsShield);
+        float speed = Hero.GetComponent<HeroMove>().GetRealSpeed();
+        World.Do("click BattleUITxt OnClickRush");
+        Assert.Equal(5, Player.m_diamond);
+        Assert.True(Hero.GetComponent<HeroMove>().IsRush);
+        Assert.True(Hero.GetComponent<HeroMove>().GetRealSpeed() > 2 * speed);
+        World.Do("wait 0.5");
+        Assert.True(Find("rushBar").activeSelf);
+        Assert.InRange(Find("RushProgress").GetComponent<Image>().fillAmount, 0.5f, 0.95f);
+        World.Do("click BattleUITxt OnClickRush");                       // refused during a rush
+        Assert.Equal(5, Player.m_diamond);
+        World.Do("click BattleUITxt OnClickShield");
+        Assert.Equal(0, Player.m_diamond);
+        World.Do("click BattleUITxt OnClickShield");                     // too few diamonds: the quick buy, for a shield
+        Assert.Equal(0, Player.m_diamond);
+        Assert.Equal("shield", Run.preTool);
+        Assert.Equal(20, Player.m_costDiamondInBattle);
+    }
+
+    [Fact]
+    public void E12_TrialPickupsSwapTheHeroOrTheWeaponForTheRun()
+    {
+        World.StartGame();
+        Player.m_curFightingHeroId = ConfigMgr.GetInstance().m_configParse.libHeroInfo.GetDefaultUnlockHeroInfo().m_id;
+        // Level 6 lends hero 100004, as the ready panel sets it up for a level with a restricted hero.
+        Player.m_useTempHero = true;
+        Player.m_isCacheTempHero = true;
+        Player.m_FightHeroData = new FightHeroData(100004, 1, -1, -1);
+        Enter(BattleModel.BATTLE_LEVEL, 6);
+        Assert.Equal("hero01", Run.heroName);                            // the run starts with the player's hero
+        Assert.True(World.RunUntil(() => Find("tryhero(Clone)") != null, 2), "no hero trial offered");
+        Assert.Equal(0f, Time.timeScale);
+        World.Do("click TryHero OnTryClick");
+        Assert.Equal("hero04", Run.heroName);
+        Assert.Equal(1f, Time.timeScale);
+        Assert.Equal(4, Hearts);                                         // the trial hero's hearts
+
+        Enter(BattleModel.BATTLE_LEVEL, 8);                              // level 8 lends weapon 300008
+        Assert.False(Run.HasSkill);
+        Assert.True(World.RunUntil(() => Find("tryweapon(Clone)") != null, 2), "no weapon trial offered");
+        World.Do("click TryWeapon OnTryClick");
+        Assert.True(Run.HasSkill);
+        Assert.Contains(Run.ClickSkillList, e => e.m_id == 410003);      // the bow's thunder skill
+        Assert.True(Find("skillTool").activeSelf);
     }
 }
