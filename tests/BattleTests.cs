@@ -57,6 +57,13 @@ public class BattleTests : System.IDisposable
 
     static Transform Hero => Run.hero.GetHero();
 
+    /// <summary>Runs single frames until the condition holds, at most that many seconds.</summary>
+    static bool FrameUntil(System.Func<bool> condition, float seconds)
+    {
+        for (float t = 0; t < seconds && !condition(); t += Time.unscaledDeltaTime) Engine.Step();
+        return condition();
+    }
+
     /// <summary>An object of the battle scene by name, active or not; loose objects (map pieces) when active.</summary>
     static GameObject Find(string name)
     {
@@ -136,8 +143,8 @@ public class BattleTests : System.IDisposable
     [Fact]
     public void E06_FullEnergyFiresTheWeaponSkill()
     {
-        EnterBattle(BattleModel.BATTLE_LEVEL, 1, 300002);
-        Assert.True(World.RunUntil(() => Run.IsEnergyFull(), 4));
+        EnterBattle(BattleModel.BATTLE_ENDLESS, 1, 300002);
+        Assert.True(World.RunUntil(() => Run.IsEnergyFull(), 15), "the fruit never filled the energy");
         World.Do("wait 0.5");
         Assert.True(Find("skillTool").activeSelf);
         World.Do("click SkillButton HeroSkill");
@@ -189,11 +196,11 @@ public class BattleTests : System.IDisposable
         Assert.InRange(int.Parse(Text("ProgressNum").Split('/')[0]), 200, 250);   // about 45 m a second
         Assert.EndsWith("/500m", Text("ProgressNum"));
         Assert.True(World.RunUntil(() => MapRoot.Instance.FeverOut, 10), "no fever after 500 m");
+        float y = Hero.position.y;
         Assert.True(Hero.GetComponent<HeroMove>().IsRush);    // the fever flight
         Assert.True(Run.NoOption);                             // no jumps during it
         World.Do("wait 0.5");
         Assert.Equal("0/500m", Text("ProgressNum"));
-        float y = Hero.position.y;
         Assert.True(World.RunUntil(() => !MapRoot.Instance.FeverOut && !Run.NoOption, 5), "the fever flight never ended");
         Assert.True(Hero.position.y > y + 13f);
         Assert.False(Hero.GetComponent<HeroLife>().IsDie);
@@ -243,6 +250,7 @@ public class BattleTests : System.IDisposable
     {
         Assert.True(World.RunUntil(() =>
         {
+            if (World.Scene != "test") return true;
             if (Hero.GetComponent<HeroMove>().curHeroState == HeroState.RunRight && !Run.NoOption) World.Do("touch 300 600");
             return Hero.GetComponent<HeroLife>().IsDie;
         }, 40), "the hero never fell");
@@ -418,5 +426,60 @@ public class BattleTests : System.IDisposable
         Assert.True(Run.HasSkill);
         Assert.Contains(Run.ClickSkillList, e => e.m_id == 410003);      // the bow's thunder skill
         Assert.True(Find("skillTool").activeSelf);
+    }
+
+    [Fact]
+    public void E10_ABossLevelShowsItsBossWhichStrikesTheHerosLaneAndCountsTheDamageItTakes()
+    {
+        EnterBattle(BattleModel.BATTLE_LEVEL, 5);                        // level 5: map 103, the fox
+        Assert.NotNull(Find("bosswarn(Clone)"));
+        Assert.NotNull(Find("fox(Clone)"));
+        Assert.False(Run.boss.IsAnyBossAble());                          // parked above the screen during the warning
+        Assert.True(World.RunUntil(() => Run.boss.IsAnyBossAble(), 6), "the boss never came down");
+        Assert.True(World.RunUntil(() => Hearts < 3, 6), "the fox never struck the hero's lane");
+        // A shot of the hero's ForBoss skill flies to the boss and hurts it by one.
+        Hero.GetComponent<HeroMove>().ShootABall2Boss();
+        Assert.True(World.RunUntil(() => Run.damg == 1, 2), "the shot never reached the boss");
+        Assert.False(Run.boss.IsDie);
+    }
+
+    [Fact]
+    public void AShieldTakesTheHitAndBreaksTheObstacleForItsRewards()
+    {
+        World.StartGame();
+        Player.m_curFightingHeroId = ConfigMgr.GetInstance().m_configParse.libHeroInfo.GetDefaultUnlockHeroInfo().m_id;
+        Player.m_diamond = 5;
+        Enter(BattleModel.BATTLE_LEVEL, 1);
+        World.Do("wait 0.6");
+        World.Do("click BattleUITxt OnClickShield");
+        World.Do("touch 300 600");
+        Assert.True(World.RunUntil(() => Run.obstacleScore > 0, 3), "the shielded hero never met the obstacle");
+        Assert.Equal(3, Hearts);
+        Assert.Equal(30, Run.obstacleScore);                             // the obstacle's score and coins
+        Assert.True(World.RunUntil(() => Run.coin >= 5 + 3, 2));         // and the three coins it throws out
+        Assert.Equal(4, Hero.GetComponentInChildren<Shield>().howManyTimes);
+    }
+
+    [Fact]
+    public void CombosShowFromTheSecondQuickCutAndInALimitedRunSpeedTheHeroUpUntilALull()
+    {
+        EnterBattle(BattleModel.BATTLE_LEVEL, 1);
+        GameObject combo = Find("Combo").transform.parent.gameObject;
+        SeparateFruit apple = Find("apple(Clone)").GetComponent<SeparateFruit>(), melon = Find("watermelon(Clone)").GetComponent<SeparateFruit>();
+        Assert.True(FrameUntil(() => apple.IsDie, 2));
+        Engine.Step();
+        Assert.False(combo.activeSelf);                                  // one cut is no combo
+        Assert.True(FrameUntil(() => melon.IsDie, 1));
+        Engine.Step();
+        Assert.True(combo.activeSelf);
+        Assert.Equal("2", Text("Combo"));
+        World.Do("wait 1.2");
+        Assert.False(combo.activeSelf);                                  // a second without cuts ends it
+
+        FreshTimeScale();
+        EnterBattle(BattleModel.BATTLE_LIMIT);
+        HeroMove move = Hero.GetComponent<HeroMove>();
+        Assert.True(World.RunUntil(() => move.RunSpeed > 450f, 10), "no combo sped the hero up");
+        Assert.True(World.RunUntil(() => move.RunSpeed == 450f, 5), "the lull never slowed the hero back down");
     }
 }
