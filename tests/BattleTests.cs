@@ -77,6 +77,24 @@ public class BattleTests : System.IDisposable
 
     static int Hearts => Enumerable.Range(1, 5).Count(i => Find("h" + i).activeSelf);
 
+    /// <summary>After the level's end: the coin reward's button, then whatever offer was drawn, until the Win scene.</summary>
+    static bool TakeTheRewardsToWin(System.Action onGift = null)
+    {
+        if (!World.RunUntil(() => Find("singleReward").activeSelf, 3)) return false;
+        World.Do("click SingleReward OnclickBtn");
+        return World.RunUntil(() =>
+        {
+            if (World.Scene == "Win") return true;
+            if (Find("singleReward3").activeSelf)
+            {
+                onGift?.Invoke();
+                World.Do("click EndBuyPop OnclickClose");
+            }
+            else if (Find("cardGroup").activeSelf) World.Do("click CardGroupPanel OnClickCard 0");
+            return false;
+        }, 8);
+    }
+
     [Fact]
     public void E01_StartUpBuildsTheHeroTheHudAndTheParsedMap()
     {
@@ -165,20 +183,9 @@ public class BattleTests : System.IDisposable
         Assert.Equal(100, (int)Run.meter);               // the end line at the level's 100 m
         Assert.True(World.RunUntil(() => Find("singleReward").activeSelf, 3), "no coin reward after the win effect");
         Assert.Equal("X 100", Find("singleReward").GetComponent<SingleReward>().numTxt.text);
-        World.Do("click SingleReward OnclickBtn");
         bool giftOffered = false;
         // Then a card group, the level's gift pack or nothing, drawn by the map's weights.
-        Assert.True(World.RunUntil(() =>
-        {
-            if (World.Scene == "Win") return true;
-            if (Find("singleReward3").activeSelf)
-            {
-                giftOffered = true;
-                World.Do("click EndBuyPop OnclickClose");
-            }
-            else if (Find("cardGroup").activeSelf) World.Do("click CardGroupPanel OnClickCard 0");
-            return false;
-        }, 8), "the rewards never led to the Win scene");
+        Assert.True(TakeTheRewardsToWin(() => giftOffered = true), "the rewards never led to the Win scene");
         DBSinglePoint point = DataMgr.GetInstance().m_dbPointLib.GetInfoByPointName(1);
         Assert.Equal(Run.GetTotalScoreWithRatio(), (int)point.m_curScore);
         Assert.True(Player.m_coin >= coins + 200);       // the level's coins, at the win and on the reward's button
@@ -360,15 +367,7 @@ public class BattleTests : System.IDisposable
         Assert.Equal(500004, Run.rushToolId);
         Assert.True(World.RunUntil(() => Run.GameOver, 3));
         Assert.True(World.RunUntil(() => !Hero.GetComponent<HeroMove>().IsRush, 4));
-        World.Do("wait 2");
-        World.Do("click SingleReward OnclickBtn");                       // the run ends: the rush tool is spent
-        Assert.True(World.RunUntil(() =>
-        {
-            if (World.Scene == "Win") return true;
-            if (Find("singleReward3").activeSelf) World.Do("click EndBuyPop OnclickClose");
-            else if (Find("cardGroup").activeSelf) World.Do("click CardGroupPanel OnClickCard 0");
-            return false;
-        }, 8));
+        Assert.True(TakeTheRewardsToWin());                              // the run ends: the rush tool is spent
         Assert.Equal(0, DataMgr.GetInstance().m_dbToolLib.GetInfoByToolId(500004).m_num);
     }
 
@@ -481,5 +480,28 @@ public class BattleTests : System.IDisposable
         HeroMove move = Hero.GetComponent<HeroMove>();
         Assert.True(World.RunUntil(() => move.RunSpeed > 450f, 10), "no combo sped the hero up");
         Assert.True(World.RunUntil(() => move.RunSpeed == 450f, 5), "the lull never slowed the hero back down");
+    }
+
+    [Fact]
+    public void E16_TheScoreBreakdownListsDistanceFruitObstacleWeaponAndHeroScores()
+    {
+        EnterBattle(BattleModel.BATTLE_LEVEL, 1, 300002);
+        Assert.True(World.RunUntil(() => Run.GameOver, 5));
+        int weaponRatio = (int)Run.weaponScoreRatio, heroRatio = (int)Run.heroScoreRatio;
+        Assert.True(weaponRatio > 0 && heroRatio > 0);
+        Assert.Equal(weaponRatio + heroRatio, Run.GetScoreRatio());
+        int total = (int)(Run.distanceScore + Run.fruitScore + Run.obstacleScore);
+        Assert.Equal(total, Run.GetTotalScore());
+        Assert.Equal(total + total * weaponRatio / 100 + total * heroRatio / 100, Run.GetTotalScoreWithRatio());
+        Assert.True(TakeTheRewardsToWin());
+        World.Do("click Win ShowDetail");
+        DetailPanel detail = Find("DetailPannel").GetComponent<DetailPanel>();
+        Assert.Equal("100", detail.distanceScore.text);
+        Assert.Equal(((int)Run.fruitScore).ToString(), detail.fruitScore.text);
+        Assert.Equal("0", detail.obstacleScore.text);
+        Assert.Equal((total * weaponRatio / 100).ToString(), detail.weaponScore.text);
+        Assert.Equal((total * heroRatio / 100).ToString(), detail.heroScore.text);
+        Assert.Equal(Run.GetTotalScoreWithRatio().ToString(), detail.totalScore.text);
+        World.Do("click DetailPanel OnClickPanel");
     }
 }
