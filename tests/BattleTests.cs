@@ -134,16 +134,20 @@ public class BattleTests : System.IDisposable
     }
 
     [Fact]
-    public void E03_FruitAndCoinsOnTheWayRaiseScoreCoinsAndEnergy()
+    public void E03_FruitCoinsAndAToolOnTheWayRaiseScoreCoinsAndEnergyAndFireTheToolsSkill()
     {
         EnterBattle(BattleModel.BATTLE_LEVEL, 1, 300002);
         Assert.True(World.RunUntil(() => Run.fruitScore >= 100 && Run.coin >= 30, 3), "the fruits and coins were not all taken");
         Assert.Equal(30, Run.coin);                      // a silver coin of 10, a gold one worth twice that
-        World.Do("wait 1");
+        Assert.True(int.Parse(Text("Score")) >= 100);
+        Assert.True(World.RunUntil(() => Run.energy == 100, 1));   // two energy orbs of 50 reached the skill button
+        World.Do("wait 0.1");
         Assert.Equal("30", Text("Coin"));
-        Assert.True(int.Parse(Text("Score")) >= 100 + (int)Run.distanceScore - 10);
-        Assert.Equal(100, Run.energy);                   // two energy orbs of 50 reached the skill button
         Assert.Equal(1f, Find("EnergyProgress").GetComponent<Image>().fillAmount);
+        // The magnet tool: its name floats up, and the coin in the middle of the shaft flies to the hero.
+        Assert.True(World.RunUntil(() => Find("toolbar(Clone)") != null, 2), "the tool was not picked up");
+        Assert.Equal("磁铁", Find("toolbar(Clone)").GetComponent<ToolBar>().txt.text);
+        Assert.True(World.RunUntil(() => Run.coin == 40, 2), "the magnet drew no coin");
     }
 
     [Fact]
