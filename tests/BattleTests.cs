@@ -160,6 +160,13 @@ public class BattleTests : System.IDisposable
         Assert.True(World.RunUntil(() => Hearts == 2, 3), "the obstacle never hurt the hero");
         Assert.False(Hero.GetComponent<HeroLife>().IsDie);
         Assert.Equal(0, Run.obstacleScore);              // a hurt hero does not break it
+
+        FreshTimeScale();
+        EnterBattle(BattleModel.BATTLE_LEVEL, 7);                       // level 7: map 104, a transparent level
+        SpriteRenderer hidden = Find("fix(Clone)").GetComponent<SpriteRenderer>();
+        Assert.False(hidden.enabled);                                    // undrawn until the hero comes near
+        Assert.True(World.RunUntil(() => hidden.enabled, 2), "the obstacle never showed");
+        Assert.True(Hero.position.y < hidden.transform.position.y - 1f);
     }
 
     [Fact]
@@ -205,6 +212,8 @@ public class BattleTests : System.IDisposable
         Assert.False(Find("RunnerProgress").activeSelf);
         World.Do("wait 5");
         Assert.InRange(int.Parse(Text("ProgressNum").Split('/')[0]), 200, 250);   // about 45 m a second
+        Assert.True(World.RunUntil(() => Run.meter >= 480, 6));
+        Assert.False(MapRoot.Instance.FeverOut);                          // not before its 500 m
         Assert.EndsWith("/500m", Text("ProgressNum"));
         Assert.True(World.RunUntil(() => MapRoot.Instance.FeverOut, 10), "no fever after 500 m");
         float y = Hero.position.y;
@@ -228,6 +237,12 @@ public class BattleTests : System.IDisposable
         Assert.True(World.RunUntil(() => World.Scene == "EndLimite", 80), "the time ran out but the run went on");
         Assert.Equal(Run.GetTotalScore(), Player.m_battleLimitCurScore);
         Assert.True(Run.meter > 1000);
+
+        FreshTimeScale();
+        EnterBattle(BattleModel.BATTLE_POWER);                           // the power mode drains its chakra a point a second
+        World.Do("wait 2");
+        Assert.InRange(Run.chacla, 97f, 98.5f);
+        Assert.Equal(((int)Run.chacla).ToString(), Find("power(Clone)").transform.Find("txt").GetComponent<Text>().text);
     }
 
     [Fact]
@@ -332,8 +347,9 @@ public class BattleTests : System.IDisposable
     [Fact]
     public void E05_AnElementZoneSlowsTimeShowsItsEffectAndWordUntilItsEnd()
     {
-        EnterBattle(BattleModel.BATTLE_LEVEL, 3);                       // level 3: map 102, a fire zone
+        EnterBattle(BattleModel.BATTLE_LEVEL, 3);                       // level 3: map 102, a fire zone in the fog
         Assert.Equal(102, MapRoot.Instance.LevelMapId);
+        Assert.True(Find("nightsmall").activeSelf);                      // the fog's small circle of sight
         Assert.True(World.RunUntil(() => Time.timeScale == 0.2f, 2), "the zone never slowed time");
         World.Do("wait 0.5");
         Assert.NotNull(Find("fire(Clone)"));                             // the banner and the burst
