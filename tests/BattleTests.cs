@@ -1,0 +1,527 @@
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>The battle (scene "test", issue 13): jobs E01-E16 from the start, then the rules they rest on.</summary>
+public class BattleTests : System.IDisposable
+{
+    public BattleTests() { FreshTimeScale(); }
+
+    /// <summary>A world that ends mid-pause or mid-slow-motion leaves GameState's static time-scale stack behind.</summary>
+    public void Dispose() { FreshTimeScale(); }
+
+    /// <summary>GameState as a new process has it: no instance, an empty time-scale stack.</summary>
+    static void FreshTimeScale()
+    {
+        var flags = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static;
+        typeof(GameState).GetField("_instance", flags).SetValue(null, null);
+        ((System.Collections.Generic.List<float>)typeof(GameState).GetField("TimeScaleStack", flags).GetValue(null)).Clear();
+    }
+
+    static PlayerData Player => PlayerData.GetInstance();
+    static BattleData Run => BattleData.GetInstance();
+
+    /// <summary>
+    /// From the start into a battle the way the ready panel sends the player: the fighting hero chosen, the level
+    /// clicked, the mode set, then LoadScene("test"); returns once the hero stands in the built map.
+    /// </summary>
+    static void EnterBattle(BattleModel model, int level = 1, int weapon = 0)
+    {
+        World.StartGame();
+        Player.m_curFightingHeroId = ConfigMgr.GetInstance().m_configParse.libHeroInfo.GetDefaultUnlockHeroInfo().m_id;
+        if (weapon != 0) Wear(weapon);
+        Enter(model, level);
+    }
+
+    /// <summary>The fighting hero wears a new weapon of that id, as the ready panel's quick equip does.</summary>
+    static void Wear(int weapon)
+    {
+        DataMgr data = DataMgr.GetInstance();
+        data.m_db.OpenDB();
+        DBSingleHero hero = data.m_dbHeroLib.GetInfoByHeroId(Player.m_curFightingHeroId);
+        data.m_dbWeaponLib.AddSingleInfo(weapon, 1, 1, 0);
+        hero.m_wearWeaponId = data.m_dbWeaponLib.GetLaseInfo().m_id;
+        data.m_db.CloseDB();
+    }
+
+    static void Enter(BattleModel model, int level)
+    {
+        Player.m_curClickPointName = level;
+        Player.m_curBattleModel = model;
+        SceneMgr.GetInstance().LoadScene("test", true);
+        Assert.True(World.RunUntil(() => World.Scene == "test" && Run.hero != null && Run.hero.AnyHeroAble() && MapRoot.Instance.Inited, 10),
+            "the battle never started");
+        World.Do("wait 0.2");
+    }
+
+    static Transform Hero => Run.hero.GetHero();
+
+    /// <summary>Runs single frames until the condition holds, at most that many seconds.</summary>
+    static bool FrameUntil(System.Func<bool> condition, float seconds)
+    {
+        for (float t = 0; t < seconds && !condition(); t += Time.unscaledDeltaTime) Engine.Step();
+        return condition();
+    }
+
+    /// <summary>An object of the battle scene by name, active or not; loose objects (map pieces) when active.</summary>
+    static GameObject Find(string name)
+    {
+        GameObject scene = SceneMgr.GetInstance().m_goCurScene;
+        Transform found = scene == null ? null : scene.GetComponentsInChildren<Transform>(true).FirstOrDefault(t => t.name == name);
+        return found != null ? found.gameObject
+            : Object.FindObjectsOfType<Transform>().Select(t => t.gameObject).FirstOrDefault(g => g.name == name);
+    }
+
+    static string Text(string name) => Find(name).GetComponent<Text>().text;
+
+    static int Hearts => Enumerable.Range(1, 5).Count(i => Find("h" + i).activeSelf);
+
+    /// <summary>After the level's end: the coin reward's button, then whatever offer was drawn, until the Win scene.</summary>
+    static bool TakeTheRewardsToWin(System.Action onGift = null)
+    {
+        if (!World.RunUntil(() => Find("singleReward").activeSelf, 3)) return false;
+        World.Do("click SingleReward OnclickBtn");
+        return World.RunUntil(() =>
+        {
+            if (World.Scene == "Win") return true;
+            if (Find("singleReward3").activeSelf)
+            {
+                onGift?.Invoke();
+                World.Do("click EndBuyPop OnclickClose");
+            }
+            else if (Find("cardGroup").activeSelf) World.Do("click CardGroupPanel OnClickCard 0");
+            return false;
+        }, 8);
+    }
+
+    [Fact]
+    public void E01_StartUpBuildsTheHeroTheHudAndTheParsedMap()
+    {
+        EnterBattle(BattleModel.BATTLE_LEVEL);
+        Assert.Equal(101, MapRoot.Instance.LevelMapId);
+        Assert.Equal("hero01", Run.heroName);
+        Assert.Equal(3, Hearts);
+        Assert.NotNull(Find("end(Clone)"));
+        Assert.NotNull(Find("fix(Clone)"));
+        Assert.True(Find("RunnerProgress").activeInHierarchy);
+        Assert.False(Find("FeverProgress").activeSelf);
+    }
+
+    [Fact]
+    public void E02_TheHeroClimbsAndATapJumpsToTheOtherWall()
+    {
+        EnterBattle(BattleModel.BATTLE_LEVEL);
+        World.Do("wait 0.6");
+        float y = Hero.position.y;
+        Assert.True(Hero.position.x > 3f);
+        World.Do("touch 300 600");
+        World.Do("wait 0.5");
+        Assert.True(Hero.position.x < -3f, "the tap did not take the hero to the left wall");
+        Assert.True(Hero.position.y > y + 1f);
+        Assert.True(Run.meter > 0);
+        Assert.True(int.Parse(Text("Meter")) > 10);
+        Assert.True(Camera.main.transform.position.y > Hero.position.y);   // the camera follows, the hero low on the screen
+        World.Do("touch 300 600");                                          // the hero's jump level allows one more jump in the air
+        World.Do("wait 0.1");
+        Assert.Equal(HeroState.Jump1, Hero.GetComponent<HeroMove>().curHeroState);
+        World.Do("touch 300 600");
+        Assert.Equal(HeroState.Jump2, Hero.GetComponent<HeroMove>().curHeroState);
+        World.Do("touch 300 600");                                          // but no third
+        Assert.Equal(HeroState.Jump2, Hero.GetComponent<HeroMove>().curHeroState);
+        World.Do("wait 0.5");
+        Assert.True(Hero.position.x < -3f);
+    }
+
+    [Fact]
+    public void E03_FruitCoinsAndAToolOnTheWayRaiseScoreCoinsAndEnergyAndFireTheToolsSkill()
+    {
+        EnterBattle(BattleModel.BATTLE_LEVEL, 1, 300002);
+        Assert.True(World.RunUntil(() => Run.fruitScore >= 100 && Run.coin >= 30, 3), "the fruits and coins were not all taken");
+        Assert.Equal(30, Run.coin);                      // a silver coin of 10, a gold one worth twice that
+        Assert.True(int.Parse(Text("Score")) >= 100);
+        Assert.True(World.RunUntil(() => Run.energy == 100, 1));   // two energy orbs of 50 reached the skill button
+        World.Do("wait 0.1");
+        Assert.Equal("30", Text("Coin"));
+        Assert.Equal(1f, Find("EnergyProgress").GetComponent<Image>().fillAmount);
+        // The magnet tool: its name floats up, and the coin in the middle of the shaft flies to the hero.
+        Assert.True(World.RunUntil(() => Find("toolbar(Clone)") != null, 2), "the tool was not picked up");
+        Assert.Equal("磁铁", Find("toolbar(Clone)").GetComponent<ToolBar>().txt.text);
+        Assert.True(World.RunUntil(() => Run.coin == 40, 2), "the magnet drew no coin");
+    }
+
+    [Fact]
+    public void E04_AnObstacleOnTheOtherWallCostsAHeart()
+    {
+        EnterBattle(BattleModel.BATTLE_LEVEL);
+        World.Do("wait 0.6");
+        World.Do("touch 300 600");
+        Assert.Equal(3, Hearts);
+        Assert.True(World.RunUntil(() => Hearts == 2, 3), "the obstacle never hurt the hero");
+        Assert.False(Hero.GetComponent<HeroLife>().IsDie);
+        Assert.Equal(0, Run.obstacleScore);              // a hurt hero does not break it
+
+        FreshTimeScale();
+        EnterBattle(BattleModel.BATTLE_LEVEL, 7);                       // level 7: map 104, a transparent level
+        SpriteRenderer hidden = Find("fix(Clone)").GetComponent<SpriteRenderer>();
+        Assert.False(hidden.enabled);                                    // undrawn until the hero comes near
+        Assert.True(World.RunUntil(() => hidden.enabled, 2), "the obstacle never showed");
+        Assert.True(Hero.position.y < hidden.transform.position.y - 1f);
+    }
+
+    [Fact]
+    public void E06_FullEnergyFiresTheWeaponSkill()
+    {
+        EnterBattle(BattleModel.BATTLE_ENDLESS, 1, 300002);
+        Assert.True(World.RunUntil(() => Run.IsEnergyFull(), 15), "the fruit never filled the energy");
+        World.Do("wait 0.5");
+        Assert.True(Find("skillTool").activeSelf);
+        World.Do("click SkillButton HeroSkill");
+        HeroMove move = Hero.GetComponent<HeroMove>();
+        Assert.True(move.IsShield);                       // the ice gloves' skill: a shield
+        Assert.True(Run.IsOnEnergySKill);
+        Assert.NotNull(Hero.GetComponentInChildren<Shield>());
+        World.Do("wait 0.5");
+        Assert.InRange(Run.energy, 50, 99);               // the bar drains over the skill's 5 s
+    }
+
+    [Fact]
+    public void E15_TheLevelsEndScoresTheRunAndLeadsThroughTheRewardsToTheWinScene()
+    {
+        EnterBattle(BattleModel.BATTLE_LEVEL);
+        int coins = Player.m_coin;
+        Assert.True(World.RunUntil(() => Run.GameOver, 5), "the hero never reached the end");
+        Assert.Equal(100, (int)Run.meter);               // the end line at the level's 100 m
+        Assert.True(World.RunUntil(() => Find("singleReward").activeSelf, 3), "no coin reward after the win effect");
+        Assert.Equal("X 100", Find("singleReward").GetComponent<SingleReward>().numTxt.text);
+        bool giftOffered = false;
+        // Then a card group, the level's gift pack or nothing, drawn by the map's weights.
+        Assert.True(TakeTheRewardsToWin(() => giftOffered = true), "the rewards never led to the Win scene");
+        DBSinglePoint point = DataMgr.GetInstance().m_dbPointLib.GetInfoByPointName(1);
+        Assert.Equal(Run.GetTotalScoreWithRatio(), (int)point.m_curScore);
+        Assert.True(Player.m_coin >= coins + 200);       // the level's coins, at the win and on the reward's button
+        if (giftOffered)                                 // closing the time-limited pack starts its offer
+            Assert.Contains(DataMgr.GetInstance().m_dbGiftLib.m_infoList, g => g.m_id == 5);
+    }
+
+    [Fact]
+    public void E09_FeverInAnEndlessRunFliesTheHeroOnAfterItsMeters()
+    {
+        EnterBattle(BattleModel.BATTLE_ENDLESS);
+        Assert.True(Find("FeverProgress").activeSelf);
+        Assert.False(Find("RunnerProgress").activeSelf);
+        World.Do("wait 5");
+        Assert.InRange(int.Parse(Text("ProgressNum").Split('/')[0]), 200, 250);   // about 45 m a second
+        Assert.True(World.RunUntil(() => Run.meter >= 480, 6));
+        Assert.False(MapRoot.Instance.FeverOut);                          // not before its 500 m
+        Assert.EndsWith("/500m", Text("ProgressNum"));
+        Assert.True(World.RunUntil(() => MapRoot.Instance.FeverOut, 10), "no fever after 500 m");
+        float y = Hero.position.y;
+        Assert.True(Hero.GetComponent<HeroMove>().IsRush);    // the fever flight
+        Assert.True(Run.NoOption);                             // no jumps during it
+        World.Do("wait 0.5");
+        Assert.Equal("0/500m", Text("ProgressNum"));
+        Assert.True(World.RunUntil(() => !MapRoot.Instance.FeverOut && !Run.NoOption, 5), "the fever flight never ended");
+        Assert.True(Hero.position.y > y + 13f);
+        Assert.False(Hero.GetComponent<HeroLife>().IsDie);
+    }
+
+    [Fact]
+    public void E11_ALimitedRunEndsWhenItsTimeRunsOut()
+    {
+        EnterBattle(BattleModel.BATTLE_LIMIT);
+        Assert.False(Find("RunnerProgress").activeSelf);
+        World.Do("wait 1");
+        Assert.Equal("0:" + (int)Run.lastTime, Find("time(Clone)").transform.Find("txt").GetComponent<Text>().text);
+        Assert.InRange(Run.lastTime, 55f, 60f);
+        Assert.True(World.RunUntil(() => World.Scene == "EndLimite", 80), "the time ran out but the run went on");
+        Assert.Equal(Run.GetTotalScore(), Player.m_battleLimitCurScore);
+        Assert.True(Run.meter > 1000);
+
+        FreshTimeScale();
+        EnterBattle(BattleModel.BATTLE_POWER);                           // the power mode drains its chakra a point a second
+        World.Do("wait 2");
+        Assert.InRange(Run.chacla, 97f, 98.5f);
+        Assert.Equal(((int)Run.chacla).ToString(), Find("power(Clone)").transform.Find("txt").GetComponent<Text>().text);
+    }
+
+    [Fact]
+    public void E13_PauseStopsTheRunTheCountdownResumesItAndQuitLeavesForMain()
+    {
+        EnterBattle(BattleModel.BATTLE_ENDLESS);
+        World.Do("click BattleManager PauseGameWithoutParam");
+        Assert.True(Find("PauseLayer").activeSelf);
+        float y = Hero.position.y;
+        World.Do("wait 1");
+        Assert.Equal(y, Hero.position.y);
+        World.Do("touch 300 600");                        // no jumps while paused
+        Assert.True(Hero.position.x > 3f);
+        World.Do("click BattleUITxt ShowCountDown");
+        Assert.False(Find("PauseLayer").activeSelf);
+        Assert.Equal("3", Find("CounterLayer").GetComponent<CountDown>().txt.text);
+        World.Do("wait 1.5");
+        Assert.Equal("2", Find("CounterLayer").GetComponent<CountDown>().txt.text);
+        Assert.Equal(y, Hero.position.y);                 // the count runs on unscaled time
+        World.Do("wait 2");
+        Assert.False(Find("CounterLayer").activeSelf);
+        Assert.True(Hero.position.y > y + 2f);
+        World.Do("click BattleManager PauseGameWithoutParam");
+        World.Do("click BattleManager GameOver");
+        Assert.True(World.RunUntil(() => World.Scene == "Main", 5));
+        Assert.Equal(1f, Time.timeScale);
+    }
+
+    /// <summary>Jumps to the left wall whenever the hero runs on the right one, until the left wall's obstacles fell it.</summary>
+    static void DieOnTheLeftWall()
+    {
+        Assert.True(World.RunUntil(() =>
+        {
+            if (World.Scene != "test") return true;
+            if (Hero.GetComponent<HeroMove>().curHeroState == HeroState.RunRight && !Run.NoOption) World.Do("touch 300 600");
+            return Hero.GetComponent<HeroLife>().IsDie;
+        }, 40), "the hero never fell");
+    }
+
+    [Fact]
+    public void E14_AFallenHeroIsOfferedARevivePaidRevivesAnswerUnpaidAndTheEndlessRunEndsWithItsDistance()
+    {
+        EnterBattle(BattleModel.BATTLE_ENDLESS);
+        World.Do("wait 0.6");
+        DieOnTheLeftWall();
+        Assert.Equal(0, Hearts);
+        Assert.True(World.RunUntil(() => Find("ReviveLayer").activeSelf, 1));
+        World.Do("wait 0.1");
+        Assert.True(Find("btnRevive1").activeSelf);       // no stored revives: the paid one
+        Assert.False(Find("btnRevive2").activeSelf);
+        World.Do("click RevivePanel OnClickRevive");
+        World.Do("wait 0.5");
+        Assert.Equal("15", Billing.LastPayId);            // the first-revive offer
+        Assert.Equal(1f, Time.timeScale);                 // unpaid: the game goes on counting down
+        Assert.True(Hero.GetComponent<HeroLife>().IsDie);
+        int meter = (int)Run.meter;
+        Assert.True(World.RunUntil(() => World.Scene == "EndEndless", 6), "the unused revive never ended the run");
+        Assert.Equal(meter, (int)Player.m_bestDisEndless);
+    }
+
+    /// <summary>Falls on the left wall, waits for the revive panel, takes the revive given by that click and its countdown.</summary>
+    static void DieAndRevive(string click)
+    {
+        DieOnTheLeftWall();
+        Assert.True(World.RunUntil(() => Find("ReviveLayer").activeSelf, 1), "no revive offered");
+        World.Do("wait 0.1");
+        World.Do(click);
+        World.Do("wait 0.2");
+        Assert.True(Find("CounterLayer").activeSelf);
+        Assert.True(World.RunUntil(() => !Hero.GetComponent<HeroLife>().IsDie, 4), "the countdown never revived the hero");
+        World.Do("wait 1");
+        Assert.Equal(3, Hearts);
+    }
+
+    [Fact]
+    public void RevivesSpendStoredOnesOrPayAndTheSixthFallEndsTheRun()
+    {
+        World.StartGame();
+        Player.m_curFightingHeroId = ConfigMgr.GetInstance().m_configParse.libHeroInfo.GetDefaultUnlockHeroInfo().m_id;
+        Player.m_reviveTimes = 1;
+        Enter(BattleModel.BATTLE_ENDLESS, 1);
+        World.Do("wait 0.6");
+        DieAndRevive("click RevivePanel OnClickReviveWithChance");     // 1: the stored revive
+        Assert.Equal(0, Player.m_reviveTimes);
+        Billing.AnswerPaid = true;
+        int diamonds = Player.m_diamond;
+        DieAndRevive("click RevivePanel OnClickRevive");                // 2: the first paid revive, with 100 diamonds
+        Assert.Equal("15", Billing.LastPayId);
+        Assert.Equal(diamonds + 100, Player.m_diamond);
+        DieAndRevive("click RevivePanel OnClickRevive");                // 3: after it, the normal one
+        Assert.Equal("13", Billing.LastPayId);
+        DieAndRevive("click RevivePanel OnClickRevive10");              // 4: the pack of ten stores four more
+        Assert.Equal("14", Billing.LastPayId);
+        Assert.Equal(4, Player.m_reviveTimes);
+        DieAndRevive("click RevivePanel OnClickReviveWithChance");     // 5
+        Assert.Equal(3, Player.m_reviveTimes);
+        Assert.Equal(1f, Time.timeScale);
+        DieOnTheLeftWall();                                             // 6: no more revives in this run
+        Assert.True(World.RunUntil(() => World.Scene == "EndEndless", 2), "a sixth revive was offered");
+    }
+
+    [Fact]
+    public void E05_AnElementZoneSlowsTimeShowsItsEffectAndWordUntilItsEnd()
+    {
+        EnterBattle(BattleModel.BATTLE_LEVEL, 3);                       // level 3: map 102, a fire zone in the fog
+        Assert.Equal(102, MapRoot.Instance.LevelMapId);
+        Assert.True(Find("nightsmall").activeSelf);                      // the fog's small circle of sight
+        Assert.True(World.RunUntil(() => Time.timeScale == 0.2f, 2), "the zone never slowed time");
+        World.Do("wait 0.5");
+        Assert.NotNull(Find("fire(Clone)"));                             // the banner and the burst
+        Assert.NotNull(Find("eff_fire(Clone)"));
+        Assert.True(World.RunUntil(() => Find("elementword").activeSelf, 2));
+        Assert.Equal(1f, Time.timeScale);
+        Assert.True(World.RunUntil(() => !Find("elementword").activeSelf, 3), "the zone's end never came");
+        World.Do("wait 0.1");
+        Assert.Null(Find("fire(Clone)"));
+    }
+
+    /// <summary>Tools in the bag, as the ready panel's purchases leave them.</summary>
+    static void Buy(params int[] tools)
+    {
+        DataMgr data = DataMgr.GetInstance();
+        data.m_db.OpenDB();
+        foreach (int tool in tools) data.m_dbToolLib.UpdateToolNum(tool, 1);
+        data.m_db.CloseDB();
+    }
+
+    [Fact]
+    public void E07_TheHerosPassivesAndTheToolsBoughtStartTheRun()
+    {
+        World.StartGame();
+        Player.m_curFightingHeroId = ConfigMgr.GetInstance().m_configParse.libHeroInfo.GetDefaultUnlockHeroInfo().m_id;
+        Buy(500002, 500004, 500006);                                    // shield, rush, +20% gold
+        Enter(BattleModel.BATTLE_LEVEL, 1);
+        Assert.Equal(35, Run.GetCoinRatio());                            // the hero's +10% and level bonus +5%, the tool's +20%
+        World.Do("wait 1");
+        Assert.True(Hero.GetComponent<HeroMove>().IsShield);             // the shield tool at the start
+        Assert.Equal("35%", Find("heroInfo(Clone)").GetComponent<HeroShortInfo>().coin.text);
+        Assert.True(Find("RushBtn").activeSelf);                         // the rush tool waits for its button
+        World.Do("click RushButton OnClick");
+        Assert.True(Hero.GetComponent<HeroMove>().IsRush);
+        Assert.Equal(500004, Run.rushToolId);
+        Assert.True(World.RunUntil(() => Run.GameOver, 3));
+        Assert.True(World.RunUntil(() => !Hero.GetComponent<HeroMove>().IsRush, 4));
+        Assert.True(TakeTheRewardsToWin());                              // the run ends: the rush tool is spent
+        Assert.Equal(0, DataMgr.GetInstance().m_dbToolLib.GetInfoByToolId(500004).m_num);
+    }
+
+    [Fact]
+    public void E08_ShieldAndRushBoughtWithDiamondsMidRun()
+    {
+        World.StartGame();
+        Player.m_curFightingHeroId = ConfigMgr.GetInstance().m_configParse.libHeroInfo.GetDefaultUnlockHeroInfo().m_id;
+        Player.m_diamond = 20;
+        Enter(BattleModel.BATTLE_ENDLESS, 1);
+        World.Do("wait 1");
+        World.Do("click BattleUITxt OnClickShield");
+        Assert.Equal(15, Player.m_diamond);
+        Assert.True(Hero.GetComponent<HeroMove>().IsShield);
+        float speed = Hero.GetComponent<HeroMove>().GetRealSpeed();
+        World.Do("click BattleUITxt OnClickRush");
+        Assert.Equal(5, Player.m_diamond);
+        Assert.True(Hero.GetComponent<HeroMove>().IsRush);
+        Assert.True(Hero.GetComponent<HeroMove>().GetRealSpeed() > 2 * speed);
+        World.Do("wait 0.5");
+        Assert.True(Find("rushBar").activeSelf);
+        Assert.InRange(Find("RushProgress").GetComponent<Image>().fillAmount, 0.5f, 0.95f);
+        World.Do("click BattleUITxt OnClickRush");                       // refused during a rush
+        Assert.Equal(5, Player.m_diamond);
+        World.Do("click BattleUITxt OnClickShield");
+        Assert.Equal(0, Player.m_diamond);
+        World.Do("click BattleUITxt OnClickShield");                     // too few diamonds: the quick buy, for a shield
+        Assert.Equal(0, Player.m_diamond);
+        Assert.Equal("shield", Run.preTool);
+        Assert.Equal(20, Player.m_costDiamondInBattle);
+    }
+
+    [Fact]
+    public void E12_TrialPickupsSwapTheHeroOrTheWeaponForTheRun()
+    {
+        World.StartGame();
+        Player.m_curFightingHeroId = ConfigMgr.GetInstance().m_configParse.libHeroInfo.GetDefaultUnlockHeroInfo().m_id;
+        // Level 6 lends hero 100004, as the ready panel sets it up for a level with a restricted hero.
+        Player.m_useTempHero = true;
+        Player.m_isCacheTempHero = true;
+        Player.m_FightHeroData = new FightHeroData(100004, 1, -1, -1);
+        Enter(BattleModel.BATTLE_LEVEL, 6);
+        Assert.Equal("hero01", Run.heroName);                            // the run starts with the player's hero
+        Assert.True(World.RunUntil(() => Find("tryhero(Clone)") != null, 2), "no hero trial offered");
+        Assert.Equal(0f, Time.timeScale);
+        World.Do("click TryHero OnTryClick");
+        Assert.Equal("hero04", Run.heroName);
+        Assert.Equal(1f, Time.timeScale);
+        Assert.Equal(4, Hearts);                                         // the trial hero's hearts
+
+        Enter(BattleModel.BATTLE_LEVEL, 8);                              // level 8 lends weapon 300008
+        Assert.False(Run.HasSkill);
+        Assert.True(World.RunUntil(() => Find("tryweapon(Clone)") != null, 2), "no weapon trial offered");
+        World.Do("click TryWeapon OnTryClick");
+        Assert.True(Run.HasSkill);
+        Assert.Contains(Run.ClickSkillList, e => e.m_id == 410003);      // the bow's thunder skill
+        Assert.True(Find("skillTool").activeSelf);
+    }
+
+    [Fact]
+    public void E10_ABossLevelShowsItsBossWhichStrikesTheHerosLaneAndCountsTheDamageItTakes()
+    {
+        EnterBattle(BattleModel.BATTLE_LEVEL, 5);                        // level 5: map 103, the fox
+        Assert.NotNull(Find("bosswarn(Clone)"));
+        Assert.NotNull(Find("fox(Clone)"));
+        Assert.False(Run.boss.IsAnyBossAble());                          // parked above the screen during the warning
+        Assert.True(World.RunUntil(() => Run.boss.IsAnyBossAble(), 6), "the boss never came down");
+        Assert.True(World.RunUntil(() => Hearts < 3, 6), "the fox never struck the hero's lane");
+        // A shot of the hero's ForBoss skill flies to the boss and hurts it by one.
+        Hero.GetComponent<HeroMove>().ShootABall2Boss();
+        Assert.True(World.RunUntil(() => Run.damg == 1, 2), "the shot never reached the boss");
+        Assert.False(Run.boss.IsDie);
+    }
+
+    [Fact]
+    public void AShieldTakesTheHitAndBreaksTheObstacleForItsRewards()
+    {
+        World.StartGame();
+        Player.m_curFightingHeroId = ConfigMgr.GetInstance().m_configParse.libHeroInfo.GetDefaultUnlockHeroInfo().m_id;
+        Player.m_diamond = 5;
+        Enter(BattleModel.BATTLE_LEVEL, 1);
+        World.Do("wait 0.6");
+        World.Do("click BattleUITxt OnClickShield");
+        World.Do("touch 300 600");
+        Assert.True(World.RunUntil(() => Run.obstacleScore > 0, 3), "the shielded hero never met the obstacle");
+        Assert.Equal(3, Hearts);
+        Assert.Equal(30, Run.obstacleScore);                             // the obstacle's score and coins
+        Assert.True(World.RunUntil(() => Run.coin >= 5 + 3, 2));         // and the three coins it throws out
+        Assert.Equal(4, Hero.GetComponentInChildren<Shield>().howManyTimes);
+    }
+
+    [Fact]
+    public void CombosShowFromTheSecondQuickCutAndInALimitedRunSpeedTheHeroUpUntilALull()
+    {
+        EnterBattle(BattleModel.BATTLE_LEVEL, 1);
+        GameObject combo = Find("Combo").transform.parent.gameObject;
+        SeparateFruit apple = Find("apple(Clone)").GetComponent<SeparateFruit>(), melon = Find("watermelon(Clone)").GetComponent<SeparateFruit>();
+        Assert.True(FrameUntil(() => apple.IsDie, 2));
+        Engine.Step();
+        Assert.False(combo.activeSelf);                                  // one cut is no combo
+        Assert.True(FrameUntil(() => melon.IsDie, 1));
+        Engine.Step();
+        Assert.True(combo.activeSelf);
+        Assert.Equal("2", Text("Combo"));
+        World.Do("wait 1.2");
+        Assert.False(combo.activeSelf);                                  // a second without cuts ends it
+
+        FreshTimeScale();
+        EnterBattle(BattleModel.BATTLE_LIMIT);
+        HeroMove move = Hero.GetComponent<HeroMove>();
+        Assert.True(World.RunUntil(() => move.RunSpeed > 450f, 10), "no combo sped the hero up");
+        Assert.True(World.RunUntil(() => move.RunSpeed == 450f, 5), "the lull never slowed the hero back down");
+    }
+
+    [Fact]
+    public void E16_TheScoreBreakdownListsDistanceFruitObstacleWeaponAndHeroScores()
+    {
+        EnterBattle(BattleModel.BATTLE_LEVEL, 1, 300002);
+        Assert.True(World.RunUntil(() => Run.GameOver, 5));
+        int weaponRatio = (int)Run.weaponScoreRatio, heroRatio = (int)Run.heroScoreRatio;
+        Assert.True(weaponRatio > 0 && heroRatio > 0);
+        Assert.Equal(weaponRatio + heroRatio, Run.GetScoreRatio());
+        int total = (int)(Run.distanceScore + Run.fruitScore + Run.obstacleScore);
+        Assert.Equal(total, Run.GetTotalScore());
+        Assert.Equal(total + total * weaponRatio / 100 + total * heroRatio / 100, Run.GetTotalScoreWithRatio());
+        Assert.True(TakeTheRewardsToWin());
+        World.Do("click Win ShowDetail");
+        DetailPanel detail = Find("DetailPannel").GetComponent<DetailPanel>();
+        Assert.Equal("100", detail.distanceScore.text);
+        Assert.Equal(((int)Run.fruitScore).ToString(), detail.fruitScore.text);
+        Assert.Equal("0", detail.obstacleScore.text);
+        Assert.Equal((total * weaponRatio / 100).ToString(), detail.weaponScore.text);
+        Assert.Equal((total * heroRatio / 100).ToString(), detail.heroScore.text);
+        Assert.Equal(Run.GetTotalScoreWithRatio().ToString(), detail.totalScore.text);
+        World.Do("click DetailPanel OnClickPanel");
+    }
+}
