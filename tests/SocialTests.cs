@@ -1,0 +1,52 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>Jobs D11, D12, D16: the rank list, the invite panel, a level's story dialogue.</summary>
+public class SocialTests
+{
+    [Fact]
+    public void RankListOpensAndClosesOnBack()
+    {
+        Hub.Enter();
+        // What the endless result's rank button does (EndEndless.OnclickRank). The boards themselves are asked for
+        // only on Android (RankListPanel's own platform check), so no rank rows come on this platform.
+        BaseAllSceneSingleton<UIMgr>.GetInstance().ShowPanel("rankListPanel", BaseAllSceneSingleton<SceneMgr>.GetInstance().m_goCurScene.transform, RankType.ENDLESS);
+        World.Do("wait 2");
+        RankListPanel panel = Hub.Panel<RankListPanel>("rankListPanel");
+        Assert.True(panel.gameObject.activeInHierarchy);
+        Assert.Empty(panel.m_content[2].GetComponentsInChildren<RankBar>());
+        World.Do("click RankListPanel OnClickBtBack");
+        World.Do("wait 1");
+        Assert.True(panel == null || !panel.gameObject.activeInHierarchy);
+    }
+
+    static string PlotLine(string bar)
+    {
+        BasePlotBar plot = Hub.Panel<BasePlotBar>(bar);
+        return plot != null && plot.gameObject.activeInHierarchy ? plot.m_tfContent.text : null;
+    }
+
+    [Fact]
+    public void InviteStartOpensTheLevelSheetWhoseStartPlaysThePlotBeforeTheBattle()
+    {
+        Hub.Enter();
+        PointData first = Hub.Player.m_mapDataList[0].m_pointDataList[0];
+        // No code of the game opens the invite panel; this is the call an opener would make.
+        BaseAllSceneSingleton<UIMgr>.GetInstance().ShowPanel("invitePanel", BaseAllSceneSingleton<SceneMgr>.GetInstance().m_goCurScene.transform, first);
+        World.Do("wait 1");
+        Assert.Equal(10, Hub.Panel<InvitePanel>("invitePanel").GetComponentsInChildren<InviteBar>().Length);
+
+        World.Do("click InvitePanel OnClickBtStartGame");
+        World.Do("wait 1");
+        Assert.False(Hub.Showing("invitePanel"));
+        Assert.Equal("第1关", Hub.Panel<LevelInfoPanel>("levelInfoPanel").m_tfIntroduce.text);
+
+        World.Do("click LevelInfoPanel OnClickBtGameStart");
+        Assert.True(World.RunUntil(() => PlotLine("plotLeftBar") == "前面就是森林了。", 2));
+        Assert.Equal("Main", World.Scene);
+        Assert.True(World.RunUntil(() => PlotLine("plotRightBar") == "小心脚下的障碍！", 5));
+        Assert.True(World.RunUntil(() => PlotLine("plotLeftBar") == "出发吧！", 5));
+        Assert.True(World.RunUntil(() => World.Scene == "test", 10));
+    }
+}
