@@ -225,12 +225,22 @@ public class HeroTests
     }
 
     [Fact]
-    public void ClipHerosCallLeadsToThePowerLobbyWhereItsFragmentsClaimIt()
+    public void CallingAHeroOpensItsGiftBoxOrItsLobbyWhereFragmentsClaimIt()
     {
         StartWorld.Hub();
         AddItems(200006, 10);
         OpenHeroScreen();
-        for (int i = 0; i < 3; i++) SwipeToNextHero(-1);
+        // The gift hero's call opens its gift box.
+        for (int i = 0; i < 2; i++) SwipeToNextHero(-1);
+        Assert.Equal(100007, BaseSingleSceneSingleton<HeroInfo>.GetInstance().m_curItem.m_heroInfo.m_id);
+        World.Do("click HeroInfo OnClickBtCall");
+        World.Do("wait 1");
+        Assert.Equal(6, Open<GiftBox>().m_info.m_id);
+        World.Do("click GiftBox OnClickBtClose");
+        World.Do("wait 1");
+
+        // The clip hero's call leads to the power lobby.
+        SwipeToNextHero(-1);
         Assert.Equal(100006, BaseSingleSceneSingleton<HeroInfo>.GetInstance().m_curItem.m_heroInfo.m_id);
         Assert.True(BaseSingleSceneSingleton<HeroInfo>.GetInstance().m_btHeroCall.gameObject.activeSelf);
 
