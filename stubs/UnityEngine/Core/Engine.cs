@@ -215,6 +215,9 @@ namespace UnityEngine
             {
                 GameObject root = new GameObject(sceneName, false, true);
                 foreach (Type t in classes) root.AddComponent(t);
+                // The children a scene file would hold: Assets/Scenes/<scene>.scene, in the prefab description format.
+                string description = System.IO.Path.Combine(Application.dataPath, "Scenes", sceneName + ".scene");
+                if (System.IO.File.Exists(description)) Resources.Describe(root, description, System.IO.File.ReadAllLines(description));
                 Placeholders.Fill(root);
                 Placeholders.Activate(root);
             }

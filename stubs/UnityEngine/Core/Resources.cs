@@ -165,6 +165,14 @@ namespace UnityEngine
         static GameObject BuildPrefab(string path, string[] lines)
         {
             GameObject root = new GameObject(Path.GetFileName(path), true, false);
+            Describe(root, path, lines);
+            Placeholders.Fill(root);
+            return root;
+        }
+
+        /// <summary>Adds the components and children a description names to root (a prefab asset, or a scene being built).</summary>
+        internal static void Describe(GameObject root, string path, string[] lines)
+        {
             foreach (string raw in lines)
             {
                 string line = raw;
@@ -192,8 +200,6 @@ namespace UnityEngine
                     if (target.GetComponent(t) == null || t == typeof(Transform)) target.AddComponent(t);
                 }
             }
-            Placeholders.Fill(root);
-            return root;
         }
 
         static GameObject MakePath(GameObject root, string childPath)
@@ -213,7 +219,7 @@ namespace UnityEngine
                 }
                 if (next == null)
                 {
-                    GameObject made = new GameObject(part, true, false);
+                    GameObject made = new GameObject(part, root._isAsset, root._building);
                     made._transform._parent = at._transform;
                     at._transform._children.Add(made._transform);
                     next = made._transform;

@@ -236,7 +236,15 @@ namespace UnityEngine
                 }
                 else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))
                 {
-                    if (value == null) f.SetValue(comp, Activator.CreateInstance(t));
+                    if (value == null) f.SetValue(comp, value = Activator.CreateInstance(t));
+                    // The entries a description made under the field's name: "field[0]", "field[1]"...
+                    Type elem = t.GetGenericArguments()[0];
+                    IList list = (IList)value;
+                    if (list.Count == 0 && typeof(Object).IsAssignableFrom(elem))
+                    {
+                        for (int i = 0; FindDescendant(comp.gameObject, f.Name + "[" + i + "]") != null; i++)
+                            list.Add(FindOrCreate(comp, f.Name + "[" + i + "]", elem, root, depth, stack, false));
+                    }
                 }
                 else if (t.IsArray)
                 {
