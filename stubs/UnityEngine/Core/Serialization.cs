@@ -251,9 +251,12 @@ namespace UnityEngine
                     Type elem = t.GetElementType();
                     if (value == null)
                     {
-                        f.SetValue(comp, Array.CreateInstance(elem, 0));
+                        // An array no initializer sized has the entries a description made: "field[0]", "field[1]"...
+                        int n = 0;
+                        while (typeof(Object).IsAssignableFrom(elem) && FindDescendant(comp.gameObject, f.Name + "[" + n + "]") != null) n++;
+                        f.SetValue(comp, value = Array.CreateInstance(elem, n));
                     }
-                    else if (typeof(Object).IsAssignableFrom(elem))
+                    if (typeof(Object).IsAssignableFrom(elem))
                     {
                         Array arr = (Array)value;
                         for (int i = 0; i < arr.Length; i++)
