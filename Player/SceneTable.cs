@@ -16,7 +16,7 @@ public static class SceneTable
         ("GameStart", new[] { "GameStart" }),
         ("Loading", new[] { "Loading" }),
         ("Main", new[] { "Main" }),
-        ("SelectLevel", new[] { "SelectLevel" }),
+        ("SelectLevel", new[] { "MapControl", "SelectLevel" }),
         ("HeroInfo", new[] { "HeroInfo" }),
         ("WeaponSelect", new[] { "WeaponSelectPanel" }),
         ("test", new[] { "Battle", "BattleManager", "BattleUITxt" }),
