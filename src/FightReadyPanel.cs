@@ -7,7 +7,7 @@ using UnityEngine.UI;
 
 /// <summary>
 /// Pre-battle panel; the mode is read from SceneMgr.m_nextScene ("Main", "SelectLevel",
-/// "BattleBoss" or "BattleLimit"), and every start path spends _costPower stamina before loading
+/// "BattleBoss", "BattleLimit" or "BattlePower"), and every start path spends _costPower stamina before loading
 /// the "test" scene.
 /// </summary>
 public class FightReadyPanel : BasePanel
@@ -376,6 +376,11 @@ public class FightReadyPanel : BasePanel
             BaseAllSceneSingleton<PlayerData>.GetInstance().m_curBattleModel = BattleModel.BATTLE_LIMIT;
             BaseAllSceneSingleton<SceneMgr>.GetInstance().LoadScene("test", true);
         }
+        else if (BaseAllSceneSingleton<SceneMgr>.GetInstance().m_nextScene == "BattlePower")
+        {
+            BaseAllSceneSingleton<PlayerData>.GetInstance().m_curBattleModel = BattleModel.BATTLE_POWER;
+            BaseAllSceneSingleton<SceneMgr>.GetInstance().LoadScene("test", true);
+        }
     }
 
     /// <summary>
@@ -464,6 +469,11 @@ public class FightReadyPanel : BasePanel
                     BaseAllSceneSingleton<PlayerData>.GetInstance().m_curBattleModel = BattleModel.BATTLE_LIMIT;
                     BaseAllSceneSingleton<SceneMgr>.GetInstance().LoadScene("test", true);
                 }
+                else if (BaseAllSceneSingleton<SceneMgr>.GetInstance().m_nextScene == "BattlePower")
+                {
+                    BaseAllSceneSingleton<PlayerData>.GetInstance().m_curBattleModel = BattleModel.BATTLE_POWER;
+                    BaseAllSceneSingleton<SceneMgr>.GetInstance().LoadScene("test", true);
+                }
             }
         }
         //从快速配置按钮而来
@@ -517,6 +527,10 @@ public class FightReadyPanel : BasePanel
                         {
                             BaseSingleSceneSingleton<LimitModelInfoPanel>.GetInstance().SetFightData();
                             BaseAllSceneSingleton<PlayerData>.GetInstance().m_curBattleModel = BattleModel.BATTLE_LIMIT;
+                        }
+                        else if (BaseAllSceneSingleton<SceneMgr>.GetInstance().m_nextScene == "BattlePower")
+                        {
+                            BaseAllSceneSingleton<PlayerData>.GetInstance().m_curBattleModel = BattleModel.BATTLE_POWER;
                         }
                         else if (BaseAllSceneSingleton<SceneMgr>.GetInstance().m_nextScene == "SelectLevel")
                         {
@@ -604,6 +618,10 @@ public class FightReadyPanel : BasePanel
                         LogCurHero(BattleModel.BATTLE_LIMIT);
                         BaseSingleSceneSingleton<LimitModelInfoPanel>.GetInstance().SetFightData();
                         BaseAllSceneSingleton<PlayerData>.GetInstance().m_curBattleModel = BattleModel.BATTLE_LIMIT;
+                    }
+                    else if (BaseAllSceneSingleton<SceneMgr>.GetInstance().m_nextScene == "BattlePower")
+                    {
+                        BaseAllSceneSingleton<PlayerData>.GetInstance().m_curBattleModel = BattleModel.BATTLE_POWER;
                     }
                     else if (BaseAllSceneSingleton<SceneMgr>.GetInstance().m_nextScene == "SelectLevel")
                     {

@@ -649,7 +649,7 @@ public class PlayerData : BaseAllSceneSingleton<PlayerData>
     /// <summary>
     /// Records the result of the clicked level and advances the progress pointer. A level with no
     /// database row is a first clear and is stored with its stars. A replay with fewer than 3 stars
-    /// keeps the best score, and its stars are recomputed from the current score.
+    /// keeps the best score, and its stars are recomputed from that best score.
     /// </summary>
     public void UpdateCurPointId()
     {
@@ -680,7 +680,7 @@ public class PlayerData : BaseAllSceneSingleton<PlayerData>
                 {
                     pointDB.m_curScore = totalScore;
                 }
-                pointDB.m_curStar = GetLevelStarByScore(totalScore, scoreList);
+                pointDB.m_curStar = GetLevelStarByScore(pointDB.m_curScore, scoreList);
                 BaseAllSceneSingleton<DataMgr>.GetInstance().m_db.CloseDB();
             }
         }

@@ -75,7 +75,7 @@ public class StarRewardGrid : MonoBehaviour
                 break;
             case StarBoxRewardType.material:
                 DBSingleItem info = BaseAllSceneSingleton<DataMgr>.GetInstance().m_dbItemLib.GetInfoByItemId(int.Parse(_data.m_id));
-                info.m_num += _data.m_num;
+                info.m_num = _data.m_num;
                 break;
         }
     }
