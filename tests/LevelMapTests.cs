@@ -269,6 +269,10 @@ public class LevelMapTests
         Assert.Equal("英雄徽章", lobby.m_bar.m_gridList[0].m_tfName.text);
         Assert.Equal(new[] { 200005 }, Data.m_dbLimitRewardLib.GetRewardIdList());
         Assert.Equal("10", lobby.m_tfDiamond.text);
+        Do("click LimitModelInfoPanel OnClickBtRule", "wait 1");
+        Assert.Equal("限时模式", Find<RulePanel>().m_tfName.text);
+        Do("click RulePanel OnClickBtClose", "wait 1");
+        Assert.Null(Find<RulePanel>());
 
         // No diamonds: refused.
         Do("click LimitModelInfoPanel OnClickBtRefresh", "wait 1");
