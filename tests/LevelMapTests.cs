@@ -25,6 +25,58 @@ public class LevelMapTests
         Assert.Equal("900002", Map.m_mapList[2].m_id);
     }
 
+    // A08: the map's buttons.
+    [Fact]
+    public void LevelMapButtonsLeadToTheHubHeroesWeaponsAndGifts()
+    {
+        Start();
+        OpenLevelMap();
+        Do("click SelectLevel OnClickBtGift1", "wait 1");
+        Assert.NotNull(UIMgr.GetInstance().GetUIByKe<GiftBox>("giftBox"));
+        Do("click SelectLevel OnClickBtHero");
+        WaitForScene("HeroInfo", 10);
+        Assert.Equal("SelectLevel", SceneMgr.GetInstance().m_rootScene);
+        OpenLevelMapFromHub();
+        Do("click SelectLevel OnClickBtWeapon");
+        WaitForScene("WeaponSelect", 10);
+        OpenLevelMapFromHub();
+        Do("click SelectLevel OnClickBtBack");
+        WaitForScene("Main", 10);
+    }
+
+    static void OpenLevelMapFromHub()
+    {
+        SceneMgr.GetInstance().LoadScene("Main");
+        WaitForScene("Main", 10);
+        Do("wait 1");
+        OpenLevelMap();
+    }
+
+    // A08, G04: clearing a chapter's last level moves the map on to the next chapter.
+    [Fact]
+    public void ClearingTheLastLevelOfAChapterMovesTheMapToTheNext()
+    {
+        Start();
+        for (int n = 1; n <= 9; n++)
+        {
+            FinishedRun(BattleModel.BATTLE_LEVEL, 1500, 0, 100, n);
+            Player.UpdateCurPointId();
+        }
+        OpenLevelMap();
+        WinLevel(10, 1500);
+        Assert.Equal(900002, Player.m_curMapId);
+        Assert.Equal(910011, Player.m_curPointId);
+        Assert.True(Player.m_canAutoMoveMap);
+        Do("click Win GotoMain");
+        WaitForScene("SelectLevel");
+        Assert.Equal("第1章", Map.m_tfTitel.text);
+        Do("wait 5");
+        Assert.Equal("第2章", Map.m_tfTitel.text);
+        Assert.True(Point(11).m_button.interactable);
+        Assert.False(Point(12).m_button.interactable);
+        Assert.Null(Find<MapUnlock>());
+    }
+
     // A08 (the chapter drawn after a drag) and A12
     [Fact]
     public void LockedChapterUnlocksForItsPriceAndIsRefusedWithoutIt()
