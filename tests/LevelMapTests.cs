@@ -110,6 +110,27 @@ public class LevelMapTests
         Assert.True(Map.m_mapList[1].m_isMapUnlock);
     }
 
+    // A12: money through the billing stand-in.
+    [Fact]
+    public void ChapterUnlocksForMoneyOnlyWhenThePaymentIsPaid()
+    {
+        Start();
+        OpenLevelMap();
+        Do("click SelectLevel OnClickDownMouseTrigger", "drag 300 1200 300 1100 10", "wait 3", "click MapUnlock OnClickSelf", "wait 1");
+        Assert.Equal("¥ 6", Find<TipUnlockChapterPanel>().m_tfRMBCost.text);
+        Do("click TipUnlockChapterPanel OnClickBtRmbUnlock", "wait 1");
+        Assert.Equal("17", Billing.LastPayId);
+        Assert.DoesNotContain("900002", Player.m_unlockChapter);
+        Assert.NotNull(Find<TipUnlockChapterPanel>());
+
+        Billing.AnswerPaid = true;
+        Do("click TipUnlockChapterPanel OnClickBtRmbUnlock", "wait 1");
+        Assert.Contains("900002", Player.m_unlockChapter);
+        Assert.Equal(1400, Player.m_coin);
+        Assert.Null(Find<TipUnlockChapterPanel>());
+        Assert.True(Map.m_mapList[1].m_isMapUnlock);
+    }
+
     // A12: stars alone open a chapter.
     [Fact]
     public void ChapterWithEnoughStarsNeedsNoPrice()
