@@ -173,6 +173,10 @@ public class LevelMapTests
         Assert.NotNull(ready);
         Assert.Equal("2", ready.m_tfPower.text);
         Assert.Equal(1, Player.m_curClickPointName);
+        Do("click FightReadyPanel OnClickBtBack", "wait 1.5");
+        Assert.Null(Find<FightReadyPanel>());
+        Assert.True(Player.m_canScroll);
+        Assert.Equal(20, Player.m_power);
     }
 
     // A09: the popup follows the level's kind.
@@ -258,6 +262,15 @@ public class LevelMapTests
         Assert.Equal(800, Player.m_coin);
         Assert.Equal(2, shield.m_buyTimes);
         Assert.Contains(new List<string> { "500002", "2", "2" }, Rows("tool", "toolId", "num", "buyTimes"));
+
+        // The random buff (100 coins): a buff of the buff list, or a hired hero.
+        Do("click itemBar_0 OnClickBtBuy");
+        Assert.Equal(700, Player.m_coin);
+        Assert.Equal(1, Data.m_dbToolLib.GetInfoByToolId(500001).m_buyTimes);
+        ReadyBar buff = GameObject.Find("itemBar_0").GetComponent<ReadyBar>();
+        Assert.True(buff.m_goBuf.activeSelf);
+        int bufId = Data.m_dbToolLib.m_bufId;
+        Assert.True(bufId == -1 ? buff.m_tfBuff.text.StartsWith("雇佣") : Config.libToolInfo.GetInfoByID(bufId).m_name == buff.m_tfBuff.text);
 
         // Short of coins: nothing bought, the quick-buy opens.
         Player.m_coin = 100;

@@ -199,6 +199,8 @@ public class ResultTests
         Assert.Equal(321f, Player.m_bestDisEndless);
         Assert.Equal("5000", BaseSingleSceneSingleton<EndEndless>.GetInstance().jiesuan4.text);
         Assert.Equal(1440, Player.m_coin);
+        Do("click EndEndless OnclickShare", "wait 1");
+        Assert.True(Player.m_isShareSuccessful);
 
         Do("click EndEndless NextLevel");
         WaitForScene("Main", 10);
