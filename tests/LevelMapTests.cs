@@ -122,6 +122,8 @@ public class LevelMapTests
         Assert.Equal("17", Billing.LastPayId);
         Assert.DoesNotContain("900002", Player.m_unlockChapter);
         Assert.NotNull(Find<TipUnlockChapterPanel>());
+        Assert.Equal("解锁失败！", Find<MsgBox>().m_txTip.text);
+        Do("click MsgBox OnClickBtSure", "wait 1");
 
         Billing.AnswerPaid = true;
         Do("click TipUnlockChapterPanel OnClickBtRmbUnlock", "wait 1");
