@@ -100,9 +100,11 @@ public class LevelMapTests
         Assert.Equal(1400, Player.m_coin);
         Assert.DoesNotContain("900002", Player.m_unlockChapter);
         Assert.NotNull(UIMgr.GetInstance().GetUIByKe<FastBuyBox>("fastBuyBox"));
+        Do("click FastBuyBox OnClickBtClose", "wait 1");
 
         Player.m_coin = 2500;
         Do("click TipUnlockChapterPanel OnClickBtUnlock", "wait 1");
+        Assert.Null(Find<TipUnlockChapterPanel>());
         Assert.Equal(500, Player.m_coin);
         Assert.Contains("900002", Player.m_unlockChapter);
         Assert.True(GameTool.IsChapterUnlock(Config.libChapterInfo.GetInfoByID(900002)));
