@@ -25,17 +25,30 @@ public static class LevelWorld
     }
 
     /// <summary>
-    /// The start, with the first hero picked as the hero screen picks it on a first visit (HeroScroll.ResetHero):
-    /// the hub lets no one into a mode without a current hero.
+    /// The start, with the day's popups of the hub closed (the 7-day sign-in, then the announcement) and the first
+    /// hero picked as the hero screen picks it on a first visit (HeroScroll.ResetHero): the hub lets no one into a
+    /// mode without a current hero.
     /// </summary>
     public static string Start(string save = null)
     {
         save = World.StartGame(save);
+        ClosePopup("SignedWeeklyPanel", "OnClickBtSure");
+        ClosePopup("AnnouncementPanel", "OnClickBtClose");
         if (Player.m_curFightingHeroId == 0)
         {
             Player.m_curFightingHeroId = Config.libHeroInfo.GetInfoListByUnlockType(HeroUnlockType.unlock_default)[0].m_id;
         }
         return save;
+    }
+
+    /// <summary>Closes that popup if it is the one open.</summary>
+    static void ClosePopup(string panel, string method)
+    {
+        BasePanel open = BaseAllSceneSingleton<PanelMgr>.GetInstance().m_curOpenPanel;
+        if (open != null && open.GetType().Name == panel)
+        {
+            Do("click " + panel + " " + method, "wait 1");
+        }
     }
 
     /// <summary>Typed commands that must all be understood and run without a failure.</summary>
