@@ -92,7 +92,7 @@ public class ResultTests
         Assert.Equal(910003, Player.m_curPointId);
     }
 
-    // G04: the modes open at their configured levels, once.
+    // G04: the modes open at their configured levels.
     [Fact]
     public void ModesUnlockAtTheirConfiguredLevels()
     {
