@@ -32,11 +32,6 @@ public class SelectItem : BaseItemBar
     private bool _clicked;
     private bool _topRefreshed;
     private bool _isFirst;
-    void Awake()
-    {
-        // The row's toggle calls OnClickToggle, as the scene file wires it.
-        m_toggle.onValueChanged.AddListener(OnClickToggle);
-    }
     void Update()
     {
         if (!_topRefreshed)

@@ -28,8 +28,6 @@ public class GWGrid : MonoBehaviour
     void Awake()
     {
         m_starPos.gameObject.SetActive(false);
-        // The slot's toggle calls OnClickSelf, as the prefab wires it.
-        m_toggle.onValueChanged.AddListener(OnClickSelf);
     }
 
     //初始化信息和图标

@@ -232,6 +232,24 @@ namespace UnityEngine
             if (f == null && p == null) throw new InvalidOperationException(what + ": no member " + key);
             Type type = f != null ? f.FieldType : p.PropertyType;
             object value;
+            if (typeof(Events.UnityEventBase).IsAssignableFrom(type))
+            {
+                // A listener the file wires in: "[path]>Class.Method" or "[path]>Class.Method(argument)", the path as for references.
+                int arrow = text.IndexOf('>');
+                string path = text.Substring(0, arrow), call = text.Substring(arrow + 1), argument = null;
+                int open = call.IndexOf('(');
+                if (open >= 0)
+                {
+                    argument = call.Substring(open + 1, call.Length - open - 2);
+                    call = call.Substring(0, open);
+                }
+                GameObject at = path.Length == 0 ? target : path.StartsWith("/") ? MakePath(root, path) : MakePath(target, path);
+                int callDot = call.LastIndexOf('.');
+                Object listener = Reference(at, FindComponentType(call.Substring(0, callDot)));
+                Events.UnityEventBase unityEvent = (Events.UnityEventBase)(f != null ? f.GetValue(c) : p.GetValue(c));
+                unityEvent.AddPersistentCall(listener, call.Substring(callDot + 1), argument);
+                return;
+            }
             Type elem = type.IsArray ? type.GetElementType() : type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>) ? type.GetGenericArguments()[0] : null;
             if (typeof(Object).IsAssignableFrom(elem ?? type))
             {

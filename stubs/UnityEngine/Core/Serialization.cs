@@ -39,6 +39,7 @@ namespace UnityEngine
             if (t.IsArray) return t.GetArrayRank() == 1 && IsElement(t.GetElementType());
             if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return IsElement(t.GetGenericArguments()[0]);
             if (t.Namespace != null && t.Namespace.StartsWith("System")) return false;
+            if (typeof(Events.UnityEventBase).IsAssignableFrom(t)) return !t.IsAbstract;
             if (t.IsValueType) return true;
             return t.IsClass && !t.IsAbstract && (t.Attributes & TypeAttributes.Serializable) != 0;
         }
