@@ -8,7 +8,7 @@ work=$(mktemp -d)
 cp -r Assets "$work/"
 rm -f "$work/Assets/StreamingAssets/game.db"
 echo CREATE_DB > "$work/Assets/StreamingAssets/Macros.txt"
-printf 'wait 6\nclick GameStart OnClickEnter\nwait 3\nquit\n' |
+printf 'wait 16\nclick GameStart OnClickEnter\nwait 3\nquit\n' |
   GAME_ASSETS_PATH="$work/Assets" GAME_PERSISTENT_DATA_PATH="$work/save" dotnet run --project Player >/dev/null
 cp "$work/save/game.db" Assets/StreamingAssets/game.db
 rm -rf "$work"
