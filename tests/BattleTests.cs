@@ -420,6 +420,40 @@ public class BattleTests : System.IDisposable
         Assert.Equal(20, Player.m_costDiamondInBattle);
     }
 
+    /// <summary>The quick-buy box the tool button opened: its buy button once it is up, then the payment's answer.</summary>
+    static void BuyTheOfferedPack()
+    {
+        Assert.True(World.RunUntil(() => Object.FindObjectOfType<FastBuyBox>() != null, 2), "no quick-buy box");
+        World.Do("wait 1");
+        World.Do("click FastBuyBox OnClickBtBuy");
+        World.Do("wait 1");
+        Assert.Null(Object.FindObjectOfType<FastBuyBox>());
+        Assert.Equal(1f, Time.timeScale);
+    }
+
+    [Fact]
+    public void E08_AQuickBuyInBattleGrantsTheWantedToolOnlyWhenPaid()
+    {
+        World.StartGame();
+        Player.m_curFightingHeroId = ConfigMgr.GetInstance().m_configParse.libHeroInfo.GetDefaultUnlockHeroInfo().m_id;
+        Enter(BattleModel.BATTLE_ENDLESS, 1);
+        World.Do("wait 1");
+        HeroMove move = Hero.GetComponent<HeroMove>();
+        World.Do("click BattleUITxt OnClickShield");                     // no diamonds: the recommended diamond pack
+        BuyTheOfferedPack();
+        Assert.Equal("105", Billing.LastPayId);
+        Assert.Equal(0, Player.m_diamond);                               // unpaid: no diamonds, no shield
+        Assert.False(move.IsShield);
+
+        Billing.AnswerPaid = true;
+        World.Do("click BattleUITxt OnClickRush");
+        BuyTheOfferedPack();
+        Assert.True(move.IsRush);                                        // paid: the pack's 60 diamonds buy the rush
+        Assert.False(move.IsShield);
+        Assert.Equal(50, Player.m_diamond);
+        Assert.Equal(10, Player.m_costDiamondInBattle);
+    }
+
     [Fact]
     public void E12_TrialPickupsSwapTheHeroOrTheWeaponForTheRun()
     {
@@ -455,10 +489,13 @@ public class BattleTests : System.IDisposable
         Assert.NotNull(Find("fox(Clone)"));
         Assert.False(Run.boss.IsAnyBossAble());                          // parked above the screen during the warning
         Assert.True(World.RunUntil(() => Run.boss.IsAnyBossAble(), 6), "the boss never came down");
+        // The homing-shot tools on the hero's wall: each pickup fires the tool's ForBoss effect, a shot that flies to
+        // the boss and hurts it by one.
+        Assert.Equal(2, Object.FindObjectsOfType<Tools>().Length);
+        Assert.Equal(0, Run.damg);
+        Assert.True(World.RunUntil(() => Run.damg == 2, 4), "the shots never reached the boss");
+        Assert.Empty(Object.FindObjectsOfType<Tools>());
         Assert.True(World.RunUntil(() => Hearts < 3, 6), "the fox never struck the hero's lane");
-        // A shot of the hero's ForBoss skill flies to the boss and hurts it by one.
-        Hero.GetComponent<HeroMove>().ShootABall2Boss();
-        Assert.True(World.RunUntil(() => Run.damg == 1, 2), "the shot never reached the boss");
         Assert.False(Run.boss.IsDie);
     }
 
