@@ -15,7 +15,7 @@ public class SdkTests
 
     static void RequestDiamondPack()
     {
-        BaseAllSceneSingleton<MSGCenter>.GetInstance().RunListener("PAY_REQUEST", new PayData { _payType = PayType.Pay_Shop, _payId = "1" });
+        BaseAllSceneSingleton<MSGCenter>.GetInstance().RunListener("PAY_REQUEST", new PayData { _payType = PayType.Pay_Shop, _payId = "105" });
         World.Do("wait 1");
     }
 
@@ -39,7 +39,7 @@ public class SdkTests
         RequestDiamondPack();
         Assert.Equal(new[] { "PAY_RESULT_SUCCESS" }, heard);
         Assert.Equal(60, BaseAllSceneSingleton<PlayerData>.GetInstance().m_diamond);
-        Assert.Equal("1", Billing.LastPayId);
+        Assert.Equal("105", Billing.LastPayId);
     }
 
     [Fact]

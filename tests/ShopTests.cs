@@ -192,7 +192,7 @@ public class ShopTests
         Billing.AnswerPaid = true;
         BuySixtyDiamonds();
         Assert.Equal(60, Hub.Player.m_diamond);
-        Assert.Equal("1", Billing.LastPayId);
+        Assert.Equal("105", Billing.LastPayId);
         Assert.Equal(60, Hub.ActivityAdvance(1));
         Assert.Equal(60, Hub.Mission(MissionTable.DAY, 3).m_advance);
         Assert.True(Hub.FlyTipSays("购买成功！"));
@@ -203,7 +203,7 @@ public class ShopTests
     {
         Hub.Enter();
         BuySixtyDiamonds();
-        Assert.Equal("1", Billing.LastPayId);
+        Assert.Equal("105", Billing.LastPayId);
         Assert.Equal(0, Hub.Player.m_diamond);
         Assert.Equal(0, Hub.ActivityAdvance(1));
         Assert.Equal(0, Hub.Mission(MissionTable.DAY, 3).m_advance);
