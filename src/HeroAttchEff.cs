@@ -325,9 +325,10 @@ public class HeroAttchEff: MonoBehaviour{
             sheild.GetComponent<SkeletonAnimation>().state.SetAnimation(0, "dunboom",false);
             Sequence sequence = DOTween.Sequence();
             sequence.PrependInterval(0.5f);
-            // If the shield is destroyed or replaced during the 0.5 s, the callback acts on
-            // whatever sheild holds at that time.
-            sequence.AppendCallback(DestoryShield);
+            // Only the shield that broke goes; a shield put on during the 0.5 s (which already
+            // destroyed this one) stays.
+            Shield broken = sheild;
+            sequence.AppendCallback(() => { if (ReferenceEquals(sheild, broken)) DestoryShield(); });
             sequence.SetAutoKill(true).Play();
         }
     }
