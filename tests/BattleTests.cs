@@ -227,22 +227,50 @@ public class BattleTests : System.IDisposable
     }
 
     [Fact]
-    public void E11_ALimitedRunEndsWhenItsTimeRunsOut()
+    public void E11_ALimitedRunFromItsLobbyEndsWhenItsTimeRunsOutWithTheMaterialItsDistanceReached()
     {
-        EnterBattle(BattleModel.BATTLE_LIMIT);
+        LevelWorld.Start();
+        Player.SetData("unlockForLimit", 1);
+        int owned = LevelWorld.ItemCount(200005);
+        FightFromTheLobby("Limit");                                      // the lobby offers its default material
         Assert.False(Find("RunnerProgress").activeSelf);
         World.Do("wait 1");
         Assert.Equal("0:" + (int)Run.lastTime, Find("time(Clone)").transform.Find("txt").GetComponent<Text>().text);
-        Assert.InRange(Run.lastTime, 55f, 60f);
-        Assert.True(World.RunUntil(() => World.Scene == "EndLimite", 80), "the time ran out but the run went on");
+        Assert.InRange(Run.lastTime, 57f, 59.5f);                        // the limit row's 60 s, counted down
+        Assert.True(World.RunUntil(() => Run.meter >= 150, 3));          // past the material's 100 m
+        Run.lastTime = 1f;                                               // the rest of the minute
+        Assert.True(World.RunUntil(() => World.Scene == "EndLimite", 5), "the time ran out but the run went on");
         Assert.Equal(Run.GetTotalScore(), Player.m_battleLimitCurScore);
-        Assert.True(Run.meter > 1000);
+        Assert.Equal(new[] { 200005 }, Run.MaterialIDList);
+        World.Do("wait 1");
+        Assert.Equal("1", BaseSingleSceneSingleton<EndLimite>.GetInstance().jiesuan3.text);
+        Assert.Equal(owned + 1, LevelWorld.ItemCount(200005));
+        Assert.Equal(RewardState.Getted, LevelWorld.Data.m_dbLimitRewardLib.GetInfoByRewardId(200005).m_isGet);
+    }
 
-        FreshTimeScale();
-        EnterBattle(BattleModel.BATTLE_POWER);                           // the power mode drains its chakra a point a second
-        World.Do("wait 2");
+    [Fact]
+    public void E11_APowerRunFromItsLobbyDrainsItsChakraAndItsEndStopsTheRunOnTheBattleScreen()
+    {
+        LevelWorld.Start();
+        FightFromTheLobby("Power");
+        World.Do("wait 2");                                              // a point of chakra a second
         Assert.InRange(Run.chacla, 97f, 98.5f);
         Assert.Equal(((int)Run.chacla).ToString(), Find("power(Clone)").transform.Find("txt").GetComponent<Text>().text);
+        int coins = Player.m_coin;
+        Assert.True(Find("shieldTool").activeSelf);
+        Run.chacla = 1f;                                                 // the rest of it
+        Assert.True(World.RunUntil(() => Run.GameOver, 2), "the chakra ran out but the run went on");
+        Assert.False(Find("shieldTool").activeSelf);                     // the run's buttons go
+        World.Do("wait 2");
+        // The run is settled (the map's coins, the run over) and no result scene follows: nothing loads EndPower.
+        Assert.Equal(BattleState.Over, Run.State);
+        Assert.Equal(coins + MapRoot.Instance.levelCoin, Player.m_coin);
+        Assert.Equal("test", World.Scene);
+        World.Do("click BattleManager PauseGameWithoutParam");           // the way out: pause, then quit
+        Assert.True(Find("PauseLayer").activeSelf);
+        World.Do("click BattleManager GameOver");
+        Assert.True(World.RunUntil(() => World.Scene == "Main", 5));
+        Assert.Equal(1f, Time.timeScale);
     }
 
     [Fact]
@@ -285,7 +313,11 @@ public class BattleTests : System.IDisposable
     [Fact]
     public void E14_AFallenHeroIsOfferedARevivePaidRevivesAnswerUnpaidAndTheEndlessRunEndsWithItsDistance()
     {
-        EnterBattle(BattleModel.BATTLE_ENDLESS);
+        LevelWorld.Start();
+        Player.SetData("unlockForEndless", 1);
+        LevelWorld.Do("click Main OnClickBtEndless", "wait 1.5", "click FightReadyPanel OnClickBtGameStart");
+        LevelWorld.WaitForScene("test", 10);
+        Assert.True(World.RunUntil(() => Run.hero != null && Run.hero.AnyHeroAble() && MapRoot.Instance.Inited, 5));
         World.Do("wait 0.6");
         DieOnTheLeftWall();
         Assert.Equal(0, Hearts);
@@ -517,6 +549,52 @@ public class BattleTests : System.IDisposable
     }
 
     [Fact]
+    public void E04_ObstaclesThatWaitForTheHeroShowAndStrikeOnceHeReachesTheirTrigger()
+    {
+        EnterBattle(BattleModel.BATTLE_LEVEL, 9);                        // level 9: map 105, an obstacle course on the hero's wall
+        LineMoveObstacle line = Object.FindObjectOfType<LineMoveObstacle>();
+        LockObstacle lockOn = Object.FindObjectOfType<LockObstacle>();
+        Assert.True(line.IsDie);                                         // harmless and undrawn until triggered
+        Assert.False(line.GetComponent<SpriteRenderer>().enabled);
+        Assert.True(World.RunUntil(() => !line.IsDie, 3), "the hero never reached the line's trigger");
+        Assert.True(line.GetComponent<SpriteRenderer>().enabled);
+        Assert.Equal(3, Hearts);
+        Assert.True(World.RunUntil(() => Hearts == 2, 2), "the line never struck");
+        Assert.True(lockOn.IsDie);
+        // The lock slides onto the hero's wall as he comes, then flies at him.
+        Assert.True(World.RunUntil(() => !lockOn.IsDie, 2), "the hero never reached the lock's trigger");
+        Assert.True(World.RunUntil(() => Mathf.Abs(lockOn.transform.position.x - Hero.position.x) < 0.01f, 1));
+        Assert.True(World.RunUntil(() => Hearts == 1, 3), "the lock never struck");
+        Assert.Equal(0, Run.obstacleScore);
+    }
+
+    [Fact]
+    public void AShieldBreaksEachKindOfObstacleForItsRewardsAndOnePutOnAgainRightAfterTheLastHolds()
+    {
+        World.StartGame();
+        Player.m_curFightingHeroId = ConfigMgr.GetInstance().m_configParse.libHeroInfo.GetDefaultUnlockHeroInfo().m_id;
+        Player.m_diamond = 10;
+        Enter(BattleModel.BATTLE_LEVEL, 9);
+        HeroMove move = Hero.GetComponent<HeroMove>();
+        World.Do("click BattleUITxt OnClickShield");
+        bool again = false;
+        Assert.True(World.RunUntil(() =>
+        {
+            if (!move.IsShield && !again)
+            {
+                World.Do("click BattleUITxt OnClickShield");             // as soon as the first one's 5 s are up
+                again = true;
+            }
+            return Hero.position.y > 44f;
+        }, 12), "the hero never got through the course");
+        Assert.True(again);
+        Assert.Equal(3, Hearts);
+        // Line, lock, meteorite, windmill, bat, curve and swing: each broken for its score.
+        Assert.Equal(7 * 30, Run.obstacleScore);
+        Assert.Equal(0, Player.m_diamond);
+    }
+
+    [Fact]
     public void CombosShowFromTheSecondQuickCutAndInALimitedRunSpeedTheHeroUpUntilALull()
     {
         EnterBattle(BattleModel.BATTLE_LEVEL, 1);
@@ -560,5 +638,39 @@ public class BattleTests : System.IDisposable
         Assert.Equal((total * heroRatio / 100).ToString(), detail.heroScore.text);
         Assert.Equal(Run.GetTotalScoreWithRatio().ToString(), detail.totalScore.text);
         World.Do("click DetailPanel OnClickPanel");
+    }
+
+    /// <summary>From the hub into a mode's lobby (the hub's button for it), its fight button, and Start on the ready panel.</summary>
+    static void FightFromTheLobby(string mode)
+    {
+        LevelWorld.Do("click Main OnClickBt" + mode);
+        LevelWorld.WaitForScene("Battle" + mode);
+        LevelWorld.Do("click " + mode + "ModelInfoPanel OnClickBtFight", "wait 1.5", "click FightReadyPanel OnClickBtGameStart");
+        LevelWorld.WaitForScene("test", 10);
+        Assert.True(World.RunUntil(() => Run.hero != null && Run.hero.AnyHeroAble() && MapRoot.Instance.Inited, 5), "the battle never started");
+    }
+
+    [Fact]
+    public void E10_ABossRunFromItsLobbyHurtsTheBossWithItsPickupsAndEndsOnDeathWithTheDamageAndBloodSettled()
+    {
+        LevelWorld.Start();
+        Player.SetData("unlockForBoss", 1);
+        FightFromTheLobby("Boss");
+        Assert.Equal(106, MapRoot.Instance.LevelMapId);
+        Assert.NotNull(Find("fox(Clone)"));                              // the lobby's boss: the fox, with its 5000 blood
+        Assert.True(World.RunUntil(() => Run.boss.IsAnyBossAble(), 6), "the boss never came down");
+        // The homing-shot tools of the modes' map hurt it, from the blood kept for boss mode.
+        Assert.True(World.RunUntil(() => Run.damg > 0, 15), "no shot reached the boss");
+        Assert.Equal(5000 - Run.damg, (int)Player.m_battleBossCurBlood);
+        World.Do("wait 0.5");
+        DieOnTheLeftWall();
+        Assert.True(World.RunUntil(() => World.Scene == "EndBoss", 8), "the fallen hero's run never ended");
+        World.Do("wait 1");
+        EndBoss end = BaseSingleSceneSingleton<EndBoss>.GetInstance();
+        Assert.Equal(Run.damg.ToString(), end.jiesuan1.text);
+        Assert.Equal(Run.damg.ToString(), end.jiesuan3.text);            // the blood taken off this fight
+        Assert.Equal(5000 - Run.damg, (int)Player.m_battleBossCurBlood);
+        Assert.False(Player.m_startFightBoss);
+        Assert.Empty(Player.m_rewardIdListAfterBoss);                    // far from the first 1000
     }
 }
