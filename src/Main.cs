@@ -245,6 +245,9 @@ public class Main : BaseScene<Main>
 
     public void OnClickBtWeapon()
     {
+        // The weapon screen shows the fighting hero's weapon, so it needs one, as the level map does.
+        if (!GameTool.HasOwnCurFightHero())
+            return;
         LoadSceneAfterDoor("WeaponSelect");
     }
 
