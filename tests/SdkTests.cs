@@ -3,45 +3,9 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs H01, H03, H04: payments, sharing and leaderboards through SDKManager and the SDK stand-ins.</summary>
+/// <summary>Jobs H03, H04: sharing and leaderboards through SDKManager and the SDK stand-ins (payments: ShopTests).</summary>
 public class SdkTests
 {
-    static List<string> Listen(params string[] ids)
-    {
-        List<string> heard = new List<string>();
-        foreach (string id in ids) BaseAllSceneSingleton<MSGCenter>.GetInstance().Register(id, data => heard.Add(id));
-        return heard;
-    }
-
-    static void RequestDiamondPack()
-    {
-        BaseAllSceneSingleton<MSGCenter>.GetInstance().RunListener("PAY_REQUEST", new PayData { _payType = PayType.Pay_Shop, _payId = "1" });
-        World.Do("wait 1");
-    }
-
-    [Fact]
-    public void DiamondPurchaseAnswersUnpaidAndGrantsNothing()
-    {
-        World.StartGame();
-        List<string> heard = Listen("PAY_RESULT_SUCCESS", "PAY_RESULT_FAIL");
-        RequestDiamondPack();
-        Assert.Equal(new[] { "PAY_RESULT_FAIL" }, heard);
-        Assert.Equal(0, BaseAllSceneSingleton<PlayerData>.GetInstance().m_diamond);
-        Assert.Equal(1f, Time.timeScale);
-    }
-
-    [Fact]
-    public void PaidAnswerBringsTheDiamonds()
-    {
-        World.StartGame();
-        Billing.AnswerPaid = true;
-        List<string> heard = Listen("PAY_RESULT_SUCCESS", "PAY_RESULT_FAIL");
-        RequestDiamondPack();
-        Assert.Equal(new[] { "PAY_RESULT_SUCCESS" }, heard);
-        Assert.Equal(60, BaseAllSceneSingleton<PlayerData>.GetInstance().m_diamond);
-        Assert.Equal("1", Billing.LastPayId);
-    }
-
     [Fact]
     public void ShareReachesTheGamesCountersAndTheCooldownRefusesASecond()
     {
