@@ -4,21 +4,8 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>The battle (scene "test", issue 13): jobs E01-E16 from the start, then the rules they rest on.</summary>
-public class BattleTests : System.IDisposable
+public class BattleTests
 {
-    public BattleTests() { FreshTimeScale(); }
-
-    /// <summary>A world that ends mid-pause or mid-slow-motion leaves GameState's static time-scale stack behind.</summary>
-    public void Dispose() { FreshTimeScale(); }
-
-    /// <summary>GameState as a new process has it: no instance, an empty time-scale stack.</summary>
-    static void FreshTimeScale()
-    {
-        var flags = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static;
-        typeof(GameState).GetField("_instance", flags).SetValue(null, null);
-        ((System.Collections.Generic.List<float>)typeof(GameState).GetField("TimeScaleStack", flags).GetValue(null)).Clear();
-    }
-
     static PlayerData Player => PlayerData.GetInstance();
     static BattleData Run => BattleData.GetInstance();
 
@@ -161,7 +148,6 @@ public class BattleTests : System.IDisposable
         Assert.False(Hero.GetComponent<HeroLife>().IsDie);
         Assert.Equal(0, Run.obstacleScore);              // a hurt hero does not break it
 
-        FreshTimeScale();
         EnterBattle(BattleModel.BATTLE_LEVEL, 7);                       // level 7: map 104, a transparent level
         SpriteRenderer hidden = Find("fix(Clone)").GetComponent<SpriteRenderer>();
         Assert.False(hidden.enabled);                                    // undrawn until the hero comes near
@@ -610,7 +596,6 @@ public class BattleTests : System.IDisposable
         World.Do("wait 1.2");
         Assert.False(combo.activeSelf);                                  // a second without cuts ends it
 
-        FreshTimeScale();
         EnterBattle(BattleModel.BATTLE_LIMIT);
         HeroMove move = Hero.GetComponent<HeroMove>();
         Assert.True(World.RunUntil(() => move.RunSpeed > 450f, 10), "no combo sped the hero up");

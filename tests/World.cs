@@ -14,6 +14,7 @@ public static class World
     {
         // The world of an earlier test quits first, as a player's earlier session would have.
         if (!Engine.QuitRequested) Application.Quit();
+        FreshTimeScale();
         saveFolder = saveFolder ?? Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
         Directory.CreateDirectory(saveFolder);
         Environment.SetEnvironmentVariable("GAME_PERSISTENT_DATA_PATH", saveFolder);
@@ -23,6 +24,14 @@ public static class World
         if (scene == null) Engine.Reset();
         Engine.Step();
         return saveFolder;
+    }
+
+    /// <summary>GameState as a new process has it: no instance, an empty time-scale stack (plain static state).</summary>
+    public static void FreshTimeScale()
+    {
+        var flags = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static;
+        typeof(GameState).GetField("_instance", flags).SetValue(null, null);
+        ((System.Collections.Generic.List<float>)typeof(GameState).GetField("TimeScaleStack", flags).GetValue(null)).Clear();
     }
 
     /// <summary>
