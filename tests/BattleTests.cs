@@ -15,7 +15,7 @@ public class BattleTests
     /// </summary>
     static void EnterBattle(BattleModel model, int level = 1, int weapon = 0)
     {
-        World.StartGame();
+        StartWorld.Hub();
         Player.m_curFightingHeroId = ConfigMgr.GetInstance().m_configParse.libHeroInfo.GetDefaultUnlockHeroInfo().m_id;
         if (weapon != 0) Wear(weapon);
         Enter(model, level);
@@ -338,7 +338,7 @@ public class BattleTests
     [Fact]
     public void RevivesSpendStoredOnesOrPayAndTheSixthFallEndsTheRun()
     {
-        World.StartGame();
+        StartWorld.Hub();
         Player.m_curFightingHeroId = ConfigMgr.GetInstance().m_configParse.libHeroInfo.GetDefaultUnlockHeroInfo().m_id;
         Player.m_reviveTimes = 1;
         Enter(BattleModel.BATTLE_ENDLESS, 1);
@@ -391,7 +391,7 @@ public class BattleTests
     [Fact]
     public void E07_TheHerosPassivesAndTheToolsBoughtStartTheRun()
     {
-        World.StartGame();
+        StartWorld.Hub();
         Player.m_curFightingHeroId = ConfigMgr.GetInstance().m_configParse.libHeroInfo.GetDefaultUnlockHeroInfo().m_id;
         Buy(500002, 500004, 500006);                                    // shield, rush, +20% gold
         Enter(BattleModel.BATTLE_LEVEL, 1);
@@ -412,7 +412,7 @@ public class BattleTests
     [Fact]
     public void E08_ShieldAndRushBoughtWithDiamondsMidRun()
     {
-        World.StartGame();
+        StartWorld.Hub();
         Player.m_curFightingHeroId = ConfigMgr.GetInstance().m_configParse.libHeroInfo.GetDefaultUnlockHeroInfo().m_id;
         Player.m_diamond = 20;
         Enter(BattleModel.BATTLE_ENDLESS, 1);
@@ -452,7 +452,7 @@ public class BattleTests
     [Fact]
     public void E08_AQuickBuyInBattleGrantsTheWantedToolOnlyWhenPaid()
     {
-        World.StartGame();
+        StartWorld.Hub();
         Player.m_curFightingHeroId = ConfigMgr.GetInstance().m_configParse.libHeroInfo.GetDefaultUnlockHeroInfo().m_id;
         Enter(BattleModel.BATTLE_ENDLESS, 1);
         World.Do("wait 1");
@@ -475,7 +475,7 @@ public class BattleTests
     [Fact]
     public void E12_TrialPickupsSwapTheHeroOrTheWeaponForTheRun()
     {
-        World.StartGame();
+        StartWorld.Hub();
         Player.m_curFightingHeroId = ConfigMgr.GetInstance().m_configParse.libHeroInfo.GetDefaultUnlockHeroInfo().m_id;
         // Level 6 lends hero 100004, as the ready panel sets it up for a level with a restricted hero.
         Player.m_useTempHero = true;
@@ -520,7 +520,7 @@ public class BattleTests
     [Fact]
     public void AShieldTakesTheHitAndBreaksTheObstacleForItsRewards()
     {
-        World.StartGame();
+        StartWorld.Hub();
         Player.m_curFightingHeroId = ConfigMgr.GetInstance().m_configParse.libHeroInfo.GetDefaultUnlockHeroInfo().m_id;
         Player.m_diamond = 5;
         Enter(BattleModel.BATTLE_LEVEL, 1);
@@ -557,7 +557,7 @@ public class BattleTests
     [Fact]
     public void AShieldBreaksEachKindOfObstacleForItsRewardsAndOnePutOnAgainRightAfterTheLastHolds()
     {
-        World.StartGame();
+        StartWorld.Hub();
         Player.m_curFightingHeroId = ConfigMgr.GetInstance().m_configParse.libHeroInfo.GetDefaultUnlockHeroInfo().m_id;
         Player.m_diamond = 10;
         Enter(BattleModel.BATTLE_LEVEL, 9);
@@ -640,6 +640,7 @@ public class BattleTests
     {
         LevelWorld.Start();
         Player.SetData("unlockForBoss", 1);
+        MSGCenter.GetInstance().RunListener("updateBoss", null);    // the unlock rolls the first boss, as a first clear does
         FightFromTheLobby("Boss");
         Assert.Equal(106, MapRoot.Instance.LevelMapId);
         Assert.NotNull(Find("fox(Clone)"));                              // the lobby's boss: the fox, with its 5000 blood

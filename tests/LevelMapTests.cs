@@ -388,6 +388,7 @@ public class LevelMapTests
     {
         Start();
         Player.SetData("unlockForBoss", 1);
+        MSGCenter.GetInstance().RunListener("updateBoss", null);    // the unlock rolls the first boss, as a first clear does
         Do("click Main OnClickBtBoss");
         WaitForScene("BattleBoss");
         BossModelInfoPanel lobby = BaseSingleSceneSingleton<BossModelInfoPanel>.GetInstance();
@@ -429,6 +430,7 @@ public class LevelMapTests
     {
         Start();
         Player.SetData("unlockForBoss", 1);
+        MSGCenter.GetInstance().RunListener("updateBoss", null);    // the unlock rolls the first boss, as a first clear does
         foreach (string lobby in new[] { "Boss", "Power" })
         {
             Do("click Main OnClickBt" + lobby);

@@ -155,6 +155,7 @@ public class ResultTests
     {
         Start();
         Player.SetData("unlockForBoss", 1);
+        MSGCenter.GetInstance().RunListener("updateBoss", null);    // the unlock rolls the first boss, as a first clear does
         Do("click Main OnClickBtBoss");
         WaitForScene("BattleBoss");
         int weapons = Data.m_dbWeaponLib.GetAllWeaponIdList().Count;

@@ -32,7 +32,10 @@ public class SocialTests
     {
         Hub.Enter();
         PointData first = Hub.Player.m_mapDataList[0].m_pointDataList[0];
-        // No code of the game opens the invite panel; this is the call an opener would make.
+        // No code of the game opens the invite panel; this is the call an opener would make, with the level
+        // chosen as a tap on its point chooses it.
+        Hub.Player.m_curClickPointName = int.Parse(first.m_name);
+        Hub.Player.m_curFightingHeroId = ConfigMgr.GetInstance().m_configParse.libHeroInfo.GetDefaultUnlockHeroInfo().m_id;
         BaseAllSceneSingleton<UIMgr>.GetInstance().ShowPanel("invitePanel", BaseAllSceneSingleton<SceneMgr>.GetInstance().m_goCurScene.transform, first);
         World.Do("wait 1");
         Assert.Equal(10, Hub.Panel<InvitePanel>("invitePanel").GetComponentsInChildren<InviteBar>().Length);
@@ -47,6 +50,6 @@ public class SocialTests
         Assert.Equal("Main", World.Scene);
         Assert.True(World.RunUntil(() => PlotLine("plotRightBar") == "小心脚下的障碍！", 5));
         Assert.True(World.RunUntil(() => PlotLine("plotLeftBar") == "出发吧！", 5));
-        Assert.True(World.RunUntil(() => World.Scene == "test", 10));
+        Assert.True(World.RunUntil(() => World.Scene == "test" && MapRoot.Instance.Inited, 10));
     }
 }

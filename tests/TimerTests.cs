@@ -121,14 +121,17 @@ public class TimerTests
         // The boss and limit modes are open, their timers five seconds from the end.
         StartWorld.Player.SetData("unlockForBoss", 1);
         StartWorld.Player.SetData("unlockForLimit", 1);
+        MSGCenter.GetInstance().RunListener("updateBoss", null);        // the unlock rolls the first boss, as a first clear does
+        World.Do("wait 0.1");
+        BaseAllSceneSingleton<TipMgr>.GetInstance().m_needTipForBoss = false;
         time.m_bossTimer = 43195;
         time.m_materialTimer = 43195;
         Assert.Equal("00 : 00 : 05", time.GetCountDonwForNextBoss());
         Assert.Equal("00 : 00 : 05", time.GetCountDownForNextMaterial());
-        Assert.Equal(0, StartWorld.Player.m_battleBossCurInfoId);
+        Assert.Equal(1, StartWorld.Player.m_battleBossCurInfoId);
 
         World.Do("wait 6");
-        Assert.Equal(1, StartWorld.Player.m_battleBossCurInfoId);
+        Assert.Equal(2, StartWorld.Player.m_battleBossCurInfoId);
         Assert.True(main.m_goTipBoss.activeSelf);
         Assert.True(main.m_goTipLimit.activeSelf);
         Assert.StartsWith("11 : 59 : 5", time.GetCountDonwForNextBoss());
