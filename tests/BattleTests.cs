@@ -34,6 +34,7 @@ public class BattleTests
 
     static void Enter(BattleModel model, int level)
     {
+        GuideManager.GetInstance().SetCurStep(GuideManager.OVER_STEP);   // a player past the tutorial (GuideTests)
         Player.m_curClickPointName = level;
         Player.m_curBattleModel = model;
         SceneMgr.GetInstance().LoadScene("test", true);
