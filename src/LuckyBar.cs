@@ -5,7 +5,8 @@ using UnityEngine.UI;
 /// <summary>
 /// 幸运宝箱: the lucky box of the lucky box panel. It shows the box's contents, its star odds
 /// (column 2 of the odds tables) and prices, and draws one or ten weapons for diamonds; drawn
-/// weapons are stored and shown in weaponGetPanel.
+/// weapons are stored and shown in weaponGetPanel. The three-star and five-star boxes are the same
+/// box on columns 1 and 3.
 /// </summary>
 public class LuckyBar : MonoBehaviour
 {
@@ -16,13 +17,37 @@ public class LuckyBar : MonoBehaviour
     public Text m_tfOnceCost;
     public Text m_tfTenCost;
 
-    private SingleBoxRewardInfo _info;
+    protected SingleBoxRewardInfo _info;
     private LuckyBoxPanel _panel;
+
+    /// <summary>
+    /// The box's name in the diamond-spending record.
+    /// </summary>
+    protected virtual string BoxName
+    {
+        get { return "幸运宝箱"; }
+    }
+
+    /// <summary>
+    /// The box's column of a star's odds.
+    /// </summary>
+    protected virtual double StarOdds(SingleOtherProbabilityInfo info)
+    {
+        return info.m_probability2;
+    }
+
+    /// <summary>
+    /// The box's column of a weapon's odds within its star.
+    /// </summary>
+    protected virtual double WeaponOdds(SingleProbabilityInfo info)
+    {
+        return info.m_probability2;
+    }
 
     /// <summary>
     /// The panel has already read the star odds and the per-star weapon lists the draw uses.
     /// </summary>
-    public void InitView(SingleBoxRewardInfo info, LuckyBoxPanel panel)
+    public virtual void InitView(SingleBoxRewardInfo info, LuckyBoxPanel panel)
     {
         _info = info;
         _panel = panel;
@@ -43,7 +68,7 @@ public class LuckyBar : MonoBehaviour
         }
     }
 
-    public void OnClickBtOnce()
+    public virtual void OnClickBtOnce()
     {
         if (!LuckyBoxPanel.m_canClickBt)
         {
@@ -70,7 +95,7 @@ public class LuckyBar : MonoBehaviour
     /// <summary>
     /// Takes the diamonds, or offers the best diamond pack when they are short.
     /// </summary>
-    private bool Pay(int cost)
+    protected bool Pay(int cost)
     {
         if (!GameTool.IsDiamondEnough(cost))
         {
@@ -79,15 +104,15 @@ public class LuckyBar : MonoBehaviour
             return false;
         }
         BaseAllSceneSingleton<PlayerData>.GetInstance().m_diamond -= cost;
-        SDKManager.GetSDKManager().TDGAAddConsumeDiamondEvent("幸运宝箱", cost);
+        SDKManager.GetSDKManager().TDGAAddConsumeDiamondEvent(BoxName, cost);
         return true;
     }
 
     /// <summary>
     /// Each weapon: a star by the box's star odds, then a weapon of that star weighted by its own
-    /// odds (libProbabilityInfo, column 2). Weapons are stored at their start level and stars.
+    /// odds (libProbabilityInfo). Weapons are stored at their start level and stars.
     /// </summary>
-    private List<SingleWeaponInfo> Draw(int times)
+    protected List<SingleWeaponInfo> Draw(int times)
     {
         List<SingleWeaponInfo> list = new List<SingleWeaponInfo>();
         BaseAllSceneSingleton<DataMgr>.GetInstance().m_db.OpenDB();
@@ -97,7 +122,7 @@ public class LuckyBar : MonoBehaviour
             double[] weights = new double[idList.Count];
             for (int j = 0; j < idList.Count; j++)
             {
-                weights[j] = BaseAllSceneSingleton<ConfigMgr>.GetInstance().m_configParse.libProbabilityInfo.GetInfoByWeaponId(idList[j]).m_probability2;
+                weights[j] = WeaponOdds(BaseAllSceneSingleton<ConfigMgr>.GetInstance().m_configParse.libProbabilityInfo.GetInfoByWeaponId(idList[j]));
             }
             SingleWeaponInfo weaponInfo = BaseAllSceneSingleton<ConfigMgr>.GetInstance().m_configParse.libWeaponInfo.GetInfoByID(idList[PickIndex(weights)]);
             BaseAllSceneSingleton<DataMgr>.GetInstance().m_dbWeaponLib.AddSingleInfo(weaponInfo.m_id, weaponInfo.m_sLevel, weaponInfo.m_sStar, 0);
@@ -111,7 +136,7 @@ public class LuckyBar : MonoBehaviour
     /// The bar's buttons stay blocked until the weapon-get panel is closed or shared
     /// (WeaponGetPanel sets m_canClickBt back).
     /// </summary>
-    private void ShowWeapons(List<SingleWeaponInfo> list)
+    protected void ShowWeapons(List<SingleWeaponInfo> list)
     {
         LuckyBoxPanel.m_canClickBt = false;
         BaseAllSceneSingleton<UIMgr>.GetInstance().ShowPanel("weaponGetPanel", BaseAllSceneSingleton<SceneMgr>.GetInstance().m_goCurScene.transform, list, null, false, false);
@@ -121,11 +146,11 @@ public class LuckyBar : MonoBehaviour
     {
         return new double[]
         {
-            _panel.m_oneStarInfo.m_probability2,
-            _panel.m_twoStarInfo.m_probability2,
-            _panel.m_threeStarInfo.m_probability2,
-            _panel.m_fourStarInfo.m_probability2,
-            _panel.m_fiveStarInfo.m_probability2,
+            StarOdds(_panel.m_oneStarInfo),
+            StarOdds(_panel.m_twoStarInfo),
+            StarOdds(_panel.m_threeStarInfo),
+            StarOdds(_panel.m_fourStarInfo),
+            StarOdds(_panel.m_fiveStarInfo),
         };
     }
 

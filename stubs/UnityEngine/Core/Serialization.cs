@@ -299,9 +299,9 @@ namespace UnityEngine
                 root.CollectSubtree(all);
                 foreach (GameObject go in all)
                 {
-                    Component c = go.GetComponent(t);
-                    if (c != null)
+                    foreach (Component c in go._components)
                     {
+                        if (c.GetType() != t || c._destroyed) continue;
                         only = c;
                         count++;
                     }
