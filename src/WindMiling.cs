@@ -6,11 +6,10 @@ using UnityEngine;
 /// the trigger only sets it spinning at RotateSpeed degrees per second. Hits by screen attacks,
 /// bullets, or an invincible or shielded hero break it into coins, score and energy.
 /// </summary>
-public class WindMiling : MonoBehaviour
+public class WindMiling : PooledObstacle
 {
     private Transform myTransform;
     private Collider2D trigger;
-    private ItemAttribute attr;
 
     /// <summary>
     /// Spin rate in degrees per second once triggered.
@@ -18,12 +17,6 @@ public class WindMiling : MonoBehaviour
     public float RotateSpeed = 180f;
     private float spin;
     private bool spinning;
-    /// <summary>
-    /// Back in the pool; guards Hide and Die.
-    /// </summary>
-    private bool recycled = true;
-
-    public bool IsDie { get; set; }
 
     void Update()
     {
@@ -79,136 +72,13 @@ public class WindMiling : MonoBehaviour
         myTransform.Rotate(Vector3.forward, spin * Time.deltaTime);
     }
 
-    public void AddConfig()
+    protected override GameObjPool Pool
     {
-        BattleData.GetInstance().AddCoin(attr.coin);
-        Instantiate(AllMonsterPre.GetInstance().GetPreFab("score100"), transform.position, Quaternion.identity);
-        BattleData.GetInstance().AddObstacleScore(attr.score);
-
-        if (!BattleData.GetInstance().IsOnEnergySKill && BattleData.GetInstance().HasSkill)
-        {
-            GameObject energy = Instantiate(AllMonsterPre.GetInstance().GetPreFab("ennergy"), transform.position, Quaternion.identity) as GameObject;
-            energy.transform.parent = BattleData.GetInstance().SkillPos;
-            energy.GetComponent<EnergyTarget>().energy = attr.energy;
-        }
-
-        for (int i = 0; i < 3; i++)
-        {
-            GameObject mon = PoolRoot.GetInstance().FlyCoinPool.GetObj();
-            mon.GetComponent<FlyCoin>().Revive();
-            mon.transform.position = new Vector3(transform.position.x, transform.position.y, -1f);
-        }
+        get { return PoolRoot.GetInstance().MilingPool; }
     }
 
-    public void Die(Attr ele = Attr.NONE)
+    protected override void Stop()
     {
-        if (IsDie || recycled)
-        {
-            return;
-        }
-        DieBoom(ele);
-        AddConfig();
-        Recycle();
-    }
-
-    private void DieBoom(Attr ele)
-    {
-        switch (ele)
-        {
-            case Attr.NONE:
-                Instantiate(AllMonsterPre.GetInstance().GetPreFab("boom"), transform.position, Quaternion.identity);
-                break;
-            case Attr.FIRE:
-                Instantiate(AllMonsterPre.GetInstance().GetPreFab("fireboom"), transform.position, Quaternion.identity);
-                break;
-            case Attr.WATER:
-                Instantiate(AllMonsterPre.GetInstance().GetPreFab("iceboom"), transform.position, Quaternion.identity);
-                break;
-        }
-    }
-
-    /// <summary>
-    /// Back to the pool without rewards.
-    /// </summary>
-    public void Hide()
-    {
-        if (recycled)
-        {
-            return;
-        }
-        Recycle();
-    }
-
-    private void Recycle()
-    {
-        recycled = true;
         spinning = false;
-        IsDie = true;
-        GetComponent<ItemLife>().IsDie = IsDie;
-        GetComponent<ItemLife>().Targeted = false;
-        PoolRoot.GetInstance().MilingPool.Recycle(gameObject);
-    }
-
-    void OnTriggerEnter2D(Collider2D e)
-    {
-        if (IsDie || recycled)
-        {
-            return;
-        }
-        GameObject coll = e.gameObject;
-        if (coll.tag.CompareTo(MyTags.Tag_ScreenAtk) == 0)
-        {
-            Die(coll.GetComponent<ScreenAttr>().element);
-        }
-        else if (coll.tag.CompareTo(MyTags.Tag_Player) == 0)
-        {
-            HeroLife life = e.transform.GetComponent<HeroLife>();
-            HeroMove move = e.transform.GetComponent<HeroMove>();
-            // Invincibility or a shield breaks it without hurting the hero; one-time invincibility
-            // still passes the damage to Hurt, which spends it.
-            if (life.Imba > 0)
-            {
-                Die();
-                return;
-            }
-            if (move.IsShield)
-            {
-                move.ShieldHurt();
-                Die();
-                return;
-            }
-            if (life.OneTimeImba > 0)
-            {
-                Die();
-                life.Hurt(attr.Damage, (Attr)attr.nElement);
-            }
-        }
-        else if (coll.tag.CompareTo(MyTags.Tag_Hurt) == 0)
-        {
-            HeroLife life = e.transform.parent.GetComponent<HeroLife>();
-            life.Hurt(attr.Damage, (Attr)attr.nElement);
-        }
-        else if (coll.tag.CompareTo(MyTags.Tag_Bullet) == 0 && coll.GetComponent<Bullet>().state == BulletState.FLY)
-        {
-            ContactWithBullet(coll);
-        }
-    }
-
-    /// <summary>
-    /// A neutral bullet always breaks it, an element bullet only when the elements differ; a
-    /// one-time bullet is spent.
-    /// </summary>
-    private void ContactWithBullet(GameObject obj)
-    {
-        Attr element = obj.GetComponent<ItemAttribute>().element;
-        Bullet bullet = obj.GetComponent<Bullet>();
-        if (element == Attr.NONE || element != attr.element)
-        {
-            Die();
-            if (bullet.feature == BulletFeature.OneTime)
-            {
-                bullet.die();
-            }
-        }
     }
 }
