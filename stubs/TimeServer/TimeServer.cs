@@ -37,8 +37,8 @@ public static class TimeServer
 
     /// <summary>
     /// Starts serving the URL of the setting (host 127.0.0.1 or localhost) and gives its port.
-    /// Starting again does nothing; when another stand-in time server already answers on
-    /// that port, it is used as it is.
+    /// Starting again does nothing; when the port can't be served (another stand-in time server
+    /// may answer there), the start goes on without it.
     /// </summary>
     public static int Start()
     {
@@ -60,15 +60,14 @@ public static class TimeServer
             {
                 listener.Start();
             }
-            catch (HttpListenerException)
+            catch (Exception e)
             {
-                listener.Close();
-                if (AnswersLikeTimeServer(url))
-                {
-                    Url = url;
-                    return uri.Port;
-                }
-                throw;
+                try { listener.Close(); } catch (Exception) { }
+                // The port is taken (or the listener failed): another stand-in there serves as well; with none, the
+                // game's own poll goes on without an answer, as it does offline.
+                if (!AnswersLikeTimeServer(url)) Debug.LogWarning("TimeServer: can't serve " + url + ": " + e.Message);
+                Url = url;
+                return uri.Port;
             }
             _listener = listener;
             Url = url;

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Debug: info lines go to Engine.LogWriter (none by default), errors to standard error and Engine.Errors.
+// Stand-in for UnityEngine.Debug: info lines go to Engine.LogWriter (none by default), warnings to it and to standard error, errors to standard error and Engine.Errors.
 using System;
 
 namespace UnityEngine
@@ -22,7 +22,7 @@ namespace UnityEngine
 
         public static void LogWarning(object message)
         {
-            Engine.LogWriter?.WriteLine("Warning: " + message);
+            Engine.LogWarning("Warning: " + message);
         }
 
         public static void LogWarning(object message, Object context)

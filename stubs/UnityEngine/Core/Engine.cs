@@ -28,7 +28,7 @@ namespace UnityEngine
             get { return _errors; }
         }
 
-        /// <summary>Where Debug.Log lines go; null drops them. Errors always go to standard error too.</summary>
+        /// <summary>Where Debug.Log lines go; null drops them. Warnings and errors always go to standard error too.</summary>
         public static System.IO.TextWriter LogWriter { get; set; }
 
         /// <summary>Raised by Reset, so other stand-ins drop their static state.</summary>
@@ -149,6 +149,12 @@ namespace UnityEngine
                 if (go._transform._parent == null) roots.Add(go);
             }
             return roots;
+        }
+
+        internal static void LogWarning(string text)
+        {
+            LogWriter?.WriteLine(text);
+            Console.Error.WriteLine(text);
         }
 
         internal static void LogError(string text)
