@@ -62,12 +62,20 @@ public static class Commands
                     Input.Drag(Num(words[1]), Num(words[2]), Num(words[3]), Num(words[4]), words.Length > 5 ? int.Parse(words[5]) : 10);
                     RunInput();
                     return "";
+                case "background":
+                    // The home key and back: the app goes to the background, where no frame runs for that many seconds
+                    // of real time, and returns.
+                    Engine.SendToAll("OnApplicationPause", true);
+                    System.Threading.Thread.Sleep(TimeSpan.FromSeconds(words.Length > 1 ? Num(words[1]) : 0));
+                    Engine.SendToAll("OnApplicationPause", false);
+                    Engine.Step();
+                    return "";
                 case "click":
                     string result = Click(words[1], words.Length > 2 ? words[2] : null, words.Length > 3 ? string.Join(" ", words.Skip(3)) : null);
                     Engine.Step();
                     return result;
                 default:
-                    return "unknown command: " + words[0] + " (click, key, touch, drag, wait, screen, quit)";
+                    return "unknown command: " + words[0] + " (click, key, touch, drag, wait, background, screen, quit)";
             }
         }
         catch (Exception e) when (!(e is OutOfMemoryException))
@@ -88,7 +96,7 @@ public static class Commands
 
     /// <summary>
     /// What a button's OnClick does: calls that public method on the component, found by its class or by the name
-    /// (or path end "parent/child") of its GameObject. Without a method, a Button's onClick runs or a Toggle flips.
+    /// (or path end "parent/child") of its GameObject. Without a method, a Button's onClick runs or a Toggle flips, as a tap would: not when it is not interactable.
     /// </summary>
     public static string Click(string target, string method, string argument)
     {
@@ -119,15 +127,12 @@ public static class Commands
 
     static string Press(GameObject go)
     {
-        Toggle toggle = go.GetComponent<Toggle>();
-        if (toggle != null)
-        {
-            toggle.isOn = !toggle.isOn;
-            return "";
-        }
-        Button button = go.GetComponent<Button>();
-        if (button == null) return go.name + " has no Button or Toggle";
-        button.onClick.Invoke();
+        Selectable selectable = (Selectable)go.GetComponent<Toggle>() ?? go.GetComponent<Button>();
+        if (selectable == null) return go.name + " has no Button or Toggle";
+        // As a tap: a button or toggle that is not interactable takes none.
+        if (!selectable.IsInteractable()) return go.name + " is not interactable";
+        if (selectable is Toggle toggle) toggle.isOn = !toggle.isOn;
+        else ((Button)selectable).onClick.Invoke();
         return "";
     }
 

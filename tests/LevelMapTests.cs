@@ -160,6 +160,10 @@ public class LevelMapTests
     {
         Start();
         OpenLevelMap();
+        // A locked level's button takes no tap.
+        Assert.Equal("m_button is not interactable", World.Do("click point_102/m_button"));
+        Do("wait 1");
+        Assert.Null(Find<LevelNormalPanel>());
         Do("click point_101/m_button", "wait 1");
         LevelNormalPanel popup = Find<LevelNormalPanel>();
         Assert.Equal("第 1 关", popup.m_tfLevelNum.text);

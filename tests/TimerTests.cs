@@ -43,18 +43,17 @@ public class TimerTests
         Assert.Equal(7, StartWorld.Player.m_power);
         Assert.InRange(BaseAllSceneSingleton<TimeMgr>.GetInstance().m_powerTimer, 50, 53);
 
-        // The app in the background for 300 s: the timers stop, and on return the time away counts.
+        // G09: the home key sends the app to the background and back. Going, the timers are saved as whole seconds
+        // and the screen as quitPos; on return they are recovered from the save, with the time away.
         time = BaseAllSceneSingleton<TimeMgr>.GetInstance();
-        Engine.SendToAll("OnApplicationPause", true);
-        Assert.False(time.m_canUpdateTimer);
-        time.m_offlineTime = Convert.ToDateTime(time.m_offlineTime).AddSeconds(-300).ToString("yyyy-MM-dd HH:mm:ss");
-        World.Do("wait 10");
-        Assert.Equal(7, StartWorld.Player.m_power);
-        Engine.SendToAll("OnApplicationPause", false);
-        World.Do("wait 0.1");
-        Assert.True(time.m_canUpdateTimer);
-        Assert.Equal(8, StartWorld.Player.m_power);
+        World.Do("wait 10.5");
+        int saved = (int)time.m_powerTimer;
+        Assert.NotEqual(saved, time.m_powerTimer);
+        World.Do("background 2");
         Assert.Equal("主场景", PlayerPrefs.GetString("quitPos"));
+        Assert.Equal(saved, StartWorld.Player.m_powerTimer);
+        Assert.True(time.m_canUpdateTimer);
+        Assert.InRange(time.m_powerTimer, saved + 2, saved + 4.1f);
     }
 
     [Fact]
