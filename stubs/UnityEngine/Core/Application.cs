@@ -18,8 +18,7 @@ namespace UnityEngine
             {
                 if (_dataPath == null)
                 {
-                    string env = Environment.GetEnvironmentVariable("GAME_ASSETS_PATH");
-                    _dataPath = !string.IsNullOrEmpty(env) ? Path.GetFullPath(env) : FindAssets(Directory.GetCurrentDirectory()) ?? FindAssets(AppContext.BaseDirectory) ?? Path.GetFullPath("Assets");
+                    _dataPath = FindAssets(Directory.GetCurrentDirectory()) ?? FindAssets(AppContext.BaseDirectory) ?? Path.GetFullPath("Assets");
                 }
                 return _dataPath;
             }
