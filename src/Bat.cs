@@ -291,7 +291,7 @@ public class Bat : MonoBehaviour {
 	
 	/// <summary>
 	/// A neutral bullet always kills. An elemental one kills only when its element differs from the
-	/// bat's. Only NORMAL bullets are spent on a kill.
+	/// bat's. Only OneTime bullets are spent on a kill.
 	/// </summary>
 	private void ContactWithBullet(GameObject obj)
 	{

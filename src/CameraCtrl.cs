@@ -114,7 +114,7 @@ public class CameraCtrl : MonoBehaviour
             int x = 2;
 
 
-			// Bit 1 (value 2) of LevelConfig turns on fog; fog is used only in COMMON mode.
+			// Bit 1 (value 2) of LevelConfig turns on fog; fog is used only in BATTLE_LEVEL mode.
 			if ((intNum & x) != 0 && BaseAllSceneSingleton<PlayerData>.GetInstance().m_curBattleModel == BattleModel.BATTLE_LEVEL) 
 			{
 				FogJudge ();
@@ -205,7 +205,7 @@ public class CameraCtrl : MonoBehaviour
                 hasShowWineff = true;
 
 
-                // Outside COMMON mode there is no win effect; the game ends 1.5 s later through
+                // Outside BATTLE_LEVEL mode there is no win effect; the game ends 1.5 s later through
                 // SpecialEnd.
                 Sequence s = DOTween.Sequence();
                 s.AppendInterval(1.5f);

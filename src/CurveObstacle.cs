@@ -248,7 +248,7 @@ public class CurveObstacle : MonoBehaviour {
     }
 	
 	/// <summary>
-	/// Neutral bullets always kill. Elemental ones kill only when the element differs. Only NORMAL
+	/// Neutral bullets always kill. Elemental ones kill only when the element differs. Only OneTime
 	/// bullets are spent.
 	/// </summary>
 	private void ContactWithBullet(GameObject obj)

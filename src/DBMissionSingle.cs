@@ -1,10 +1,10 @@
 using System.Collections.Generic;
 
+#if DUPLICATE_DEFINITIONS // the copy built is in MissionType.cs
 /// <summary>
 /// These values are stored as integers in the mission table column, so the numbering must stay
 /// fixed.
 /// </summary>
-#if DUPLICATE_DEFINITIONS // the copy built is in MissionType.cs
 public enum MissionTable
 {
     MAIN = 0,

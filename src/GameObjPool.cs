@@ -141,7 +141,7 @@ public class GameObjPool
     {
 
 		foreach (GameObject obj in usingList) {
-            // Attr.normal accepts any element; any other value accepts only pieces whose element
+            // Attr.NONE accepts any element; any other value accepts only pieces whose element
             // differs from it.
             if(obj.GetComponent<ItemAttribute>().element!=buAttr||buAttr==Attr.NONE)
             {

@@ -35,7 +35,7 @@ public class MaGrid : MonoBehaviour
 
 	void Start()
 	{
-		// Cached so that non-EXP materials can restore the scale after an EXP material shrank it
+		// Cached so that non-GRID_ITEM materials can restore the scale after a GRID_ITEM material shrank it
 		// to 0.8.
 		_v3Old = m_ctIcon.transform.localScale;
 		m_deletTip.SetActive (false);
@@ -47,7 +47,7 @@ public class MaGrid : MonoBehaviour
 		m_haveMaterial = true;
 		_gridData = data;
 
-		// EXP materials stack, so each call adds one. Any other material sets the count to 1.
+		// GRID_ITEM materials stack, so each call adds one. Any other material sets the count to 1.
 		if (data.m_gridType == GridType.GRID_ITEM) {
 			m_ctIcon.localScale = Vector3.one * 0.8f;
 			m_num++;

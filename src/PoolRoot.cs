@@ -165,7 +165,7 @@ public class PoolRoot
     {
 
         Transform temTransform = null;
-        // Attr.normal searches more pool types. Other values search only the line, meteorites,
+        // Attr.NONE searches more pool types. Other values search only the line, meteorites,
         // curve and bat pools. The coin, fruit, spawn, speed and flycoin pools are never searched.
         if(buAttr==Attr.NONE)
         {

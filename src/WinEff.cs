@@ -25,7 +25,7 @@ public class WinEff : MonoBehaviour {
         if( counter < WinTime )
         {
             counter += Time.deltaTime; 
-            // The hero's win move happens only if the battle is still in START state at that
+            // The hero's win move happens only if the battle is still in Running state at that
             // moment.
             if( counter >= WinTime && BattleData.GetInstance().State == BattleState.Running )
             {
