@@ -9,11 +9,12 @@ internal static class AndroidActivity
     {
         switch (methodName)
         {
-            // The billing SDK's form-billing hooks and its price-level config: nothing to
-            // report here; the price levels keep the game's defaults.
+            // The billing SDK's form-billing hooks: nothing to report.
             case "mggameAgentJd":
             case "mggameAgentEn":
+                break;
             case "mggameGetConfig":
+                Billing.SendConfig();
                 break;
             // shareToWeChat(title, description, url, gameObject, method)
             case "shareToWeChat":

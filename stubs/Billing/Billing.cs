@@ -1,5 +1,6 @@
-// Stand-in for the billing SDK behind the native library sfunityoffline: answers every payment unpaid (result 1) through the game's result callback, unless a test's own call sets AnswerPaid.
+// Stand-in for the billing SDK behind the native library sfunityoffline: answers every payment unpaid (result 1) through the game's result callback, unless a test's own call sets AnswerPaid; once initialised, answers the game's MggameOnResult with its price levels.
 using System;
+using System.IO;
 using System.Runtime.InteropServices;
 using UnityEngine;
 
@@ -73,8 +74,23 @@ public static class Billing
             Marshal.GetFunctionPointerForDelegate(_setPaid));
     }
 
+    /// <summary>The SDK's start sends its price-level configuration, as it does when asked mggameGetConfig.</summary>
     private static void OnInit(IntPtr context)
     {
+        SendConfig();
+    }
+
+    /// <summary>
+    /// Answers the game's SDKManager.MggameOnResult with the SDK's price-level configuration, the
+    /// file PriceLevels.txt beside this one (its lines that don't start with '#').
+    /// </summary>
+    internal static void SendConfig()
+    {
+        using (StreamReader reader = new StreamReader(typeof(Billing).Assembly.GetManifestResourceStream("PriceLevels.txt")))
+        {
+            string[] lines = reader.ReadToEnd().Split('\n');
+            NativeBridge.UnitySendMessage("SDKManager", "MggameOnResult", string.Concat(Array.FindAll(lines, l => !l.StartsWith("#"))).Trim());
+        }
     }
 
     /// <summary>The SDK's exit without its own dialog ends the app.</summary>

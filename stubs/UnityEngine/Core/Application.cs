@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Application: paths (persistentDataPath from GAME_PERSISTENT_DATA_PATH), platform LinuxPlayer, Quit.
+// Stand-in for UnityEngine.Application: paths (persistentDataPath from GAME_PERSISTENT_DATA_PATH), platform Android (the game's own, never the editor), Quit.
 using System;
 using System.IO;
 
@@ -59,7 +59,7 @@ namespace UnityEngine
 
         public static RuntimePlatform platform
         {
-            get { return RuntimePlatform.LinuxPlayer; }
+            get { return RuntimePlatform.Android; }
         }
 
         public static bool isPlaying
