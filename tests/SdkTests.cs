@@ -1,6 +1,6 @@
-using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 /// <summary>Jobs H03, H04: sharing and leaderboards through SDKManager and the SDK stand-ins (payments: ShopTests).</summary>
@@ -24,17 +24,18 @@ public class SdkTests
     }
 
     [Fact]
-    public void ScoresThatChangeAreReportedAndListedByTheLeaderboard()
+    public void AnEndlessRunsScoreLeadsTheRankListOpenedFromItsResult()
     {
-        World.StartGame();
-        BaseAllSceneSingleton<PlayerData>.GetInstance().m_passLevelName = 7;
-        World.Do("wait 1");
-        List<string> pages = new List<string>();
-        KTPlayLeaderboard.GlobalLeaderboard("CG_01", 0, 10, SDKManager.GetSDKManager(), page => pages.Add(page));
-        World.Do("wait 1");
-        KTPlayLeaderboard.KTLeaderboardPaginator board = new KTPlayLeaderboard.KTLeaderboardCallbackParams(pages.Single()).globalLeaderboardPaginator;
-        KTUser mine = (KTUser)board.items[0];
-        Assert.Equal("7", mine.score);
-        Assert.Equal(KTPlayService.SignedInUserId, mine.gameUserId);
+        LevelWorld.Start();
+        LevelWorld.FinishedRun(BattleModel.BATTLE_ENDLESS, 5000, 40, 321);
+        SceneManager.LoadScene("EndEndless");
+        LevelWorld.WaitForScene("EndEndless", 10);
+        LevelWorld.Do("click EndEndless OnclickRank", "wait 2");
+        RankListPanel panel = Hub.Panel<RankListPanel>("rankListPanel");
+        Assert.True(panel.m_range[2].gameObject.activeSelf);
+        RankBar row = panel.m_content[2].GetComponentsInChildren<RankBar>().Single();
+        Assert.Equal("5000", row.m_txCount.text);
+        Assert.Equal("1", panel.m_txMyRank.text);
+        Assert.Equal("5000", panel.m_txMyCount.text);
     }
 }

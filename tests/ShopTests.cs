@@ -241,6 +241,19 @@ public class ShopTests
         Assert.False(Hub.Showing("giftBox"));
     }
 
+    [Fact]
+    public void GiftAtPriceLevelThreeOffersTheMoneyButtonAndTheBlackPrice()
+    {
+        Hub.Enter();
+        // The billing SDK's price levels (stubs/Billing/PriceLevels.txt) put gift 2's package (7) at level 3.
+        GiftBox box = OpenGiftFromShop("特惠礼包");
+        Assert.False(box.m_btBuy.gameObject.activeSelf);
+        Assert.True(box.m_btGet.gameObject.activeSelf);
+        GiftPicture picture = box.m_pic.GetComponentInChildren<GiftPicture>();
+        Assert.True(picture.m_priceBlack.gameObject.activeSelf);
+        Assert.False(picture.m_priceWhite.gameObject.activeSelf);
+    }
+
     static Gift SelectGift(int id)
     {
         Gift gift = Hub.Pick<Gift>(g => g.m_info.m_id == id);

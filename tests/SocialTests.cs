@@ -9,13 +9,11 @@ public class SocialTests
     public void RankListOpensAndClosesOnBack()
     {
         Hub.Enter();
-        // What the endless result's rank button does (EndEndless.OnclickRank). The boards themselves are asked for
-        // only on Android (RankListPanel's own platform check), so no rank rows come on this platform.
+        // What the endless result's rank button does (EndEndless.OnclickRank); its rows: SdkTests.
         BaseAllSceneSingleton<UIMgr>.GetInstance().ShowPanel("rankListPanel", BaseAllSceneSingleton<SceneMgr>.GetInstance().m_goCurScene.transform, RankType.ENDLESS);
         World.Do("wait 2");
         RankListPanel panel = Hub.Panel<RankListPanel>("rankListPanel");
         Assert.True(panel.gameObject.activeInHierarchy);
-        Assert.Empty(panel.m_content[2].GetComponentsInChildren<RankBar>());
         World.Do("click RankListPanel OnClickBtBack");
         World.Do("wait 1");
         Assert.True(panel == null || !panel.gameObject.activeInHierarchy);
