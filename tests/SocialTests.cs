@@ -1,8 +1,9 @@
 using System.Linq;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Jobs D11, D12, D16: the rank list, the invite panel, a level's story dialogue.</summary>
+/// <summary>Jobs D10, D11, D12, D16: the server's announcement and share texts, the rank list, the invite panel, a level's story dialogue.</summary>
 public class SocialTests
 {
     [Fact]
@@ -19,6 +20,29 @@ public class SocialTests
         World.Do("click RankListPanel OnClickBtBack");
         World.Do("wait 1");
         Assert.True(panel == null || !panel.gameObject.activeInHierarchy);
+    }
+
+    [Fact]
+    public void TheServersBroadcastRowIsTheAnnouncementAndWhatASharesCarries()
+    {
+        World.StartGame();
+        Newtonsoft.Json.Linq.JObject row = BmobServer.Rows("BroadMsg").Single();
+        StartWorld.Close("SignedWeeklyPanel", "OnClickBtSure");
+        AnnouncementPanel news = Assert.IsType<AnnouncementPanel>(StartWorld.OpenPanel);
+        Assert.Equal((string)row["txt"], news.m_txContent.text);
+        Assert.True(SDKManager.GetSDKManager().GetInfoSuccess);
+        StartWorld.Close("AnnouncementPanel", "OnClickBtClose");
+
+        // A drawn weapon's share carries the row's texts; the day's shares and the cooldown are the row's.
+        WeaponTests.OpenLuckyBox();
+        World.Do("click ThreeStarBar OnClickBtOnce");
+        World.Do("wait 3");
+        World.Do("click WeaponGetPanel OnClickBtShare");
+        World.Do("wait 1");
+        Assert.Equal(new[] { (string)row["title"], (string)row["desc"], (string)row["url"] }, new[] { WeChatShare.LastTitle, WeChatShare.LastDescription, WeChatShare.LastUrl });
+        Assert.Equal((int)row["limit"] - 1, Hub.Player.GetDataInt("shareCount"));
+        World.Do("click WeaponGetPanel OnClickBtShare");
+        Assert.Contains(Object.FindObjectsOfType<Text>(), t => t.text.StartsWith("分享冷却中：00 : 04 : 5"));
     }
 
     static string PlotLine(string bar)

@@ -1,6 +1,7 @@
-// Stand-in for the game's Bmob cloud server: in-memory tables (name matched ignoring case) of JSON rows, empty at start except what the game writes or a test's own call puts in; Engine.Reset empties them.
+// Stand-in for the game's Bmob cloud server: in-memory tables (name matched ignoring case) of JSON rows: at start the server's own rows (ServerRows.json, the rows the game reads by a fixed id), then what the game writes or a test's own call puts in; Engine.Reset sets them back.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Reflection;
 using cn.bmob.io;
 using Newtonsoft.Json.Linq;
@@ -16,6 +17,7 @@ public static class BmobServer
     static BmobServer()
     {
         Engine.OnReset += Clear;
+        Clear();
     }
 
     /// <summary>
@@ -49,10 +51,18 @@ public static class BmobServer
         return copies;
     }
 
+    /// <summary>Back to the server's own rows: ServerRows.json (copied beside the assemblies), table name to its rows.</summary>
     public static void Clear()
     {
         _tables.Clear();
         _lastId = 0;
+        foreach (JProperty table in JObject.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Bmob", "ServerRows.json"))).Properties())
+        {
+            foreach (JObject row in table.Value)
+            {
+                Insert(table.Name, (string)row["objectId"], row);
+            }
+        }
     }
 
     internal static string Insert(string tableName, string objectId, JObject row)
