@@ -70,6 +70,33 @@ public class ActivityTests
         Assert.True(Hub.Panel<ShopPanel>("shopPanel").m_material.gameObject.activeSelf);
     }
 
+    [Fact]
+    public void AnEndlessRunCountsInTheDaysHeroDistanceTask()
+    {
+        Hub.Enter();
+        Hub.Player.SetData("unlockForEndless", 1);
+        ActivityPanel panel = OpenActivities();
+        Hub.Tab("ActivityPanel", 0, 2);
+        // One task a day: only today's Go is live.
+        ActivityBar[] bars = panel.m_content[2].GetComponentsInChildren<ActivityBar>();
+        int today = System.Array.FindIndex(bars, b => b.m_btGo.interactable);
+        Assert.True(today >= 0, "no task runs today");
+        // Go picks the task's hero first, then leads to the endless ready panel.
+        Hub.Tap(bars[today].OnClickBtGo);
+        Assert.Equal(100001, Hub.Player.m_curFightingHeroId);
+        Hub.Tap(bars[today].OnClickBtGo);
+        World.Do("wait 1");
+        Assert.Equal("", World.Do("click FightReadyPanel OnClickBtGameStart"));
+        Assert.True(World.RunUntil(() => World.Scene == "test" && BattleData.GetInstance().hero != null && MapRoot.Instance.Inited, 10));
+        World.Do("wait 0.6");
+        BattleTests.DieOnTheLeftWall();
+        int meter = (int)BattleData.GetInstance().meter;
+        Assert.True(meter > 0);
+        var rows = Hub.Data.m_dbActivityLib.GetDBListByType(ActivityType.HERO_MODEL_DISTANCE);
+        Assert.Equal(meter, rows[today].m_advance);
+        Assert.Equal(meter, rows.Sum(r => r.m_advance));
+    }
+
     static void Redeem(string code)
     {
         OpenActivities();

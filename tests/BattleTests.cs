@@ -287,7 +287,7 @@ public class BattleTests
     }
 
     /// <summary>Jumps to the left wall whenever the hero runs on the right one, until the left wall's obstacles fell it.</summary>
-    static void DieOnTheLeftWall()
+    internal static void DieOnTheLeftWall()
     {
         Assert.True(World.RunUntil(() =>
         {
