@@ -93,10 +93,16 @@ public class LuckyBar : MonoBehaviour
     }
 
     /// <summary>
-    /// Takes the diamonds, or offers the best diamond pack when they are short.
+    /// Takes the diamonds, or offers the best diamond pack when they are short; nothing when the box
+    /// has no weapon left to give.
     /// </summary>
     protected bool Pay(int cost)
     {
+        if (!CanDraw())
+        {
+            FlyTip.Create("唯一武器已拥有！");
+            return false;
+        }
         if (!GameTool.IsDiamondEnough(cost))
         {
             SingleShopInfo bestInfo = BaseAllSceneSingleton<ConfigMgr>.GetInstance().m_configParse.libShopInfo.getBestDiamond();
@@ -110,15 +116,16 @@ public class LuckyBar : MonoBehaviour
 
     /// <summary>
     /// Each weapon: a star by the box's star odds, then a weapon of that star weighted by its own
-    /// odds (libProbabilityInfo). Weapons are stored at their start level and stars.
+    /// odds (libProbabilityInfo). Weapons are stored at their start level and stars. A unique weapon
+    /// (唯一武器) the player owns is not drawn; the draws end when the box has nothing left.
     /// </summary>
     protected List<SingleWeaponInfo> Draw(int times)
     {
         List<SingleWeaponInfo> list = new List<SingleWeaponInfo>();
         BaseAllSceneSingleton<DataMgr>.GetInstance().m_db.OpenDB();
-        for (int i = 0; i < times; i++)
+        for (int i = 0; i < times && CanDraw(); i++)
         {
-            List<int> idList = GetStarIdList(PickIndex(GetStarOdds()));
+            List<int> idList = GetStarIdList(PickIndex(GetDrawableStarOdds())).FindAll(IsDrawable);
             double[] weights = new double[idList.Count];
             for (int j = 0; j < idList.Count; j++)
             {
@@ -152,6 +159,33 @@ public class LuckyBar : MonoBehaviour
             StarOdds(_panel.m_fourStarInfo),
             StarOdds(_panel.m_fiveStarInfo),
         };
+    }
+
+    /// <summary>
+    /// The box's star odds, 0 for a star with no weapon that can be drawn.
+    /// </summary>
+    private double[] GetDrawableStarOdds()
+    {
+        double[] odds = GetStarOdds();
+        for (int i = 0; i < STAR_COUNT; i++)
+        {
+            if (!GetStarIdList(i).Exists(IsDrawable))
+            {
+                odds[i] = 0;
+            }
+        }
+        return odds;
+    }
+
+    private bool CanDraw()
+    {
+        return System.Array.Exists(GetDrawableStarOdds(), odds => odds > 0);
+    }
+
+    private bool IsDrawable(int weaponId)
+    {
+        return !BaseAllSceneSingleton<PlayerData>.GetInstance().m_uniWeaponIdList.Contains(weaponId)
+            || !BaseAllSceneSingleton<DataMgr>.GetInstance().m_dbWeaponLib.GetAllWeaponIdList().Contains(weaponId);
     }
 
     /// <summary>

@@ -250,6 +250,29 @@ public class WeaponTests
     }
 
     [Fact]
+    public void AnOwnedUniqueWeaponIsNotDrawnAgain()
+    {
+        StartWorld.Hub();
+        Player.AddWeaponToDB(300008);
+        OpenLuckyBox();
+        Player.m_diamond = 640;
+        World.Do("click LuckyBar OnClickBtTen");
+        World.Do("wait 1");
+        Assert.Equal(100, Player.m_diamond);
+        Assert.Equal(11, WeaponCount);
+        Assert.Single(Data.m_dbWeaponLib.m_infoList, w => w.m_weaponId == 300008);
+        World.Do("click WeaponGetPanel OnClickBtSure");
+        World.Do("wait 1");
+
+        // The five-star box holds nothing else: it takes nothing and gives nothing.
+        World.Do("click FiveStarBar OnClickBtOnce");
+        World.Do("wait 1");
+        Assert.True(Hub.FlyTipSays("唯一武器已拥有！"));
+        Assert.Equal(100, Player.m_diamond);
+        Assert.Equal(11, WeaponCount);
+    }
+
+    [Fact]
     public void UpgradeAndEvolveRefuseWhatIsMissingOrNoLongerNeeded()
     {
         StartWorld.Hub();
