@@ -105,11 +105,14 @@ public class HeroTests
         Assert.Equal("阿水", got.m_tfName.text);
         Assert.Equal("Lv.5/5", got.m_tfLevel.text);
 
-        // Sharing the new hero pays 5 diamonds once.
-        World.Do("click HeroGetPanel OnClickBtShare");
+        // Sharing the new hero pays 5 diamonds once; OK, a button of its own, stays.
+        Assert.NotSame(got.m_btShare, got.m_btOk);
+        Assert.True(got.m_btShare.interactable && got.m_btOk.gameObject.activeSelf);
+        World.Do("click m_btShare");
         World.Do("wait 1");
         Assert.Equal(5, Player.m_diamond);
-        World.Do("click HeroGetPanel OnClickBtSure");
+        Assert.True(got.m_btOk.interactable);
+        World.Do("click m_btOk");
         World.Do("wait 1");
         Assert.Null(Open<HeroGetPanel>());
         Assert.True(screen.m_ctHaveHero.activeSelf == false && screen.m_goDesMax.activeSelf);

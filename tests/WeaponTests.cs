@@ -218,11 +218,14 @@ public class WeaponTests
         Assert.Equal(drawn.m_name, got.m_tfName.text);
         Assert.Equal("分享次数：3/3", got.m_tfResidueNum.text);
 
-        World.Do("click WeaponGetPanel OnClickBtShare");
+        Assert.NotSame(got.m_btShare, got.m_btOk);
+        Assert.True(got.m_btShare.interactable && got.m_btOk.gameObject.activeSelf);
+        World.Do("click m_btShare");
         World.Do("wait 1");
         Assert.Equal(5, Player.m_diamond);
         Assert.Equal("分享次数：2/3", got.m_tfResidueNum.text);
-        World.Do("click WeaponGetPanel OnClickBtSure");
+        Assert.True(got.m_btOk.interactable);
+        World.Do("click m_btOk");
         World.Do("wait 1");
         Assert.Null(HeroTests.Open<WeaponGetPanel>());
         Assert.True(LuckyBoxPanel.m_canClickBt);

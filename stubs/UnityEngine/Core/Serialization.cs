@@ -244,7 +244,7 @@ namespace UnityEngine
                     if (list.Count == 0 && typeof(Object).IsAssignableFrom(elem))
                     {
                         for (int i = 0; FindDescendant(comp.gameObject, f.Name + "[" + i + "]") != null; i++)
-                            list.Add(FindOrCreate(comp, f.Name + "[" + i + "]", elem, root, depth, stack, false));
+                            list.Add(FindOrCreate(comp, f.Name + "[" + i + "]", elem, root, depth, stack));
                     }
                 }
                 else if (t.IsArray)
@@ -263,7 +263,7 @@ namespace UnityEngine
                         for (int i = 0; i < arr.Length; i++)
                         {
                             if (!ReferenceEquals(arr.GetValue(i), null)) continue;
-                            object made = FindOrCreate(comp, f.Name + "[" + i + "]", elem, root, depth, stack, false);
+                            object made = FindOrCreate(comp, f.Name + "[" + i + "]", elem, root, depth, stack);
                             if (made != null) arr.SetValue(made, i);
                         }
                     }
@@ -271,7 +271,7 @@ namespace UnityEngine
                 else if (typeof(Object).IsAssignableFrom(t))
                 {
                     if (!ReferenceEquals(value, null)) continue;
-                    object made = FindOrCreate(comp, f.Name, t, root, depth, stack, true);
+                    object made = FindOrCreate(comp, f.Name, t, root, depth, stack);
                     if (made != null) f.SetValue(comp, made);
                 }
                 else if (!t.IsValueType && value == null && SerializedFields.IsSerializable(t))
@@ -282,7 +282,7 @@ namespace UnityEngine
             stack.RemoveAt(stack.Count - 1);
         }
 
-        static object FindOrCreate(Component owner, string name, Type t, GameObject root, int depth, List<Type> stack, bool reuseOnly)
+        static object FindOrCreate(Component owner, string name, Type t, GameObject root, int depth, List<Type> stack)
         {
             bool isGo = t == typeof(GameObject);
             bool isTransform = t == typeof(Transform) || t == typeof(RectTransform);
@@ -291,23 +291,6 @@ namespace UnityEngine
             if (!isGo && !isTransform && !isComponent) return null;
             if (isComponent && !isTransform && IsSingleton(t)) return null;
             GameObject found = FindDescendant(owner.gameObject, name);
-            if (found == null && reuseOnly && isComponent && !isTransform && IsGameComponent(t))
-            {
-                Component only = null;
-                int count = 0;
-                List<GameObject> all = new List<GameObject>();
-                root.CollectSubtree(all);
-                foreach (GameObject go in all)
-                {
-                    foreach (Component c in go._components)
-                    {
-                        if (c.GetType() != t || c._destroyed) continue;
-                        only = c;
-                        count++;
-                    }
-                }
-                if (count == 1) return only;
-            }
             if (found == null)
             {
                 if (isComponent && !isTransform && (t.IsAbstract || depth >= MaxDepth || stack.Contains(t))) return null;
