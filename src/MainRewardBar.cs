@@ -118,6 +118,7 @@ public class MainRewardBar : MonoBehaviour
 		int index = 0;
 		for (int add = startIndex; add < end; add++)
 		{
+		    GameTool.ClearParent(m_ctList[index]);
 		    var load = GameTool.GetLoadRequest(_itemIdList[add], _itemPathList[add]);
 		    BaseAllSceneSingleton<UIMgr>.GetInstance().ShowPreIcon(load, m_ctList[index], null, 1f);
 			index++;

@@ -46,6 +46,8 @@ public class MissionTests
         Assert.Equal("当前进度：3/3", panel.m_main.m_txRate.text);
         Assert.True(panel.m_main.m_btReward.gameObject.activeSelf);
         Assert.False(panel.m_main.m_btGo.gameObject.activeSelf);
+        // One icon for each of its two rewards.
+        Assert.Equal(new[] { 1, 1, 0 }, panel.m_main.showBar.m_ctList.Take(3).Select(c => c.childCount));
 
         int coins = Hub.Player.m_coin, material = Hub.Data.m_dbItemLib.GetInfoByItemId(200001).m_num;
         Hub.Tap(panel.m_main.OnClickBtReward);
