@@ -176,11 +176,13 @@ public class GiftMgr : BaseAllSceneSingleton<GiftMgr>
 
     /// <summary>
     /// The start time is stored as quoted text. AutoClean later parses it back with
-    /// Convert.ToDateTime.
+    /// Convert.ToDateTime. A gift already running is not added again.
     /// </summary>
     private void AddTimeLimitedGiftInfo(object data)
     {
         int id = (int)data;
+        if (_activeGiftDBList.Exists(g => g.m_id == id))
+            return;
         SingleGiftInfo info = ConfigMgr.GetInstance().m_configParse.libGiftInfo.GetInfoByID(id);
 
         DBSingleGift db = new DBSingleGift(id, "\"" + TimeMgr.GetInstance().m_curServerTime + "\"");

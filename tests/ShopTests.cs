@@ -312,9 +312,12 @@ public class ShopTests
     {
         Hub.Enter();
         Billing.AnswerPaid = true;
+        // Dismissed twice, it is offered once.
+        ActivateTimeLimitedGift();
         ActivateTimeLimitedGift();
         GiftBox box = OpenGiftFromShop("限时礼包");
         Assert.Equal("限时礼包", ShopGifts()[0]);
+        Assert.Single(ShopGifts(), g => g == "限时礼包");
         Assert.StartsWith("00:29:", box.m_time.text);
         Hub.Tap(box.OnClickBtBuy);
         World.Do("wait 1");
