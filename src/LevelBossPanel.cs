@@ -59,6 +59,7 @@ public class LevelBossPanel : BasePanel
     {
         BaseAllSceneSingleton<PlayerData>.GetInstance().m_canScroll = true;
         BaseAllSceneSingleton<UIMgr>.GetInstance().DestroyPanel("levelBossPanel");
+        GameObject.Destroy(m_goMask);
     }
     /// <summary>
     /// 点击开始

@@ -82,6 +82,7 @@ public class LevelHeroPanel : BasePanel
     {
         BaseAllSceneSingleton<PlayerData>.GetInstance().m_canScroll = true;
         BaseAllSceneSingleton<UIMgr>.GetInstance().DestroyPanel("levelHeroPanel");
+        GameObject.Destroy(m_goMask);
     }
 
     public void OnClickBtStart()

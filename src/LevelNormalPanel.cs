@@ -69,6 +69,7 @@ public class LevelNormalPanel : BasePanel
     {
         BaseAllSceneSingleton<PlayerData>.GetInstance().m_canScroll = true;
         BaseAllSceneSingleton<UIMgr>.GetInstance().DestroyPanel("levelNormalPanel");
+        GameObject.Destroy(m_goMask);
     }
 
     public void OnClickBtStart()

@@ -167,8 +167,10 @@ public class LevelMapTests
         Assert.Equal(new[] { "500", "1000", "1500" }, popup.m_starBar.m_tfScoreList.Select(t => t.text));
         Assert.Equal("x1", popup.m_showBar.m_tfList[0].text);
         Assert.False(Player.m_canScroll);
-        Do("click LevelNormalPanel OnClickBtBack", "wait 0.5");
+        Assert.NotNull(Find<ScreenMask>());
+        Do("click btBack", "wait 0.5");
         Assert.Null(Find<LevelNormalPanel>());
+        Assert.Null(Find<ScreenMask>());
         Assert.True(Player.m_canScroll);
 
         Do("click point_101/m_button", "wait 1", "click LevelNormalPanel OnClickBtStart", "wait 1.5");
@@ -193,7 +195,9 @@ public class LevelMapTests
         OpenLevelMap();
         Do("click point_105/m_button", "wait 1");
         Assert.Equal("第 5 关", Find<LevelBossPanel>().m_tfLevelNum.text);
-        Do("click LevelBossPanel OnClickBtBack", "wait 0.5", "click point_106/m_button", "wait 1");
+        Do("click btBack", "wait 0.5");
+        Assert.Null(Find<ScreenMask>());
+        Do("click point_106/m_button", "wait 1");
         LevelHeroPanel hero = Find<LevelHeroPanel>();
         Assert.Equal("第 6 关", hero.m_tfLevelNum.text);
         Do("click LevelHeroPanel OnClickBtStart", "wait 1.5");
