@@ -118,9 +118,15 @@ public class MainRewardBar : MonoBehaviour
 		int index = 0;
 		for (int add = startIndex; add < end; add++)
 		{
-		    GameTool.ClearParent(m_ctList[index]);
 		    var load = GameTool.GetLoadRequest(_itemIdList[add], _itemPathList[add]);
-		    BaseAllSceneSingleton<UIMgr>.GetInstance().ShowPreIcon(load, m_ctList[index], null, 1f);
+		    // The slot is cleared as its icon arrives: the loads of the three Refreshes (Awake, InitView,
+		    // UpdatePanel) may all finish later.
+		    Transform slot = m_ctList[index];
+		    BaseAllSceneSingleton<UIMgr>.GetInstance().ShowPreIcon(load, slot, null, go =>
+		    {
+		        GameTool.ClearParent(slot);
+		        go.transform.localScale = Vector3.one;
+		    });
 			index++;
 		}
 
