@@ -165,10 +165,25 @@ public static class Commands
         string[] parts = path.Split('/');
         for (int i = parts.Length - 1; i >= 0; i--)
         {
-            if (t == null || t.name != parts[i]) return false;
+            if (t == null || !NameIs(t, parts[i])) return false;
             t = t.parent;
         }
         return true;
+    }
+
+    /// <summary>A path part "name#n" is the n-th active object of that name under its parent (from 1), a row of a list.</summary>
+    static bool NameIs(Transform t, string part)
+    {
+        int hash = part.LastIndexOf('#');
+        if (hash < 0 || t.parent == null) return t.name == part;
+        string name = part.Substring(0, hash);
+        int n = 0;
+        foreach (Transform sibling in t.parent)
+        {
+            if (sibling.name == name && sibling.gameObject.activeInHierarchy) n++;
+            if (sibling == t) return t.name == name && n.ToString(CultureInfo.InvariantCulture) == part.Substring(hash + 1);
+        }
+        return false;
     }
 
     static List<GameObject> ActiveObjects()

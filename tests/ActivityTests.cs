@@ -63,7 +63,7 @@ public class ActivityTests
         Assert.Equal(coins + 1000, Hub.Player.m_coin);
 
         // The unfinished spending activity's Go leads to the shop's material tab.
-        Hub.Tab("ActivityPanel", 0, 1);
+        Hub.Tab(1);
         Hub.Tap(panel.m_content[1].GetComponentInChildren<ActivityBar>().OnClickBtGo);
         World.Do("wait 1");
         Assert.True(Hub.Showing("shopPanel"));
@@ -73,7 +73,7 @@ public class ActivityTests
     static void Redeem(string code)
     {
         OpenActivities();
-        Hub.Tab("ActivityPanel", 0, 4);
+        Hub.Tab(4);
         Hub.Panel<ActivityPanel>("activityPanel").m_redeemCode.m_tfCode.text = code;
         World.Do("click RedeemCode OnClickBtExchange");
         World.Do("wait 2");

@@ -86,43 +86,45 @@ public class MissionTests
 
         MissionPanel panel = OpenMissions();
         Assert.True(panel.m_dayMark.gameObject.activeSelf);
-        Hub.Tab("MissionPanel", 0, 1);
+        Hub.Tab(1);
         // Claimable rows come first.
         Assert.Equal(new[] { "通关3次关卡", "购买1次金币" }, panel.m_day.m_content.GetComponentsInChildren<DayRewardBar>().Take(2).Select(b => b.m_txDes.text));
         int coins = Hub.Player.m_coin, material = Hub.Data.m_dbItemLib.GetInfoByItemId(200005).m_num;
-        Hub.Tap(DailyBar("通关3次关卡").OnClickBtReward);
+        // A row's claim is tapped on that row: the second, then the first.
+        Hub.Press("m_bar(Clone)#2/m_btReward");
         CloseRewardBox();
+        Assert.True(Hub.Mission(MissionTable.DAY, 2).m_isGet);
         panel = OpenMissions();
-        Hub.Tab("MissionPanel", 0, 1);
-        Hub.Tap(DailyBar("购买1次金币").OnClickBtReward);
+        Hub.Tab(1);
+        Hub.Press("m_bar(Clone)#1/m_btReward");
         CloseRewardBox();
         Assert.Equal(coins + 500, Hub.Player.m_coin);
         Assert.Equal(material + 1, Hub.Data.m_dbItemLib.GetInfoByItemId(200005).m_num);
 
         panel = OpenMissions();
-        Hub.Tab("MissionPanel", 0, 1);
+        Hub.Tab(1);
         Assert.Equal("30", panel.m_day.m_txActivity.text);
         DayRewardBar claimed = DailyBar("通关3次关卡");
         Assert.False(claimed.m_btReward.gameObject.activeSelf);
         Assert.True(claimed.m_imgMark.gameObject.activeSelf);
         // The 30-point chest opens; the 60-point one only shows what it holds.
         coins = Hub.Player.m_coin;
-        Hub.Tap(() => panel.m_day.OnClickBtReward(1));
+        Hub.Press("m_btReward[1]");
         Assert.Equal("奖励内容", Hub.Panel<RewardBox>("rewardBox").m_title.text);
         CloseRewardBox();
         Assert.Equal(coins, Hub.Player.m_coin);
         panel = OpenMissions();
-        Hub.Tab("MissionPanel", 0, 1);
-        Hub.Tap(() => panel.m_day.OnClickBtReward(0));
+        Hub.Tab(1);
+        Hub.Press("m_btReward[0]");
         CloseRewardBox();
         Assert.Equal(coins + 500, Hub.Player.m_coin);
         panel = OpenMissions();
-        Hub.Tab("MissionPanel", 0, 1);
+        Hub.Tab(1);
         Assert.False(panel.m_day.m_btReward[0].interactable);
         Assert.True(panel.m_day.m_imgMark[0].gameObject.activeSelf);
 
-        // An unfinished row's Go leads where it is done: charging, to the shop's diamond tab.
-        Hub.Tap(DailyBar("充值1次").OnClickBtGo);
+        // An unfinished row's Go (the first now: charging) leads where it is done, to the shop's diamond tab.
+        Hub.Press("m_bar(Clone)#1/m_btGo");
         World.Do("wait 1");
         Assert.False(Hub.Showing("missionPanel"));
         Assert.True(Hub.Panel<ShopPanel>("shopPanel").m_diamond.gameObject.activeSelf);

@@ -31,15 +31,16 @@ static class Hub
         return BaseAllSceneSingleton<UIMgr>.GetInstance().GetUIByKe<T>(key);
     }
 
-    /// <summary>
-    /// A tap on tab toggle `to` of a panel: its toggle group turns `from` off, and each of the two toggles' onValueChanged
-    /// (wired in the inspector, so here called as the Player calls it) calls the panel's OnClickTag with its index.
-    /// </summary>
-    public static void Tab(string panel, int from, int to)
+    /// <summary>A tap on tab toggle `to` of a panel: its group turns the other tab off, the toggles' listeners call OnClickTag.</summary>
+    public static void Tab(int to)
     {
-        World.Do("click m_tg[" + to + "]");
-        World.Do("click " + panel + " OnClickTag " + from);
-        World.Do("click " + panel + " OnClickTag " + to);
+        Press("m_tg[" + to + "]");
+    }
+
+    /// <summary>A tap on the button or toggle at that object path (as the Player's click without a method), then a second of frames.</summary>
+    public static void Press(string path)
+    {
+        Assert.Equal("", World.Do("click " + path));
         World.Do("wait 1");
     }
 
@@ -103,7 +104,7 @@ public class ShopTests
         Assert.False(shop.m_diamond.gameObject.activeSelf);
         Assert.Equal(new[] { "x2000", "x10000" }, shop.m_coin.GetComponentsInChildren<CoinBar>().Select(b => b.tfNm.text));
 
-        Hub.Tab("ShopPanel", 2, 1);
+        Hub.Tab(1);
         Assert.True(shop.m_diamond.gameObject.activeSelf);
         Assert.False(shop.m_coin.gameObject.activeSelf);
         Assert.False(shop.m_tg[1].interactable);
@@ -127,12 +128,12 @@ public class ShopTests
         Assert.Equal(coins + 2000, player.m_coin);
         Assert.Equal(80, player.m_diamond);
 
-        Hub.Tab("ShopPanel", 2, 3);
+        Hub.Tab(3);
         Hub.Tap(Hub.Pick<PowerBar>(b => b.tfNm.text == "x10").OnClickBtBuy);
         Assert.Equal(power + 10, player.m_power);
         Assert.Equal(70, player.m_diamond);
 
-        Hub.Tab("ShopPanel", 3, 4);
+        Hub.Tab(4);
         MaterialItemBar material = Hub.Pick<MaterialItemBar>(b => b.m_tfName.text == ConfigMgr.GetInstance().m_configParse.libItemInfo.GetInfoByID(200001).m_name);
         int owned = Hub.Data.m_dbItemLib.GetInfoByItemId(200001).m_num;
         Hub.Tap(material.OnClickBtBuy);
@@ -213,7 +214,7 @@ public class ShopTests
     static GiftBox OpenGiftFromShop(string title)
     {
         OpenShop("OnClickBtPlusDiamond");
-        Hub.Tab("ShopPanel", 1, 0);
+        Hub.Tab(0);
         Hub.Tap(Hub.Pick<GiftBar>(b => b.m_txTitle.text == title).OnClickBtOpen);
         World.Do("wait 1");
         Assert.True(Hub.Showing("giftBox"));
@@ -241,12 +242,10 @@ public class ShopTests
         Assert.False(Hub.Showing("giftBox"));
     }
 
-    static Gift SelectGift(int id)
+    /// <summary>A tap on the n-th gift of the list.</summary>
+    static void SelectGift(int n)
     {
-        Gift gift = Hub.Pick<Gift>(g => g.m_info.m_id == id);
-        gift.m_tgGift.isOn = true;
-        Hub.Tap(() => gift.OnClickTgGift(true));
-        return gift;
+        Hub.Press("m_gift(Clone)#" + n + "/m_tgGift");
     }
 
     [Fact]
@@ -261,7 +260,10 @@ public class ShopTests
         GiftPanel panel = Hub.Panel<GiftPanel>("giftPanel");
         Assert.Equal(ConfigMgr.GetInstance().m_configParse.libGiftInfo.m_infoList.Count, panel.m_content.GetComponentsInChildren<Gift>().Length);
 
+        // The first gift is picked as the list opens; the player picks the second, then the first again.
+        SelectGift(2);
         SelectGift(1);
+        Assert.Equal(new[] { true, false }, panel.m_content.GetComponentsInChildren<Gift>().Take(2).Select(g => g.m_imgCheckOn.gameObject.activeSelf));
         Hub.Tap(panel.OnClickBtBuy);
         Assert.Equal("1", Billing.LastPayId);
         Assert.Equal(coins + 2000, player.m_coin);
@@ -278,7 +280,6 @@ public class ShopTests
         World.Do("click Main OnClickBtGift");
         World.Do("wait 2");
         GiftPanel panel = Hub.Panel<GiftPanel>("giftPanel");
-        SelectGift(1);
         Hub.Tap(panel.OnClickBtBuy);
         SelectGift(1);
         Assert.False(panel.m_btBuy.interactable);
@@ -343,7 +344,7 @@ public class ShopTests
         Assert.False(BaseAllSceneSingleton<GiftMgr>.GetInstance().IsTimeLimitedGiftActived());
         Assert.Null(Hub.Data.m_dbGiftLib.GetDBById(5));
         OpenShop("OnClickBtPlusDiamond");
-        Hub.Tab("ShopPanel", 1, 0);
+        Hub.Tab(0);
         Assert.DoesNotContain("限时礼包", ShopGifts());
     }
 }
