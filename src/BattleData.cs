@@ -567,22 +567,7 @@ public class BattleData
             return;
         }
         SingleBattleLimitInfo limitInfo = ConfigMgr.GetInstance().m_configParse.libBattleLimitInfo.GetInfoByID(1);
-        float reached = 0;
-        switch (limitInfo.m_type)
-        {
-            case RewardAcceptType.DISTANCE:
-                reached = meter;
-                break;
-            case RewardAcceptType.SCORE:
-                reached = GetTotalScoreWithRatio();
-                break;
-            case RewardAcceptType.TIME:
-                reached = _limitTime - Mathf.Max(lastTime, 0f);
-                break;
-            case RewardAcceptType.BLOOD:
-                reached = damg;
-                break;
-        }
+        float reached = GetReached(limitInfo.m_type);
         List<int> rewardIdList = PlayerData.GetInstance().m_limitRewardIdList;
         for (int i = 0; i < rewardIdList.Count && i < limitInfo.m_valueList.Count; i++)
         {
@@ -593,6 +578,26 @@ public class BattleData
                 MaterialList.Add(ConfigMgr.GetInstance().m_configParse.libItemInfo.GetInfoByID(id).m_icon);
             }
         }
+    }
+
+    /// <summary>
+    /// The run's value for a reward condition of the limit and power tables: meters, score, seconds
+    /// of the limit run's time used, or damage to the boss.
+    /// </summary>
+    public float GetReached(RewardAcceptType type)
+    {
+        switch (type)
+        {
+            case RewardAcceptType.DISTANCE:
+                return meter;
+            case RewardAcceptType.SCORE:
+                return GetTotalScoreWithRatio();
+            case RewardAcceptType.TIME:
+                return _limitTime - Mathf.Max(lastTime, 0f);
+            case RewardAcceptType.BLOOD:
+                return damg;
+        }
+        return 0;
     }
     #endregion
 }

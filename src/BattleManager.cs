@@ -886,6 +886,10 @@ public class BattleManager : MonoBehaviour
                     PlayerData.GetInstance().RefreshBattleBossRewardState();
                     UIMgr.GetInstance().ShowDoor(canvas, "close", () => SceneManager.LoadScene("EndBoss"));
                     break;
+                case BattleModel.BATTLE_POWER:
+                    PlayerData.GetInstance().RefreshBattlePowerRewardState();
+                    UIMgr.GetInstance().ShowDoor(canvas, "close", () => SceneManager.LoadScene(SceneName.SCENE_POWER_END));
+                    break;
                 case BattleModel.BATTLE_LEVEL:
                     SDKManager.GetSDKManager().TDGAAddEventWithAccountInfo("关卡结束及关卡成绩", "关卡ID", (910000+PlayerData.GetInstance().m_curClickPointName).ToString(), "成绩", BattleData.GetInstance().GetTotalScoreWithRatio());
 
@@ -994,6 +998,7 @@ public class BattleManager : MonoBehaviour
                 MSGCenter.GetInstance().RunListener("updateMissionDB", new MissionData(MissionType.LIMIT, 1));
                 break;
             case BattleModel.BATTLE_POWER:
+                PlayerData.GetInstance().RefreshBattlePowerRewardState();
                 break;
             case BattleModel.BATTLE_BOSS:
                 // On a loss the boss reward state is refreshed here; on a win GameOverClear

@@ -2399,6 +2399,27 @@ public class PlayerData : BaseAllSceneSingleton<PlayerData>
     }
 
     /// <summary>
+    /// Settles a power run: each record reward of the power lobby (row 1 of the power table, reward
+    /// i with threshold i) whose threshold the run reached becomes Have, to be claimed in the lobby.
+    /// A reward already earned or claimed stays as it is.
+    /// </summary>
+    public void RefreshBattlePowerRewardState()
+    {
+        SingleBattlePowerInfo powerInfo = BaseAllSceneSingleton<ConfigMgr>.GetInstance().m_configParse.libBattlePowerInfo.GetInfoByID(1);
+        float reached = BattleData.GetInstance().GetReached(powerInfo.m_condition);
+        List<DBSinglePowerReward> dbList = BaseAllSceneSingleton<DataMgr>.GetInstance().m_dbPowerRewardLib.m_infoList;
+        BaseAllSceneSingleton<DataMgr>.GetInstance().m_db.OpenDB();
+        for (int i = 0; i < dbList.Count && i < powerInfo.m_valueList.Count; i++)
+        {
+            if (dbList[i].m_isGet == RewardState.UnGet && reached >= powerInfo.m_valueList[i])
+            {
+                dbList[i].m_isGet = RewardState.Have;
+            }
+        }
+        BaseAllSceneSingleton<DataMgr>.GetInstance().m_db.CloseDB();
+    }
+
+    /// <summary>
     /// Only clears the snapshot after a fight started or a refresh happened during a fight, so
     /// calling it at other times leaves the state as it is.
     /// </summary>
@@ -2633,11 +2654,11 @@ public class PlayerData : BaseAllSceneSingleton<PlayerData>
     {
         set
         {
-            SetData("bestScoreEndless", value);
+            SetData(KeyDefine.m_bestScoreLimite, value);
         }
         get
         {
-            return GetDataFloat("bestScoreEndless");
+            return GetDataFloat(KeyDefine.m_bestScoreLimite);
         }
     }
 

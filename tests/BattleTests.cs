@@ -214,29 +214,42 @@ public class BattleTests
     }
 
     [Fact]
-    public void E11_ALimitedRunFromItsLobbyEndsWhenItsTimeRunsOutWithTheMaterialItsDistanceReached()
+    public void E11_ALimitedRunFromItsLobbyEndsWhenItsTimeRunsOutWithTheMaterialsItsDistanceReachedAndItsCoins()
     {
         LevelWorld.Start();
         Player.SetData("unlockForLimit", 1);
-        int owned = LevelWorld.ItemCount(200005);
-        FightFromTheLobby("Limit");                                      // the lobby offers its default material
+        MSGCenter.GetInstance().RunListener("updateMaterial", null);     // the unlock draws the lobby's three rewards, as clearing level 3 does
+        int coins = Player.m_coin;
+        FightFromTheLobby("Limit");
+        int[] drawn = LevelWorld.Data.m_dbLimitRewardLib.GetRewardIdList().ToArray();
+        int[] owned = drawn.Select(LevelWorld.ItemCount).ToArray();
         Assert.False(Find("RunnerProgress").activeSelf);
         World.Do("wait 1");
         Assert.Equal("0:" + (int)Run.lastTime, Find("time(Clone)").transform.Find("txt").GetComponent<Text>().text);
         Assert.InRange(Run.lastTime, 57f, 59.5f);                        // the limit row's 60 s, counted down
-        Assert.True(World.RunUntil(() => Run.meter >= 150, 3));          // past the material's 100 m
+        Assert.True(World.RunUntil(() => Run.meter >= 320, 10));         // past the third reward's 300 m
         Run.lastTime = 1f;                                               // the rest of the minute
         Assert.True(World.RunUntil(() => World.Scene == "EndLimite", 5), "the time ran out but the run went on");
         Assert.Equal(Run.GetTotalScore(), Player.m_battleLimitCurScore);
-        Assert.Equal(new[] { 200005 }, Run.MaterialIDList);
+        Assert.Equal(drawn, Run.MaterialIDList);
         World.Do("wait 1");
-        Assert.Equal("1", BaseSingleSceneSingleton<EndLimite>.GetInstance().jiesuan3.text);
-        Assert.Equal(owned + 1, LevelWorld.ItemCount(200005));
-        Assert.Equal(RewardState.Getted, LevelWorld.Data.m_dbLimitRewardLib.GetInfoByRewardId(200005).m_isGet);
+        Assert.Equal("3", BaseSingleSceneSingleton<EndLimite>.GetInstance().jiesuan3.text);
+        Assert.Equal(owned.Select(n => n + 1), drawn.Select(LevelWorld.ItemCount));
+        Assert.Equal(coins + MapRoot.Instance.levelCoin + Run.GetTotalCoinWithRatio(), Player.m_coin);
+        Assert.Equal(Run.GetTotalScoreWithRatio(), (int)Player.m_bestScoreLimite);
+        Assert.Equal(0f, Player.m_bestScoreEndless);                     // the endless best is the endless mode's own
+        // Back in the lobby, its three rewards are shown taken.
+        World.Do("click EndLimite GotoMain");
+        LevelWorld.WaitForScene("BattleLimit", 10);
+        foreach (MaRewardGrid grid in BaseSingleSceneSingleton<LimitModelInfoPanel>.GetInstance().m_bar.m_gridList)
+        {
+            Assert.NotEqual("", grid.m_tfName.text);
+            Assert.True(grid.m_stateList[2].activeSelf);
+        }
     }
 
     [Fact]
-    public void E11_APowerRunFromItsLobbyDrainsItsChakraAndItsEndStopsTheRunOnTheBattleScreen()
+    public void E11_APowerRunFromItsLobbyEndsWhenItsChakraRunsOutAndItsRecordRewardIsClaimedInTheLobby()
     {
         LevelWorld.Start();
         FightFromTheLobby("Power");
@@ -244,20 +257,27 @@ public class BattleTests
         Assert.InRange(Run.chacla, 97f, 98.5f);
         Assert.Equal(((int)Run.chacla).ToString(), Find("power(Clone)").transform.Find("txt").GetComponent<Text>().text);
         int coins = Player.m_coin;
-        Assert.True(Find("shieldTool").activeSelf);
+        Assert.True(World.RunUntil(() => Run.meter >= 120, 5));          // past the first record's 100 m
         Run.chacla = 1f;                                                 // the rest of it
         Assert.True(World.RunUntil(() => Run.GameOver, 2), "the chakra ran out but the run went on");
-        Assert.False(Find("shieldTool").activeSelf);                     // the run's buttons go
-        World.Do("wait 2");
-        // The run is settled (the map's coins, the run over) and no result scene follows: nothing loads EndPower.
-        Assert.Equal(BattleState.Over, Run.State);
+        Assert.True(World.RunUntil(() => World.Scene == "EndPower", 8), "the run's end never led to its result");
         Assert.Equal(coins + MapRoot.Instance.levelCoin, Player.m_coin);
-        Assert.Equal("test", World.Scene);
-        World.Do("click BattleManager PauseGameWithoutParam");           // the way out: pause, then quit
-        Assert.True(Find("PauseLayer").activeSelf);
-        World.Do("click BattleManager GameOver");
-        Assert.True(World.RunUntil(() => World.Scene == "Main", 5));
-        Assert.Equal(1f, Time.timeScale);
+        World.Do("wait 1");
+        Assert.Equal(((int)Run.meter).ToString(), BaseSingleSceneSingleton<EndPower>.GetInstance().jiesuan1.text);
+        // The lobby: the first record reward earned (100 m), the others not; its tap gives the fragments.
+        World.Do("click EndPower GotoMain");
+        LevelWorld.WaitForScene("BattlePower", 10);
+        PowerModelInfoPanel lobby = BaseSingleSceneSingleton<PowerModelInfoPanel>.GetInstance();
+        Assert.True(lobby.m_bar.m_gridList[0].m_stateList[1].activeSelf);
+        Assert.True(lobby.m_bar.m_gridList[1].m_stateList[0].activeSelf);
+        World.Do("click m_bar/m_gridList[0]/m_ctIcon/m200006(Clone)");
+        Assert.True(lobby.m_bar.m_gridList[0].m_stateList[2].activeSelf);
+        Assert.Equal(10, LevelWorld.ItemCount(200006));
+        // Enough fragments: the hero they make.
+        Assert.True(lobby.m_needBar.m_btGet.interactable);
+        World.Do("click NeedBar OnClickBtGet");
+        Assert.True(LevelWorld.Data.m_dbHeroLib.hasOwnHero(100006));
+        Assert.Equal(0, LevelWorld.ItemCount(200006));
     }
 
     [Fact]

@@ -374,7 +374,7 @@ public class LevelMapTests
         Assert.Equal(3, rolled.Count);
         Assert.Contains(rolled[0], new[] { 200001, 200002 });
         Assert.Contains(rolled[1], new[] { 200003, 200004 });
-        Assert.Contains(rolled[2], new[] { 300007, 200006 });
+        Assert.Equal(200005, rolled[2]);
 
         Do("click LimitModelInfoPanel OnClickBtFight", "wait 1.5", "click FightReadyPanel OnClickBtGameStart");
         Assert.Equal(18, Player.m_power);

@@ -251,7 +251,7 @@ public class ResultTests
         Assert.NotNull(Find<FightReadyPanel>());
     }
 
-    // F06 (no code of the game loads EndPower; loaded here as the other results are)
+    // F06
     [Fact]
     public void PowerResultShowsTheRunWithoutCreditingCoinsAndGoesBackToItsLobby()
     {
