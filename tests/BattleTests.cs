@@ -664,11 +664,11 @@ public class BattleTests
         MSGCenter.GetInstance().RunListener("updateBoss", null);    // the unlock rolls the first boss, as a first clear does
         FightFromTheLobby("Boss");
         Assert.Equal(106, MapRoot.Instance.LevelMapId);
-        Assert.NotNull(Find("fox(Clone)"));                              // the lobby's boss: the fox, with its 5000 blood
+        Assert.NotNull(Find("fox(Clone)"));                              // the lobby's boss: the fox, with its 20 blood
         Assert.True(World.RunUntil(() => Run.boss.IsAnyBossAble(), 6), "the boss never came down");
         // The homing-shot tools of the modes' map hurt it, from the blood kept for boss mode.
         Assert.True(World.RunUntil(() => Run.damg > 0, 15), "no shot reached the boss");
-        Assert.Equal(5000 - Run.damg, (int)Player.m_battleBossCurBlood);
+        Assert.Equal(20 - Run.damg, (int)Player.m_battleBossCurBlood);
         World.Do("wait 0.5");
         DieOnTheLeftWall();
         Assert.True(World.RunUntil(() => World.Scene == "EndBoss", 8), "the fallen hero's run never ended");
@@ -676,8 +676,8 @@ public class BattleTests
         EndBoss end = BaseSingleSceneSingleton<EndBoss>.GetInstance();
         Assert.Equal(Run.damg.ToString(), end.jiesuan1.text);
         Assert.Equal(Run.damg.ToString(), end.jiesuan3.text);            // the blood taken off this fight
-        Assert.Equal(5000 - Run.damg, (int)Player.m_battleBossCurBlood);
+        Assert.Equal(20 - Run.damg, (int)Player.m_battleBossCurBlood);
         Assert.False(Player.m_startFightBoss);
-        Assert.Empty(Player.m_rewardIdListAfterBoss);                    // far from the first 1000
+        Assert.Empty(Player.m_rewardIdListAfterBoss);                    // short of the first 5
     }
 }

@@ -394,8 +394,8 @@ public class LevelMapTests
         BossModelInfoPanel lobby = BaseSingleSceneSingleton<BossModelInfoPanel>.GetInstance();
         Assert.Equal(1, Player.m_battleBossCurInfoId);
         Assert.Equal("LV.1", lobby.m_tfLevel.text);
-        Assert.Equal("5000/5000", lobby.m_tfBlood.text);
-        Assert.Equal(new[] { "1000", "3000", "5000" }, lobby.m_tfValueList.Select(t => t.text));
+        Assert.Equal("20/20", lobby.m_tfBlood.text);
+        Assert.Equal(new[] { "5", "12", "20" }, lobby.m_tfValueList.Select(t => t.text));
         Assert.Equal(3, Data.m_dbBossRewardLib.m_infoList.Count);
 
         Do("click BossModelInfoPanel OnClickBtFight", "wait 1.5", "click FightReadyPanel OnClickBtGameStart");

@@ -149,9 +149,9 @@ public class ResultTests
         Assert.NotNull(Find<FightReadyPanel>());
     }
 
-    // F03
+    // F03: boss runs from the lobby, each ended by the fox's strikes, until the damage dealt earns the first reward.
     [Fact]
-    public void BossResultShowsTheDamageGivesTheEarnedWeaponsAndCoins()
+    public void BossRunsEarnTheFirstRewardByTheirDamageAndTheResultShowsItAndTheCoins()
     {
         Start();
         Player.SetData("unlockForBoss", 1);
@@ -159,32 +159,31 @@ public class ResultTests
         Do("click Main OnClickBtBoss");
         WaitForScene("BattleBoss");
         int weapons = Data.m_dbWeaponLib.GetAllWeaponIdList().Count;
-        // The ready panel's start snapshots the boss; the battle takes 3500 of its 5000 blood and settles it.
-        Player.SetTempBossData();
-        BattleData run = FinishedRun(BattleModel.BATTLE_BOSS, 0, 80);
-        run.damg = 3500;
-        Player.m_battleBossCurBlood = 1500;
-        Player.RefreshBattleBossRewardState();
-        SceneManager.LoadScene("EndBoss");
-        WaitForScene("EndBoss");
-        Do("wait 1");
-        EndBoss end = BaseSingleSceneSingleton<EndBoss>.GetInstance();
-        Assert.Equal("3500", end.jiesuan1.text);
-        Assert.Equal("80", end.jiesuan2.text);
-        Assert.Equal("3500", end.jiesuan3.text);
-        Assert.Equal("3", end.powerTxt.text);
-        Assert.Equal(1480, Player.m_coin);
-        Assert.Equal(1500f, Player.m_battleBossCurBlood);
-        Assert.Equal(new[] { 300007, 300007 }, Player.m_rewardIdListAfterBoss);
-        Assert.Equal(weapons + 2, Data.m_dbWeaponLib.GetAllWeaponIdList().Count);
-        Assert.Equal(RewardState.Getted, Data.m_dbBossRewardLib.m_infoList[1].m_isGet);
-        Assert.Equal(RewardState.UnGet, Data.m_dbBossRewardLib.m_infoList[2].m_isGet);
-
-        Do("click EndBoss NextLevel");
-        WaitForScene("BattleBoss", 10);
-        Do("wait 1");
+        Do("click BossModelInfoPanel OnClickBtFight", "wait 1.5");
+        int runs = 0;
+        while (Player.m_rewardIdListAfterBoss.Count == 0)
+        {
+            Assert.True(++runs <= 3, "three runs earned no boss reward");
+            int coins = Player.m_coin;
+            Do("click FightReadyPanel OnClickBtGameStart");
+            WaitForScene("test", 10);
+            Assert.True(World.RunUntil(() => World.Scene == "EndBoss", 60), "the run never ended");
+            Do("wait 1");
+            EndBoss end = BaseSingleSceneSingleton<EndBoss>.GetInstance();
+            Assert.Equal(BattleData.GetInstance().damg.ToString(), end.jiesuan1.text);
+            Assert.Equal((20 - (int)Player.m_battleBossCurBlood).ToString(), end.jiesuan3.text);   // the blood taken off so far
+            Assert.Equal(coins + BattleData.GetInstance().GetTotalCoinWithRatio(), Player.m_coin);
+            Do("click EndBoss NextLevel");
+            WaitForScene("BattleBoss", 10);
+            Do("wait 1");
+        }
+        Assert.True(Player.m_battleBossCurBlood <= 15);                  // the first reward's 5 damage
+        Assert.Equal(new[] { 300007 }, Player.m_rewardIdListAfterBoss);
+        Assert.Equal(weapons + 1, Data.m_dbWeaponLib.GetAllWeaponIdList().Count);
+        Assert.Equal(RewardState.Getted, Data.m_dbBossRewardLib.m_infoList[0].m_isGet);
+        Assert.Equal(RewardState.UnGet, Data.m_dbBossRewardLib.m_infoList[1].m_isGet);
         Assert.NotNull(Find<FightReadyPanel>());
-        Assert.Equal("1500/5000", BaseSingleSceneSingleton<BossModelInfoPanel>.GetInstance().m_tfBlood.text);
+        Assert.Equal((int)Player.m_battleBossCurBlood + "/20", BaseSingleSceneSingleton<BossModelInfoPanel>.GetInstance().m_tfBlood.text);
     }
 
     // F04
