@@ -76,7 +76,7 @@ public class PopPanelBase : MonoBehaviour {
 			trans = myTransform;
 		}
 
-		SoundManager.GetInstance().PlayEffect(audioSource,AudioDefine.panel_PopIn);
+		SoundManager.GetInstance().PlayEffect(GetComponent<AudioSource>(),AudioDefine.panel_PopIn);
 		// The panel is activated so a hidden panel can be popped again.
 		this.gameObject.SetActive(true);
 		Sequence mySequence = DOTween.Sequence();

@@ -635,7 +635,7 @@ public class BattleTests
         Assert.Equal(total, Run.GetTotalScore());
         Assert.Equal(total + total * weaponRatio / 100 + total * heroRatio / 100, Run.GetTotalScoreWithRatio());
         Assert.True(TakeTheRewardsToWin());
-        World.Do("click Win ShowDetail");
+        Assert.Equal("", World.Do("click Win ShowDetail"));
         DetailPanel detail = Find("DetailPannel").GetComponent<DetailPanel>();
         Assert.Equal("100", detail.distanceScore.text);
         Assert.Equal(((int)Run.fruitScore).ToString(), detail.fruitScore.text);

@@ -58,8 +58,7 @@ public class ResultTests
         OpenLevelMap();
         WinLevel(1, 600);
         Assert.Equal("one", StarAnimation());
-        // The pop-in sound fails (the popup takes its audio source in its Start, which has not run yet); it shows anyway.
-        World.Do("click Win ShowDetail");
+        Do("click Win ShowDetail");
         Do("wait 1");
         DetailPanel detail = Find<DetailPanel>();
         Assert.Equal("600", detail.distanceScore.text);
