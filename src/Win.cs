@@ -18,6 +18,10 @@ public class Win : BaseScene<Win>
 	public Text coinAdd;
 	public Text scoreAdd;
 
+	// The count-up sequences, killed with the screen: left early, they would reach its destroyed texts.
+	private Sequence _sequence;
+	private Sequence _bonusSequence;
+
 	public Win()
 	{
 	}
@@ -103,7 +107,7 @@ public class Win : BaseScene<Win>
 		// from that point.
 		BaseAllSceneSingleton<UIMgr>.GetInstance().ShowDoor(null, "open", () =>
 		{
-			Sequence sequence = DOTween.Sequence();
+			Sequence sequence = _sequence = DOTween.Sequence();
 			sequence.AppendInterval(0.9f);
 			sequence.AppendCallback(() =>
 			{
@@ -118,7 +122,7 @@ public class Win : BaseScene<Win>
 			{
 				scoreAdd.gameObject.SetActive(true);
                 // 播放数字加成
-				Sequence seque = DOTween.Sequence();
+				Sequence seque = _bonusSequence = DOTween.Sequence();
 				seque.AppendInterval(0.5f);
 				seque.AppendCallback(() =>
 				{
@@ -151,6 +155,12 @@ public class Win : BaseScene<Win>
 			sequence.SetAutoKill(true);
 			sequence.Play();
 		});
+	}
+
+	private void OnDestroy()
+	{
+		if (_sequence != null) _sequence.Kill();
+		if (_bonusSequence != null) _bonusSequence.Kill();
 	}
 
 	public void GotoMain()

@@ -192,6 +192,22 @@ public class BattleTests
     }
 
     [Fact]
+    public void E15_AWinLeftWhileItsScoreStillCountsUpLogsNoError()
+    {
+        EnterBattle(BattleModel.BATTLE_LEVEL);
+        Assert.True(World.RunUntil(() => Run.GameOver, 5));
+        Assert.True(TakeTheRewardsToWin());
+        System.IO.StringWriter log = new System.IO.StringWriter();
+        Engine.LogWriter = log;
+        World.Do("wait 1.5");                                            // the door opens, the count-up begins
+        World.Do("key Escape");                                          // back to the map before the bonuses count
+        LevelWorld.WaitForScene("SelectLevel");
+        World.Do("wait 2");
+        Engine.LogWriter = null;
+        Assert.DoesNotContain("Warning", log.ToString());
+    }
+
+    [Fact]
     public void E09_FeverInAnEndlessRunFliesTheHeroOnAfterItsMeters()
     {
         EnterBattle(BattleModel.BATTLE_ENDLESS);
