@@ -66,6 +66,10 @@ public class BattleManager : MonoBehaviour
     /// </summary>
     public GameObject FeverProgress;
     Transform canvas;
+    /// <summary>
+    /// Depth of GameState's time-scale stack before the battle; leaving gives that time back.
+    /// </summary>
+    int timeScaleDepth;
     FightHeroData data;
     FightHeroData trydata;
     bool postStartSkill = false;
@@ -180,6 +184,7 @@ public class BattleManager : MonoBehaviour
         // Filled in Awake, before any ENDLESS_SPEEDUP can arrive, so speedNumList[0] always
         // exists.
         InitSpeedList();
+        timeScaleDepth = GameState.Instance.GetTimeScaleDepth();
         // Each Register here has a matching Remove in OnDestroy; add any new message to both
         // lists.
         MSGCenter.GetInstance().Register("GameOverBack", GameOverClear);
@@ -206,6 +211,7 @@ public class BattleManager : MonoBehaviour
 
     void OnDestroy()
     {
+        GameState.Instance.RestoreTimeScale(timeScaleDepth);
         MSGCenter.GetInstance().Remove("GameOverBack", GameOverClear);
         MSGCenter.GetInstance().Remove("HeroDiePos", MoveDeadLine);
         MSGCenter.GetInstance().Remove("ResumeGame", ResumGame);
@@ -1097,10 +1103,12 @@ public class BattleManager : MonoBehaviour
         GameState.Instance.RemoveTimeScale();
 
         // Leaving the battle before the guide passes step 39 sets the guide back to
-        // GetBackToStep().
+        // GetBackToStep(), and takes a step on screen off it.
         if (!GuideManager.GuideOver && GuideManager.GetInstance().GetCurStep() <= 39)
         {
             GuideManager.GetInstance().SetCurStep(GuideManager.GetInstance().GetBackToStep());
+            GuideManager.GetInstance().RemoveClickEvent();
+            GuideManager.GetInstance().DisableMask(false);
         }
 
         SceneMgr.GetInstance().LoadScene("Main", true);

@@ -59,6 +59,22 @@ public class GameState
         TimeScaleStack.RemoveAt(TimeScaleStack.Count - 1);
     }
 
+    /// <summary>
+    /// The stack's depth now; RestoreTimeScale with it later drops every entry pushed since.
+    /// </summary>
+    public int GetTimeScaleDepth()
+    {
+        return TimeScaleStack.Count;
+    }
+
+    public void RestoreTimeScale(int depth)
+    {
+        while (TimeScaleStack.Count > depth)
+        {
+            RemoveTimeScale();
+        }
+    }
+
     public bool IsPause()
     {
         return TimeScaleStack[TimeScaleStack.Count - 1] == 0f;

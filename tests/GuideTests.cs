@@ -89,4 +89,17 @@ public class GuideTests
         LevelWorld.WaitForScene("Main");
         Assert.Equal(1, Guide.GetCurStep());
     }
+
+    [Fact]
+    public void ABattleLeftDuringAStepGivesTheHubItsTimeAndItsScreenBack()
+    {
+        EnterLevel1();
+        Assert.True(World.RunUntil(() => Shown("_txDesc"), 10), "step 1 never showed");
+        World.Do("click BattleManager PauseGameWithoutParam");
+        World.Do("click BattleManager GameOver");
+        LevelWorld.WaitForScene("Main");
+        Assert.Equal(1f, Time.timeScale);
+        Assert.False(Shown("_imgBg"));
+        LevelWorld.OpenLevelMap();
+    }
 }
