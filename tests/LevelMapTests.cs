@@ -382,7 +382,7 @@ public class LevelMapTests
         Assert.Equal(3, rolled.Count);
         Assert.Contains(rolled[0], new[] { 200001, 200002 });
         Assert.Contains(rolled[1], new[] { 200003, 200004 });
-        Assert.Contains(rolled[2], new[] { 300007, 200006 });
+        Assert.Equal(200005, rolled[2]);
 
         Do("click LimitModelInfoPanel OnClickBtFight", "wait 1.5", "click FightReadyPanel OnClickBtGameStart");
         Assert.Equal(18, Player.m_power);
@@ -402,8 +402,8 @@ public class LevelMapTests
         BossModelInfoPanel lobby = BaseSingleSceneSingleton<BossModelInfoPanel>.GetInstance();
         Assert.Equal(1, Player.m_battleBossCurInfoId);
         Assert.Equal("LV.1", lobby.m_tfLevel.text);
-        Assert.Equal("5000/5000", lobby.m_tfBlood.text);
-        Assert.Equal(new[] { "1000", "3000", "5000" }, lobby.m_tfValueList.Select(t => t.text));
+        Assert.Equal("20/20", lobby.m_tfBlood.text);
+        Assert.Equal(new[] { "5", "12", "20" }, lobby.m_tfValueList.Select(t => t.text));
         Assert.Equal(3, Data.m_dbBossRewardLib.m_infoList.Count);
 
         Do("click BossModelInfoPanel OnClickBtFight", "wait 1.5", "click FightReadyPanel OnClickBtGameStart");
