@@ -11,10 +11,8 @@ namespace UnityEngine
         static readonly List<Object> _pendingDestroy = new List<Object>();
         static readonly List<KeyValuePair<Object, float>> _delayedDestroy = new List<KeyValuePair<Object, float>>();
         static readonly List<Coroutine> _coroutines = new List<Coroutine>();
-        static readonly List<InvokeEntry> _invokes = new List<InvokeEntry>();
         static readonly Dictionary<string, Type[]> _sceneTable = new Dictionary<string, Type[]>();
         static readonly Dictionary<string, string[]> _sceneObjects = new Dictionary<string, string[]>();
-        static readonly List<string> _errors = new List<string>();
         static string _pendingScene;
         static AsyncOperation _pendingOperation;
         static float _fixedAccumulator;
@@ -22,23 +20,11 @@ namespace UnityEngine
         /// <summary>Set by Application.Quit; the Player stops its loop.</summary>
         public static bool QuitRequested { get; internal set; }
 
-        /// <summary>Errors and exceptions logged so far (Debug.LogError/LogException).</summary>
-        public static IReadOnlyList<string> Errors
-        {
-            get { return _errors; }
-        }
-
         /// <summary>Where Debug.Log lines go; null drops them. Warnings and errors always go to standard error too.</summary>
         public static System.IO.TextWriter LogWriter { get; set; }
 
         /// <summary>Raised by Reset, so other stand-ins drop their static state.</summary>
         public static event Action OnReset;
-
-        /// <summary>Registers a scene: its name and the classes of its root object, in order.</summary>
-        public static void RegisterScene(string sceneName, params Type[] rootClasses)
-        {
-            _sceneTable[sceneName] = rootClasses;
-        }
 
         /// <summary>
         /// Registers a scene with the other objects its scene file would hold: lines in the prefab description form
@@ -48,11 +34,6 @@ namespace UnityEngine
         {
             _sceneTable[sceneName] = rootClasses;
             _sceneObjects[sceneName] = objects;
-        }
-
-        public static bool HasScene(string sceneName)
-        {
-            return _sceneTable.ContainsKey(sceneName);
         }
 
         /// <summary>Drops every object and every pending thing, as if the player had just started.</summary>
@@ -67,8 +48,6 @@ namespace UnityEngine
             _pendingDestroy.Clear();
             _delayedDestroy.Clear();
             _coroutines.Clear();
-            _invokes.Clear();
-            _errors.Clear();
             _pendingScene = null;
             _pendingOperation = null;
             _fixedAccumulator = 0f;
@@ -89,19 +68,14 @@ namespace UnityEngine
             RequestScene(firstScene);
         }
 
-        public static void RunFrames(int frames)
-        {
-            for (int i = 0; i < frames && !QuitRequested; i++) Step();
-        }
-
         /// <summary>Runs frames for that many seconds of real (unscaled) time.</summary>
         public static void RunSeconds(float seconds)
         {
             int frames = Mathf.Max(1, Mathf.CeilToInt(seconds / Time.FrameLength));
-            RunFrames(frames);
+            for (int i = 0; i < frames && !QuitRequested; i++) Step();
         }
 
-        /// <summary>One frame: scene load, time, Start, FixedUpdate and triggers, Update, coroutines and invokes, LateUpdate, end of frame.</summary>
+        /// <summary>One frame: scene load, time, Start, FixedUpdate and triggers, Update, coroutines, LateUpdate, end of frame.</summary>
         public static void Step()
         {
             if (_pendingScene != null) LoadPendingScene();
@@ -121,7 +95,6 @@ namespace UnityEngine
             }
             ForEachBehaviour("Update");
             ResumeCoroutines(IsDueAfterUpdate);
-            RunInvokes();
             ForEachBehaviour("LateUpdate");
             ResumeCoroutines(c => c._wait is WaitForEndOfFrame);
             ProcessDestroys();
@@ -159,7 +132,6 @@ namespace UnityEngine
 
         internal static void LogError(string text)
         {
-            _errors.Add(text);
             Console.Error.WriteLine(text);
         }
 
@@ -298,7 +270,6 @@ namespace UnityEngine
                     g._destroyed = true;
                     foreach (Component c in g._components) c._destroyed = true;
                     _objects.Remove(g);
-                    CancelInvokesOn(g);
                 }
             }
             else if (obj is Component comp)
@@ -312,7 +283,6 @@ namespace UnityEngine
                 if (comp._awoken) Messages.Call(comp, "OnDestroy");
                 comp._destroyed = true;
                 comp._gameObject._components.Remove(comp);
-                if (comp is MonoBehaviour mb) CancelInvoke(mb, null);
             }
             else
             {
@@ -334,28 +304,6 @@ namespace UnityEngine
             _coroutines.Add(c);
             Advance(c);
             return c;
-        }
-
-        internal static void StopCoroutine(MonoBehaviour owner, Coroutine routine)
-        {
-            if (routine == null) return;
-            Finish(routine);
-        }
-
-        internal static void StopCoroutine(MonoBehaviour owner, IEnumerator routine)
-        {
-            foreach (Coroutine c in _coroutines.ToArray())
-            {
-                if (c._owner == owner && ReferenceEquals(c._routine, routine)) Finish(c);
-            }
-        }
-
-        internal static void StopCoroutine(MonoBehaviour owner, string methodName)
-        {
-            foreach (Coroutine c in _coroutines.ToArray())
-            {
-                if (ReferenceEquals(c._owner, owner) && c._methodName == methodName) Finish(c);
-            }
         }
 
         internal static void StopCoroutinesOf(MonoBehaviour owner)
@@ -394,7 +342,7 @@ namespace UnityEngine
             c._wait = wait;
             c._yieldFrame = Time.frameCount;
             if (wait is WaitForSeconds ws) c._resumeAt = Time.time + ws._seconds;
-            else if (wait is IEnumerator nested && !(wait is CustomYieldInstruction))
+            else if (wait is IEnumerator nested)
             {
                 c._wait = StartCoroutine(c._owner, nested);
             }
@@ -409,7 +357,6 @@ namespace UnityEngine
             if (w is Coroutine other) return other._done;
             if (w is AsyncOperation op) return op.isDone;
             if (w is WWW www) return www.isDone;
-            if (w is CustomYieldInstruction cy) return !cy.keepWaiting;
             return Time.frameCount > c._yieldFrame;
         }
 
@@ -424,55 +371,6 @@ namespace UnityEngine
                     continue;
                 }
                 if (due(c)) Advance(c);
-            }
-        }
-
-        // ---- Invoke ----
-
-        class InvokeEntry
-        {
-            public MonoBehaviour owner;
-            public string method;
-            public float at;
-            public float repeat;
-        }
-
-        internal static void AddInvoke(MonoBehaviour owner, string method, float delay, float repeat)
-        {
-            _invokes.Add(new InvokeEntry { owner = owner, method = method, at = Time.time + delay, repeat = repeat });
-        }
-
-        internal static void CancelInvoke(MonoBehaviour owner, string method)
-        {
-            _invokes.RemoveAll(e => ReferenceEquals(e.owner, owner) && (method == null || e.method == method));
-        }
-
-        static void CancelInvokesOn(GameObject go)
-        {
-            _invokes.RemoveAll(e => ReferenceEquals(e.owner._gameObject, go));
-        }
-
-        internal static bool IsInvoking(MonoBehaviour owner, string method)
-        {
-            return _invokes.Exists(e => ReferenceEquals(e.owner, owner) && (method == null || e.method == method));
-        }
-
-        static void RunInvokes()
-        {
-            foreach (InvokeEntry e in _invokes.ToArray())
-            {
-                if (e.at > Time.time || !_invokes.Contains(e)) continue;
-                if (e.owner == null)
-                {
-                    _invokes.Remove(e);
-                    continue;
-                }
-                if (e.repeat > 0f) e.at += e.repeat;
-                else _invokes.Remove(e);
-                if (!Messages.CallWithArgument(e.owner, e.method, null))
-                {
-                    LogError("Trying to Invoke method: " + e.owner.GetType().Name + "." + e.method + " couldn't be called.");
-                }
             }
         }
     }

@@ -49,11 +49,6 @@ namespace UnityEngine
             return call;
         }
 
-        internal static bool Has(Component c, string name)
-        {
-            return GetCall(c.GetType(), name) != null;
-        }
-
         /// <summary>Calls a parameterless message; an exception is logged, as Unity does, and the frame goes on.</summary>
         internal static void Call(Component c, string name)
         {
