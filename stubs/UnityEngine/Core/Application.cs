@@ -9,7 +9,6 @@ namespace UnityEngine
         static string _dataPath;
 
         public static int targetFrameRate = -1;
-        public static bool runInBackground;
 
         /// <summary>The absolute path of the Assets folder: found upward from the working folder, then from the program's folder.</summary>
         public static string dataPath
@@ -51,11 +50,6 @@ namespace UnityEngine
             }
         }
 
-        public static string temporaryCachePath
-        {
-            get { return Path.GetTempPath(); }
-        }
-
         public static RuntimePlatform platform
         {
             get { return RuntimePlatform.Android; }
@@ -66,31 +60,6 @@ namespace UnityEngine
             get { return true; }
         }
 
-        public static bool isEditor
-        {
-            get { return false; }
-        }
-
-        public static bool isMobilePlatform
-        {
-            get { return false; }
-        }
-
-        public static string version
-        {
-            get { return "1.0"; }
-        }
-
-        public static NetworkReachability internetReachability
-        {
-            get { return NetworkReachability.ReachableViaLocalAreaNetwork; }
-        }
-
-        public static string loadedLevelName
-        {
-            get { return SceneManagement.SceneManager.GetActiveScene().name; }
-        }
-
         /// <summary>Sends OnApplicationQuit and asks the Player to stop its frame loop.</summary>
         public static void Quit()
         {
@@ -98,17 +67,5 @@ namespace UnityEngine
             Engine.SendToAll("OnApplicationQuit", null);
             Engine.QuitRequested = true;
         }
-
-        public static void OpenURL(string url)
-        {
-            Debug.Log("OpenURL " + url);
-        }
-    }
-
-    public enum NetworkReachability
-    {
-        NotReachable = 0,
-        ReachableViaCarrierDataNetwork = 1,
-        ReachableViaLocalAreaNetwork = 2,
     }
 }

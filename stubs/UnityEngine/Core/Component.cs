@@ -1,5 +1,4 @@
 // Stand-in for UnityEngine.Component and Behaviour: the lifecycle (Awake, OnEnable, OnDisable) and component lookups.
-using System;
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -63,24 +62,9 @@ namespace UnityEngine
             return _gameObject.GetComponent<T>();
         }
 
-        public Component GetComponent(Type type)
-        {
-            return _gameObject.GetComponent(type);
-        }
-
-        public Component GetComponent(string type)
-        {
-            return _gameObject.GetComponent(type);
-        }
-
         public T[] GetComponents<T>()
         {
             return _gameObject.GetComponents<T>();
-        }
-
-        public Component[] GetComponents(Type type)
-        {
-            return _gameObject.GetComponents(type);
         }
 
         public T GetComponentInChildren<T>()
@@ -106,18 +90,6 @@ namespace UnityEngine
             return list.ToArray();
         }
 
-        public void GetComponentsInChildren<T>(List<T> result)
-        {
-            result.Clear();
-            CollectInChildren(transform, false, result);
-        }
-
-        public void GetComponentsInChildren<T>(bool includeInactive, List<T> result)
-        {
-            result.Clear();
-            CollectInChildren(transform, includeInactive, result);
-        }
-
         static void CollectInChildren<T>(Transform t, bool includeInactive, List<T> list)
         {
             if (!includeInactive && !t._gameObject.activeInHierarchy) return;
@@ -140,47 +112,6 @@ namespace UnityEngine
                 if (c != null && !c.Equals(null)) return c;
             }
             return default(T);
-        }
-
-        public T[] GetComponentsInParent<T>(bool includeInactive = false)
-        {
-            List<T> list = new List<T>();
-            for (Transform t = transform; t != null; t = t._parent)
-            {
-                if (!includeInactive && !t._gameObject.activeInHierarchy) continue;
-                list.AddRange(t._gameObject.GetComponents<T>());
-            }
-            return list.ToArray();
-        }
-
-        public bool CompareTag(string tag)
-        {
-            return _gameObject.tag == tag;
-        }
-
-        public void SendMessage(string methodName)
-        {
-            _gameObject.SendMessage(methodName);
-        }
-
-        public void SendMessage(string methodName, object value)
-        {
-            _gameObject.SendMessage(methodName, value);
-        }
-
-        public void SendMessage(string methodName, object value, SendMessageOptions options)
-        {
-            _gameObject.SendMessage(methodName, value, options);
-        }
-
-        public void SendMessage(string methodName, SendMessageOptions options)
-        {
-            _gameObject.SendMessage(methodName, options);
-        }
-
-        public void BroadcastMessage(string methodName, object parameter = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            _gameObject.BroadcastMessage(methodName, parameter, options);
         }
     }
 

@@ -194,7 +194,6 @@ namespace UnityEngine
                 if (!root._dontDestroyOnLoad) DestroyNow(root);
             }
             SceneManagement.SceneManager._activeScene = new SceneManagement.Scene(sceneName);
-            Time._levelLoadTime = Time.time;
             Type[] classes;
             if (!_sceneTable.TryGetValue(sceneName, out classes))
             {

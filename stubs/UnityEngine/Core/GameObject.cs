@@ -32,11 +32,6 @@ namespace UnityEngine
         {
         }
 
-        public GameObject(string name, params Type[] components) : this(name, false, false)
-        {
-            foreach (Type t in components) AddComponent(t);
-        }
-
         internal GameObject(string name, bool isAsset, bool building)
         {
             this.name = name;
@@ -71,12 +66,6 @@ namespace UnityEngine
                 Transform p = _transform._parent;
                 return p == null || p._gameObject.activeInHierarchy;
             }
-        }
-
-        public bool active
-        {
-            get { return activeInHierarchy; }
-            set { SetActive(value); }
         }
 
         /// <summary>Live objects get messages; prefab assets and objects still being built do not.</summary>
@@ -146,10 +135,7 @@ namespace UnityEngine
             if (componentType == typeof(Transform) || componentType == typeof(RectTransform)) return _transform;
             foreach (RequireComponent req in componentType.GetCustomAttributes(typeof(RequireComponent), true))
             {
-                foreach (Type t in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
-                {
-                    if (t != null && GetComponent(t) == null) AddComponent(t);
-                }
+                if (req.m_Type0 != null && GetComponent(req.m_Type0) == null) AddComponent(req.m_Type0);
             }
             Component c = (Component)Activator.CreateInstance(componentType, true);
             c._gameObject = this;
@@ -180,15 +166,6 @@ namespace UnityEngine
             return null;
         }
 
-        public Component GetComponent(string type)
-        {
-            foreach (Component c in _components)
-            {
-                if (!c._destroyed && c.GetType().Name == type) return c;
-            }
-            return null;
-        }
-
         public T[] GetComponents<T>()
         {
             List<T> list = new List<T>();
@@ -199,19 +176,9 @@ namespace UnityEngine
             return list.ToArray();
         }
 
-        public Component[] GetComponents(Type type)
-        {
-            return _components.FindAll(c => !c._destroyed && type.IsInstanceOfType(c)).ToArray();
-        }
-
         public T GetComponentInChildren<T>()
         {
             return _transform.GetComponentInChildren<T>(false);
-        }
-
-        public T GetComponentInChildren<T>(bool includeInactive)
-        {
-            return _transform.GetComponentInChildren<T>(includeInactive);
         }
 
         public T[] GetComponentsInChildren<T>()
@@ -224,29 +191,9 @@ namespace UnityEngine
             return _transform.GetComponentsInChildren<T>(includeInactive);
         }
 
-        public T GetComponentInParent<T>()
-        {
-            return _transform.GetComponentInParent<T>();
-        }
-
-        public bool CompareTag(string tag)
-        {
-            return this.tag == tag;
-        }
-
-        public void SendMessage(string methodName)
-        {
-            SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
-        }
-
         public void SendMessage(string methodName, object value)
         {
             SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
-        }
-
-        public void SendMessage(string methodName, SendMessageOptions options)
-        {
-            SendMessage(methodName, null, options);
         }
 
         public void SendMessage(string methodName, object value, SendMessageOptions options)
@@ -260,16 +207,6 @@ namespace UnityEngine
             if (!received && options == SendMessageOptions.RequireReceiver)
             {
                 Debug.LogError("SendMessage " + methodName + " has no receiver on " + name);
-            }
-        }
-
-        public void BroadcastMessage(string methodName, object parameter = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            List<GameObject> subtree = new List<GameObject>();
-            CollectSubtree(subtree);
-            foreach (GameObject go in subtree)
-            {
-                if (go.activeInHierarchy) go.SendMessage(methodName, parameter, SendMessageOptions.DontRequireReceiver);
             }
         }
 
@@ -295,30 +232,6 @@ namespace UnityEngine
                 if (go.name == name && go.activeInHierarchy) return go;
             }
             return null;
-        }
-
-        public static GameObject FindWithTag(string tag)
-        {
-            return FindGameObjectWithTag(tag);
-        }
-
-        public static GameObject FindGameObjectWithTag(string tag)
-        {
-            foreach (GameObject go in Engine.LiveObjects())
-            {
-                if (go.tag == tag && go.activeInHierarchy) return go;
-            }
-            return null;
-        }
-
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-        {
-            List<GameObject> list = new List<GameObject>();
-            foreach (GameObject go in Engine.LiveObjects())
-            {
-                if (go.tag == tag && go.activeInHierarchy) list.Add(go);
-            }
-            return list.ToArray();
         }
     }
 }

@@ -33,27 +33,19 @@ namespace UnityEngine
     public struct Touch
     {
         public int fingerId { get; set; }
-        public Vector2 position { get; set; }
-        public Vector2 deltaPosition { get; set; }
-        public float deltaTime { get; set; }
-        public int tapCount { get; set; }
         public TouchPhase phase { get; set; }
     }
 
     public static class Input
     {
-        static readonly HashSet<KeyCode> _held = new HashSet<KeyCode>();
         static readonly HashSet<KeyCode> _down = new HashSet<KeyCode>();
         static readonly HashSet<KeyCode> _up = new HashSet<KeyCode>();
         static readonly List<Touch> _touches = new List<Touch>();
         static readonly List<List<Action>> _script = new List<List<Action>>();
         static Vector3 _mousePosition;
 
-        public static bool multiTouchEnabled = true;
-
         internal static void ResetAll()
         {
-            _held.Clear();
             _down.Clear();
             _up.Clear();
             _touches.Clear();
@@ -70,16 +62,16 @@ namespace UnityEngine
         /// <summary>A key goes down in the next frame and up in the one after.</summary>
         public static void PressKey(KeyCode key)
         {
-            At(0, () => { _down.Add(key); _held.Add(key); });
-            At(1, () => { _up.Add(key); _held.Remove(key); });
+            At(0, () => _down.Add(key));
+            At(1, () => _up.Add(key));
         }
 
         /// <summary>A tap at screen point (x, y): touch and left button down in the next frame, up in the one after.</summary>
         public static void Tap(float x, float y)
         {
             Vector2 p = new Vector2(x, y);
-            At(0, () => { SetPointer(p, Vector2.zero, TouchPhase.Began); _down.Add(KeyCode.Mouse0); _held.Add(KeyCode.Mouse0); });
-            At(1, () => { SetPointer(p, Vector2.zero, TouchPhase.Ended); _up.Add(KeyCode.Mouse0); _held.Remove(KeyCode.Mouse0); });
+            At(0, () => { SetPointer(p, TouchPhase.Began); _down.Add(KeyCode.Mouse0); });
+            At(1, () => { SetPointer(p, TouchPhase.Ended); _up.Add(KeyCode.Mouse0); });
         }
 
         /// <summary>A drag from one point to another over that many frames of movement.</summary>
@@ -88,20 +80,20 @@ namespace UnityEngine
             frames = Math.Max(1, frames);
             Vector2 from = new Vector2(x1, y1), to = new Vector2(x2, y2);
             Vector2 step = (to - from) / frames;
-            At(0, () => { SetPointer(from, Vector2.zero, TouchPhase.Began); _down.Add(KeyCode.Mouse0); _held.Add(KeyCode.Mouse0); });
+            At(0, () => { SetPointer(from, TouchPhase.Began); _down.Add(KeyCode.Mouse0); });
             for (int i = 1; i <= frames; i++)
             {
                 Vector2 p = from + step * i;
-                At(i, () => SetPointer(p, step, TouchPhase.Moved));
+                At(i, () => SetPointer(p, TouchPhase.Moved));
             }
-            At(frames + 1, () => { SetPointer(to, Vector2.zero, TouchPhase.Ended); _up.Add(KeyCode.Mouse0); _held.Remove(KeyCode.Mouse0); });
+            At(frames + 1, () => { SetPointer(to, TouchPhase.Ended); _up.Add(KeyCode.Mouse0); });
         }
 
-        static void SetPointer(Vector2 p, Vector2 delta, TouchPhase phase)
+        static void SetPointer(Vector2 p, TouchPhase phase)
         {
             _mousePosition = new Vector3(p.x, p.y, 0f);
             _touches.Clear();
-            _touches.Add(new Touch { fingerId = 0, position = p, deltaPosition = delta, phase = phase, tapCount = 1, deltaTime = Time.unscaledDeltaTime });
+            _touches.Add(new Touch { fingerId = 0, phase = phase });
         }
 
         internal static void BeginFrame()
@@ -113,7 +105,6 @@ namespace UnityEngine
             {
                 Touch t = _touches[i];
                 t.phase = TouchPhase.Stationary;
-                t.deltaPosition = Vector2.zero;
                 _touches[i] = t;
             }
             if (_script.Count == 0) return;
@@ -137,34 +128,14 @@ namespace UnityEngine
             return _down.Contains(key);
         }
 
-        public static bool GetKey(KeyCode key)
-        {
-            return _held.Contains(key);
-        }
-
-        public static bool GetKeyUp(KeyCode key)
-        {
-            return _up.Contains(key);
-        }
-
         public static bool GetMouseButtonDown(int button)
         {
             return _down.Contains(KeyCode.Mouse0 + button);
         }
 
-        public static bool GetMouseButton(int button)
-        {
-            return _held.Contains(KeyCode.Mouse0 + button);
-        }
-
         public static bool GetMouseButtonUp(int button)
         {
             return _up.Contains(KeyCode.Mouse0 + button);
-        }
-
-        public static bool anyKeyDown
-        {
-            get { return _down.Count > 0; }
         }
 
         public static Vector3 mousePosition
@@ -180,11 +151,6 @@ namespace UnityEngine
         public static Touch GetTouch(int index)
         {
             return _touches[index];
-        }
-
-        public static Touch[] touches
-        {
-            get { return _touches.ToArray(); }
         }
     }
 }

@@ -3,58 +3,15 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum RigidbodyType2D
-    {
-        Dynamic = 0,
-        Kinematic = 1,
-        Static = 2,
-    }
-
     public class Rigidbody2D : Component
     {
         public Vector2 velocity;
-        public float angularVelocity;
-        public float gravityScale = 1f;
-        public float mass = 1f;
-        public bool isKinematic;
-        public bool simulated = true;
-        public bool freezeRotation;
-        public RigidbodyType2D bodyType;
-
-        public Vector2 position
-        {
-            get { return transform.position; }
-            set { transform.position = value; }
-        }
-
-        public void MovePosition(Vector2 p)
-        {
-            transform.position = new Vector3(p.x, p.y, transform.position.z);
-        }
-
-        public void AddForce(Vector2 force)
-        {
-            velocity += force / (mass == 0f ? 1f : mass);
-        }
-
-        public void Sleep()
-        {
-        }
-
-        public void WakeUp()
-        {
-        }
     }
 
     public abstract class Collider2D : Behaviour
     {
         public bool isTrigger;
         public Vector2 offset;
-
-        public Rigidbody2D attachedRigidbody
-        {
-            get { return GetComponentInParent<Rigidbody2D>(); }
-        }
 
         internal Vector2 WorldCenter
         {
@@ -64,13 +21,6 @@ namespace UnityEngine
                 Vector3 p = transform.position;
                 return new Vector2(p.x + offset.x * s.x, p.y + offset.y * s.y);
             }
-        }
-
-        internal abstract bool Overlaps(Collider2D other);
-
-        public bool IsTouching(Collider2D other)
-        {
-            return Physics2D.IsTouching(this, other);
         }
     }
 
@@ -86,18 +36,6 @@ namespace UnityEngine
                 return radius * Mathf.Max(Mathf.Abs(s.x), Mathf.Abs(s.y));
             }
         }
-
-        internal override bool Overlaps(Collider2D other)
-        {
-            Vector2 c = WorldCenter;
-            if (other is CircleCollider2D circle)
-            {
-                float r = WorldRadius + circle.WorldRadius;
-                return (c - circle.WorldCenter).sqrMagnitude <= r * r;
-            }
-            if (other is BoxCollider2D box) return box.OverlapsCircle(c, WorldRadius);
-            return false;
-        }
     }
 
     public class BoxCollider2D : Collider2D
@@ -112,25 +50,6 @@ namespace UnityEngine
                 return new Vector2(Mathf.Abs(size.x * s.x) / 2f, Mathf.Abs(size.y * s.y) / 2f);
             }
         }
-
-        internal bool OverlapsCircle(Vector2 center, float radius)
-        {
-            Vector2 c = WorldCenter, h = WorldHalfSize;
-            float dx = Mathf.Max(Mathf.Abs(center.x - c.x) - h.x, 0f);
-            float dy = Mathf.Max(Mathf.Abs(center.y - c.y) - h.y, 0f);
-            return dx * dx + dy * dy <= radius * radius;
-        }
-
-        internal override bool Overlaps(Collider2D other)
-        {
-            if (other is CircleCollider2D circle) return OverlapsCircle(circle.WorldCenter, circle.WorldRadius);
-            if (other is BoxCollider2D box)
-            {
-                Vector2 a = WorldCenter, b = box.WorldCenter, ha = WorldHalfSize, hb = box.WorldHalfSize;
-                return Mathf.Abs(a.x - b.x) <= ha.x + hb.x && Mathf.Abs(a.y - b.y) <= ha.y + hb.y;
-            }
-            return false;
-        }
     }
 
     public static class Physics2D
@@ -140,11 +59,6 @@ namespace UnityEngine
         internal static void ResetContacts()
         {
             _contacts = new HashSet<(Collider2D, Collider2D)>();
-        }
-
-        public static bool IsTouching(Collider2D a, Collider2D b)
-        {
-            return _contacts.Contains((a, b)) || _contacts.Contains((b, a));
         }
 
         static bool Usable(Collider2D c)
@@ -179,7 +93,7 @@ namespace UnityEngine
                 low[i] = center[i].y - extent;
                 high[i] = center[i].y + extent;
             }
-            // The same tests as Overlaps, on the shapes worked out once a step.
+            // Circle and box overlap tests, on the shapes worked out once a step.
             bool Touch(int i, int j)
             {
                 bool ci = colliders[i] is CircleCollider2D, cj = colliders[j] is CircleCollider2D;

@@ -85,11 +85,6 @@ namespace UnityEngine
             return Data.ints.TryGetValue(key, out int v) ? v : defaultValue;
         }
 
-        public static float GetFloat(string key)
-        {
-            return GetFloat(key, 0f);
-        }
-
         public static float GetFloat(string key, float defaultValue)
         {
             return Data.floats.TryGetValue(key, out float v) ? v : defaultValue;
@@ -108,12 +103,6 @@ namespace UnityEngine
         public static bool HasKey(string key)
         {
             return Data.ints.ContainsKey(key) || Data.floats.ContainsKey(key) || Data.strings.ContainsKey(key);
-        }
-
-        public static void DeleteKey(string key)
-        {
-            Remove(key);
-            Save();
         }
 
         public static void DeleteAll()

@@ -16,11 +16,6 @@ namespace UnityEngine
             _bytes = new byte[0];
         }
 
-        public TextAsset(string text)
-        {
-            _bytes = Encoding.UTF8.GetBytes(text ?? "");
-        }
-
         internal TextAsset(byte[] bytes)
         {
             _bytes = bytes;
@@ -29,11 +24,6 @@ namespace UnityEngine
         public string text
         {
             get { return Encoding.UTF8.GetString(_bytes); }
-        }
-
-        public byte[] bytes
-        {
-            get { return _bytes; }
         }
 
         public override string ToString()
@@ -89,11 +79,6 @@ namespace UnityEngine
         public static T[] LoadAll<T>(string path) where T : Object
         {
             return LoadAll(path, typeof(T)).OfType<T>().ToArray();
-        }
-
-        public static Object[] LoadAll(string path)
-        {
-            return LoadAll(path, typeof(Object));
         }
 
         public static Object[] LoadAll(string path, Type systemTypeInstance)

@@ -1,6 +1,4 @@
 // Stand-in for UnityEngine.SceneManagement: a load happens at the next frame and builds the scene from the Player's scene table.
-using System.Collections.Generic;
-
 namespace UnityEngine.SceneManagement
 {
     public struct Scene
@@ -16,24 +14,6 @@ namespace UnityEngine.SceneManagement
         {
             get { return _name ?? ""; }
         }
-
-        public bool isLoaded
-        {
-            get { return !string.IsNullOrEmpty(_name); }
-        }
-
-        public GameObject[] GetRootGameObjects()
-        {
-            List<GameObject> roots = Engine.RootObjects();
-            roots.RemoveAll(go => go._dontDestroyOnLoad);
-            return roots.ToArray();
-        }
-    }
-
-    public enum LoadSceneMode
-    {
-        Single = 0,
-        Additive = 1,
     }
 
     public static class SceneManager
@@ -50,17 +30,7 @@ namespace UnityEngine.SceneManagement
             Engine.RequestScene(sceneName);
         }
 
-        public static void LoadScene(string sceneName, LoadSceneMode mode)
-        {
-            Engine.RequestScene(sceneName);
-        }
-
         public static AsyncOperation LoadSceneAsync(string sceneName)
-        {
-            return Engine.RequestScene(sceneName);
-        }
-
-        public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode)
         {
             return Engine.RequestScene(sceneName);
         }

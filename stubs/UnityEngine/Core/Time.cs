@@ -7,12 +7,10 @@ namespace UnityEngine
         static float _unscaledTime;
         static float _deltaTime;
         static int _frameCount;
-        internal static float _levelLoadTime;
         internal static bool _inFixedStep;
 
         public static float timeScale = 1f;
         public static float fixedDeltaTime = 0.02f;
-        public static float maximumDeltaTime = 0.3333333f;
 
         /// <summary>The length of one frame in real seconds.</summary>
         internal static float FrameLength
@@ -26,7 +24,6 @@ namespace UnityEngine
             _unscaledTime = 0f;
             _deltaTime = 0f;
             _frameCount = 0;
-            _levelLoadTime = 0f;
             timeScale = 1f;
             fixedDeltaTime = 0.02f;
         }
@@ -49,34 +46,14 @@ namespace UnityEngine
             get { return FrameLength; }
         }
 
-        public static float smoothDeltaTime
-        {
-            get { return _deltaTime; }
-        }
-
         public static float time
         {
             get { return _time; }
         }
 
-        public static float unscaledTime
-        {
-            get { return _unscaledTime; }
-        }
-
         public static float realtimeSinceStartup
         {
             get { return _unscaledTime; }
-        }
-
-        public static float timeSinceLevelLoad
-        {
-            get { return _time - _levelLoadTime; }
-        }
-
-        public static float fixedTime
-        {
-            get { return _time; }
         }
 
         public static int frameCount

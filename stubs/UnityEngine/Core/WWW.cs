@@ -16,7 +16,6 @@ namespace UnityEngine
 
         public WWW(string url)
         {
-            this.url = url;
             try
             {
                 string file = LocalPath(url);
@@ -35,8 +34,6 @@ namespace UnityEngine
                 _error = e.Message;
             }
         }
-
-        public string url { get; private set; }
 
         /// <summary>A jar:file URL into the package reads the same file from StreamingAssets, as the Android player does.</summary>
         static string LocalPath(string url)
@@ -74,11 +71,6 @@ namespace UnityEngine
                 Complete();
                 return _bytes != null;
             }
-        }
-
-        public float progress
-        {
-            get { return isDone ? 1f : 0f; }
         }
 
         public string error

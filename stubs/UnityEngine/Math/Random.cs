@@ -15,8 +15,6 @@ namespace UnityEngine
             set { _seed = value; _rng = new System.Random(value); }
         }
 
-        public static void InitState(int seed) => Random.seed = seed;
-
         /// <summary>A float in [0, 1], both ends included.</summary>
         public static float value => (float)(_rng.Next(0, int.MaxValue) / (double)(int.MaxValue - 1));
 
@@ -29,16 +27,6 @@ namespace UnityEngine
             if (max > min) return (int)(min + (long)(_rng.NextDouble() * ((long)max - min)));
             if (max == min) return min;
             return (int)(min - (long)(_rng.NextDouble() * ((long)min - max)));
-        }
-
-        public static Vector2 insideUnitCircle
-        {
-            get
-            {
-                double angle = _rng.NextDouble() * 2.0 * Math.PI;
-                double radius = Math.Sqrt(_rng.NextDouble());
-                return new Vector2((float)(Math.Cos(angle) * radius), (float)(Math.Sin(angle) * radius));
-            }
         }
     }
 }

@@ -26,8 +26,6 @@ namespace UnityEngine
             set => m_WrapMode = value;
         }
 
-        public bool isPlaying => _playing;
-
         public bool Play() => Play("");
 
         public bool Play(string animation)
@@ -36,14 +34,6 @@ namespace UnityEngine
             _time = 0f;
             _playing = true;
             return true;
-        }
-
-        public bool IsPlaying(string name) => _playing && (_clipName == name || _clipName == "");
-
-        public void Stop()
-        {
-            _playing = false;
-            _time = 0f;
         }
 
         void Update()

@@ -25,9 +25,6 @@ namespace UnityEngine
         public bool IsName(string name) => name == _name;
 
         public float normalizedTime => _normalizedTime;
-
-        /// <summary>Every state lasts one second here.</summary>
-        public float length => 1f;
     }
 
     public sealed class Animator : Behaviour
@@ -39,28 +36,11 @@ namespace UnityEngine
         private float _normalizedTime;
         private bool _initialized;
         private readonly Dictionary<string, bool> _bools = new Dictionary<string, bool>();
-        private readonly Dictionary<string, float> _floats = new Dictionary<string, float>();
-        private readonly Dictionary<string, int> _ints = new Dictionary<string, int>();
-
-        public float speed
-        {
-            get => m_Speed;
-            set => m_Speed = value;
-        }
-
-        /// <summary>Normal follows scaled game time; UnscaledTime runs on while timeScale is 0.</summary>
-        public AnimatorUpdateMode updateMode
-        {
-            get => m_UpdateMode;
-            set => m_UpdateMode = value;
-        }
 
         /// <summary>True once the animator has been enabled on an active object.</summary>
         public bool isInitialized => _initialized;
 
         public void Play(string stateName) => Play(stateName, -1, float.NegativeInfinity);
-
-        public void Play(string stateName, int layer) => Play(stateName, layer, float.NegativeInfinity);
 
         /// <summary>
         /// Switches to the state from normalizedTime. Without a time (-Infinity, the default) a new state starts at 0 and
@@ -83,14 +63,6 @@ namespace UnityEngine
         public void SetBool(string name, bool value) => _bools[name] = value;
 
         public bool GetBool(string name) => _bools.TryGetValue(name, out bool b) && b;
-
-        public void SetFloat(string name, float value) => _floats[name] = value;
-
-        public float GetFloat(string name) => _floats.TryGetValue(name, out float f) ? f : 0f;
-
-        public void SetInteger(string name, int value) => _ints[name] = value;
-
-        public int GetInteger(string name) => _ints.TryGetValue(name, out int i) ? i : 0;
 
         void OnEnable()
         {

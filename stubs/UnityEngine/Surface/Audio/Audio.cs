@@ -12,7 +12,6 @@ namespace UnityEngine
         [SerializeField] private AudioClip m_Clip;
         [SerializeField] private bool m_Loop;
         [SerializeField] private bool m_PlayOnAwake = true;
-        [SerializeField] private float m_Volume = 1f;
 
         private bool _playing;
         private bool _paused;
@@ -34,12 +33,6 @@ namespace UnityEngine
         {
             get => m_PlayOnAwake;
             set => m_PlayOnAwake = value;
-        }
-
-        public float volume
-        {
-            get => m_Volume;
-            set => m_Volume = Mathf.Clamp01(value);
         }
 
         /// <summary>True from Play until Stop or Pause (a clip here has no length, so it never ends by itself).</summary>

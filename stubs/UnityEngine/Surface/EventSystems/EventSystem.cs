@@ -21,8 +21,6 @@ namespace UnityEngine.EventSystems
 
         public GameObject currentSelectedGameObject => _currentSelected;
 
-        public void SetSelectedGameObject(GameObject selected) { _currentSelected = selected; }
-
         /// <summary>No UI raycasting happens in this stand-in, so no pointer is ever over a UI object.</summary>
         public bool IsPointerOverGameObject() => false;
 

@@ -5,7 +5,6 @@ using System.Collections.Generic;
 namespace UnityEngine.Events
 {
     public delegate void UnityAction();
-    public delegate void UnityAction<T0>(T0 arg0);
 
     /// <summary>A listener a scene or prefab file wires in: a public method of a target object, with an optional fixed argument.</summary>
     [Serializable]
@@ -24,8 +23,6 @@ namespace UnityEngine.Events
     public abstract class UnityEventBase
     {
         [SerializeField] List<PersistentCall> m_PersistentCalls = new List<PersistentCall>();
-
-        public int GetPersistentEventCount() => m_PersistentCalls.Count;
 
         internal void AddPersistentCall(Object target, string methodName, string argument)
         {
@@ -71,16 +68,6 @@ namespace UnityEngine.Events
             _listeners.Add(call);
         }
 
-        public void RemoveListener(UnityAction call)
-        {
-            if (_listeners != null) _listeners.Remove(call);
-        }
-
-        public void RemoveAllListeners()
-        {
-            if (_listeners != null) _listeners.Clear();
-        }
-
         public void Invoke()
         {
             InvokePersistent(null, false);
@@ -93,29 +80,9 @@ namespace UnityEngine.Events
     [Serializable]
     public abstract class UnityEvent<T0> : UnityEventBase
     {
-        private List<UnityAction<T0>> _listeners;
-
-        public void AddListener(UnityAction<T0> call)
-        {
-            if (_listeners == null) _listeners = new List<UnityAction<T0>>();
-            _listeners.Add(call);
-        }
-
-        public void RemoveListener(UnityAction<T0> call)
-        {
-            if (_listeners != null) _listeners.Remove(call);
-        }
-
-        public void RemoveAllListeners()
-        {
-            if (_listeners != null) _listeners.Clear();
-        }
-
         public void Invoke(T0 arg0)
         {
             InvokePersistent(arg0, true);
-            if (_listeners == null) return;
-            foreach (UnityAction<T0> call in _listeners.ToArray()) call(arg0);
         }
     }
 }

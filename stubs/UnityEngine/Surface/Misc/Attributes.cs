@@ -10,13 +10,7 @@ namespace UnityEngine
 
         public AddComponentMenu(string menuName, int order)
         {
-            componentMenu = menuName;
-            componentOrder = order;
         }
-
-        public string componentMenu { get; }
-
-        public int componentOrder { get; }
     }
 
     /// <summary>Marks a component whose messages also run in the editor; there is no editor here.</summary>
@@ -29,6 +23,5 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Field, Inherited = true, AllowMultiple = false)]
     public abstract class PropertyAttribute : Attribute
     {
-        public int order { get; set; }
     }
 }

@@ -16,18 +16,6 @@ namespace UnityEngine
         };
         private static int _nextUserLayer = 8;
 
-        private int m_Mask;
-
-        public int value
-        {
-            get => m_Mask;
-            set => m_Mask = value;
-        }
-
-        public static implicit operator int(LayerMask mask) => mask.m_Mask;
-
-        public static implicit operator LayerMask(int intVal) => new LayerMask { m_Mask = intVal };
-
         public static int NameToLayer(string layerName)
         {
             if (string.IsNullOrEmpty(layerName)) return -1;

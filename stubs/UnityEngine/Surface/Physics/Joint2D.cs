@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Joint2D and DistanceJoint2D: the anchor and distance (no dynamics).
+// Stand-in for UnityEngine.Joint2D and DistanceJoint2D: the anchor (no dynamics).
 namespace UnityEngine
 {
     public class Joint2D : Behaviour
@@ -19,12 +19,5 @@ namespace UnityEngine
 
     public sealed class DistanceJoint2D : AnchoredJoint2D
     {
-        [SerializeField] private float m_Distance = 1f;
-
-        public float distance
-        {
-            get => m_Distance;
-            set => m_Distance = value;
-        }
     }
 }

@@ -30,23 +30,11 @@ namespace UnityEngine
             }
         }
 
-        public bool orthographic
-        {
-            get => m_Orthographic;
-            set => m_Orthographic = value;
-        }
-
         /// <summary>Half the height of the view in world units.</summary>
         public float orthographicSize
         {
             get => m_OrthographicSize;
             set => m_OrthographicSize = value;
-        }
-
-        public float fieldOfView
-        {
-            get => m_FieldOfView;
-            set => m_FieldOfView = value;
         }
 
         public int cullingMask
@@ -77,12 +65,6 @@ namespace UnityEngine
             float halfW = halfH * aspect;
             Vector3 local = new Vector3((position.x - 0.5f) * 2f * halfW, (position.y - 0.5f) * 2f * halfH, position.z);
             return transform.position + transform.rotation * local;
-        }
-
-        public Vector3 WorldToScreenPoint(Vector3 position)
-        {
-            Vector3 v = WorldToViewportPoint(position);
-            return new Vector3(v.x * Screen.width, v.y * Screen.height, v.z);
         }
 
         /// <summary>Screen pixels to world; z is the distance in front of the camera.</summary>

@@ -41,10 +41,6 @@ namespace UnityEngine
 
         public void SetVector(string name, Vector4 value) => _vectors[name] = value;
 
-        public Vector4 GetVector(string name) => _vectors.TryGetValue(name, out Vector4 v) ? v : Vector4.zero;
-
         public void SetFloat(string name, float value) => _floats[name] = value;
-
-        public float GetFloat(string name) => _floats.TryGetValue(name, out float f) ? f : 0f;
     }
 }

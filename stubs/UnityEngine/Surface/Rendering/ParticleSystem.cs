@@ -5,10 +5,6 @@ namespace UnityEngine
     {
         private bool _playing;
 
-        public bool isPlaying => _playing;
-
-        public void Play() => Play(true);
-
         public void Play(bool withChildren)
         {
             _playing = true;

@@ -37,16 +37,6 @@ namespace UnityEngine
                 _instance = value;
             }
         }
-
-        public Material sharedMaterial
-        {
-            get => m_Material;
-            set
-            {
-                m_Material = value;
-                _instance = null;
-            }
-        }
     }
 
     public sealed class SpriteRenderer : Renderer

@@ -24,10 +24,6 @@ namespace UnityEngine
 
         public static void EnableKeyword(string keyword) => _keywords.Add(keyword);
 
-        public static void DisableKeyword(string keyword) => _keywords.Remove(keyword);
-
-        public static bool IsKeywordEnabled(string keyword) => _keywords.Contains(keyword);
-
         /// <summary>Every shader runs here.</summary>
         public bool isSupported => true;
     }

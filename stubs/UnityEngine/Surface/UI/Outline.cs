@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.UI.BaseMeshEffect, Shadow and Outline: text/image effects holding their offset and color.
+// Stand-in for UnityEngine.UI.BaseMeshEffect, Shadow and Outline: text/image effects holding their offset.
 using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
@@ -9,14 +9,7 @@ namespace UnityEngine.UI
 
     public class Shadow : BaseMeshEffect
     {
-        [SerializeField] private Color m_EffectColor = new Color(0f, 0f, 0f, 0.5f);
         [SerializeField] private Vector2 m_EffectDistance = new Vector2(1f, -1f);
-
-        public Color effectColor
-        {
-            get => m_EffectColor;
-            set => m_EffectColor = value;
-        }
 
         public Vector2 effectDistance
         {

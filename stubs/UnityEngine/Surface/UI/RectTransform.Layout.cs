@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.RectTransform's layout members (anchors, pivot, sizeDelta, anchoredPosition, rect); the rest is in Core.
+// Stand-in for UnityEngine.RectTransform's layout members (sizeDelta, anchoredPosition, rect, from the anchors and pivot); the rest is in Core.
 namespace UnityEngine
 {
     public partial class RectTransform
@@ -7,24 +7,6 @@ namespace UnityEngine
         [SerializeField] private Vector2 m_AnchorMax = new Vector2(0.5f, 0.5f);
         [SerializeField] private Vector2 m_Pivot = new Vector2(0.5f, 0.5f);
         [SerializeField] private Vector2 m_SizeDelta = new Vector2(100f, 100f);
-
-        public Vector2 anchorMin
-        {
-            get => m_AnchorMin;
-            set => m_AnchorMin = value;
-        }
-
-        public Vector2 anchorMax
-        {
-            get => m_AnchorMax;
-            set => m_AnchorMax = value;
-        }
-
-        public Vector2 pivot
-        {
-            get => m_Pivot;
-            set => m_Pivot = value;
-        }
 
         /// <summary>The size beyond what the anchors span (the size itself when the anchors meet).</summary>
         public Vector2 sizeDelta
