@@ -17,23 +17,18 @@ namespace cn.bmob.io
     public class CreateCallbackData
     {
         public string objectId;
-        public string createdAt;
     }
 
     public class UpdateCallbackData
     {
-        public string updatedAt;
     }
 
     public class DeleteCallbackData
     {
-        public string msg;
     }
 
     public class SignupCallbackData
     {
-        public string objectId;
-        public string createdAt;
     }
 
     public class QueryCallbackData<T>

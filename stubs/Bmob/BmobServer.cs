@@ -8,8 +8,6 @@ using UnityEngine;
 
 public static class BmobServer
 {
-    private const string TimeFormat = "yyyy-MM-dd HH:mm:ss";
-
     private static readonly Dictionary<string, List<JObject>> _tables = new Dictionary<string, List<JObject>>(StringComparer.OrdinalIgnoreCase);
     private static int _lastId;
 
@@ -26,12 +24,6 @@ public static class BmobServer
     public static string AddRow(string tableName, object row)
     {
         return Insert(tableName, null, ToRow(row));
-    }
-
-    /// <summary>For tests: puts a row into the table under the given objectId.</summary>
-    public static string AddRow(string tableName, string objectId, object row)
-    {
-        return Insert(tableName, objectId, ToRow(row));
     }
 
     /// <summary>For tests: copies of the rows of the table, in the order they were put in.</summary>
@@ -71,17 +63,9 @@ public static class BmobServer
         {
             table.RemoveAll(r => (string)r["objectId"] == objectId);
         }
-        string now = DateTime.Now.ToString(TimeFormat);
         row["objectId"] = objectId;
-        row["createdAt"] = now;
-        row["updatedAt"] = now;
         table.Add(row);
         return objectId;
-    }
-
-    internal static string CreatedAt(string tableName, string objectId)
-    {
-        return (string)Read(tableName, objectId)["createdAt"];
     }
 
     internal static JObject Read(string tableName, string objectId)
@@ -99,16 +83,13 @@ public static class BmobServer
     }
 
     /// <summary>Sets the columns the update carries; the others keep their values.</summary>
-    internal static string Change(string tableName, string objectId, JObject columns)
+    internal static void Change(string tableName, string objectId, JObject columns)
     {
         JObject row = Read(tableName, objectId);
         foreach (JProperty column in columns.Properties())
         {
             row[column.Name] = column.Value.DeepClone();
         }
-        string now = DateTime.Now.ToString(TimeFormat);
-        row["updatedAt"] = now;
-        return now;
     }
 
     internal static void Remove(string tableName, string objectId)
@@ -183,13 +164,11 @@ public static class BmobServer
         return row;
     }
 
-    /// <summary>A table object filled from a row: objectId, createdAt, updatedAt and each column that has a field.</summary>
+    /// <summary>A table object filled from a row: objectId and each column that has a field.</summary>
     internal static T FromRow<T>(JObject row) where T : BmobTable, new()
     {
         T data = new T();
         data.objectId = (string)row["objectId"];
-        data.createdAt = (string)row["createdAt"];
-        data.updatedAt = (string)row["updatedAt"];
         foreach (FieldInfo field in ColumnFields(typeof(T)))
         {
             JToken value = row[field.Name];

@@ -1,11 +1,9 @@
-// Stand-in for the Bmob cloud SDK's table row base: the row's columns are the public instance fields of the derived class; objectId, createdAt and updatedAt are set by the server.
+// Stand-in for the Bmob cloud SDK's table row base: the row's columns are the public instance fields of the derived class; objectId is set by the server.
 namespace cn.bmob.io
 {
     public abstract class BmobTable
     {
         public string objectId;
-        public string createdAt;
-        public string updatedAt;
 
         private readonly string _tableName;
 

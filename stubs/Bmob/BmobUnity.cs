@@ -14,8 +14,7 @@ namespace cn.bmob.api
         {
             Answer(callback, () =>
             {
-                string objectId = BmobServer.Insert(data.table, null, BmobServer.ToRow(data));
-                return new CreateCallbackData { objectId = objectId, createdAt = BmobServer.CreatedAt(data.table, objectId) };
+                return new CreateCallbackData { objectId = BmobServer.Insert(data.table, null, BmobServer.ToRow(data)) };
             });
         }
 
@@ -26,7 +25,11 @@ namespace cn.bmob.api
 
         public void Update(string tableName, string objectId, BmobTable data, BmobCallback<UpdateCallbackData> callback)
         {
-            Answer(callback, () => new UpdateCallbackData { updatedAt = BmobServer.Change(tableName, objectId, BmobServer.ToRow(data)) });
+            Answer(callback, () =>
+            {
+                BmobServer.Change(tableName, objectId, BmobServer.ToRow(data));
+                return new UpdateCallbackData();
+            });
         }
 
         public void Delete(string tableName, string objectId, BmobCallback<DeleteCallbackData> callback)
@@ -34,7 +37,7 @@ namespace cn.bmob.api
             Answer(callback, () =>
             {
                 BmobServer.Remove(tableName, objectId);
-                return new DeleteCallbackData { msg = "ok" };
+                return new DeleteCallbackData();
             });
         }
 
@@ -60,8 +63,8 @@ namespace cn.bmob.api
                 {
                     throw new BmobException("username '" + user.username + "' already taken.");
                 }
-                string objectId = BmobServer.Insert(BmobUser.TABLE, null, BmobServer.ToRow(user));
-                return new SignupCallbackData { objectId = objectId, createdAt = BmobServer.CreatedAt(BmobUser.TABLE, objectId) };
+                BmobServer.Insert(BmobUser.TABLE, null, BmobServer.ToRow(user));
+                return new SignupCallbackData();
             });
         }
 

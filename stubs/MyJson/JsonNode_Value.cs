@@ -4,13 +4,11 @@ namespace MyJson
     public class JsonNode_Value : IJsonNode
     {
         private readonly string _text;
-        private readonly bool _isString;
 
         /// <summary>text is the raw string content or the number/bool text; null makes a JSON null cell.</summary>
-        public JsonNode_Value(string text, bool isString)
+        public JsonNode_Value(string text)
         {
             _text = text;
-            _isString = isString;
         }
 
         public int AsInt()
@@ -35,7 +33,5 @@ namespace MyJson
         {
             return _text ?? "null";
         }
-
-        public bool IsString { get { return _isString; } }
     }
 }

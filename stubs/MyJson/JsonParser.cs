@@ -35,13 +35,13 @@ namespace MyJson
                     return obj;
                 case JTokenType.Null:
                 case JTokenType.Undefined:
-                    return new JsonNode_Value(null, false);
+                    return new JsonNode_Value(null);
                 case JTokenType.String:
-                    return new JsonNode_Value((string)token, true);
+                    return new JsonNode_Value((string)token);
                 case JTokenType.Boolean:
-                    return new JsonNode_Value((bool)token ? "true" : "false", false);
+                    return new JsonNode_Value((bool)token ? "true" : "false");
                 default:
-                    return new JsonNode_Value(((JValue)token).ToString(CultureInfo.InvariantCulture), false);
+                    return new JsonNode_Value(((JValue)token).ToString(CultureInfo.InvariantCulture));
             }
         }
     }

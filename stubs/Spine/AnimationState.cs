@@ -104,12 +104,6 @@ namespace Spine
             }
         }
 
-        internal bool IsEmpty(int trackIndex)
-        {
-            Track track;
-            return !_tracks.TryGetValue(trackIndex, out track) || track.current == null;
-        }
-
         Track GetTrack(int trackIndex)
         {
             Track track;

@@ -17,9 +17,6 @@ public static class TimeServer
     private static HttpListener _listener;
     private static DateTime? _fixedUtc;
 
-    /// <summary>The URL being served, once started.</summary>
-    public static string Url { get; private set; }
-
     /// <summary>
     /// For tests: the UTC time the server answers instead of the clock; null answers the
     /// clock. Engine.Reset sets it back to null.
@@ -66,25 +63,11 @@ public static class TimeServer
                 // The port is taken (or the listener failed): another stand-in there serves as well; with none, the
                 // game's own poll goes on without an answer, as it does offline.
                 if (!AnswersLikeTimeServer(url)) Debug.LogWarning("TimeServer: can't serve " + url + ": " + e.Message);
-                Url = url;
                 return uri.Port;
             }
             _listener = listener;
-            Url = url;
             Task.Run(() => Serve(listener));
             return uri.Port;
-        }
-    }
-
-    public static void Stop()
-    {
-        lock (_lock)
-        {
-            if (_listener != null)
-            {
-                _listener.Close();
-                _listener = null;
-            }
         }
     }
 
