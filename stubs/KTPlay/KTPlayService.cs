@@ -16,12 +16,6 @@ public static class KTPlayService
     private static readonly Dictionary<string, List<Entry>> _boards = new Dictionary<string, List<Entry>>();
     private static string _userId;
 
-    /// <summary>The gameUserId of the signed-in user, or null.</summary>
-    public static string SignedInUserId
-    {
-        get { return _userId; }
-    }
-
     static KTPlayService()
     {
         Engine.OnReset += () =>
