@@ -77,7 +77,7 @@ public class ActivityTests
         Hub.Enter();
         Hub.Player.SetData("unlockForEndless", 1);
         // The week's tasks as if they began today: the game's clock is the machine's.
-        foreach (SingleActivityInfo info in LevelWorld.Config.libActivityInfo.m_infoList.Where(i => i.m_activityType == ActivityType.HERO_MODEL_DISTANCE))
+        foreach (SingleActivityInfo info in Hub.Config.libActivityInfo.m_infoList.Where(i => i.m_activityType == ActivityType.HERO_MODEL_DISTANCE))
         {
             typeof(SingleActivityInfo).GetField("_starTime", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(info, System.DateTime.Today);
             typeof(SingleActivityInfo).GetField("_endTime", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(info, System.DateTime.Today.AddDays(7));

@@ -10,13 +10,12 @@ public class BattleTests
     static BattleData Run => BattleData.GetInstance();
 
     /// <summary>
-    /// From the start into a battle the way the ready panel sends the player: the fighting hero chosen, the level
+    /// From the start into a battle the way the ready panel sends the player: the hero screen visited, the level
     /// clicked, the mode set, then LoadScene("test"); returns once the hero stands in the built map.
     /// </summary>
     static void EnterBattle(BattleModel model, int level = 1, int weapon = 0)
     {
-        StartWorld.Hub();
-        Player.m_curFightingHeroId = ConfigMgr.GetInstance().m_configParse.libHeroInfo.GetDefaultUnlockHeroInfo().m_id;
+        LevelWorld.Start();
         if (weapon != 0) Wear(weapon);
         Enter(model, level);
     }
@@ -237,7 +236,7 @@ public class BattleTests
         MSGCenter.GetInstance().RunListener("updateMaterial", null);     // the unlock draws the lobby's three rewards, as clearing level 3 does
         int coins = Player.m_coin;
         FightFromTheLobby("Limit");
-        int[] drawn = LevelWorld.Data.m_dbLimitRewardLib.GetRewardIdList().ToArray();
+        int[] drawn = Hub.Data.m_dbLimitRewardLib.GetRewardIdList().ToArray();
         int[] owned = drawn.Select(LevelWorld.ItemCount).ToArray();
         Assert.False(Find("RunnerProgress").activeSelf);
         World.Do("wait 1");
@@ -292,7 +291,7 @@ public class BattleTests
         // Enough fragments: the hero they make.
         Assert.True(lobby.m_needBar.m_btGet.interactable);
         World.Do("click NeedBar OnClickBtGet");
-        Assert.True(LevelWorld.Data.m_dbHeroLib.hasOwnHero(100006));
+        Assert.True(Hub.Data.m_dbHeroLib.hasOwnHero(100006));
         Assert.Equal(0, LevelWorld.ItemCount(200006));
     }
 
@@ -338,7 +337,7 @@ public class BattleTests
     {
         LevelWorld.Start();
         Player.SetData("unlockForEndless", 1);
-        LevelWorld.Do("click Main OnClickBtEndless", "wait 1.5", "click FightReadyPanel OnClickBtGameStart");
+        Hub.Do("click Main OnClickBtEndless", "wait 1.5", "click FightReadyPanel OnClickBtGameStart");
         LevelWorld.WaitForScene("test", 10);
         Assert.True(World.RunUntil(() => Run.hero != null && Run.hero.AnyHeroAble() && MapRoot.Instance.Inited, 5));
         World.Do("wait 0.6");
@@ -375,8 +374,7 @@ public class BattleTests
     [Fact]
     public void RevivesSpendStoredOnesOrPayAndTheSixthFallEndsTheRun()
     {
-        StartWorld.Hub();
-        Player.m_curFightingHeroId = ConfigMgr.GetInstance().m_configParse.libHeroInfo.GetDefaultUnlockHeroInfo().m_id;
+        LevelWorld.Start();
         Player.m_reviveTimes = 1;
         Enter(BattleModel.BATTLE_ENDLESS, 1);
         World.Do("wait 0.6");
@@ -428,8 +426,7 @@ public class BattleTests
     [Fact]
     public void E07_TheHerosPassivesAndTheToolsBoughtStartTheRun()
     {
-        StartWorld.Hub();
-        Player.m_curFightingHeroId = ConfigMgr.GetInstance().m_configParse.libHeroInfo.GetDefaultUnlockHeroInfo().m_id;
+        LevelWorld.Start();
         Buy(500002, 500004, 500006);                                    // shield, rush, +20% gold
         Enter(BattleModel.BATTLE_LEVEL, 1);
         Assert.Equal(35, Run.GetCoinRatio());                            // the hero's +10% and level bonus +5%, the tool's +20%
@@ -449,8 +446,7 @@ public class BattleTests
     [Fact]
     public void E08_ShieldAndRushBoughtWithDiamondsMidRun()
     {
-        StartWorld.Hub();
-        Player.m_curFightingHeroId = ConfigMgr.GetInstance().m_configParse.libHeroInfo.GetDefaultUnlockHeroInfo().m_id;
+        LevelWorld.Start();
         Player.m_diamond = 20;
         Enter(BattleModel.BATTLE_ENDLESS, 1);
         World.Do("wait 1");
@@ -489,8 +485,7 @@ public class BattleTests
     [Fact]
     public void E08_AQuickBuyInBattleGrantsTheWantedToolOnlyWhenPaid()
     {
-        StartWorld.Hub();
-        Player.m_curFightingHeroId = ConfigMgr.GetInstance().m_configParse.libHeroInfo.GetDefaultUnlockHeroInfo().m_id;
+        LevelWorld.Start();
         Enter(BattleModel.BATTLE_ENDLESS, 1);
         World.Do("wait 1");
         HeroMove move = Hero.GetComponent<HeroMove>();
@@ -512,8 +507,7 @@ public class BattleTests
     [Fact]
     public void E12_TrialPickupsSwapTheHeroOrTheWeaponForTheRun()
     {
-        StartWorld.Hub();
-        Player.m_curFightingHeroId = ConfigMgr.GetInstance().m_configParse.libHeroInfo.GetDefaultUnlockHeroInfo().m_id;
+        LevelWorld.Start();
         // Level 6 lends hero 100004, as the ready panel sets it up for a level with a restricted hero.
         Player.m_useTempHero = true;
         Player.m_isCacheTempHero = true;
@@ -557,8 +551,7 @@ public class BattleTests
     [Fact]
     public void AShieldTakesTheHitAndBreaksTheObstacleForItsRewards()
     {
-        StartWorld.Hub();
-        Player.m_curFightingHeroId = ConfigMgr.GetInstance().m_configParse.libHeroInfo.GetDefaultUnlockHeroInfo().m_id;
+        LevelWorld.Start();
         Player.m_diamond = 5;
         Enter(BattleModel.BATTLE_LEVEL, 1);
         World.Do("wait 0.6");
@@ -594,8 +587,7 @@ public class BattleTests
     [Fact]
     public void AShieldBreaksEachKindOfObstacleForItsRewardsAndOnePutOnAgainRightAfterTheLastHolds()
     {
-        StartWorld.Hub();
-        Player.m_curFightingHeroId = ConfigMgr.GetInstance().m_configParse.libHeroInfo.GetDefaultUnlockHeroInfo().m_id;
+        LevelWorld.Start();
         Player.m_diamond = 10;
         Enter(BattleModel.BATTLE_LEVEL, 9);
         HeroMove move = Hero.GetComponent<HeroMove>();
@@ -665,9 +657,9 @@ public class BattleTests
     /// <summary>From the hub into a mode's lobby (the hub's button for it), its fight button, and Start on the ready panel.</summary>
     static void FightFromTheLobby(string mode)
     {
-        LevelWorld.Do("click Main OnClickBt" + mode);
+        Hub.Do("click Main OnClickBt" + mode);
         LevelWorld.WaitForScene("Battle" + mode);
-        LevelWorld.Do("click " + mode + "ModelInfoPanel OnClickBtFight", "wait 1.5", "click FightReadyPanel OnClickBtGameStart");
+        Hub.Do("click " + mode + "ModelInfoPanel OnClickBtFight", "wait 1.5", "click FightReadyPanel OnClickBtGameStart");
         LevelWorld.WaitForScene("test", 10);
         Assert.True(World.RunUntil(() => Run.hero != null && Run.hero.AnyHeroAble() && MapRoot.Instance.Inited, 5), "the battle never started");
     }

@@ -8,16 +8,13 @@ public class GuideTests
     static GuideManager Guide => GuideManager.GetInstance();
     static BattleData Run => BattleData.GetInstance();
 
-    /// <summary>A new player's way into level 1: the day's popups closed, a fighter set, the map, point 1, the ready panel, the battle.</summary>
+    /// <summary>A new player's way into level 1: the day's popups closed, the hero screen, the map, point 1, the ready panel, the battle.</summary>
     static string EnterLevel1(string save = null)
     {
-        save = World.StartGame(save);
-        StartWorld.Close("SignedWeeklyPanel", "OnClickBtSure");
-        StartWorld.Close("AnnouncementPanel", "OnClickBtClose");
-        LevelWorld.Player.m_curFightingHeroId = LevelWorld.Config.libHeroInfo.GetDefaultUnlockHeroInfo().m_id;
+        save = LevelWorld.Start(save);
         LevelWorld.OpenLevelMap();
         LevelWorld.OpenReadyPanel(1);
-        LevelWorld.Do("click FightReadyPanel OnClickBtGameStart");
+        Hub.Do("click FightReadyPanel OnClickBtGameStart");
         LevelWorld.WaitForScene("test", 10);
         return save;
     }

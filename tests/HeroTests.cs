@@ -34,7 +34,7 @@ public class HeroTests
     [Fact]
     public void HeroScreenShowsTheCentredHeroSwipesToTheNextAndGoesBackToMain()
     {
-        StartWorld.Hub();
+        Hub.Enter();
         OpenHeroScreen();
         HeroInfo screen = BaseSingleSceneSingleton<HeroInfo>.GetInstance();
         Assert.Equal("阿火", screen.m_heroScroll.m_tfName.text);
@@ -55,7 +55,7 @@ public class HeroTests
     [Fact]
     public void LevelUpSpendsCoinsAndStarUpSpendsCoinsAndMaterials()
     {
-        StartWorld.Hub();
+        Hub.Enter();
         OpenHeroScreen();
         int hero = Player.m_curFightingHeroId;
         int coins = Player.m_coin;
@@ -88,7 +88,7 @@ public class HeroTests
     [Fact]
     public void HeroBoughtForDiamondsComesAtMaxLevelAndFights()
     {
-        StartWorld.Hub();
+        Hub.Enter();
         OpenHeroScreen();
         SwipeToNextHero();
         HeroInfo screen = BaseSingleSceneSingleton<HeroInfo>.GetInstance();
@@ -121,7 +121,7 @@ public class HeroTests
     [Fact]
     public void DetailPopupShowsTheHerosSkillsAndUnlockLevels()
     {
-        StartWorld.Hub();
+        Hub.Enter();
         OpenHeroScreen();
         World.Do("click HeroInfo OnClickBtInfo");
         World.Do("wait 1");
@@ -141,7 +141,7 @@ public class HeroTests
     [Fact]
     public void HeroUnlocksByItselfOnceTheCoinsAreThereAndIsThenBoughtForItsUnlockPrice()
     {
-        StartWorld.Hub();
+        Hub.Enter();
         OpenHeroScreen();
         SwipeToNextHero();
         HeroInfo screen = BaseSingleSceneSingleton<HeroInfo>.GetInstance();
@@ -164,7 +164,7 @@ public class HeroTests
     [Fact]
     public void ShortMaterialsOpenTheTipThatBuysThemAndShortCoinsOpenTheQuickBuy()
     {
-        StartWorld.Hub();
+        Hub.Enter();
         OpenHeroScreen();
         int hero = Player.m_curFightingHeroId;
         World.Do("click HeroInfo OnClickLevelUp");
@@ -206,7 +206,7 @@ public class HeroTests
     [Fact]
     public void BuyingWithoutTheCurrencyOpensTheQuickBuyAndLeavingWithoutAnOwnedFighterIsRefused()
     {
-        StartWorld.Hub();
+        Hub.Enter();
         OpenHeroScreen();
         // As the level map's hero button leaves it.
         BaseAllSceneSingleton<SceneMgr>.GetInstance().m_rootScene = "SelectLevel";
@@ -230,7 +230,7 @@ public class HeroTests
     [Fact]
     public void CallingAHeroOpensItsGiftBoxOrItsLobbyWhereFragmentsClaimIt()
     {
-        StartWorld.Hub();
+        Hub.Enter();
         AddItems(200006, 10);
         OpenHeroScreen();
         // The gift hero's call opens its gift box.

@@ -10,7 +10,7 @@ public class HubPanelTests
     [Fact]
     public void PlusButtonsCloseTheDoorOpenTheShopOnTheirTabAndOpenTheDoorAgain()
     {
-        StartWorld.Hub();
+        Hub.Enter();
         List<string> heard = new List<string>();
         BaseAllSceneSingleton<MSGCenter>.GetInstance().Register(MsgDefine.DOOR_CLOSED, data => heard.Add("closed"));
         foreach (var (button, tab) in new[] { ("OnClickBtPlusPower", 3), ("OnClickBtPlusGold", 2), ("OnClickBtPlusDiamond", 1) })
@@ -38,7 +38,7 @@ public class HubPanelTests
     [Fact]
     public void BackKeyClosesTheOpenPanelBeforeItActsOnTheScene()
     {
-        StartWorld.Hub();
+        Hub.Enter();
         World.Do("click Main OnClickBtPlusGold");
         World.Do("wait 2");
         Assert.IsType<ShopPanel>(StartWorld.OpenPanel);
@@ -68,15 +68,15 @@ public class HubPanelTests
     [Fact]
     public void TopBarShowsTheFirstLoginValuesAndFollowsSpending()
     {
-        StartWorld.Hub();
+        Hub.Enter();
         TopRegion top = StartWorld.TopBar;
         Assert.Equal("20", top.m_powerNum.text);
         Assert.Equal("1,400", top.m_goldNum.text);
         Assert.Equal("0", top.m_diamondNum.text);
         Assert.Equal("精力充沛", top.m_recoverTime.text);
 
-        StartWorld.Player.m_coin -= 300;
-        StartWorld.Player.m_diamond += 123456;
+        Hub.Player.m_coin -= 300;
+        Hub.Player.m_diamond += 123456;
         World.Do("wait 0.1");
         Assert.Equal("1,100", top.m_goldNum.text);
         Assert.Equal("12万", top.m_diamondNum.text);
@@ -90,7 +90,7 @@ public class HubPanelTests
         Assert.True(GuideHidden());
         DataMgr data = BaseAllSceneSingleton<DataMgr>.GetInstance();
         Assert.Equal(1, data.m_dbItemLib.GetInfoByItemId(200005).m_num);
-        Assert.Equal(1, StartWorld.Player.m_signedWeeklyDayCount);
+        Assert.Equal(1, Hub.Player.m_signedWeeklyDayCount);
         Assert.True(sign.imgMark[0].gameObject.activeSelf && sign.imgMark[0].GetComponent<Animator>().enabled);
         Assert.Equal("x500", sign.texNum[1].text);
 
@@ -109,7 +109,7 @@ public class HubPanelTests
         Assert.False(GuideHidden());
 
         // Later the same day nothing pops and nothing more is granted.
-        int coins = StartWorld.Player.m_coin;
+        int coins = Hub.Player.m_coin;
         World.StartGame(save);
         Assert.Null(StartWorld.OpenPanel);
 
@@ -119,23 +119,23 @@ public class HubPanelTests
             ShiftSignInBackADay();
             World.StartGame(save);
             Assert.IsType<SignedWeeklyPanel>(StartWorld.OpenPanel);
-            Assert.Equal(day, StartWorld.Player.m_signedWeeklyDayCount);
+            Assert.Equal(day, Hub.Player.m_signedWeeklyDayCount);
         }
-        Assert.Equal(coins + 500, StartWorld.Player.m_coin);
-        Assert.Equal(10, StartWorld.Player.m_diamond);
+        Assert.Equal(coins + 500, Hub.Player.m_coin);
+        Assert.Equal(10, Hub.Player.m_diamond);
 
         // A missed day starts the week again from day 1.
         ShiftSignInBackADay();
         ShiftSignInBackADay();
         World.StartGame(save);
-        Assert.Equal(1, StartWorld.Player.m_signedWeeklyDayCount);
+        Assert.Equal(1, Hub.Player.m_signedWeeklyDayCount);
         Assert.Equal(2, BaseAllSceneSingleton<DataMgr>.GetInstance().m_dbItemLib.GetInfoByItemId(200005).m_num);
     }
 
     static void ShiftSignInBackADay()
     {
-        string day = StartWorld.Player.GetDataString("signedWeeklyFirstDay");
-        StartWorld.Player.SetData("signedWeeklyFirstDay", Convert.ToDateTime(day).AddDays(-1).ToShortDateString());
+        string day = Hub.Player.GetDataString("signedWeeklyFirstDay");
+        Hub.Player.SetData("signedWeeklyFirstDay", Convert.ToDateTime(day).AddDays(-1).ToShortDateString());
     }
 
     static bool GuideHidden()
@@ -146,7 +146,7 @@ public class HubPanelTests
     [Fact]
     public void MessageAndRewardBoxesOpenWithTheirDataAndCloseOnTheirButtons()
     {
-        StartWorld.Hub();
+        Hub.Enter();
         int sure = 0;
         MsgBox.Create("sure?", 30, MsgBtType.bt_sure, () => sure++);
         World.Do("wait 1");
@@ -203,7 +203,7 @@ public class HubPanelTests
     public void TheGuideHoldsOnlyWhileAStepIsOnScreen()
     {
         // A player who never met a guide step is not held: the back key asks to quit.
-        string save = StartWorld.Hub();
+        string save = Hub.Enter();
         GuideManager guide = GuideManager.GetInstance();
         Assert.Equal(GuideManager.FIRST_STEP, guide.GetCurStep());
         Assert.False(guide.IsGuideActive());
@@ -227,7 +227,7 @@ public class HubPanelTests
         Assert.DoesNotContain("guide(Clone)", World.Do("screen"));
 
         // A finished guide is not held either, in a later session too.
-        StartWorld.Hub(save);
+        Hub.Enter(save);
         Assert.True(GuideManager.GuideOver);
         GuideManager.GetInstance().EnableMask(false);
         Assert.False(GuideManager.GetInstance().IsGuideActive());
@@ -239,7 +239,7 @@ public class HubPanelTests
     [Fact]
     public void GuideStepEndsOnTheBackgroundClickAndGoesToTheNextStep()
     {
-        StartWorld.Hub();
+        Hub.Enter();
         GuideManager guide = GuideManager.GetInstance();
         int clicked = 0;
         guide.SetNextStep(5);
@@ -258,7 +258,7 @@ public class HubPanelTests
     public void ShopMusicPlaysOverTheHubAndButtonsClick()
     {
         StartWorld.NewSoundManager();
-        StartWorld.Hub();
+        Hub.Enter();
         AudioSource bgm = BGMPlayer.GetAudioSource();
         World.Do("click Main OnClickBtPlusGold");
         World.Do("wait 2");

@@ -3,6 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 using static LevelWorld;
+using static Hub;
 
 /// <summary>Issue 12: the level map, the level popups, chapters, the ready panel and the mode lobbies.</summary>
 public class LevelMapTests

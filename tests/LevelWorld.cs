@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
+using static Hub;
 
 /// <summary>
 /// Helpers of the level map, mode lobby and result tests: the player's way to the map and lobbies, and a run left
@@ -9,55 +10,20 @@ using Xunit;
 /// </summary>
 public static class LevelWorld
 {
-    public static PlayerData Player
-    {
-        get { return BaseAllSceneSingleton<PlayerData>.GetInstance(); }
-    }
-
-    public static DataMgr Data
-    {
-        get { return BaseAllSceneSingleton<DataMgr>.GetInstance(); }
-    }
-
-    public static ConfigParse Config
-    {
-        get { return ConfigMgr.GetInstance().m_configParse; }
-    }
-
-    /// <summary>
-    /// The start, with the day's popups of the hub closed (the 7-day sign-in, then the announcement) and the first
-    /// hero picked as the hero screen picks it on a first visit (HeroScroll.ResetHero): the hub lets no one into a
-    /// mode without a current hero.
-    /// </summary>
+    /// <summary>The hub after the day's popups (Hub.Enter), with a fighting hero: the hub lets no one into a level or mode without one.</summary>
     public static string Start(string save = null)
     {
-        save = World.StartGame(save);
-        ClosePopup("SignedWeeklyPanel", "OnClickBtSure");
-        ClosePopup("AnnouncementPanel", "OnClickBtClose");
-        if (Player.m_curFightingHeroId == 0)
-        {
-            Player.m_curFightingHeroId = Config.libHeroInfo.GetInfoListByUnlockType(HeroUnlockType.unlock_default)[0].m_id;
-        }
+        save = Hub.Enter(save);
+        if (Player.m_curFightingHeroId == 0) PickHero();
         return save;
     }
 
-    /// <summary>Closes that popup if it is the one open.</summary>
-    static void ClosePopup(string panel, string method)
+    /// <summary>The hero screen once and back, as a new player meets it: its first visit picks the first hero to fight (HeroScroll.ResetHero).</summary>
+    public static void PickHero()
     {
-        BasePanel open = BaseAllSceneSingleton<PanelMgr>.GetInstance().m_curOpenPanel;
-        if (open != null && open.GetType().Name == panel)
-        {
-            Do("click " + panel + " " + method, "wait 1");
-        }
-    }
-
-    /// <summary>Typed commands that must all be understood and run without a failure.</summary>
-    public static void Do(params string[] commands)
-    {
-        foreach (string command in commands)
-        {
-            Assert.Equal("", World.Do(command));
-        }
+        HeroTests.OpenHeroScreen();
+        Do("click HeroInfo OnClickBtBack");
+        WaitForScene("Main");
     }
 
     public static void WaitForScene(string scene, float seconds = 5)

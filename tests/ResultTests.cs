@@ -3,6 +3,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 using static LevelWorld;
+using static Hub;
 
 /// <summary>Issue 14: the result scenes after a battle and the level progress they show.</summary>
 public class ResultTests

@@ -30,7 +30,7 @@ public class SdkTests
         LevelWorld.FinishedRun(BattleModel.BATTLE_ENDLESS, 5000, 40, 321);
         SceneManager.LoadScene("EndEndless");
         LevelWorld.WaitForScene("EndEndless", 10);
-        LevelWorld.Do("click EndEndless OnclickRank", "wait 2");
+        Hub.Do("click EndEndless OnclickRank", "wait 2");
         RankListPanel panel = Hub.Panel<RankListPanel>("rankListPanel");
         Assert.True(panel.m_range[2].gameObject.activeSelf);
         RankBar row = panel.m_content[2].GetComponentsInChildren<RankBar>().Single();

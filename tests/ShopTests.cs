@@ -5,15 +5,30 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// The way the shop, gift, mission and activity tests reach the game: the hub with the day's sign-in and the
-/// announcement closed, panels by their UIMgr key, bars picked by what they show.
+/// The way the tests reach the game: the hub with the day's sign-in and the announcement closed, the typed commands,
+/// the player's data, panels by their UIMgr key, bars picked by what they show.
 /// </summary>
 static class Hub
 {
-    /// <summary>World.StartGame, then the popups a first entry of the day puts over the hub are closed.</summary>
+    /// <summary>A fresh save (or the one given) through the start screen to Main, where the 7-day sign-in and the announcement are closed.</summary>
     public static string Enter(string save = null)
     {
-        return StartWorld.Hub(save);
+        save = World.StartGame(save);
+        Close("SignedWeeklyPanel", "OnClickBtSure");
+        Close("AnnouncementPanel", "OnClickBtClose");
+        return save;
+    }
+
+    /// <summary>Clicks the panel's close button when it is the open panel, then lets it go.</summary>
+    public static void Close(string panel, string method)
+    {
+        if (StartWorld.OpenPanel != null && StartWorld.OpenPanel.GetType().Name == panel) Do("click " + panel + " " + method, "wait 1");
+    }
+
+    /// <summary>Typed commands that must all be understood and run without a failure.</summary>
+    public static void Do(params string[] commands)
+    {
+        foreach (string command in commands) Assert.Equal("", World.Do(command));
     }
 
     public static PlayerData Player
@@ -24,6 +39,11 @@ static class Hub
     public static DataMgr Data
     {
         get { return BaseAllSceneSingleton<DataMgr>.GetInstance(); }
+    }
+
+    public static ConfigParse Config
+    {
+        get { return ConfigMgr.GetInstance().m_configParse; }
     }
 
     public static T Panel<T>(string key) where T : BaseUI
@@ -40,8 +60,7 @@ static class Hub
     /// <summary>A tap on the button or toggle at that object path (as the Player's click without a method), then a second of frames.</summary>
     public static void Press(string path)
     {
-        Assert.Equal("", World.Do("click " + path));
-        World.Do("wait 1");
+        Do("click " + path, "wait 1");
     }
 
     /// <summary>The active object of type T the condition picks (a bar of a list, the gift of the gift list).</summary>

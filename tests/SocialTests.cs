@@ -25,11 +25,11 @@ public class SocialTests
     {
         World.StartGame();
         Newtonsoft.Json.Linq.JObject row = BmobServer.Rows("BroadMsg").Single();
-        StartWorld.Close("SignedWeeklyPanel", "OnClickBtSure");
+        Hub.Close("SignedWeeklyPanel", "OnClickBtSure");
         AnnouncementPanel news = Assert.IsType<AnnouncementPanel>(StartWorld.OpenPanel);
         Assert.Equal((string)row["txt"], news.m_txContent.text);
         Assert.True(SDKManager.GetSDKManager().GetInfoSuccess);
-        StartWorld.Close("AnnouncementPanel", "OnClickBtClose");
+        Hub.Close("AnnouncementPanel", "OnClickBtClose");
 
         // A drawn weapon's share carries the row's texts; the day's shares and the cooldown are the row's.
         WeaponTests.OpenLuckyBox();
@@ -52,12 +52,11 @@ public class SocialTests
     [Fact]
     public void InviteStartOpensTheLevelSheetWhoseStartPlaysThePlotBeforeTheBattle()
     {
-        Hub.Enter();
+        LevelWorld.Start();
         PointData first = Hub.Player.m_mapDataList[0].m_pointDataList[0];
         // No code of the game opens the invite panel; this is the call an opener would make, with the level
         // chosen as a tap on its point chooses it.
         Hub.Player.m_curClickPointName = int.Parse(first.m_name);
-        Hub.Player.m_curFightingHeroId = ConfigMgr.GetInstance().m_configParse.libHeroInfo.GetDefaultUnlockHeroInfo().m_id;
         BaseAllSceneSingleton<UIMgr>.GetInstance().ShowPanel("invitePanel", BaseAllSceneSingleton<SceneMgr>.GetInstance().m_goCurScene.transform, first);
         World.Do("wait 1");
         Assert.Equal(10, Hub.Panel<InvitePanel>("invitePanel").GetComponentsInChildren<InviteBar>().Length);

@@ -67,7 +67,7 @@ public class StartTests
     [Fact]
     public void ASceneChangeGoesThroughLoadingAndClosesTheOpenPanels()
     {
-        StartWorld.Hub();
+        Hub.Enter();
         MsgBox.Create("hello");
         World.Do("wait 1");
         Assert.IsType<MsgBox>(StartWorld.OpenPanel);
@@ -85,7 +85,7 @@ public class StartTests
     [Fact]
     public void HubLocksModesUntilTheirLevelAndOpensTheLevelMapOnceAFightingHeroIsOwned()
     {
-        StartWorld.Hub();
+        Hub.Enter();
         Main main = BaseSingleSceneSingleton<Main>.GetInstance();
         Assert.True(main.m_goLockEndless.activeSelf && main.m_goLockBoss.activeSelf && main.m_goLockLimit.activeSelf);
 
@@ -114,17 +114,17 @@ public class StartTests
         Assert.Equal("当前出战英雄还未拥有,请前往召唤", ((MsgBox)StartWorld.OpenPanel).m_txTip.text);
         World.Do("click MsgBox OnClickBtClose");
         World.Do("wait 1");
-        StartWorld.Player.m_curFightingHeroId = ConfigMgr.GetInstance().m_configParse.libHeroInfo.GetDefaultUnlockHeroInfo().m_id;
+        LevelWorld.PickHero();
         World.Do("click Main OnClickBtLevel");
         Assert.True(World.RunUntil(() => World.Scene == "SelectLevel", 3));
-        Assert.False(StartWorld.Player.m_tempLoadByMain);
-        Assert.Equal(BattleModel.BATTLE_LEVEL, StartWorld.Player.m_curBattleModel);
+        Assert.False(Hub.Player.m_tempLoadByMain);
+        Assert.Equal(BattleModel.BATTLE_LEVEL, Hub.Player.m_curBattleModel);
     }
 
     [Fact]
     public void HeroButtonLoadsTheHeroScreenOnceBehindTheDoorWithMainAsItsWayBack()
     {
-        StartWorld.Hub();
+        Hub.Enter();
         int closes = 0;
         BaseAllSceneSingleton<MSGCenter>.GetInstance().Register(MsgDefine.DOOR_CLOSED, data => closes++);
         World.Do("click Main OnClickBtHero");
@@ -138,18 +138,17 @@ public class StartTests
     [Fact]
     public void EndlessInfoListsTheToolsAndStartsTheEndlessRunWithoutStamina()
     {
-        StartWorld.Hub();
+        LevelWorld.Start();
         StartWorld.PassLevel(1);
         BaseSingleSceneSingleton<Main>.GetInstance().SetFunUnlockAndTip();
-        StartWorld.Player.m_curFightingHeroId = ConfigMgr.GetInstance().m_configParse.libHeroInfo.GetDefaultUnlockHeroInfo().m_id;
 
         World.Do("click Main OnClickBtEndlessInfo");
         World.Do("wait 1");
         EndlessInfoPanel panel = Assert.IsType<EndlessInfoPanel>(StartWorld.OpenPanel);
         ItemBar[] bars = panel.m_barContent.m_sizeFit.m_ctItem.GetComponentsInChildren<ItemBar>();
-        Assert.Equal(StartWorld.Player.m_toolInfoList.Count, bars.Length);
+        Assert.Equal(Hub.Player.m_toolInfoList.Count, bars.Length);
         Assert.Equal("x0", bars[0].m_tfNum.text);
-        Assert.Equal(StartWorld.Player.m_toolInfoList[0].m_name, bars[0].m_tfname.text);
+        Assert.Equal(Hub.Player.m_toolInfoList[0].m_name, bars[0].m_tfname.text);
 
         World.Do("click EndlessInfoPanel OnClickBtBack");
         World.Do("wait 0.5");
@@ -159,15 +158,15 @@ public class StartTests
         World.Do("wait 1");
         World.Do("click EndlessInfoPanel OnClickBtGameStart");
         Assert.True(World.RunUntil(() => World.Scene == "Loading" || World.Scene == "test", 3));
-        Assert.Equal(BattleModel.BATTLE_ENDLESS, StartWorld.Player.m_curBattleModel);
+        Assert.Equal(BattleModel.BATTLE_ENDLESS, Hub.Player.m_curBattleModel);
         Assert.Equal("test", BaseAllSceneSingleton<SceneMgr>.GetInstance().m_nextScene);
-        Assert.Equal(20, StartWorld.Player.m_power);
+        Assert.Equal(20, Hub.Player.m_power);
     }
 
     [Fact]
     public void BackKeyOnMainOpensTheQuitBoxWhoseButtonsCancelOfferTheGiftAndQuit()
     {
-        StartWorld.Hub();
+        Hub.Enter();
         World.Do("key Escape");
         World.Do("wait 1");
         QuitBox quit = Assert.IsType<QuitBox>(StartWorld.OpenPanel);

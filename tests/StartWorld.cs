@@ -1,39 +1,13 @@
 using System;
 using System.Reflection;
 using UnityEngine;
-using UnityEngine.UI;
-using Xunit;
 
-/// <summary>Helpers of the start and hub tests: the hub after the day's popups, the door, the open panel, the top bar.</summary>
+/// <summary>Helpers of the start and hub tests: the door, the open panel, the top bar.</summary>
 public static class StartWorld
 {
-    /// <summary>A fresh save through the start screen to Main, where the 7-day sign-in and the announcement are closed.</summary>
-    public static string Hub(string save = null)
-    {
-        save = World.StartGame(save);
-        Close("SignedWeeklyPanel", "OnClickBtSure");
-        Close("AnnouncementPanel", "OnClickBtClose");
-        return save;
-    }
-
-    /// <summary>Clicks the panel's close button when it is the open panel, then lets it go.</summary>
-    public static void Close(string panel, string method)
-    {
-        if (OpenPanel != null && OpenPanel.GetType().Name == panel)
-        {
-            Assert.Equal("", World.Do("click " + panel + " " + method));
-            World.Do("wait 1");
-        }
-    }
-
     public static BasePanel OpenPanel
     {
         get { return BaseAllSceneSingleton<PanelMgr>.GetInstance().m_curOpenPanel; }
-    }
-
-    public static PlayerData Player
-    {
-        get { return BaseAllSceneSingleton<PlayerData>.GetInstance(); }
     }
 
     /// <summary>The state the door's animator plays ("open"/"close"), or null before the first door.</summary>

@@ -8,39 +8,39 @@ public class TimerTests
     [Fact]
     public void SpentStaminaComesBackOnePointEvery300SecondsUpToTen()
     {
-        StartWorld.Hub();
+        Hub.Enter();
         TopRegion top = StartWorld.TopBar;
-        StartWorld.Player.m_power -= 12;
+        Hub.Player.m_power -= 12;
         World.Do("wait 1.5");
         Assert.Equal("8", top.m_powerNum.text);
         Assert.StartsWith("04 : 5", top.m_recoverTime.text);
 
         World.Do("wait 297.5");
-        Assert.Equal(8, StartWorld.Player.m_power);
+        Assert.Equal(8, Hub.Player.m_power);
         World.Do("wait 1.5");
-        Assert.Equal(9, StartWorld.Player.m_power);
+        Assert.Equal(9, Hub.Player.m_power);
         Assert.Equal("9", top.m_powerNum.text);
         World.Do("wait 300");
-        Assert.Equal(10, StartWorld.Player.m_power);
+        Assert.Equal(10, Hub.Player.m_power);
         World.Do("wait 301");
-        Assert.Equal(10, StartWorld.Player.m_power);
+        Assert.Equal(10, Hub.Player.m_power);
         Assert.Equal("精力充沛", top.m_recoverTime.text);
     }
 
     [Fact]
     public void OfflineTimeAfterAQuitOrInTheBackgroundCountsForStamina()
     {
-        string save = StartWorld.Hub();
-        StartWorld.Player.m_power = 5;
+        string save = Hub.Enter();
+        Hub.Player.m_power = 5;
         World.Do("wait 100");
         Application.Quit();
         TimeMgr time = BaseAllSceneSingleton<TimeMgr>.GetInstance();
-        Assert.Equal(100, StartWorld.Player.m_powerTimer);
+        Assert.Equal(100, Hub.Player.m_powerTimer);
         // 550 s more away: 650 s give two points, 50 s carried into the timer.
         time.m_offlineTime = Convert.ToDateTime(time.m_offlineTime).AddSeconds(-550).ToString("yyyy-MM-dd HH:mm:ss");
 
-        StartWorld.Hub(save);
-        Assert.Equal(7, StartWorld.Player.m_power);
+        Hub.Enter(save);
+        Assert.Equal(7, Hub.Player.m_power);
         Assert.InRange(BaseAllSceneSingleton<TimeMgr>.GetInstance().m_powerTimer, 50, 53);
 
         // G09: the home key sends the app to the background and back. Going, the timers are saved as whole seconds
@@ -51,7 +51,7 @@ public class TimerTests
         Assert.NotEqual(saved, time.m_powerTimer);
         World.Do("background 2");
         Assert.Equal("主场景", PlayerPrefs.GetString("quitPos"));
-        Assert.Equal(saved, StartWorld.Player.m_powerTimer);
+        Assert.Equal(saved, Hub.Player.m_powerTimer);
         Assert.True(time.m_canUpdateTimer);
         Assert.InRange(time.m_powerTimer, saved + 2, saved + 4.1f);
     }
@@ -59,12 +59,12 @@ public class TimerTests
     [Fact]
     public void APassedMidnightResetsTheDailyCountsOnce()
     {
-        string save = StartWorld.Hub();
+        string save = Hub.Enter();
         DataMgr data = BaseAllSceneSingleton<DataMgr>.GetInstance();
         data.m_db.OpenDB();
         data.m_dbToolLib.GetInfoByToolId(500002).m_buyTimes = 2;
         data.m_db.CloseDB();
-        StartWorld.Player.m_hasGetFreeWeapon = true;
+        Hub.Player.m_hasGetFreeWeapon = true;
         World.Do("wait 1");
         Application.Quit();
         // The last login was yesterday.
@@ -73,12 +73,12 @@ public class TimerTests
         PlayerPrefs.SetInt("lastLoginYear", yesterday.Year);
 
         int resets = 0;
-        StartWorld.Hub(save);
+        Hub.Enter(save);
         BaseAllSceneSingleton<MSGCenter>.GetInstance().Register("updateReset", d => resets++);
         World.Do("wait 1");
         data = BaseAllSceneSingleton<DataMgr>.GetInstance();
         Assert.Equal(0, data.m_dbToolLib.GetInfoByToolId(500002).m_buyTimes);
-        Assert.False(StartWorld.Player.m_hasGetFreeWeapon);
+        Assert.False(Hub.Player.m_hasGetFreeWeapon);
         Assert.Equal(DateTime.Today.DayOfYear, PlayerPrefs.GetInt("loginDay"));
         Assert.True(BaseAllSceneSingleton<TipMgr>.GetInstance().m_needTipForLucky);
         World.Do("wait 30");
@@ -88,7 +88,7 @@ public class TimerTests
     [Fact]
     public void TheFreeDrawComesBackAfterItsTimerAndLightsTheLuckyDotOnTheHub()
     {
-        StartWorld.Hub();
+        Hub.Enter();
         TimeMgr time = BaseAllSceneSingleton<TimeMgr>.GetInstance();
         Main main = BaseSingleSceneSingleton<Main>.GetInstance();
         TipMgr tips = BaseAllSceneSingleton<TipMgr>.GetInstance();
@@ -96,16 +96,16 @@ public class TimerTests
         main.SetFunUnlockAndTip();
         Assert.False(main.m_goTipLucky.activeSelf);
         // A free draw was taken: its timer runs.
-        StartWorld.Player.m_hasGetFreeWeapon = true;
+        Hub.Player.m_hasGetFreeWeapon = true;
         time.m_starFreeTimer = true;
         int refreshed = 0;
         BaseAllSceneSingleton<MSGCenter>.GetInstance().Register("updateFree", d => refreshed++);
 
         World.Do("wait 150");
         Assert.StartsWith("02 : 3", time.GetCountDownForNextFree());
-        Assert.True(StartWorld.Player.m_hasGetFreeWeapon);
+        Assert.True(Hub.Player.m_hasGetFreeWeapon);
         World.Do("wait 151");
-        Assert.False(StartWorld.Player.m_hasGetFreeWeapon);
+        Assert.False(Hub.Player.m_hasGetFreeWeapon);
         Assert.False(time.m_starFreeTimer);
         Assert.Equal(1, refreshed);
         Assert.True(main.m_goTipLucky.activeSelf);
@@ -114,12 +114,12 @@ public class TimerTests
     [Fact]
     public void BossAndMaterialRefreshWhenTheirTwelveHourTimersRunOut()
     {
-        StartWorld.Hub();
+        Hub.Enter();
         TimeMgr time = BaseAllSceneSingleton<TimeMgr>.GetInstance();
         Main main = BaseSingleSceneSingleton<Main>.GetInstance();
         // The boss and limit modes are open, their timers five seconds from the end.
-        StartWorld.Player.SetData("unlockForBoss", 1);
-        StartWorld.Player.SetData("unlockForLimit", 1);
+        Hub.Player.SetData("unlockForBoss", 1);
+        Hub.Player.SetData("unlockForLimit", 1);
         MSGCenter.GetInstance().RunListener("updateBoss", null);        // the unlock rolls the first boss, as a first clear does
         World.Do("wait 0.1");
         BaseAllSceneSingleton<TipMgr>.GetInstance().m_needTipForBoss = false;
@@ -127,10 +127,10 @@ public class TimerTests
         time.m_materialTimer = 43195;
         Assert.Equal("00 : 00 : 05", time.GetCountDonwForNextBoss());
         Assert.Equal("00 : 00 : 05", time.GetCountDownForNextMaterial());
-        Assert.Equal(1, StartWorld.Player.m_battleBossCurInfoId);
+        Assert.Equal(1, Hub.Player.m_battleBossCurInfoId);
 
         World.Do("wait 6");
-        Assert.Equal(2, StartWorld.Player.m_battleBossCurInfoId);
+        Assert.Equal(2, Hub.Player.m_battleBossCurInfoId);
         Assert.True(main.m_goTipBoss.activeSelf);
         Assert.True(main.m_goTipLimit.activeSelf);
         Assert.StartsWith("11 : 59 : 5", time.GetCountDonwForNextBoss());

@@ -22,7 +22,7 @@ public class WeaponTests
     [Fact]
     public void WeaponIsWornByTheFighterAndUnequipped()
     {
-        StartWorld.Hub();
+        Hub.Enter();
         Player.AddWeaponToDB(300005);
         int uid = Data.m_dbWeaponLib.GetLaseInfo().m_id;
         OpenWeaponScreen();
@@ -45,7 +45,7 @@ public class WeaponTests
     [Fact]
     public void UpgradeAddsTheMaterialsExpRaisesTheLevelAndSpendsThem()
     {
-        StartWorld.Hub();
+        Hub.Enter();
         Player.AddWeaponToDB(300005);
         DBSingleWeapon weapon = Data.m_dbWeaponLib.GetLaseInfo();
         HeroTests.AddItems(200001, 3);
@@ -84,7 +84,7 @@ public class WeaponTests
     [Fact]
     public void EvolveAtMaxLevelTurnsTheWeaponIntoItsConfiguredTarget()
     {
-        StartWorld.Hub();
+        Hub.Enter();
         DBSingleWeapon weapon = AddWeapon(300005, 5);
         HeroTests.AddItems(200001, 2);
         int badges = HeroTests.Items(200005);
@@ -124,7 +124,7 @@ public class WeaponTests
     [Fact]
     public void CollectionListsEveryConfiguredWeapon()
     {
-        StartWorld.Hub();
+        Hub.Enter();
         Player.AddWeaponToDB(300005);
         CollectionPanel panel = OpenCollection();
         Assert.Equal(8, panel.m_bar.m_ctGrid.childCount);
@@ -151,7 +151,7 @@ public class WeaponTests
     [Fact]
     public void PaidDrawSpendsItsPriceAndAddsTheDrawnWeapons()
     {
-        StartWorld.Hub();
+        Hub.Enter();
         LuckyBoxPanel box = OpenLuckyBox();
         Assert.Equal("60", box.m_luckyBar.m_tfOnceCost.text);
         Assert.Equal("540", box.m_luckyBar.m_tfTenCost.text);
@@ -178,7 +178,7 @@ public class WeaponTests
     [Fact]
     public void FreeDrawIsFreeOncePerItsTimer()
     {
-        StartWorld.Hub();
+        Hub.Enter();
         LuckyBoxPanel box = OpenLuckyBox();
         Assert.True(box.m_threeBar.m_goFree.activeSelf);
         Player.m_diamond = 100;
@@ -209,7 +209,7 @@ public class WeaponTests
     [Fact]
     public void DrawnWeaponIsRevealedAndTheFirstSharePaysFiveDiamonds()
     {
-        StartWorld.Hub();
+        Hub.Enter();
         OpenLuckyBox();
         World.Do("click ThreeStarBar OnClickBtOnce");
         World.Do("wait 3");
@@ -234,7 +234,7 @@ public class WeaponTests
     [Fact]
     public void DrawsAreRefusedWithoutDiamondsOrWhileTheRevealIsOpen()
     {
-        StartWorld.Hub();
+        Hub.Enter();
         OpenLuckyBox();
         World.Do("click FiveStarBar OnClickBtOnce");
         World.Do("wait 1");
@@ -255,7 +255,7 @@ public class WeaponTests
     [Fact]
     public void AnOwnedUniqueWeaponIsNotDrawnAgain()
     {
-        StartWorld.Hub();
+        Hub.Enter();
         Player.AddWeaponToDB(300008);
         OpenLuckyBox();
         Player.m_diamond = 640;
@@ -278,7 +278,7 @@ public class WeaponTests
     [Fact]
     public void UpgradeAndEvolveRefuseWhatIsMissingOrNoLongerNeeded()
     {
-        StartWorld.Hub();
+        Hub.Enter();
         DBSingleWeapon weapon = AddWeapon(300005, 4);
         HeroTests.AddItems(200001, 5);
         OpenWeaponScreen();
