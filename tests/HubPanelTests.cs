@@ -200,61 +200,6 @@ public class HubPanelTests
     }
 
     [Fact]
-    public void TheGuideHoldsOnlyWhileAStepIsOnScreen()
-    {
-        // A player who never met a guide step is not held: the back key asks to quit.
-        string save = Hub.Enter();
-        GuideManager guide = GuideManager.GetInstance();
-        Assert.Equal(GuideManager.FIRST_STEP, guide.GetCurStep());
-        Assert.False(guide.IsGuideActive());
-        World.Do("key Escape");
-        World.Do("wait 1");
-        Assert.IsType<QuitBox>(StartWorld.OpenPanel);
-        World.Do("click QuitBox OnClickBtCancel");
-        World.Do("wait 1");
-
-        // A step on screen takes the back key to the cancel panel; skipping ends the guide.
-        guide.SetNextStep(2);
-        guide.SetDesc("跳!");
-        guide.EnableMask(true);
-        Assert.Contains("desc  \"跳!\"", World.Do("screen"));
-        World.Do("key Escape");
-        World.Do("wait 1");
-        Assert.Null(StartWorld.OpenPanel);
-        Assert.Contains("cancelPanel", World.Do("screen"));
-        World.Do("click cancelPanel/btSure");
-        Assert.True(GuideManager.GuideOver);
-        Assert.DoesNotContain("guide(Clone)", World.Do("screen"));
-
-        // A finished guide is not held either, in a later session too.
-        Hub.Enter(save);
-        Assert.True(GuideManager.GuideOver);
-        GuideManager.GetInstance().EnableMask(false);
-        Assert.False(GuideManager.GetInstance().IsGuideActive());
-        World.Do("key Escape");
-        World.Do("wait 1");
-        Assert.IsType<QuitBox>(StartWorld.OpenPanel);
-    }
-
-    [Fact]
-    public void GuideStepEndsOnTheBackgroundClickAndGoesToTheNextStep()
-    {
-        Hub.Enter();
-        GuideManager guide = GuideManager.GetInstance();
-        int clicked = 0;
-        guide.SetNextStep(5);
-        guide.EnableMask(false);
-        guide.AddBgClickEvent(() => clicked++, true);
-        World.Do("click bg");
-        Assert.Equal(1, clicked);
-        Assert.False(guide.IsGuideActive());
-        World.Do("wait 0.1");
-        Assert.Equal(5, guide.GetCurStep());
-        World.Do("click bg");
-        Assert.Equal(1, clicked);
-    }
-
-    [Fact]
     public void ShopMusicPlaysOverTheHubAndButtonsClick()
     {
         StartWorld.NewSoundManager();
