@@ -64,11 +64,16 @@ public class BattleTests
 
     static int Hearts => Enumerable.Range(1, 5).Count(i => Find("h" + i).activeSelf);
 
-    /// <summary>After the level's end: the coin reward's button, then whatever offer was drawn, until the Win scene.</summary>
-    static bool TakeTheRewardsToWin(System.Action onGift = null)
+    /// <summary>
+    /// After the level's end: the coin reward's button, then whatever offer was drawn, until the Win scene; the coins the
+    /// player held just before Win credited the run's, or -1 if Win never came.
+    /// </summary>
+    internal static int TakeTheRewardsToWin(System.Action onGift = null)
     {
-        if (!World.RunUntil(() => Find("singleReward").activeSelf, 3)) return false;
+        if (!World.RunUntil(() => Find("singleReward").activeSelf, 3)) return -1;
+        World.Do("wait 0.6");                                            // its entry, before a tap can reach it
         World.Do("click SingleReward OnclickBtn");
+        int coins = -1;
         return World.RunUntil(() =>
         {
             if (World.Scene == "Win") return true;
@@ -78,8 +83,9 @@ public class BattleTests
                 World.Do("click EndBuyPop OnclickClose");
             }
             else if (Find("cardGroup").activeSelf) World.Do("click CardGroupPanel OnClickCard 0");
+            coins = Player.m_coin;
             return false;
-        }, 8);
+        }, 8) ? coins : -1;
     }
 
     [Fact]
@@ -182,7 +188,7 @@ public class BattleTests
         Assert.Equal("X 100", Find("singleReward").GetComponent<SingleReward>().numTxt.text);
         bool giftOffered = false;
         // Then a card group, the level's gift pack or nothing, drawn by the map's weights.
-        Assert.True(TakeTheRewardsToWin(() => giftOffered = true), "the rewards never led to the Win scene");
+        Assert.True(TakeTheRewardsToWin(() => giftOffered = true) >= 0, "the rewards never led to the Win scene");
         DBSinglePoint point = DataMgr.GetInstance().m_dbPointLib.GetInfoByPointName(1);
         Assert.Equal(Run.GetTotalScoreWithRatio(), (int)point.m_curScore);
         Assert.True(Player.m_coin >= coins + 200);       // the level's coins, at the win and on the reward's button
@@ -195,7 +201,7 @@ public class BattleTests
     {
         EnterBattle(BattleModel.BATTLE_LEVEL);
         Assert.True(World.RunUntil(() => Run.GameOver, 5));
-        Assert.True(TakeTheRewardsToWin());
+        Assert.True(TakeTheRewardsToWin() >= 0);
         System.IO.StringWriter log = new System.IO.StringWriter();
         Engine.LogWriter = log;
         World.Do("wait 1.5");                                            // the door opens, the count-up begins
@@ -439,7 +445,7 @@ public class BattleTests
         Assert.Equal(500004, Run.rushToolId);
         Assert.True(World.RunUntil(() => Run.GameOver, 3));
         Assert.True(World.RunUntil(() => !Hero.GetComponent<HeroMove>().IsRush, 4));
-        Assert.True(TakeTheRewardsToWin());                              // the run ends: the rush tool is spent
+        Assert.True(TakeTheRewardsToWin() >= 0);                         // the run ends: the rush tool is spent
         Assert.Equal(0, DataMgr.GetInstance().m_dbToolLib.GetInfoByToolId(500004).m_num);
     }
 
@@ -642,7 +648,7 @@ public class BattleTests
         int total = (int)(Run.distanceScore + Run.fruitScore + Run.obstacleScore);
         Assert.Equal(total, Run.GetTotalScore());
         Assert.Equal(total + total * weaponRatio / 100 + total * heroRatio / 100, Run.GetTotalScoreWithRatio());
-        Assert.True(TakeTheRewardsToWin());
+        Assert.True(TakeTheRewardsToWin() >= 0);
         Assert.Equal("", World.Do("click Win ShowDetail"));
         DetailPanel detail = Find("DetailPannel").GetComponent<DetailPanel>();
         Assert.Equal("100", detail.distanceScore.text);
@@ -655,7 +661,7 @@ public class BattleTests
     }
 
     /// <summary>From the hub into a mode's lobby (the hub's button for it), its fight button, and Start on the ready panel.</summary>
-    static void FightFromTheLobby(string mode)
+    internal static void FightFromTheLobby(string mode)
     {
         Hub.Do("click Main OnClickBt" + mode);
         LevelWorld.WaitForScene("Battle" + mode);

@@ -12,10 +12,7 @@ public class GuideTests
     static string EnterLevel1(string save = null)
     {
         save = LevelWorld.Start(save);
-        LevelWorld.OpenLevelMap();
-        LevelWorld.OpenReadyPanel(1);
-        Hub.Do("click FightReadyPanel OnClickBtGameStart");
-        LevelWorld.WaitForScene("test", 10);
+        LevelWorld.Fight(1);
         return save;
     }
 

@@ -58,13 +58,10 @@ public class LevelMapTests
     public void ClearingTheLastLevelOfAChapterMovesTheMapToTheNext()
     {
         Start();
-        for (int n = 1; n <= 9; n++)
-        {
-            FinishedRun(BattleModel.BATTLE_LEVEL, 1500, 0, 100, n);
-            Player.UpdateCurPointId();
-        }
-        OpenLevelMap();
-        WinLevel(10, 1500);
+        // A save that cleared levels 1-9 at three stars, enough for chapter 2, and reached level 10.
+        for (int n = 1; n <= 9; n++) StartWorld.PassLevel(n);
+        Player.m_curPointId = 910010;
+        WinLevel(10);
         Assert.Equal(900002, Player.m_curMapId);
         Assert.Equal(910011, Player.m_curPointId);
         Assert.True(Player.m_canAutoMoveMap);
@@ -141,15 +138,12 @@ public class LevelMapTests
     public void ChapterWithEnoughStarsNeedsNoPrice()
     {
         Start();
-        for (int n = 1; n <= 7; n++)
-        {
-            FinishedRun(BattleModel.BATTLE_LEVEL, 1500, 0, 100, n);
-            Player.UpdateCurPointId();
-        }
+        // A save that cleared levels 1-7 at three stars and reached level 8.
+        for (int n = 1; n <= 7; n++) StartWorld.PassLevel(n);
+        Player.m_curPointId = 910008;
         OpenLevelMap();
         Assert.Equal("21/30", Map.m_bottomRegion.m_tfNum.text);
-        // The marker walks to the new current level first; the map scrolls once it is there.
-        Do("wait 2.5", "click SelectLevel OnClickDownMouseTrigger", "drag 300 1200 300 1100 10", "wait 3");
+        Do("click SelectLevel OnClickDownMouseTrigger", "drag 300 1200 300 1100 10", "wait 3");
         Assert.Equal("第2章", Map.m_tfTitel.text);
         Assert.Null(Find<MapUnlock>());
         Assert.True(Map.m_mapList[1].m_isMapUnlock);
@@ -299,11 +293,7 @@ public class LevelMapTests
     {
         Start();
         // Four levels at three stars: 12 stars, past the first chest (10), short of the second (20).
-        for (int n = 1; n <= 4; n++)
-        {
-            FinishedRun(BattleModel.BATTLE_LEVEL, 1500, 0, 100, n);
-            Player.UpdateCurPointId();
-        }
+        for (int n = 1; n <= 4; n++) StartWorld.PassLevel(n);
         int material = ItemCount(200001);
         OpenLevelMap();
         Assert.True(Map.m_bottomRegion.m_goNew.activeSelf);

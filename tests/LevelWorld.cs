@@ -1,12 +1,11 @@
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
 using static Hub;
 
 /// <summary>
-/// Helpers of the level map, mode lobby and result tests: the player's way to the map and lobbies, and a run left
-/// finished the way the battle leaves it.
+/// Helpers of the level map, mode lobby and result tests: the player's way to the map and lobbies, and runs won or lost
+/// the way the battle ends them.
 /// </summary>
 public static class LevelWorld
 {
@@ -79,58 +78,53 @@ public static class LevelWorld
     }
 
     /// <summary>
-    /// What the map, the ready panel and the battle leave behind a finished run of that mode: the clicked level and
-    /// map, the battle model, the scene manager inside "test", and the run's score, meters, coins and materials
-    /// (BattleData as BattleManager fills it; the score is the distance score, no bonus).
+    /// Into the battle of that level the way a player starts it: from the hub's level button, the map, or a won level's
+    /// way back to the map; its point and popup (unless its ready panel is open already), the ready panel's Start.
     /// </summary>
-    public static BattleData FinishedRun(BattleModel model, int score, int coin, float meter = 100, int levelName = 0)
+    public static void Fight(int levelName)
     {
-        Player.m_curBattleModel = model;
-        if (levelName != 0)
-        {
-            Player.m_curClickPointName = levelName;
-            Player.m_curClickMapId = ChapterOf(levelName);
-        }
-        SceneMgr scenes = SceneMgr.GetInstance();
-        scenes.m_preScene = scenes.m_nextScene;
-        scenes.m_nextScene = "test";
-        BattleData run = BattleData.GetInstance();
-        run.State = BattleState.Over;
-        run.distanceScore = score;
-        run.fruitScore = 0;
-        run.obstacleScore = 0;
-        run.weaponScoreRatio = 0;
-        run.heroScoreRatio = 0;
-        run.heroCoinRatio = 0;
-        run.coin = coin;
-        run.flycoin = 0;
-        run.meter = meter;
-        run.damg = 0;
-        run.MaterialIDList.Clear();
-        run.MaterialList.Clear();
-        return run;
+        if (World.Scene == "Main") OpenLevelMap();
+        if (World.Scene == "Win") Do("click Win GotoMain");
+        WaitForScene("SelectLevel");
+        if (Find<FightReadyPanel>() == null) OpenReadyPanel(levelName);
+        Do("click FightReadyPanel OnClickBtGameStart");
+        WaitForScene("test", 10);
     }
 
-    static int ChapterOf(int levelName)
+    /// <summary>
+    /// That level won as the game ends it, by a player past the tutorial (GuideTests): the battle, those commands on
+    /// the way, the climb to its end line, its rewards, the Win scene. Returns the coins held just before Win credited
+    /// the run's.
+    /// </summary>
+    public static int WinLevel(int levelName, params string[] commands)
     {
-        return Config.libChapterInfo.GetInfoList()[(levelName - 1) / 10].m_id;
+        GuideManager.GetInstance().SetCurStep(GuideManager.OVER_STEP);
+        Fight(levelName);
+        Do(commands);
+        Assert.True(World.RunUntil(() => BattleData.GetInstance().GameOver, 10), "the hero never reached the end");
+        int coins = BattleTests.TakeTheRewardsToWin();
+        Assert.True(coins >= 0, "the rewards never led to Win");
+        return coins;
     }
 
-    /// <summary>A level won with that score, as BattleManager.GameOverClear(true) ends it: progress stored, then Win.</summary>
-    public static void WinLevel(int levelName, int score, int coin = 0)
+    /// <summary>That level lost as the game ends it: the battle, the hero falls, no revive is taken, the Lose scene.</summary>
+    public static void LoseLevel(int levelName)
     {
-        FinishedRun(BattleModel.BATTLE_LEVEL, score, coin, 100, levelName);
-        Player.UpdateCurPointId();
-        SceneManager.LoadScene("Win");
-        WaitForScene("Win");
+        Fight(levelName);
+        Do("click HeroLife Die");
+        WaitForScene("Lose", 15);
     }
 
-    /// <summary>A level lost, as BattleManager.GameOverFailGoTo ends it.</summary>
-    public static void LoseLevel(int levelName, int score)
+    /// <summary>An endless run from the hub (or its ready panel, when open), its hero fallen after those commands with no revive taken, and its result.</summary>
+    public static void FallInEndlessRun(params string[] commands)
     {
-        FinishedRun(BattleModel.BATTLE_LEVEL, score, 0, 50, levelName);
-        SceneManager.LoadSceneAsync("Lose");
-        WaitForScene("Lose");
+        if (Find<FightReadyPanel>() == null) Do("click Main OnClickBtEndless", "wait 1.5");
+        Do("click FightReadyPanel OnClickBtGameStart");
+        WaitForScene("test", 10);
+        Do(commands);
+        Do("click HeroLife Die");
+        WaitForScene("EndEndless", 15);
+        Do("wait 1");
     }
 
     public static int ItemCount(int itemId)

@@ -5,16 +5,14 @@ using Xunit;
 /// <summary>Jobs D01-D04: the mission panel, main and daily missions with their activity chests, progress counting.</summary>
 public class MissionTests
 {
-    /// <summary>
-    /// A won level battle, the way the battle's own win path reports it: the level map's click set the level, and
-    /// BattleManager.GameOverClear posts the LEVEL mission and calls PlayerData.UpdateCurPointId.
-    /// </summary>
-    static void WinLevel(int name)
+    /// <summary>Levels 1-3 won from the map as the game ends them (LevelWorld.WinLevel), then the map's way back to the hub.</summary>
+    static void WinThreeLevels()
     {
-        Hub.Player.m_curClickPointName = name;
-        BaseAllSceneSingleton<MSGCenter>.GetInstance().RunListener("updateMissionDB", new MissionData(MissionType.LEVEL, 1));
-        Hub.Player.UpdateCurPointId();
-        World.Do("wait 1");
+        for (int level = 1; level <= 3; level++) LevelWorld.WinLevel(level);
+        Hub.Do("click Win GotoMain");
+        LevelWorld.WaitForScene("SelectLevel");
+        Hub.Do("click SelectLevel OnClickBtBack");
+        LevelWorld.WaitForScene("Main", 10);
     }
 
     static MissionPanel OpenMissions()
@@ -35,8 +33,8 @@ public class MissionTests
     [Fact]
     public void WinningLevelsAdvancesTheMainMissionWhichPaysOnceWhenClaimed()
     {
-        Hub.Enter();
-        for (int level = 1; level <= 3; level++) WinLevel(level);
+        LevelWorld.Start();
+        WinThreeLevels();
         Assert.Equal(3, Hub.Mission(MissionTable.MAIN, 1).m_advance);
         Assert.Equal(3, Hub.Mission(MissionTable.MAIN, 2).m_advance);
 
@@ -73,9 +71,9 @@ public class MissionTests
     [Fact]
     public void WinningAndBuyingCoinsAdvanceDailyMissionsWhoseActivityOpensAChest()
     {
-        Hub.Enter();
+        LevelWorld.Start();
         Hub.Player.m_diamond = 20;
-        for (int level = 1; level <= 3; level++) WinLevel(level);
+        WinThreeLevels();
         World.Do("click Main OnClickBtPlusGold");
         World.Do("wait 2");
         Hub.Tap(Hub.Pick<CoinBar>(b => b.tfNm.text == "x2000").OnClickBtBuy);

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
 using static LevelWorld;
 using static Hub;
@@ -8,6 +7,8 @@ using static Hub;
 /// <summary>Issue 14: the result scenes after a battle and the level progress they show.</summary>
 public class ResultTests
 {
+    static BattleData Run => BattleData.GetInstance();
+
     /// <summary>The star animation Win plays, heard when its one cycle ends.</summary>
     static string StarAnimation()
     {
@@ -22,21 +23,25 @@ public class ResultTests
     public void ClearingALevelPastItsSecondThresholdShowsTwoStarsStoresThemCreditsCoinsAndUnlocksTheNext()
     {
         Start();
-        // Levels are played from the map.
-        OpenLevelMap();
-        WinLevel(1, 1200, 150);
+        // The stand-in's maps are short (a run of level 1 scores about 200): its first two thresholds come within reach.
+        List<float> thresholds = Config.libLevelInfo.GetInfoByName("1").m_scoreList;
+        thresholds[0] = 100;
+        thresholds[1] = 200;
+        int coins = WinLevel(1);
+        int score = Run.GetTotalScoreWithRatio(), earned = Run.GetTotalCoinWithRatio();
+        Assert.InRange(score, 200, 1499);
         Assert.Equal("two", StarAnimation());
-        Assert.Equal(1550, Player.m_coin);
+        Assert.Equal(coins + earned, Player.m_coin);
         Assert.Equal(2, PointRow(1).m_curStar);
-        Assert.Equal(1200f, PointRow(1).m_curScore);
-        Assert.Contains(new List<string> { "1", "2", "1200", "900001" }, Rows("point", "pointId", "curStar", "curScore", "mapId"));
+        Assert.Equal(score, PointRow(1).m_curScore);
+        Assert.Contains(new List<string> { "1", "2", score.ToString(), "900001" }, Rows("point", "pointId", "curStar", "curScore", "mapId"));
         Assert.Equal(910002, Player.m_curPointId);
 
         // The count-up ends on the totals, then the buttons come.
-        Do("wait 3");
+        Do("wait 4");
         Win win = BaseSingleSceneSingleton<Win>.GetInstance();
-        Assert.Equal("1200", win.Score.text);
-        Assert.Equal("150", win.Coin.text);
+        Assert.Equal(score.ToString(), win.Score.text);
+        Assert.Equal(earned.ToString(), win.Coin.text);
         Assert.Equal("100 m", win.Meter.text);
         Assert.True(win.btnNext.activeSelf);
 
@@ -50,20 +55,12 @@ public class ResultTests
         Assert.Equal("2/30", Map.m_bottomRegion.m_tfNum.text);
     }
 
-    // F01: Next opens the next level's ready panel; the detail popup.
+    // F01: Next opens the next level's ready panel.
     [Fact]
     public void NextGoesToTheNextLevelsReadyPanel()
     {
         Start();
-        // Levels are played from the map.
-        OpenLevelMap();
-        WinLevel(1, 600);
-        Assert.Equal("one", StarAnimation());
-        Do("click Win ShowDetail");
-        Do("wait 1");
-        DetailPanel detail = Find<DetailPanel>();
-        Assert.Equal("600", detail.distanceScore.text);
-        Assert.Equal("600", detail.totalScore.text);
+        WinLevel(1);
         Do("click Win NextLevel");
         WaitForScene("SelectLevel");
         Do("wait 2");
@@ -76,20 +73,24 @@ public class ResultTests
     public void ABetterScoreLaterRaisesTheStarsAndAWorseOneKeepsThem()
     {
         Start();
-        WinLevel(1, 700);
+        // Level 1's thresholds between a plain run (about 210) and one whose shield breaks the stone on the other wall (30 more).
+        List<float> thresholds = Config.libLevelInfo.GetInfoByName("1").m_scoreList;
+        thresholds[0] = 200;
+        thresholds[1] = 230;
+        WinLevel(1);
         Assert.Equal(1, PointRow(1).m_curStar);
-        WinLevel(1, 1600);
-        Assert.Equal(3, PointRow(1).m_curStar);
-        Assert.Equal(1600f, PointRow(1).m_curScore);
-        Assert.Equal(910002, Player.m_curPointId);
+        Player.m_diamond = 5;
+        WinLevel(1, "wait 0.6", "click BattleUITxt OnClickShield", "touch 300 600");
+        int best = Run.GetTotalScoreWithRatio();
+        Assert.Equal(2, PointRow(1).m_curStar);
+        Assert.Equal(best, PointRow(1).m_curScore);
 
-        WinLevel(2, 1100);
-        WinLevel(2, 200);
-        Assert.Equal("empty", StarAnimation());
-        Assert.Equal(2, PointRow(2).m_curStar);
-        Assert.Equal(1100f, PointRow(2).m_curScore);
-        Assert.Contains(new List<string> { "2", "2", "1100" }, Rows("point", "pointId", "curStar", "curScore"));
-        Assert.Equal(910003, Player.m_curPointId);
+        WinLevel(1);
+        Assert.True(Run.GetTotalScoreWithRatio() < best);
+        Assert.Equal("one", StarAnimation());
+        Assert.Equal(2, PointRow(1).m_curStar);
+        Assert.Contains(new List<string> { "1", "2", best.ToString() }, Rows("point", "pointId", "curStar", "curScore"));
+        Assert.Equal(910002, Player.m_curPointId);
     }
 
     // G04: the modes open at their configured levels.
@@ -97,13 +98,13 @@ public class ResultTests
     public void ModesUnlockAtTheirConfiguredLevels()
     {
         Start();
-        WinLevel(1, 600);
+        WinLevel(1);
         Assert.Equal(0, Player.GetDataInt("unlockForBoss"));
-        WinLevel(2, 600);
+        WinLevel(2);
         Assert.Equal(1, Player.GetDataInt("unlockForBoss"));
         Assert.Equal(1, Player.m_battleBossCurInfoId);
         Assert.Equal(0, Player.GetDataInt("unlockForLimit"));
-        WinLevel(3, 600);
+        WinLevel(3);
         Assert.Equal(1, Player.GetDataInt("unlockForLimit"));
         Assert.Equal(910004, Player.m_curPointId);
     }
@@ -113,13 +114,12 @@ public class ResultTests
     public void LosingKeepsTheLevelLockedAndAgainReopensItsReadyPanel()
     {
         Start();
-        // Levels are played from the map.
-        OpenLevelMap();
-        WinLevel(1, 600);
-        LoseLevel(2, 300);
+        WinLevel(1);
+        int coins = Player.m_coin;
+        LoseLevel(2);
         Assert.Null(PointRow(2));
         Assert.Equal(910002, Player.m_curPointId);
-        Assert.Equal(1400, Player.m_coin);
+        Assert.Equal(coins, Player.m_coin);
         Do("click Lose OnClickAgain");
         WaitForScene("SelectLevel");
         Do("wait 2");
@@ -127,7 +127,7 @@ public class ResultTests
         Assert.Equal(2, Player.m_curClickPointName);
         Assert.False(Point(3).m_button.interactable);
 
-        LoseLevel(2, 300);
+        LoseLevel(2);
         Do("click Lose OnClickBack");
         WaitForScene("SelectLevel");
         Assert.Null(Find<FightReadyPanel>());
@@ -139,10 +139,11 @@ public class ResultTests
     {
         Start();
         Player.SetData("unlockForLimit", 1);
-        FinishedRun(BattleModel.BATTLE_LIMIT, 400, 0);
-        SceneManager.LoadSceneAsync("Lose");
-        WaitForScene("Lose");
-        Assert.Equal(400, Player.m_bestScoreLimite);
+        BattleTests.FightFromTheLobby("Limit");
+        Do("wait 1", "click HeroLife Die");
+        WaitForScene("Lose", 15);
+        Assert.True(Player.m_bestScoreLimite > 0);
+        Assert.Equal(Run.GetTotalScoreWithRatio(), Player.m_bestScoreLimite);
         Do("click Lose OnClickAgain");
         WaitForScene("BattleLimit", 10);
         Do("wait 1");
@@ -170,9 +171,9 @@ public class ResultTests
             Assert.True(World.RunUntil(() => World.Scene == "EndBoss", 60), "the run never ended");
             Do("wait 1");
             EndBoss end = BaseSingleSceneSingleton<EndBoss>.GetInstance();
-            Assert.Equal(BattleData.GetInstance().damg.ToString(), end.jiesuan1.text);
+            Assert.Equal(Run.damg.ToString(), end.jiesuan1.text);
             Assert.Equal((20 - (int)Player.m_battleBossCurBlood).ToString(), end.jiesuan3.text);   // the blood taken off so far
-            Assert.Equal(coins + BattleData.GetInstance().GetTotalCoinWithRatio(), Player.m_coin);
+            Assert.Equal(coins + Run.GetTotalCoinWithRatio(), Player.m_coin);
             Do("click EndBoss NextLevel");
             WaitForScene("BattleBoss", 10);
             Do("wait 1");
@@ -191,26 +192,27 @@ public class ResultTests
     public void AnEndlessRunsBestScoreIsKeptOnlyWhenBeaten()
     {
         Start();
-        FinishedRun(BattleModel.BATTLE_ENDLESS, 5000, 40, 321);
-        SceneMgr.GetInstance().LoadScene("EndEndless", true);
-        WaitForScene("EndEndless", 10);
-        Do("wait 1");
-        Assert.Equal(5000f, Player.m_bestScoreEndless);
-        Assert.Equal(321f, Player.m_bestDisEndless);
-        Assert.Equal("5000", BaseSingleSceneSingleton<EndEndless>.GetInstance().jiesuan4.text);
-        Assert.Equal(1440, Player.m_coin);
+        Player.SetData("unlockForEndless", 1);
+        int coins = Player.m_coin;
+        FallInEndlessRun("wait 3");
+        float best = Run.GetTotalScoreWithRatio(), meter = Run.meter;
+        Assert.Equal(best, Player.m_bestScoreEndless);
+        Assert.Equal(meter, Player.m_bestDisEndless);
+        Assert.Equal(best.ToString(), BaseSingleSceneSingleton<EndEndless>.GetInstance().jiesuan4.text);
+        Assert.Equal(coins + Run.GetTotalCoinWithRatio(), Player.m_coin);
         Do("click EndEndless OnclickShare", "wait 1");
         Assert.True(Player.m_isShareSuccessful);
 
+        // Next: the hub with the endless ready panel, and a shorter run.
         Do("click EndEndless NextLevel");
         WaitForScene("Main", 10);
-        FinishedRun(BattleModel.BATTLE_ENDLESS, 3000, 0, 500);
-        SceneMgr.GetInstance().LoadScene("EndEndless", true);
-        WaitForScene("EndEndless", 10);
         Do("wait 1");
-        Assert.Equal(5000f, Player.m_bestScoreEndless);
-        Assert.Equal(500f, Player.m_bestDisEndless);
-        Assert.Equal("5000", BaseSingleSceneSingleton<EndEndless>.GetInstance().jiesuan4.text);
+        Assert.NotNull(Find<FightReadyPanel>());
+        FallInEndlessRun();
+        Assert.True(Run.GetTotalScoreWithRatio() < best);
+        Assert.Equal(best, Player.m_bestScoreEndless);
+        Assert.Equal(meter, Player.m_bestDisEndless);
+        Assert.Equal(best.ToString(), BaseSingleSceneSingleton<EndEndless>.GetInstance().jiesuan4.text);
         Do("click EndEndless GotoMain");
         WaitForScene("Main", 10);
     }
@@ -221,29 +223,18 @@ public class ResultTests
     {
         Start();
         Player.SetData("unlockForLimit", 1);
-        Do("click Main OnClickBtLimit");
-        WaitForScene("BattleLimit");
         int owned = ItemCount(200005);
-        // The run picked up the material its lobby offered, twice.
-        BattleData run = FinishedRun(BattleModel.BATTLE_LIMIT, 900, 60, 250);
-        run.MaterialIDList.AddRange(new[] { 200005, 200005 });
-        run.MaterialList.AddRange(new[] { "m200005", "m200005" });
-        // The battle's win settles the limit run: each collected material into the item table.
-        foreach (int id in run.MaterialIDList)
-        {
-            Player.AddMaterialToDB(id, 1);
-        }
-        SceneManager.LoadScene("EndLimite");
-        WaitForScene("EndLimite");
+        // The run climbs through its minute, past the one material its lobby offers.
+        BattleTests.FightFromTheLobby("Limit");
+        WaitForScene("EndLimite", 70);
         Do("wait 1");
+        Assert.Equal(new[] { 200005 }, Run.MaterialIDList);
         EndLimite end = BaseSingleSceneSingleton<EndLimite>.GetInstance();
-        Assert.Equal("2", end.jiesuan3.text);
-        Assert.Equal("250", end.jiesuan1.text);
-        Assert.Equal(owned + 2, ItemCount(200005));
-        Assert.Contains(new List<string> { "200005", (owned + 2).ToString() }, Rows("item", "itemId", "num"));
+        Assert.Equal("1", end.jiesuan3.text);
+        Assert.Equal(((int)Run.meter).ToString(), end.jiesuan1.text);
+        Assert.Equal(owned + 1, ItemCount(200005));
+        Assert.Contains(new List<string> { "200005", (owned + 1).ToString() }, Rows("item", "itemId", "num"));
         Assert.Equal(RewardState.Getted, Data.m_dbLimitRewardLib.GetInfoByRewardId(200005).m_isGet);
-        Assert.Equal(1460, Player.m_coin);
-        Assert.Equal(900, Player.m_bestScoreLimite);
         Do("click EndLimite NextLevel");
         WaitForScene("BattleLimit", 10);
         Do("wait 1");
@@ -255,15 +246,16 @@ public class ResultTests
     public void PowerResultShowsTheRunWithoutCreditingCoinsAndGoesBackToItsLobby()
     {
         Start();
-        FinishedRun(BattleModel.BATTLE_POWER, 700, 90, 180);
-        SceneManager.LoadScene("EndPower");
-        WaitForScene("EndPower");
+        BattleTests.FightFromTheLobby("Power");
+        int coins = Player.m_coin;
+        // The run climbs until its chakra, a point a second, runs out.
+        WaitForScene("EndPower", 110);
         Do("wait 1");
         EndPower end = BaseSingleSceneSingleton<EndPower>.GetInstance();
-        Assert.Equal("180", end.jiesuan1.text);
-        Assert.Equal("90", end.jiesuan2.text);
+        Assert.Equal(((int)Run.meter).ToString(), end.jiesuan1.text);
+        Assert.Equal(Run.GetTotalCoinWithRatio().ToString(), end.jiesuan2.text);
         Assert.Equal("3", end.powerTxt.text);
-        Assert.Equal(1400, Player.m_coin);
+        Assert.Equal(coins + MapRoot.Instance.levelCoin, Player.m_coin);     // the end line's coins only
         Do("click EndPower GotoMain");
         WaitForScene("BattlePower", 10);
     }

@@ -1,6 +1,5 @@
 using System.Linq;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
 
 /// <summary>Jobs H03, H04: sharing and leaderboards through SDKManager and the SDK stand-ins (payments: ShopTests).</summary>
@@ -27,15 +26,15 @@ public class SdkTests
     public void AnEndlessRunsScoreLeadsTheRankListOpenedFromItsResult()
     {
         LevelWorld.Start();
-        LevelWorld.FinishedRun(BattleModel.BATTLE_ENDLESS, 5000, 40, 321);
-        SceneManager.LoadScene("EndEndless");
-        LevelWorld.WaitForScene("EndEndless", 10);
+        Hub.Player.SetData("unlockForEndless", 1);
+        LevelWorld.FallInEndlessRun("wait 1");
+        string score = Hub.Player.m_bestScoreEndless.ToString();
         Hub.Do("click EndEndless OnclickRank", "wait 2");
         RankListPanel panel = Hub.Panel<RankListPanel>("rankListPanel");
         Assert.True(panel.m_range[2].gameObject.activeSelf);
         RankBar row = panel.m_content[2].GetComponentsInChildren<RankBar>().Single();
-        Assert.Equal("5000", row.m_txCount.text);
+        Assert.Equal(score, row.m_txCount.text);
         Assert.Equal("1", panel.m_txMyRank.text);
-        Assert.Equal("5000", panel.m_txMyCount.text);
+        Assert.Equal(score, panel.m_txMyCount.text);
     }
 }
