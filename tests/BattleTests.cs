@@ -10,13 +10,12 @@ public class BattleTests
     static BattleData Run => BattleData.GetInstance();
 
     /// <summary>
-    /// From the start into a battle the way the ready panel sends the player: the fighting hero chosen, the level
+    /// From the start into a battle the way the ready panel sends the player: the hero screen visited, the level
     /// clicked, the mode set, then LoadScene("test"); returns once the hero stands in the built map.
     /// </summary>
     static void EnterBattle(BattleModel model, int level = 1, int weapon = 0)
     {
-        StartWorld.Hub();
-        Player.m_curFightingHeroId = ConfigMgr.GetInstance().m_configParse.libHeroInfo.GetDefaultUnlockHeroInfo().m_id;
+        LevelWorld.Start();
         if (weapon != 0) Wear(weapon);
         Enter(model, level);
     }
@@ -65,11 +64,16 @@ public class BattleTests
 
     static int Hearts => Enumerable.Range(1, 5).Count(i => Find("h" + i).activeSelf);
 
-    /// <summary>After the level's end: the coin reward's button, then whatever offer was drawn, until the Win scene.</summary>
-    static bool TakeTheRewardsToWin(System.Action onGift = null)
+    /// <summary>
+    /// After the level's end: the coin reward's button, then whatever offer was drawn, until the Win scene; the coins the
+    /// player held just before Win credited the run's, or -1 if Win never came.
+    /// </summary>
+    internal static int TakeTheRewardsToWin(System.Action onGift = null)
     {
-        if (!World.RunUntil(() => Find("singleReward").activeSelf, 3)) return false;
+        if (!World.RunUntil(() => Find("singleReward").activeSelf, 3)) return -1;
+        World.Do("wait 0.6");                                            // its entry, before a tap can reach it
         World.Do("click SingleReward OnclickBtn");
+        int coins = -1;
         return World.RunUntil(() =>
         {
             if (World.Scene == "Win") return true;
@@ -79,8 +83,9 @@ public class BattleTests
                 World.Do("click EndBuyPop OnclickClose");
             }
             else if (Find("cardGroup").activeSelf) World.Do("click CardGroupPanel OnClickCard 0");
+            coins = Player.m_coin;
             return false;
-        }, 8);
+        }, 8) ? coins : -1;
     }
 
     [Fact]
@@ -183,7 +188,7 @@ public class BattleTests
         Assert.Equal("X 100", Find("singleReward").GetComponent<SingleReward>().numTxt.text);
         bool giftOffered = false;
         // Then a card group, the level's gift pack or nothing, drawn by the map's weights.
-        Assert.True(TakeTheRewardsToWin(() => giftOffered = true), "the rewards never led to the Win scene");
+        Assert.True(TakeTheRewardsToWin(() => giftOffered = true) >= 0, "the rewards never led to the Win scene");
         DBSinglePoint point = DataMgr.GetInstance().m_dbPointLib.GetInfoByPointName(1);
         Assert.Equal(Run.GetTotalScoreWithRatio(), (int)point.m_curScore);
         Assert.True(Player.m_coin >= coins + 200);       // the level's coins, at the win and on the reward's button
@@ -196,7 +201,7 @@ public class BattleTests
     {
         EnterBattle(BattleModel.BATTLE_LEVEL);
         Assert.True(World.RunUntil(() => Run.GameOver, 5));
-        Assert.True(TakeTheRewardsToWin());
+        Assert.True(TakeTheRewardsToWin() >= 0);
         System.IO.StringWriter log = new System.IO.StringWriter();
         Engine.LogWriter = log;
         World.Do("wait 1.5");                                            // the door opens, the count-up begins
@@ -237,7 +242,7 @@ public class BattleTests
         MSGCenter.GetInstance().RunListener("updateMaterial", null);     // the unlock draws the lobby's three rewards, as clearing level 3 does
         int coins = Player.m_coin;
         FightFromTheLobby("Limit");
-        int[] drawn = LevelWorld.Data.m_dbLimitRewardLib.GetRewardIdList().ToArray();
+        int[] drawn = Hub.Data.m_dbLimitRewardLib.GetRewardIdList().ToArray();
         int[] owned = drawn.Select(LevelWorld.ItemCount).ToArray();
         Assert.False(Find("RunnerProgress").activeSelf);
         World.Do("wait 1");
@@ -292,7 +297,7 @@ public class BattleTests
         // Enough fragments: the hero they make.
         Assert.True(lobby.m_needBar.m_btGet.interactable);
         World.Do("click NeedBar OnClickBtGet");
-        Assert.True(LevelWorld.Data.m_dbHeroLib.hasOwnHero(100006));
+        Assert.True(Hub.Data.m_dbHeroLib.hasOwnHero(100006));
         Assert.Equal(0, LevelWorld.ItemCount(200006));
     }
 
@@ -338,7 +343,7 @@ public class BattleTests
     {
         LevelWorld.Start();
         Player.SetData("unlockForEndless", 1);
-        LevelWorld.Do("click Main OnClickBtEndless", "wait 1.5", "click FightReadyPanel OnClickBtGameStart");
+        Hub.Do("click Main OnClickBtEndless", "wait 1.5", "click FightReadyPanel OnClickBtGameStart");
         LevelWorld.WaitForScene("test", 10);
         Assert.True(World.RunUntil(() => Run.hero != null && Run.hero.AnyHeroAble() && MapRoot.Instance.Inited, 5));
         World.Do("wait 0.6");
@@ -375,8 +380,7 @@ public class BattleTests
     [Fact]
     public void RevivesSpendStoredOnesOrPayAndTheSixthFallEndsTheRun()
     {
-        StartWorld.Hub();
-        Player.m_curFightingHeroId = ConfigMgr.GetInstance().m_configParse.libHeroInfo.GetDefaultUnlockHeroInfo().m_id;
+        LevelWorld.Start();
         Player.m_reviveTimes = 1;
         Enter(BattleModel.BATTLE_ENDLESS, 1);
         World.Do("wait 0.6");
@@ -428,8 +432,7 @@ public class BattleTests
     [Fact]
     public void E07_TheHerosPassivesAndTheToolsBoughtStartTheRun()
     {
-        StartWorld.Hub();
-        Player.m_curFightingHeroId = ConfigMgr.GetInstance().m_configParse.libHeroInfo.GetDefaultUnlockHeroInfo().m_id;
+        LevelWorld.Start();
         Buy(500002, 500004, 500006);                                    // shield, rush, +20% gold
         Enter(BattleModel.BATTLE_LEVEL, 1);
         Assert.Equal(35, Run.GetCoinRatio());                            // the hero's +10% and level bonus +5%, the tool's +20%
@@ -442,15 +445,14 @@ public class BattleTests
         Assert.Equal(500004, Run.rushToolId);
         Assert.True(World.RunUntil(() => Run.GameOver, 3));
         Assert.True(World.RunUntil(() => !Hero.GetComponent<HeroMove>().IsRush, 4));
-        Assert.True(TakeTheRewardsToWin());                              // the run ends: the rush tool is spent
+        Assert.True(TakeTheRewardsToWin() >= 0);                         // the run ends: the rush tool is spent
         Assert.Equal(0, DataMgr.GetInstance().m_dbToolLib.GetInfoByToolId(500004).m_num);
     }
 
     [Fact]
     public void E08_ShieldAndRushBoughtWithDiamondsMidRun()
     {
-        StartWorld.Hub();
-        Player.m_curFightingHeroId = ConfigMgr.GetInstance().m_configParse.libHeroInfo.GetDefaultUnlockHeroInfo().m_id;
+        LevelWorld.Start();
         Player.m_diamond = 20;
         Enter(BattleModel.BATTLE_ENDLESS, 1);
         World.Do("wait 1");
@@ -489,8 +491,7 @@ public class BattleTests
     [Fact]
     public void E08_AQuickBuyInBattleGrantsTheWantedToolOnlyWhenPaid()
     {
-        StartWorld.Hub();
-        Player.m_curFightingHeroId = ConfigMgr.GetInstance().m_configParse.libHeroInfo.GetDefaultUnlockHeroInfo().m_id;
+        LevelWorld.Start();
         Enter(BattleModel.BATTLE_ENDLESS, 1);
         World.Do("wait 1");
         HeroMove move = Hero.GetComponent<HeroMove>();
@@ -512,8 +513,7 @@ public class BattleTests
     [Fact]
     public void E12_TrialPickupsSwapTheHeroOrTheWeaponForTheRun()
     {
-        StartWorld.Hub();
-        Player.m_curFightingHeroId = ConfigMgr.GetInstance().m_configParse.libHeroInfo.GetDefaultUnlockHeroInfo().m_id;
+        LevelWorld.Start();
         // Level 6 lends hero 100004, as the ready panel sets it up for a level with a restricted hero.
         Player.m_useTempHero = true;
         Player.m_isCacheTempHero = true;
@@ -557,8 +557,7 @@ public class BattleTests
     [Fact]
     public void AShieldTakesTheHitAndBreaksTheObstacleForItsRewards()
     {
-        StartWorld.Hub();
-        Player.m_curFightingHeroId = ConfigMgr.GetInstance().m_configParse.libHeroInfo.GetDefaultUnlockHeroInfo().m_id;
+        LevelWorld.Start();
         Player.m_diamond = 5;
         Enter(BattleModel.BATTLE_LEVEL, 1);
         World.Do("wait 0.6");
@@ -594,8 +593,7 @@ public class BattleTests
     [Fact]
     public void AShieldBreaksEachKindOfObstacleForItsRewardsAndOnePutOnAgainRightAfterTheLastHolds()
     {
-        StartWorld.Hub();
-        Player.m_curFightingHeroId = ConfigMgr.GetInstance().m_configParse.libHeroInfo.GetDefaultUnlockHeroInfo().m_id;
+        LevelWorld.Start();
         Player.m_diamond = 10;
         Enter(BattleModel.BATTLE_LEVEL, 9);
         HeroMove move = Hero.GetComponent<HeroMove>();
@@ -650,7 +648,7 @@ public class BattleTests
         int total = (int)(Run.distanceScore + Run.fruitScore + Run.obstacleScore);
         Assert.Equal(total, Run.GetTotalScore());
         Assert.Equal(total + total * weaponRatio / 100 + total * heroRatio / 100, Run.GetTotalScoreWithRatio());
-        Assert.True(TakeTheRewardsToWin());
+        Assert.True(TakeTheRewardsToWin() >= 0);
         Assert.Equal("", World.Do("click Win ShowDetail"));
         DetailPanel detail = Find("DetailPannel").GetComponent<DetailPanel>();
         Assert.Equal("100", detail.distanceScore.text);
@@ -663,11 +661,11 @@ public class BattleTests
     }
 
     /// <summary>From the hub into a mode's lobby (the hub's button for it), its fight button, and Start on the ready panel.</summary>
-    static void FightFromTheLobby(string mode)
+    internal static void FightFromTheLobby(string mode)
     {
-        LevelWorld.Do("click Main OnClickBt" + mode);
+        Hub.Do("click Main OnClickBt" + mode);
         LevelWorld.WaitForScene("Battle" + mode);
-        LevelWorld.Do("click " + mode + "ModelInfoPanel OnClickBtFight", "wait 1.5", "click FightReadyPanel OnClickBtGameStart");
+        Hub.Do("click " + mode + "ModelInfoPanel OnClickBtFight", "wait 1.5", "click FightReadyPanel OnClickBtGameStart");
         LevelWorld.WaitForScene("test", 10);
         Assert.True(World.RunUntil(() => Run.hero != null && Run.hero.AnyHeroAble() && MapRoot.Instance.Inited, 5), "the battle never started");
     }
