@@ -163,7 +163,7 @@ public class LevelMapTests
         LevelNormalPanel popup = Find<LevelNormalPanel>();
         Assert.Equal("第 1 关", popup.m_tfLevelNum.text);
         Assert.Equal("第1关", popup.m_tfDes.text);
-        Assert.Equal(new[] { "500", "1000", "1500" }, popup.m_starBar.m_tfScoreList.Select(t => t.text));
+        Assert.Equal(new[] { "100", "200", "230" }, popup.m_starBar.m_tfScoreList.Select(t => t.text));
         Assert.Equal("x1", popup.m_showBar.m_tfList[0].text);
         Assert.False(Player.m_canScroll);
         Assert.NotNull(Find<ScreenMask>());

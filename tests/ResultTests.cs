@@ -23,13 +23,10 @@ public class ResultTests
     public void ClearingALevelPastItsSecondThresholdShowsTwoStarsStoresThemCreditsCoinsAndUnlocksTheNext()
     {
         Start();
-        // The stand-in's maps are short (a run of level 1 scores about 200): its first two thresholds come within reach.
-        List<float> thresholds = Config.libLevelInfo.GetInfoByName("1").m_scoreList;
-        thresholds[0] = 100;
-        thresholds[1] = 200;
+        // A plain climb of level 1 takes its fruit (about 210), past 200, short of 230.
         int coins = WinLevel(1);
         int score = Run.GetTotalScoreWithRatio(), earned = Run.GetTotalCoinWithRatio();
-        Assert.InRange(score, 200, 1499);
+        Assert.InRange(score, 200, 229);
         Assert.Equal("two", StarAnimation());
         Assert.Equal(coins + earned, Player.m_coin);
         Assert.Equal(2, PointRow(1).m_curStar);
@@ -73,23 +70,20 @@ public class ResultTests
     public void ABetterScoreLaterRaisesTheStarsAndAWorseOneKeepsThem()
     {
         Start();
-        // Level 1's thresholds between a plain run (about 210) and one whose shield breaks the stone on the other wall (30 more).
-        List<float> thresholds = Config.libLevelInfo.GetInfoByName("1").m_scoreList;
-        thresholds[0] = 200;
-        thresholds[1] = 230;
+        // A plain run of level 1 (about 210) earns two stars; one whose shield breaks the stone on the other wall (30 more), three.
         WinLevel(1);
-        Assert.Equal(1, PointRow(1).m_curStar);
+        Assert.Equal(2, PointRow(1).m_curStar);
         Player.m_diamond = 5;
         WinLevel(1, "wait 0.6", "click BattleUITxt OnClickShield", "touch 300 600");
         int best = Run.GetTotalScoreWithRatio();
-        Assert.Equal(2, PointRow(1).m_curStar);
+        Assert.Equal(3, PointRow(1).m_curStar);
         Assert.Equal(best, PointRow(1).m_curScore);
 
         WinLevel(1);
         Assert.True(Run.GetTotalScoreWithRatio() < best);
-        Assert.Equal("one", StarAnimation());
-        Assert.Equal(2, PointRow(1).m_curStar);
-        Assert.Contains(new List<string> { "1", "2", best.ToString() }, Rows("point", "pointId", "curStar", "curScore"));
+        Assert.Equal("two", StarAnimation());
+        Assert.Equal(3, PointRow(1).m_curStar);
+        Assert.Contains(new List<string> { "1", "3", best.ToString() }, Rows("point", "pointId", "curStar", "curScore"));
         Assert.Equal(910002, Player.m_curPointId);
     }
 
