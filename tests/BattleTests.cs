@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -234,6 +235,7 @@ public class BattleTests
         Assert.False(Hero.GetComponent<HeroLife>().IsDie);
     }
 
+    // E11, F05
     [Fact]
     public void E11_ALimitedRunFromItsLobbyEndsWhenItsTimeRunsOutWithTheMaterialsItsDistanceReachedAndItsCoins()
     {
@@ -248,20 +250,23 @@ public class BattleTests
         World.Do("wait 1");
         Assert.Equal("0:" + (int)Run.lastTime, Find("time(Clone)").transform.Find("txt").GetComponent<Text>().text);
         Assert.InRange(Run.lastTime, 57f, 59.5f);                        // the limit row's 60 s, counted down
-        Assert.True(World.RunUntil(() => Run.meter >= 320, 10));         // past the third reward's 300 m
-        Run.lastTime = 1f;                                               // the rest of the minute
-        Assert.True(World.RunUntil(() => World.Scene == "EndLimite", 5), "the time ran out but the run went on");
+        Assert.True(World.RunUntil(() => World.Scene == "EndLimite", 70), "the time ran out but the run went on");
         Assert.Equal(Run.GetTotalScore(), Player.m_battleLimitCurScore);
         Assert.Equal(drawn, Run.MaterialIDList);
         World.Do("wait 1");
-        Assert.Equal("3", BaseSingleSceneSingleton<EndLimite>.GetInstance().jiesuan3.text);
+        EndLimite end = BaseSingleSceneSingleton<EndLimite>.GetInstance();
+        Assert.Equal("3", end.jiesuan3.text);
+        Assert.Equal(((int)Run.meter).ToString(), end.jiesuan1.text);
         Assert.Equal(owned.Select(n => n + 1), drawn.Select(LevelWorld.ItemCount));
+        Assert.Contains(new List<string> { drawn[0].ToString(), (owned[0] + 1).ToString() }, LevelWorld.Rows("item", "itemId", "num"));
         Assert.Equal(coins + MapRoot.Instance.levelCoin + Run.GetTotalCoinWithRatio(), Player.m_coin);
         Assert.Equal(Run.GetTotalScoreWithRatio(), (int)Player.m_bestScoreLimite);
         Assert.Equal(0f, Player.m_bestScoreEndless);                     // the endless best is the endless mode's own
-        // Back in the lobby, its three rewards are shown taken.
-        World.Do("click EndLimite GotoMain");
+        // Next: the lobby's ready panel again, over its three rewards shown taken.
+        World.Do("click EndLimite NextLevel");
         LevelWorld.WaitForScene("BattleLimit", 10);
+        World.Do("wait 1");
+        Assert.NotNull(Object.FindObjectOfType<FightReadyPanel>());
         foreach (MaRewardGrid grid in BaseSingleSceneSingleton<LimitModelInfoPanel>.GetInstance().m_bar.m_gridList)
         {
             Assert.NotEqual("", grid.m_tfName.text);
@@ -269,6 +274,7 @@ public class BattleTests
         }
     }
 
+    // E11, F06
     [Fact]
     public void E11_APowerRunFromItsLobbyEndsWhenItsChakraRunsOutAndItsRecordRewardIsClaimedInTheLobby()
     {
@@ -278,19 +284,20 @@ public class BattleTests
         Assert.InRange(Run.chacla, 97f, 98.5f);
         Assert.Equal(((int)Run.chacla).ToString(), Find("power(Clone)").transform.Find("txt").GetComponent<Text>().text);
         int coins = Player.m_coin;
-        Assert.True(World.RunUntil(() => Run.meter >= 120, 5));          // past the first record's 100 m
-        Run.chacla = 1f;                                                 // the rest of it
-        Assert.True(World.RunUntil(() => Run.GameOver, 2), "the chakra ran out but the run went on");
+        Assert.True(World.RunUntil(() => Run.GameOver, 100), "the chakra ran out but the run went on");
         Assert.True(World.RunUntil(() => World.Scene == "EndPower", 8), "the run's end never led to its result");
-        Assert.Equal(coins + MapRoot.Instance.levelCoin, Player.m_coin);
+        Assert.Equal(coins + MapRoot.Instance.levelCoin, Player.m_coin);     // the end line's coins only
         World.Do("wait 1");
-        Assert.Equal(((int)Run.meter).ToString(), BaseSingleSceneSingleton<EndPower>.GetInstance().jiesuan1.text);
-        // The lobby: the first record reward earned (100 m), the others not; its tap gives the fragments.
+        EndPower end = BaseSingleSceneSingleton<EndPower>.GetInstance();
+        Assert.Equal(((int)Run.meter).ToString(), end.jiesuan1.text);
+        Assert.Equal(Run.GetTotalCoinWithRatio().ToString(), end.jiesuan2.text);
+        Assert.Equal("3", end.powerTxt.text);
+        // The lobby: the record rewards its distance reached earned; the first one's tap gives the fragments.
         World.Do("click EndPower GotoMain");
         LevelWorld.WaitForScene("BattlePower", 10);
         PowerModelInfoPanel lobby = BaseSingleSceneSingleton<PowerModelInfoPanel>.GetInstance();
         Assert.True(lobby.m_bar.m_gridList[0].m_stateList[1].activeSelf);
-        Assert.True(lobby.m_bar.m_gridList[1].m_stateList[0].activeSelf);
+        Assert.True(lobby.m_bar.m_gridList[1].m_stateList[1].activeSelf);
         World.Do("click m_bar/m_gridList[0]/m_ctIcon/m200006(Clone)");
         Assert.True(lobby.m_bar.m_gridList[0].m_stateList[2].activeSelf);
         Assert.Equal(10, LevelWorld.ItemCount(200006));

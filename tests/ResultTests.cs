@@ -210,47 +210,4 @@ public class ResultTests
         Do("click EndEndless GotoMain");
         WaitForScene("Main", 10);
     }
-
-    // F05
-    [Fact]
-    public void MaterialsFromALimitedRunAreInTheItemTable()
-    {
-        Start();
-        Player.SetData("unlockForLimit", 1);
-        int owned = ItemCount(200005);
-        // The run climbs through its minute, past the one material its lobby offers.
-        BattleTests.FightFromTheLobby("Limit");
-        WaitForScene("EndLimite", 70);
-        Do("wait 1");
-        Assert.Equal(new[] { 200005 }, Run.MaterialIDList);
-        EndLimite end = BaseSingleSceneSingleton<EndLimite>.GetInstance();
-        Assert.Equal("1", end.jiesuan3.text);
-        Assert.Equal(((int)Run.meter).ToString(), end.jiesuan1.text);
-        Assert.Equal(owned + 1, ItemCount(200005));
-        Assert.Contains(new List<string> { "200005", (owned + 1).ToString() }, Rows("item", "itemId", "num"));
-        Assert.Equal(RewardState.Getted, Data.m_dbLimitRewardLib.GetInfoByRewardId(200005).m_isGet);
-        Do("click EndLimite NextLevel");
-        WaitForScene("BattleLimit", 10);
-        Do("wait 1");
-        Assert.NotNull(Find<FightReadyPanel>());
-    }
-
-    // F06
-    [Fact]
-    public void PowerResultShowsTheRunWithoutCreditingCoinsAndGoesBackToItsLobby()
-    {
-        Start();
-        BattleTests.FightFromTheLobby("Power");
-        int coins = Player.m_coin;
-        // The run climbs until its chakra, a point a second, runs out.
-        WaitForScene("EndPower", 110);
-        Do("wait 1");
-        EndPower end = BaseSingleSceneSingleton<EndPower>.GetInstance();
-        Assert.Equal(((int)Run.meter).ToString(), end.jiesuan1.text);
-        Assert.Equal(Run.GetTotalCoinWithRatio().ToString(), end.jiesuan2.text);
-        Assert.Equal("3", end.powerTxt.text);
-        Assert.Equal(coins + MapRoot.Instance.levelCoin, Player.m_coin);     // the end line's coins only
-        Do("click EndPower GotoMain");
-        WaitForScene("BattlePower", 10);
-    }
 }
