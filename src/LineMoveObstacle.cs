@@ -9,8 +9,6 @@ using UnityEngine;
 /// </summary>
 public class LineMoveObstacle : PooledObstacle
 {
-    private Transform myTransform;
-    private Collider2D trigger;
     private Renderer[] renderers;
 
     private Vector3 direction;
@@ -22,17 +20,8 @@ public class LineMoveObstacle : PooledObstacle
     private bool moving;
     private float moved;
 
-    void Update()
+    protected override void Act()
     {
-        if (recycled)
-        {
-            return;
-        }
-        if (myTransform.position.y < Camera.main.transform.position.y - ScreenAdjust.DesignHeight * 0.5f * ScreenAdjust.Pix2Unit - 2.5f)
-        {
-            Hide();
-            return;
-        }
         if (moving)
         {
             Move();
@@ -41,17 +30,8 @@ public class LineMoveObstacle : PooledObstacle
 
     public void revive(prefabInfo info)
     {
-        myTransform = transform;
-        trigger = myTransform.FindChild("trigger").gameObject.GetComponent<Collider2D>();
-        attr = GetComponent<ItemAttribute>();
+        TakeEntry(info);
         renderers = GetComponentsInChildren<Renderer>(true);
-
-        attr.coin = info.nCoin;
-        attr.score = info.nScore;
-        attr.energy = info.nEnergy;
-        attr.Damage = info.Damage;
-        attr.nElement = info.nElement;
-
         direction = new Vector3(info.Direction.x, info.Direction.y, 0f).normalized;
         distance = info.Distance * ScreenAdjust.Pix2Unit;
         speed = info.Speed * ScreenAdjust.Pix2Unit;
@@ -59,24 +39,13 @@ public class LineMoveObstacle : PooledObstacle
         isVisionEnd = info.IsVisionEnd != 0;
         moving = false;
         moved = 0f;
-        recycled = false;
-
-        // Dormant until BeTrig: collisions are ignored while IsDie is true.
-        IsDie = true;
-        GetComponent<ItemLife>().IsDie = IsDie;
-        GetComponent<ItemLife>().Targeted = false;
-
-        trigger.enabled = true;
-        trigger.transform.localPosition = new Vector3(info.TriggerPos.x, info.TriggerPos.y, 0f);
-        gameObject.SetActive(true);
+        Arm(info, true);
         SetVisible(info.IsVision != 0);
     }
 
     public void BeTrig()
     {
-        trigger.enabled = false;
-        IsDie = false;
-        GetComponent<ItemLife>().IsDie = IsDie;
+        Wake();
         SetVisible(true);
         moving = true;
     }

@@ -9,8 +9,6 @@ using UnityEngine;
 /// </summary>
 public class LockObstacle : PooledObstacle
 {
-    private Transform myTransform;
-    private Collider2D trigger;
 
     private Vector3 direction;
     private float speed;
@@ -21,17 +19,8 @@ public class LockObstacle : PooledObstacle
     private LockState curState;
     private float counter;
 
-    void Update()
+    protected override void Act()
     {
-        if (recycled)
-        {
-            return;
-        }
-        if (myTransform.position.y < Camera.main.transform.position.y - ScreenAdjust.DesignHeight * 0.5f * ScreenAdjust.Pix2Unit - 2.5f)
-        {
-            Hide();
-            return;
-        }
         if (curState == LockState.LOCK)
         {
             Lock();
@@ -48,39 +37,19 @@ public class LockObstacle : PooledObstacle
 
     public void revive(prefabInfo info)
     {
-        myTransform = transform;
-        trigger = myTransform.FindChild("trigger").gameObject.GetComponent<Collider2D>();
-        attr = GetComponent<ItemAttribute>();
-
-        attr.coin = info.nCoin;
-        attr.score = info.nScore;
-        attr.energy = info.nEnergy;
-        attr.Damage = info.Damage;
-        attr.nElement = info.nElement;
-
+        TakeEntry(info);
         speed = info.Speed * ScreenAdjust.Pix2Unit;
         lockSpeed = info.LockSpeed * ScreenAdjust.Pix2Unit;
         lockTime = info.LockTime;
         delayTime = info.DelayTime;
         curState = LockState.BEGIN;
         counter = 0f;
-        recycled = false;
-
-        // Dormant until BeTrig: collisions are ignored while IsDie is true.
-        IsDie = true;
-        GetComponent<ItemLife>().IsDie = IsDie;
-        GetComponent<ItemLife>().Targeted = false;
-
-        trigger.enabled = true;
-        trigger.transform.localPosition = new Vector3(info.TriggerPos.x, info.TriggerPos.y, 0f);
-        gameObject.SetActive(true);
+        Arm(info, true);
     }
 
     public void BeTrig()
     {
-        trigger.enabled = false;
-        IsDie = false;
-        GetComponent<ItemLife>().IsDie = IsDie;
+        Wake();
         // Rides the move layer while it locks on, so it keeps its place on screen.
         myTransform.parent = BattleData.GetInstance().GetMoveLayer();
         curState = LockState.LOCK;

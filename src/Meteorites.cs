@@ -8,8 +8,6 @@ using UnityEngine;
 /// </summary>
 public class Meteorites : PooledObstacle
 {
-    private Transform myTransform;
-    private Collider2D trigger;
 
     private Vector3 direction;
     private float distance;
@@ -18,17 +16,8 @@ public class Meteorites : PooledObstacle
     private bool moving;
     private float moved;
 
-    void Update()
+    protected override void Act()
     {
-        if (recycled)
-        {
-            return;
-        }
-        if (myTransform.position.y < Camera.main.transform.position.y - ScreenAdjust.DesignHeight * 0.5f * ScreenAdjust.Pix2Unit - 2.5f)
-        {
-            Hide();
-            return;
-        }
         if (moving)
         {
             Move();
@@ -37,38 +26,18 @@ public class Meteorites : PooledObstacle
 
     public void revive(prefabInfo info)
     {
-        myTransform = transform;
-        trigger = myTransform.FindChild("trigger").gameObject.GetComponent<Collider2D>();
-        attr = GetComponent<ItemAttribute>();
-
-        attr.coin = info.nCoin;
-        attr.score = info.nScore;
-        attr.energy = info.nEnergy;
-        attr.Damage = info.Damage;
-        attr.nElement = info.nElement;
-
+        TakeEntry(info);
         direction = new Vector3(info.Direction.x, info.Direction.y, 0f).normalized;
         distance = info.Distance * ScreenAdjust.Pix2Unit;
         speed = info.Speed * ScreenAdjust.Pix2Unit;
         moving = false;
         moved = 0f;
-        recycled = false;
-
-        // Dormant until BeTrig: collisions are ignored while IsDie is true.
-        IsDie = true;
-        GetComponent<ItemLife>().IsDie = IsDie;
-        GetComponent<ItemLife>().Targeted = false;
-
-        trigger.enabled = true;
-        trigger.transform.localPosition = new Vector3(info.TriggerPos.x, info.TriggerPos.y, 0f);
-        gameObject.SetActive(true);
+        Arm(info, true);
     }
 
     public void BeTrig()
     {
-        trigger.enabled = false;
-        IsDie = false;
-        GetComponent<ItemLife>().IsDie = IsDie;
+        Wake();
         moving = true;
     }
 

@@ -2,11 +2,14 @@ using UnityEngine;
 
 /// <summary>
 /// The pooled obstacles that wait for their trigger (LineMoveObstacle, Meteorites, WindMiling,
-/// LockObstacle): breaking into coins, score and energy, going back to the pool, and the hits of
-/// screen attacks, bullets and the hero, which are the same for each.
+/// LockObstacle): taking their map entry, waiting for their trigger, leaving below the screen,
+/// breaking into coins, score and energy, going back to the pool, and the hits of screen attacks,
+/// bullets and the hero, which are the same for each.
 /// </summary>
 public abstract class PooledObstacle : MonoBehaviour
 {
+    protected Transform myTransform;
+    protected Collider2D trigger;
     protected ItemAttribute attr;
     /// <summary>
     /// Back in the pool; guards Hide and Die.
@@ -24,6 +27,65 @@ public abstract class PooledObstacle : MonoBehaviour
     /// Stops what the obstacle was doing when it goes back to the pool.
     /// </summary>
     protected abstract void Stop();
+
+    /// <summary>
+    /// What the obstacle does each frame while out of the pool and not yet below the screen.
+    /// </summary>
+    protected abstract void Act();
+
+    void Update()
+    {
+        if (recycled)
+        {
+            return;
+        }
+        if (myTransform.position.y < Camera.main.transform.position.y - ScreenAdjust.DesignHeight * 0.5f * ScreenAdjust.Pix2Unit - 2.5f)
+        {
+            Hide();
+            return;
+        }
+        Act();
+    }
+
+    /// <summary>
+    /// The start of a revive: its parts, and the rewards and hit of its map entry.
+    /// </summary>
+    protected void TakeEntry(prefabInfo info)
+    {
+        myTransform = transform;
+        trigger = myTransform.FindChild("trigger").gameObject.GetComponent<Collider2D>();
+        attr = GetComponent<ItemAttribute>();
+        attr.coin = info.nCoin;
+        attr.score = info.nScore;
+        attr.energy = info.nEnergy;
+        attr.Damage = info.Damage;
+        attr.nElement = info.nElement;
+    }
+
+    /// <summary>
+    /// The end of a revive: out of the pool with its trigger at the map entry's place; a dormant one is
+    /// harmless (collisions are ignored while IsDie is true) until BeTrig.
+    /// </summary>
+    protected void Arm(prefabInfo info, bool dormant)
+    {
+        recycled = false;
+        IsDie = dormant;
+        GetComponent<ItemLife>().IsDie = IsDie;
+        GetComponent<ItemLife>().Targeted = false;
+        trigger.enabled = true;
+        trigger.transform.localPosition = new Vector3(info.TriggerPos.x, info.TriggerPos.y, 0f);
+        gameObject.SetActive(true);
+    }
+
+    /// <summary>
+    /// Its trigger reached: the trigger is spent and the obstacle can be hit.
+    /// </summary>
+    protected void Wake()
+    {
+        trigger.enabled = false;
+        IsDie = false;
+        GetComponent<ItemLife>().IsDie = IsDie;
+    }
 
     public void AddConfig()
     {

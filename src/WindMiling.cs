@@ -8,8 +8,6 @@ using UnityEngine;
 /// </summary>
 public class WindMiling : PooledObstacle
 {
-    private Transform myTransform;
-    private Collider2D trigger;
 
     /// <summary>
     /// Spin rate in degrees per second once triggered.
@@ -18,17 +16,8 @@ public class WindMiling : PooledObstacle
     private float spin;
     private bool spinning;
 
-    void Update()
+    protected override void Act()
     {
-        if (recycled)
-        {
-            return;
-        }
-        if (myTransform.position.y < Camera.main.transform.position.y - ScreenAdjust.DesignHeight * 0.5f * ScreenAdjust.Pix2Unit - 2.5f)
-        {
-            Hide();
-            return;
-        }
         if (spinning)
         {
             Spin();
@@ -37,28 +26,11 @@ public class WindMiling : PooledObstacle
 
     public void revive(prefabInfo info)
     {
-        myTransform = transform;
-        trigger = myTransform.FindChild("trigger").gameObject.GetComponent<Collider2D>();
-        attr = GetComponent<ItemAttribute>();
-
-        attr.coin = info.nCoin;
-        attr.score = info.nScore;
-        attr.energy = info.nEnergy;
-        attr.Damage = info.Damage;
-        attr.nElement = info.nElement;
-
+        TakeEntry(info);
         // Clockwise is a negative turn about z.
         spin = info.MilingDir == 1 ? -RotateSpeed : RotateSpeed;
         spinning = false;
-        recycled = false;
-
-        IsDie = false;
-        GetComponent<ItemLife>().IsDie = IsDie;
-        GetComponent<ItemLife>().Targeted = false;
-
-        trigger.enabled = true;
-        trigger.transform.localPosition = new Vector3(info.TriggerPos.x, info.TriggerPos.y, 0f);
-        gameObject.SetActive(true);
+        Arm(info, false);
     }
 
     public void BeTrig()
