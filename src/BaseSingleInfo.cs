@@ -39,6 +39,24 @@ public abstract class BaseSingleInfo
     }
 
     /// <summary>
+    /// The cell's '|'-separated values, each read by parse; none when the cell is JSON null, the text
+    /// "null" or empty.
+    /// </summary>
+    protected List<T> ListValue<T>(IJsonNode node, System.Func<string, T> parse)
+    {
+        List<T> list = new List<T>();
+        string str = StrValue(node);
+        if (str != string.Empty)
+        {
+            foreach (string value in str.Split('|'))
+            {
+                list.Add(parse(value));
+            }
+        }
+        return list;
+    }
+
+    /// <summary>
     /// The cell as an int, or def when the cell is JSON null, the text "null" or empty.
     /// </summary>
     protected int InitValue(IJsonNode node, int def)

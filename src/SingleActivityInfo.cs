@@ -77,30 +77,9 @@ public class SingleActivityInfo : BaseSingleInfo
         _activityDesc = StrValue(record["activityDesc"]);
 
         // '|' lists, for example rewardType "4|1", rewardId "0|200001", rewardNumber "100|2".
-        string str_value = StrValue(record["rewardType"], string.Empty);
-        if (str_value != string.Empty)
-        {
-            foreach (string str in str_value.Split('|'))
-            {
-                _rewardType.Add((ActivityRewardType)int.Parse(str));
-            }
-        }
-        str_value = StrValue(record["rewardId"], string.Empty);
-        if (str_value != string.Empty)
-        {
-            foreach (string str in str_value.Split('|'))
-            {
-                _rewardId.Add(int.Parse(str));
-            }
-        }
-        str_value = StrValue(record["rewardNumber"], string.Empty);
-        if (str_value != string.Empty)
-        {
-            foreach (string str in str_value.Split('|'))
-            {
-                _rewardNumber.Add(int.Parse(str));
-            }
-        }
+        _rewardType.AddRange(ListValue(record["rewardType"], str => (ActivityRewardType)int.Parse(str)));
+        _rewardId.AddRange(ListValue(record["rewardId"], str => int.Parse(str)));
+        _rewardNumber.AddRange(ListValue(record["rewardNumber"], str => int.Parse(str)));
         return true;
     }
 }

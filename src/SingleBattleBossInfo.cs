@@ -31,14 +31,7 @@ public class SingleBattleBossInfo : BaseSingleInfo
 
         _bossId = record["bossId"].AsInt();
         // A '|' list of damage values, for example "500|1500|3000".
-        string str_value = StrValue(record["valueList"], string.Empty);
-        if (str_value != string.Empty)
-        {
-            foreach (string str in str_value.Split('|'))
-            {
-                _valueList.Add(float.Parse(str));
-            }
-        }
+        _valueList.AddRange(ListValue(record["valueList"], str => float.Parse(str)));
         return true;
     }
 }

@@ -31,30 +31,9 @@ public class SingleDayMissionRewardInfo : BaseSingleInfo
         _id = record["id"].AsInt();
 
         _activity = record["activity"].AsInt();
-        string str_value = StrValue(record["rewardTypeList"], string.Empty);
-        if (str_value != string.Empty)
-        {
-            foreach (string str in str_value.Split('|'))
-            {
-                _rewardTypeList.Add((MissionRewardType)int.Parse(str));
-            }
-        }
-        str_value = StrValue(record["rewardIdList"], string.Empty);
-        if (str_value != string.Empty)
-        {
-            foreach (string str in str_value.Split('|'))
-            {
-                _rewardIdList.Add(int.Parse(str));
-            }
-        }
-        str_value = StrValue(record["rewardNumberList"], string.Empty);
-        if (str_value != string.Empty)
-        {
-            foreach (string str in str_value.Split('|'))
-            {
-                _rewardNumberList.Add(int.Parse(str));
-            }
-        }
+        _rewardTypeList.AddRange(ListValue(record["rewardTypeList"], str => (MissionRewardType)int.Parse(str)));
+        _rewardIdList.AddRange(ListValue(record["rewardIdList"], str => int.Parse(str)));
+        _rewardNumberList.AddRange(ListValue(record["rewardNumberList"], str => int.Parse(str)));
         return true;
     }
 }

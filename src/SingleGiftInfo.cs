@@ -108,30 +108,9 @@ public class SingleGiftInfo : BaseSingleInfo
         _isShopShow = InitValue(record["isShopShow"], 0) == 1;
 
         // '|' lists: GiftRewardType codes, reward ids (0 where the type needs none) and numbers.
-        string str_value = StrValue(record["rewardTypeList"], string.Empty);
-        if (str_value != string.Empty)
-        {
-            foreach (string str in str_value.Split('|'))
-            {
-                _rewardTypeList.Add((GiftRewardType)int.Parse(str));
-            }
-        }
-        str_value = StrValue(record["rewardIdList"], string.Empty);
-        if (str_value != string.Empty)
-        {
-            foreach (string str in str_value.Split('|'))
-            {
-                _rewardIdList.Add(int.Parse(str));
-            }
-        }
-        str_value = StrValue(record["rewardNumberList"], string.Empty);
-        if (str_value != string.Empty)
-        {
-            foreach (string str in str_value.Split('|'))
-            {
-                _rewardNumberList.Add(int.Parse(str));
-            }
-        }
+        _rewardTypeList.AddRange(ListValue(record["rewardTypeList"], str => (GiftRewardType)int.Parse(str)));
+        _rewardIdList.AddRange(ListValue(record["rewardIdList"], str => int.Parse(str)));
+        _rewardNumberList.AddRange(ListValue(record["rewardNumberList"], str => int.Parse(str)));
         return true;
     }
 }

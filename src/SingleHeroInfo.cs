@@ -147,30 +147,9 @@ public class SingleHeroInfo : BaseSingleInfo
         _unlockValue = StrValue(record["unlockValue"], string.Empty);
 
         // '|' lists, for example skillList "410001|410002|410003" with roleUnlockLevelList "1|5|10".
-        string str_value = StrValue(record["skillList"], string.Empty);
-        if (str_value != string.Empty)
-        {
-            foreach (string str in str_value.Split('|'))
-            {
-                _skillList.Add(int.Parse(str));
-            }
-        }
-        str_value = StrValue(record["roleUnlockLevelList"], string.Empty);
-        if (str_value != string.Empty)
-        {
-            foreach (string str in str_value.Split('|'))
-            {
-                _roleUnlockLevelList.Add(int.Parse(str));
-            }
-        }
-        str_value = StrValue(record["upStarList"], string.Empty);
-        if (str_value != string.Empty)
-        {
-            foreach (string str in str_value.Split('|'))
-            {
-                _upStarList.Add(int.Parse(str));
-            }
-        }
+        _skillList.AddRange(ListValue(record["skillList"], str => int.Parse(str)));
+        _roleUnlockLevelList.AddRange(ListValue(record["roleUnlockLevelList"], str => int.Parse(str)));
+        _upStarList.AddRange(ListValue(record["upStarList"], str => int.Parse(str)));
         _weaponId = record["weaponId"].AsInt();
         return true;
     }

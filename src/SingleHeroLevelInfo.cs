@@ -53,22 +53,8 @@ public class SingleHeroLevelInfo : BaseSingleInfo
                 _costList.Add(dic);
             }
         }
-        str_value = StrValue(record["additionSkillIdList"], string.Empty);
-        if (str_value != string.Empty)
-        {
-            foreach (string str in str_value.Split('|'))
-            {
-                _additionSkillIdList.Add(int.Parse(str));
-            }
-        }
-        str_value = StrValue(record["tooleHeightenSkillIdList"], string.Empty);
-        if (str_value != string.Empty)
-        {
-            foreach (string str in str_value.Split('|'))
-            {
-                _tooleHeightenSkillIdList.Add(int.Parse(str));
-            }
-        }
+        _additionSkillIdList.AddRange(ListValue(record["additionSkillIdList"], str => int.Parse(str)));
+        _tooleHeightenSkillIdList.AddRange(ListValue(record["tooleHeightenSkillIdList"], str => int.Parse(str)));
         return true;
     }
 }

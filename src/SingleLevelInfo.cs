@@ -110,14 +110,7 @@ public class SingleLevelInfo : BaseSingleInfo
             }
         }
         // A '|' list of star scores, for example "1000|2000|3000".
-        str_value = StrValue(record["scoreList"], string.Empty);
-        if (str_value != string.Empty)
-        {
-            foreach (string str in str_value.Split('|'))
-            {
-                _scoreList.Add(float.Parse(str));
-            }
-        }
+        _scoreList.AddRange(ListValue(record["scoreList"], str => float.Parse(str)));
         _weaponTestId = InitValue(record["weaponTestId"], -1);
         _weaponTestLevel = InitValue(record["weaponTestLevel"], 1);
         return true;

@@ -46,30 +46,9 @@ public class SingleMainMissionInfo : BaseSingleInfo
         _number = record["number"].AsInt();
         _name = StrValue(record["name"]);
         _description = StrValue(record["description"]);
-        string str_value = StrValue(record["rewardTypeList"], string.Empty);
-        if (str_value != string.Empty)
-        {
-            foreach (string str in str_value.Split('|'))
-            {
-                _rewardTypeList.Add((MissionRewardType)int.Parse(str));
-            }
-        }
-        str_value = StrValue(record["rewardIdList"], string.Empty);
-        if (str_value != string.Empty)
-        {
-            foreach (string str in str_value.Split('|'))
-            {
-                _rewardIdList.Add(int.Parse(str));
-            }
-        }
-        str_value = StrValue(record["rewardNumList"], string.Empty);
-        if (str_value != string.Empty)
-        {
-            foreach (string str in str_value.Split('|'))
-            {
-                _rewardNumList.Add(int.Parse(str));
-            }
-        }
+        _rewardTypeList.AddRange(ListValue(record["rewardTypeList"], str => (MissionRewardType)int.Parse(str)));
+        _rewardIdList.AddRange(ListValue(record["rewardIdList"], str => int.Parse(str)));
+        _rewardNumList.AddRange(ListValue(record["rewardNumList"], str => int.Parse(str)));
         return true;
     }
 }

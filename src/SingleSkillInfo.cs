@@ -48,14 +48,7 @@ public class SingleSkillInfo : BaseSingleInfo
         _type = (SkillType)InitValue(record["type"], 0);
         _element = (Attr)InitValue(record["element"], 0);
         // A '|' list of skill-effect ids, for example "410001|410002".
-        string str_value = StrValue(record["effects"], string.Empty);
-        if (str_value != string.Empty)
-        {
-            foreach (string str in str_value.Split('|'))
-            {
-                _effects.Add(int.Parse(str));
-            }
-        }
+        _effects.AddRange(ListValue(record["effects"], str => int.Parse(str)));
         return true;
     }
 }
