@@ -293,22 +293,10 @@ public class BattleData
         skillName = string.Empty;
         weaponCri = 0;
         weaponScoreRatio = 0;
-        heroCoinRatio = 0;
-        heroScoreRatio = 0;
-        energyRatio = 1f;
-        IsFogDefend = false;
-        IsStealDefend = false;
-        IsSlowDefend = false;
-        IsSpeedDefend = false;
-
         StartSkilList.Clear();
-        StartSkilListSelf.Clear();
-        BuffSkilList.Clear();
         ClickSkillList.Clear();
-        DieSkillList.Clear();
-        HurtSkillList.Clear();
-        IncreaseList.Clear();
-        IncreaseTime = 0;
+        // The hero's own skills and ratios, as a trial hero taking over drops them.
+        ChangeHeroState();
 
         RushString = string.Empty;
         rushToolId = 0;
