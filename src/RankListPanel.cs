@@ -103,7 +103,7 @@ public class RankListPanel : BasePanel
 
 	private string[] TAG_TEXT = new string[] { "闯关数", "总星数", "分数", "伤害" };
 
-	private List<SingleRankInfo> _rankList;
+	private List<SingleRankInfo> _rankList = new List<SingleRankInfo>();
 	private SingleRankInfo _myInfo;
 	private int[] _myRank = new int[4];
 	private int[] _myCount = new int[4];

@@ -296,8 +296,12 @@ public class BattleTests
         World.Do("click EndPower GotoMain");
         LevelWorld.WaitForScene("BattlePower", 10);
         PowerModelInfoPanel lobby = BaseSingleSceneSingleton<PowerModelInfoPanel>.GetInstance();
-        Assert.True(lobby.m_bar.m_gridList[0].m_stateList[1].activeSelf);
-        Assert.True(lobby.m_bar.m_gridList[1].m_stateList[1].activeSelf);
+        foreach (ClGrid grid in lobby.m_bar.m_gridList)
+        {
+            Assert.NotNull(grid.m_ctIcon.Find("m200006(Clone)"));
+            Assert.Equal(new[] { "英雄碎片", "x10" }, new[] { grid.m_tfName.text, grid.m_tfNum.text });
+            Assert.True(grid.m_stateList[1].activeSelf);
+        }
         World.Do("click m_bar/m_gridList[0]/m_ctIcon/m200006(Clone)");
         Assert.True(lobby.m_bar.m_gridList[0].m_stateList[2].activeSelf);
         Assert.Equal(10, LevelWorld.ItemCount(200006));

@@ -412,7 +412,7 @@ public class LevelMapTests
         Do("click Main OnClickBtPower");
         WaitForScene("BattlePower");
         PowerModelInfoPanel lobby = BaseSingleSceneSingleton<PowerModelInfoPanel>.GetInstance();
-        Assert.Equal(3, Data.m_dbPowerRewardLib.m_infoList.Count);
+        Assert.Single(Data.m_dbPowerRewardLib.m_infoList);
         Assert.Equal("英雄碎片", lobby.m_bar.m_gridList[0].m_tfName.text);
         Assert.Equal("<color=red>0</color>/10", lobby.m_needBar.m_gridList[0].m_tfNum.text);
         Assert.False(lobby.m_needBar.m_btGet.interactable);

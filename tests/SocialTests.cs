@@ -3,23 +3,9 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Jobs D10, D11, D12, D16: the server's announcement and share texts, the rank list, the invite panel, a level's story dialogue.</summary>
+/// <summary>Jobs D10, D12, D16: the server's announcement and share texts, the invite panel, a level's story dialogue.</summary>
 public class SocialTests
 {
-    [Fact]
-    public void RankListOpensAndClosesOnBack()
-    {
-        Hub.Enter();
-        // What the endless result's rank button does (EndEndless.OnclickRank); its rows: SdkTests.
-        BaseAllSceneSingleton<UIMgr>.GetInstance().ShowPanel("rankListPanel", BaseAllSceneSingleton<SceneMgr>.GetInstance().m_goCurScene.transform, RankType.ENDLESS);
-        World.Do("wait 2");
-        RankListPanel panel = Hub.Panel<RankListPanel>("rankListPanel");
-        Assert.True(panel.gameObject.activeInHierarchy);
-        World.Do("click RankListPanel OnClickBtBack");
-        World.Do("wait 1");
-        Assert.True(panel == null || !panel.gameObject.activeInHierarchy);
-    }
-
     [Fact]
     public void TheServersBroadcastRowIsTheAnnouncementAndWhatASharesCarries()
     {

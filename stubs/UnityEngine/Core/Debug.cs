@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Debug: info lines go to Engine.LogWriter (none by default), warnings to it and to standard error, errors to standard error.
+// Stand-in for UnityEngine.Debug: info lines go to Engine.LogWriter (none by default), warnings and errors to it and to standard error.
 using System;
 
 namespace UnityEngine

@@ -20,7 +20,7 @@ namespace UnityEngine
         /// <summary>Set by Application.Quit; the Player stops its loop.</summary>
         public static bool QuitRequested { get; internal set; }
 
-        /// <summary>Where Debug.Log lines go; null drops them. Warnings and errors always go to standard error too.</summary>
+        /// <summary>Where Debug.Log lines, warnings and errors go; null drops them. Warnings and errors always go to standard error too.</summary>
         public static System.IO.TextWriter LogWriter { get; set; }
 
         /// <summary>Raised by Reset, so other stand-ins drop their static state.</summary>
@@ -132,7 +132,7 @@ namespace UnityEngine
 
         internal static void LogError(string text)
         {
-            Console.Error.WriteLine(text);
+            LogWarning(text);
         }
 
         static void CallStart()
