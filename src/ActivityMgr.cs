@@ -83,8 +83,9 @@ public class ActivityMgr : BaseAllSceneSingleton<ActivityMgr>
                 if (sel1 >= dbAttr.Count) break;
                 ownerInfo = BaseAllSceneSingleton<ConfigMgr>.GetInstance().m_configParse.libActivityInfo.GetInfoByID(dbAttr[sel1].m_id);
                 if (actData.model == ownerInfo.m_battleModel && actData.heroId == ownerInfo.m_heroId) { 
-                    // Distance replaces the stored value, while the round count below adds to it.
-                    dbAttr[sel1].m_advance = actData.num;
+                    // Distance keeps the longest run, while the round count below adds to it.
+                    if (actData.num > dbAttr[sel1].m_advance)
+                        dbAttr[sel1].m_advance = actData.num;
                 }
                 break;
             case ActivityType.HERO_MODEL_ROUND:

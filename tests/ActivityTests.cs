@@ -102,6 +102,10 @@ public class ActivityTests
         var rows = Hub.Data.m_dbActivityLib.GetDBListByType(ActivityType.HERO_MODEL_DISTANCE);
         Assert.Equal(meter, rows[today].m_advance);
         Assert.Equal(meter, rows.Sum(r => r.m_advance));
+        // A shorter run of the same hero later that day, as the battle reports it, keeps the longer one.
+        MSGCenter.GetInstance().RunListener("updateActivityDB", new ActivityData(ActivityType.HERO_MODEL_DISTANCE, 1, 100001, BattleModel.BATTLE_ENDLESS));
+        World.Do("wait 0.1");
+        Assert.Equal(meter, rows[today].m_advance);
     }
 
     static void Redeem(string code)
