@@ -64,9 +64,13 @@ public class BattleUITxt : MonoBehaviour
 	}
 
 	void Awake()
+	{
+	}
+
+	void OnEnable()
 	{	
-		// Handlers are added in Awake but removed in OnDisable, so re-enabling the object does not
-		// register them again.
+		// Handlers are added in OnEnable and removed in OnDisable, so re-enabling the object
+		// registers them again.
 		BaseAllSceneSingleton<MSGCenter>.GetInstance().Register("CtrlSpeedEff",CtrlRushPregress);
 		BaseAllSceneSingleton<MSGCenter>.GetInstance().Register("CtrlRushProgress",ProgressCtrl);
 		BaseAllSceneSingleton<MSGCenter>.GetInstance().Register("ShowRushButton",ShowRushButton);
