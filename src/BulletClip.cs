@@ -218,8 +218,9 @@ public class BulletClip
 			//原地发射
 			if (attch == AttchType.Effect) {       
 			
-				// Effect shots never reset FireCounter, so once FireCd has elapsed they fire on
-				// every call.
+				// Effect shots reset FireCounter too, so they fire once per FireCd.
+				FireCounter = 0;
+				readyFire = false;
 				GameObject bullet = GameObject.Instantiate (fab) as GameObject;
 				bullet.GetComponent<Bullet> ().feature = feature;
 				bullet.GetComponent<Bullet> ().moveType = moveType;
@@ -257,6 +258,8 @@ public class BulletClip
 			if (target != null) {
 				//绑定效果的子弹
 				if (attch == AttchType.Effect) {
+					FireCounter = 0;
+					readyFire = false;
 					GameObject bullet = GameObject.Instantiate (fab) as GameObject;
 					bullet.GetComponent<Bullet> ().feature = feature;
 					bullet.GetComponent<Bullet> ().moveType = moveType;
