@@ -121,7 +121,9 @@ public class BundleLoader : BaseAllSceneSingleton<BundleLoader>
         string[] dependencies = new string[0];
         if (manifest != null)
         {
-            dependencies = manifest.GetAllDependencies(url);
+            dependencies = manifest.GetAllDependencies(url)
+                .Where(d => !dictAssetBundleLoadedRes.ContainsKey(bundleUrl + _resdname + d + bundleVersion.ToString()))
+                .ToArray();
         }
         if (dependencies.Length == 0)
         {
@@ -136,7 +138,7 @@ public class BundleLoader : BaseAllSceneSingleton<BundleLoader>
             dpdLoaded = false;
             dpdCount = dependencies.Length;
             curDpd = 0;
-            curUrl = bundleUrl + url;
+            curUrl = bundleUrl + _resdname + url;
         }
 
         for (int i = 0; i < dependencies.Length; ++i)
@@ -185,7 +187,8 @@ public class BundleLoader : BaseAllSceneSingleton<BundleLoader>
                     {
                         //加载主文件开始
                         //加载完成后不再进行依赖回调
-                        StartCoroutine(downloadAssetBundle(curUrl, bundleVersion));
+                        dpdLoaded = true;
+                        StartCoroutine(downloadAssetBundle(curUrl, bundleVersion, dgtAfterLoad));
                     }
                 }
                 else
