@@ -258,6 +258,8 @@ public class FightReadyPanel : BasePanel
     /// </summary>
     public void OnClickBtGameStart()
     {
+        //从开始游戏而来
+        _isGoFromStart = true;
         if (GameTool.IsPowerEnough(_costPower))
         {
             // Stamina is deducted at click time, before the 1s heart flight, so backing out is

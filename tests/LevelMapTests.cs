@@ -230,6 +230,15 @@ public class LevelMapTests
         Assert.Equal(1, Player.m_power);
         Assert.Equal("SelectLevel", World.Scene);
         Assert.NotNull(UIMgr.GetInstance().GetUIByKe<FastBuyBox>("fastBuyBox"));
+        // Quick equip short of stamina too, then Start again: the stamina bought starts the plain level.
+        Player.m_diamond = 60;
+        int worn = Data.m_dbHeroLib.GetInfoByHeroId(Player.m_curFightingHeroId).m_wearWeaponId;
+        Do("click FastBuyBox OnClickBtClose", "wait 1", "click FightReadyPanel OnClickBtWearStart", "wait 1");
+        Do("click FastBuyBox OnClickBtClose", "wait 1", "click FightReadyPanel OnClickBtGameStart", "wait 1");
+        Do("click FastBuyBox OnClickBtBuy");
+        WaitForScene("test", 10);
+        Assert.Equal(50, Player.m_diamond);
+        Assert.Equal(worn, Data.m_dbHeroLib.GetInfoByHeroId(Player.m_curFightingHeroId).m_wearWeaponId);
     }
 
     // A15
