@@ -98,6 +98,7 @@ public class HSInHeroInfo : MonoBehaviour
             else if (_saveLastDeltaX < 0) SetLimitToLeftCenter();
             _isInHandMoving = false;
             _isAotoMoving = false;
+            _canHandMove = true;
             _deltaX = 0;
             _lastTouchX = 0;
             _curTouchX = 0;
@@ -212,6 +213,7 @@ public class HSInHeroInfo : MonoBehaviour
         for (int i = 0; i < heroNum; i++)
         {
             LoadRequest req = GameTool.GetLoadRequest(_resIdList[i], "Prefab/avatar/" + _resIdList[i]);
+            int reqIndex = i;
 
             // heroitem 原先大小必须要和其等比大小或等大
             BaseAllSceneSingleton<UIMgr>.GetInstance().ShowPreIcon(req, m_ctItem, (go) =>
@@ -239,9 +241,9 @@ public class HSInHeroInfo : MonoBehaviour
                     ResetHero();
                 }
 
-                // The lambda captures the loop variable i; since it is declared per iteration,
+                // The lambda captures reqIndex, a per-iteration copy of i, so
                 // this tests the index of the request that issued this callback.
-                if (i == heroNum - 1)
+                if (reqIndex == heroNum - 1)
                 {
                     BaseAllSceneSingleton<UIMgr>.GetInstance().ShowDoor(BaseAllSceneSingleton<SceneMgr>.GetInstance().m_goCurScene.transform, "open", null, 0f);
                 }

@@ -97,6 +97,7 @@ public class HeroScroll : MonoBehaviour
 
             _isInHandMoving = false;
             _isAotoMoving = false;
+            _canHandMove = true;
             _deltaX = 0;
             _lastTouchX = 0;
             _curTouchX = 0;
