@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections.Generic;
 using Spine.Unity;
 using Spine;
 
@@ -20,6 +21,7 @@ public class HeroContact : MonoBehaviour {
     /// </summary>
     private int slowNum;
     private int oldNum;
+    private HashSet<Collider2D> countedZones = new HashSet<Collider2D>();
     private float extraSpeed;
     private float extraTime = 0.2f;
     private float extraCounter = 0.2f;
@@ -95,6 +97,7 @@ public class HeroContact : MonoBehaviour {
                     }
                 }
                 MSGCenter.GetInstance().RunListener("SPEED_STATE_CHANGE", null);
+                oldNum = slowNum;
             }
         }
         else
@@ -121,6 +124,7 @@ public class HeroContact : MonoBehaviour {
             isExatra = false;
             oldNum = 0;
             slowNum = 0;
+            countedZones.Clear();
             extraTime = 0.2f;
             extraCounter = 0;
             BattleData.GetInstance().ExtraFlag = 0;
@@ -138,6 +142,7 @@ public class HeroContact : MonoBehaviour {
 			isExatra = false;
 			oldNum = 0;
 			slowNum = 0;
+			countedZones.Clear();
 			extraTime = 0.2f;
 			extraCounter = 0;
 			BattleData.GetInstance().ExtraFlag = 0;
@@ -154,7 +159,7 @@ public class HeroContact : MonoBehaviour {
             // not subtracted on exit.
             if (sp.ExtraSpeed < 0)
             {
-                if ((BattleData.GetInstance().IsSlowDefend || move.IsRush)) return;
+                if (!countedZones.Remove(e)) return;
                 oldNum = slowNum;
                 slowNum--;
                 // Keeps the count at zero or above.
@@ -168,7 +173,7 @@ public class HeroContact : MonoBehaviour {
             }
             else if (sp.ExtraSpeed > 0)
             {
-                if ((BattleData.GetInstance().IsSpeedDefend || move.IsRush)) return;
+                if (!countedZones.Remove(e)) return;
                 oldNum = slowNum;
                 slowNum--;
                 slowNum = slowNum <= 0 ? 0 : slowNum;
@@ -231,6 +236,7 @@ public class HeroContact : MonoBehaviour {
                 extraSpeed = sp.ExtraSpeed;
                 oldNum = slowNum;
                 slowNum++;
+                countedZones.Add(e);
                 BattleData.GetInstance().hero.speedUp.enabled = true;
                 BattleData.GetInstance().hero.slowDown.enabled = false;
                 mainCamera.GetComponent<CameraCtrl>().brokeMoveY = true;
@@ -244,6 +250,7 @@ public class HeroContact : MonoBehaviour {
                 extraSpeed = sp.ExtraSpeed;
                 oldNum = slowNum;
                 slowNum++;
+                countedZones.Add(e);
                 BattleData.GetInstance().hero.speedUp.enabled = false;
                 BattleData.GetInstance().hero.slowDown.enabled = true;
                 mainCamera.GetComponent<CameraCtrl>().brokeMoveY = true;
