@@ -77,9 +77,9 @@ public class HeroLife : MonoBehaviour
 				myTransform.position=new Vector3 (myTransform.position.x,  myTransform.position.y-dieDropSpeed*ScreenAdjust.Pix2Unit*Time.deltaTime,-9);
 			} 
 		} else {
-			// The timer only runs while alive. Each SmallImba call adds one to Imba and leaves a
-			// single timer, so a second call before expiry removes one count and one count stays
-			// after it.
+			// The timer only runs while alive. SmallImba adds one to Imba only when no timer is
+			// running; a second call before expiry just restarts the single timer, whose expiry
+			// removes that one count.
 			if (smallImabaCounter > 0) {
 				smallImabaCounter -= Time.deltaTime;
 				if (smallImabaCounter <= 0) {
@@ -190,6 +190,7 @@ public class HeroLife : MonoBehaviour
 		
 		// Shields are cleared so nothing can absorb a hit after a revive.
 		Imba = 0;
+		smallImabaCounter = 0;
 		OneTimeImba = 0;
 		curLife = 0;
 		dieCounter = 0;
@@ -266,8 +267,10 @@ public class HeroLife : MonoBehaviour
 
 	public void SmallImba(float t){
 		smallImbaTime = t;
+		if (smallImabaCounter <= 0) {
+			Imba++;
+		}
 		smallImabaCounter = t;
-		Imba++;
 		return;
 
 	}
