@@ -650,6 +650,9 @@ public class HeroMove : MonoBehaviour {
         SoundManager.GetInstance().PlayEffect(hero.audioSource, hero.MainHeroSound.m_die, 1f);
         BaseAllSceneSingleton<MSGCenter>.GetInstance().RunListener("HeroDiePos",myTransform.position.y);
         BaseAllSceneSingleton<MSGCenter>.GetInstance().RunListener("ENABLE_BLACKBG", true);
+        scale = 1f;
+        ReadyRush = false;
+        curSpeed = RunSpeed;
         GetComponent<HeroAttchEff>().RemoveAllEff();
 
         BattleData.GetInstance().hero.slowDown.enabled = false;
@@ -1548,7 +1551,7 @@ public class HeroMove : MonoBehaviour {
         }
     }
     void NoAllCase(){
-        if(IsNoAll){
+        if(IsNoAll && noAllTime != -1){
             if(noAllCounter >= noAllTime){
                 StopNoAll();
             }else{

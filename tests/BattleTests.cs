@@ -407,8 +407,11 @@ public class BattleTests
         DieAndRevive("click RevivePanel OnClickRevive10");              // 4: the pack of ten stores four more
         Assert.Equal("14", Billing.LastPayId);
         Assert.Equal(4, Player.m_reviveTimes);
-        DieAndRevive("click RevivePanel OnClickReviveWithChance");     // 5
+        Hero.GetComponent<HeroMove>().Super();                          // 5: a fall in giant form
+        World.Do("click HeroLife Die");
+        DieAndRevive("click RevivePanel OnClickReviveWithChance");
         Assert.Equal(3, Player.m_reviveTimes);
+        Assert.True(World.RunUntil(() => Run.hero.transform.localScale.y == 1f, 8), "the hero stayed a giant");
         Assert.Equal(1f, Time.timeScale);
         DieOnTheLeftWall();                                             // 6: no more revives in this run
         Assert.True(World.RunUntil(() => World.Scene == "EndEndless", 2), "a sixth revive was offered");
