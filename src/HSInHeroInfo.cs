@@ -209,6 +209,7 @@ public class HSInHeroInfo : MonoBehaviour
         int heroNum = _resIdList.Count;
         // The centre slot is the middle index: 5 heroes give 2, 4 give 2.
         _centerIndex = heroNum / 2;
+        HeroItem[] loadedItems = new HeroItem[heroNum];
         // 创建所有HeroItem
         for (int i = 0; i < heroNum; i++)
         {
@@ -221,7 +222,7 @@ public class HSInHeroInfo : MonoBehaviour
                 //创建CurrtentItem，加入ItemList
                 loadedNum++;
                 HeroItem heroItem = go.GetComponent<HeroItem>();
-                _curItemList.Add(heroItem);
+                loadedItems[reqIndex] = heroItem;
                 // 隐藏所有锁靠左
                 var lockPos = heroItem.m_goLock.transform.localPosition;
                 heroItem.m_goLock.transform.localPosition = new Vector3(lockPos.x, 0, 0);
@@ -230,6 +231,7 @@ public class HSInHeroInfo : MonoBehaviour
                 // 数量到齐，重置每个HeroItem的position
                 if (loadedNum == heroNum)
                 {
+                    _curItemList.AddRange(loadedItems);
                     for (int j = 0; j < heroNum; j++)
                     { 
                         _curItemList[j].m_trfSelf.localPosition = new Vector3(j * _gap, 0, 0);

@@ -207,23 +207,26 @@ public class HeroScroll : MonoBehaviour
         // The centre slot is the middle index, for example 2 of 5 or 3 of 6. The list is then
         // rotated so the chosen hero lands there.
         _centerIndex = count / 2;
+        HeroItem[] loadedItems = new HeroItem[count];
         // show icon 
         for (int i = 0; i < count; i++)
         {
+            int index = i;
             // load
             LoadRequest lr = GameTool.GetLoadRequest(_resIdList[i], "Prefab/avatar/" + _resIdList[i]);
             BaseAllSceneSingleton<UIMgr>.GetInstance().ShowPreIcon(lr, m_ctItem, (go) =>
             {
-                // Loads may complete in any order, so _curItemList follows completion order rather
-                // than _resIdList order. Items are laid out only after every load has reported
+                // Loads may complete in any order, so each item is stored at its request index to
+                // keep _resIdList order. Items are laid out only after every load has reported
                 // back.
                 loadedNum++;
                 HeroItem script = go.GetComponent<HeroItem>();
-                _curItemList.Add(script);
+                loadedItems[index] = script;
                 go.SetActive(false);
 
                 if (loadedNum == count)   // load finished
                 {
+                    _curItemList.AddRange(loadedItems);
                     for (int j = 0; j < count; j++)
                     {
                         // Slot j sits at j * _gap, so the slots hold positions 0, 400, 800 and so
@@ -236,10 +239,9 @@ public class HeroScroll : MonoBehaviour
                     ResetHero();
                 }
 
-                // The lambda captures the loop variable i, which is shared by every iteration, so
-                // by the time a callback runs it is normally count. This test therefore depends on
-                // when the load callbacks fire.
-                if (i == count - 1 && BaseAllSceneSingleton<SceneMgr>.GetInstance().m_preScene != "GameStart")
+                // The lambda captures index, a per-iteration copy of the loop variable, so this
+                // test matches the last requested avatar.
+                if (index == count - 1 && BaseAllSceneSingleton<SceneMgr>.GetInstance().m_preScene != "GameStart")
                 {
                     BaseAllSceneSingleton<UIMgr>.GetInstance().ShowDoor(BaseAllSceneSingleton<SceneMgr>.GetInstance().m_goCurScene.transform, "open");
                 }
