@@ -44,10 +44,9 @@ public class MsgGroup
         Msg item = null;
         lock (Msgs)
         {
-            // If a listener adds or removes a listener of this same group while it runs, the
-            // foreach throws, because the list changes during enumeration. The lock does not stop
-            // this, since it is the same thread.
-            foreach (Msg msg in Msgs)
+            // The loop runs over a copy, so a listener may add or remove a listener of this same
+            // group while it runs. The lock does not stop that, since it is the same thread.
+            foreach (Msg msg in Msgs.ToArray())
             {
                 item = msg;
                 item.Excute(data);
@@ -367,7 +366,11 @@ public class MSGCenter : BaseAllSceneSingleton<MSGCenter>
         {
             lock (_paramList)
             {
-                MsgGroup group = ContainsId(id);
+                MsgGroup group;
+                lock (dic)
+                {
+                    group = ContainsId(id);
+                }
                 if (group != null)
                 {
                     waitForRun.Add(group);
@@ -389,12 +392,18 @@ public class MSGCenter : BaseAllSceneSingleton<MSGCenter>
         {
             lock (_paramList)
             {
-                for (int i = 0; i < waitForRun.Count; i++)
+                try
                 {
-                    waitForRun[i].Excute(_paramList[i]);
+                    for (int i = 0; i < waitForRun.Count; i++)
+                    {
+                        waitForRun[i].Excute(_paramList[i]);
+                    }
                 }
-                waitForRun.Clear();
-                _paramList.Clear();
+                finally
+                {
+                    waitForRun.Clear();
+                    _paramList.Clear();
+                }
             }
         }
 

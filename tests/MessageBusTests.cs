@@ -39,4 +39,24 @@ public class MessageBusTests
         Engine.Step();
         Assert.Single(got);
     }
+
+    [Fact]
+    public void AListenerMayLeaveItsGroupWhileItRunsAndAFailingOneRunsOnce()
+    {
+        World.Start();
+        List<object> got = new List<object>();
+        MSGCenter bus = BaseAllSceneSingleton<MSGCenter>.GetInstance();
+        Msg.MsgDelegate once = null;
+        once = data => { got.Add("once"); bus.Remove("groupMsg", once); };
+        bus.Register("groupMsg", once);
+        bus.Register("groupMsg", data => got.Add("stays"));
+        bus.RunListener("groupMsg");
+        Engine.Step();
+        Assert.Equal(new object[] { "once", "stays" }, got);
+        bus.Register("failMsg", data => { got.Add("fails"); throw new System.InvalidOperationException(); });
+        bus.RunListener("failMsg");
+        Engine.Step();
+        Engine.Step();
+        Assert.Single(got, "fails");
+    }
 }
