@@ -34,6 +34,7 @@ public class MaRewardBar : MonoBehaviour
     public void RefreshView(List<SingleBattleRewardInfo> list)
     {
         _infoList = list;
+        _showIndex = 0;
         bool b = (list.Count <= 3) ? false : true;
         foreach (var go in m_goBtList)
         {
@@ -52,9 +53,8 @@ public class MaRewardBar : MonoBehaviour
         int index = 0;
         for (int i = startIndex; i < num; i++)
         {
-            // The grid is indexed by the reward index, not by slot. For a startIndex above 0, this
-            // needs at least startIndex + 3 grids.
-            m_gridList[i].InitView(_infoList[i], i);
+            // The grid is indexed by slot, the reward by its index.
+            m_gridList[index].InitView(_infoList[i], i);
             index++;
         }
     }
