@@ -21,9 +21,14 @@ public class MainRewardBar : MonoBehaviour
         private List<string> _itemPathList;
 
 	private int _showIndex;
+	private List<string> _numTextList;
+	private List<float> _itemScaleList;
+	private Vector3[] _baseScales;
 
 	void Awake()
 	{
+		_baseScales = new Vector3[m_ctList.Length];
+		for (int k = 0; k < m_ctList.Length; k++) _baseScales[k] = m_ctList[k].localScale;
 		Refresh();
 	}
 
@@ -39,9 +44,11 @@ public class MainRewardBar : MonoBehaviour
 	    }
 	    _itemIdList = new List<string>();
 	    _itemPathList = new List<string>();
+	    _numTextList = new List<string>();
+	    _itemScaleList = new List<float>();
 	    for (int i = 0; i < info.m_rewardNumList.Count; i++)
 	    {
-	        m_txNum[i].text = "x" + info.m_rewardNumList[i];
+	        _numTextList.Add("x" + info.m_rewardNumList[i]);
 	    }
 	    var type = info.m_rewardTypeList;
 	    var id = info.m_rewardIdList;
@@ -50,6 +57,7 @@ public class MainRewardBar : MonoBehaviour
 	        BaseSingleInfo itemInfo = null;
 	        string itemId = null;
 	        string itemPath = null;
+	        float itemScale = 1f;
 	        switch (type[i])
 	        {
 	            case MissionRewardType.MATERIAL:
@@ -61,8 +69,8 @@ public class MainRewardBar : MonoBehaviour
 	                itemInfo = BaseAllSceneSingleton<ConfigMgr>.GetInstance().m_configParse.libWeaponInfo.GetInfoByID(id[i]);
 	                itemId = ((SingleWeaponInfo)itemInfo).m_resId.ToString();
 	                itemPath = "Prefab/weapon/" + itemId;
-					// Scaling is applied on every Refresh and adds up over repeated refreshes.
-					m_ctList[i].localScale /= 4.8f;
+					// Weapon icons are shown smaller than the slot's own scale.
+					itemScale = 1f / 4.8f;
 					break;
 	            case MissionRewardType.HERO:
 	                itemInfo = BaseAllSceneSingleton<ConfigMgr>.GetInstance().m_configParse.libHeroInfo.GetInfoByID(id[i]);
@@ -72,12 +80,12 @@ public class MainRewardBar : MonoBehaviour
 	            case MissionRewardType.GOLD:
 	                itemId = "public_icon_coin";
 	                itemPath = "Prefab/com/" + itemId;
-					m_ctList[i].localScale *= 2;
+					itemScale = 2f;
 					break;
 	            case MissionRewardType.DIAMOND:
 	                itemId = "public_icon_diamond";
 	                itemPath = "Prefab/com/" + itemId;
-					m_ctList[i].localScale *= 2;
+					itemScale = 2f;
 					break;
 	            case MissionRewardType.TOOL:
 	                itemInfo = BaseAllSceneSingleton<ConfigMgr>.GetInstance().m_configParse.libToolInfo.GetInfoByID(id[i]);
@@ -87,8 +95,10 @@ public class MainRewardBar : MonoBehaviour
 	        }
 	        _itemIdList.Add(itemId);
 	        _itemPathList.Add(itemPath);
+	        _itemScaleList.Add(itemScale);
 	    }
-	    ShowIcon(0);
+	    _showIndex = 0;
+	    ShowIcon(_showIndex);
 	}
 
 	public void OnClickBtLeft()
@@ -118,6 +128,8 @@ public class MainRewardBar : MonoBehaviour
 		int index = 0;
 		for (int add = startIndex; add < end; add++)
 		{
+		    m_txNum[index].text = _numTextList[add];
+		    m_ctList[index].localScale = _baseScales[index] * _itemScaleList[add];
 		    var load = GameTool.GetLoadRequest(_itemIdList[add], _itemPathList[add]);
 		    // The slot is cleared as its icon arrives: the loads of the three Refreshes (Awake, InitView,
 		    // UpdatePanel) may all finish later.

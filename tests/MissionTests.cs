@@ -46,6 +46,9 @@ public class MissionTests
         Assert.False(panel.m_main.m_btGo.gameObject.activeSelf);
         // One icon for each of its two rewards.
         Assert.Equal(new[] { 1, 1, 0 }, panel.m_main.showBar.m_ctList.Take(3).Select(c => c.childCount));
+        // The coins' slot twice the material's, however often the bar has been refreshed.
+        float[] scales = panel.m_main.showBar.m_ctList.Take(2).Select(c => c.localScale.x).OrderBy(x => x).ToArray();
+        Assert.Equal(2 * scales[0], scales[1]);
 
         int coins = Hub.Player.m_coin, material = Hub.Data.m_dbItemLib.GetInfoByItemId(200001).m_num;
         Hub.Tap(panel.m_main.OnClickBtReward);
