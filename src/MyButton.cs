@@ -49,12 +49,14 @@ public class MyButton : Button {
 	}
 	void OnEnable()
 	{
+		base.OnEnable();
 		
 
 
 	}
 	void OnDisable()
 	{
+		base.OnDisable();
 		
 
 	}

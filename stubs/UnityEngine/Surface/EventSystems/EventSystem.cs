@@ -26,12 +26,12 @@ namespace UnityEngine.EventSystems
 
         public bool IsPointerOverGameObject(int pointerId) => false;
 
-        void OnEnable()
+        protected override void OnEnable()
         {
             if (!_systems.Contains(this)) _systems.Add(this);
         }
 
-        void OnDisable()
+        protected override void OnDisable()
         {
             _systems.Remove(this);
         }

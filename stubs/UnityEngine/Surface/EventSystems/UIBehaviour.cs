@@ -5,6 +5,10 @@ namespace UnityEngine.EventSystems
     {
         public virtual bool IsActive() => isActiveAndEnabled;
 
+        protected virtual void OnEnable() { }
+
+        protected virtual void OnDisable() { }
+
         /// <summary>True once the component has been destroyed.</summary>
         public bool IsDestroyed() => this == null;
     }

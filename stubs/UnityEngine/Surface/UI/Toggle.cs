@@ -60,12 +60,12 @@ namespace UnityEngine.UI
             if (sendCallback) onValueChanged.Invoke(m_IsOn);
         }
 
-        void OnEnable()
+        protected override void OnEnable()
         {
             if (m_Group != null) m_Group.RegisterToggle(this);
         }
 
-        void OnDisable()
+        protected override void OnDisable()
         {
             if (m_Group != null) m_Group.UnregisterToggle(this);
         }
