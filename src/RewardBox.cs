@@ -123,10 +123,10 @@ public class RewardBox : BasePanel
 
     private void InitView(SingleActivityInfo info)
     {
-        // This loop has no four-slot cap, so more than four rewards would index past the slot
-        // arrays. If the id list is empty, every id is 0.
+        // This loop stops at the four slots, so rewards past the fourth are not shown. If the
+        // id list is empty, every id is 0.
         int rewardCount = info.m_rewardType.Count;
-        for (int i = 0; i < rewardCount; i++)
+        for (int i = 0; i < rewardCount && i < REWARD_COUNT_MAX; i++)
         {
             ActivityRewardType rewardType = info.m_rewardType[i];
             int rewardId = 0;
@@ -161,7 +161,7 @@ public class RewardBox : BasePanel
         BaseAllSceneSingleton<MSGCenter>.GetInstance().RunListener("redeemCodeReward", new RedeemCodeData(rewardData[0], rewardData[1], rewardData[2]));
 
         int rewardCount = rewardData[0].Count;
-        for (int i = 0; i < rewardCount; i++)
+        for (int i = 0; i < rewardCount && i < REWARD_COUNT_MAX; i++)
         {
             ActivityRewardType rewardType = (ActivityRewardType)rewardData[0][i];
             int rewardId = rewardData[1][i];
