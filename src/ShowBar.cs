@@ -56,9 +56,10 @@ public class ShowBar : MonoBehaviour
     {
         headStr = head;
         scale = s;
-        // Ids are appended, not replaced, so a second Refresh on the same bar adds to the earlier
-        // list.
+        // Ids replace the earlier list, so a second Refresh on the same bar starts afresh.
+        _itemIdList.Clear();
         _itemIdList.AddRange(idList);
+        _showIndex = 0;
         _numList = numList;
         if (startDelay)
         {
