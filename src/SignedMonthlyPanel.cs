@@ -145,9 +145,10 @@ public class SignedMonthlyPanel : BasePanel
             px += GAP[i];
         }
         m_slider.value = px / MAX_GAP;
-        // ratio[index] throws when the count passes every milestone, since index would then equal
-        // the array length.
-        m_slider.value += (float)remainDays / daysInMonth * ratio[index];
+        // When the count passes every milestone index equals the array length and no segment is
+        // added.
+        if (index < ratio.Length)
+            m_slider.value += (float)remainDays / daysInMonth * ratio[index];
 
         m_grid.gameObject.SetActive(false);
         for (int i = 0; i < daysInMonth; i++)
@@ -242,7 +243,8 @@ public class SignedMonthlyPanel : BasePanel
             px += GAP[i];
         }
         m_slider.value = px / MAX_GAP;
-        m_slider.value += (float)remainDays / daysInMonth * ratio[index];
+        if (index < ratio.Length)
+            m_slider.value += (float)remainDays / daysInMonth * ratio[index];
     }
 
     public void OnClickBtReward(int index)
