@@ -9,6 +9,7 @@ public class SingleReward : PopPanelBase
 {
     public Text numTxt;
     public Transform root;
+    private bool rewarded;
     // Use this for initialization
     public override void Start () 
     {
@@ -32,8 +33,9 @@ public class SingleReward : PopPanelBase
     }
     public void OnclickBtn()
     {
-        // Coins are added on the click; tapping again before the panel closes would add them
-        // again.
+        // Coins are added on the click; tapping again before the panel closes is ignored.
+        if (rewarded) return;
+        rewarded = true;
         BaseAllSceneSingleton<PlayerData>.GetInstance().m_coin += MapRoot.Instance.levelCoin;
         SDKManager.GetSDKManager().TDGAAddObtainCoinEvent("战后领取", MapRoot.Instance.levelCoin);
         MicData md = new MicData(AudioDefine.ui_GetGold);

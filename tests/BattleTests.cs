@@ -187,6 +187,11 @@ public class BattleTests
         Assert.Equal(100, (int)Run.meter);               // the end line at the level's 100 m
         Assert.True(World.RunUntil(() => Find("singleReward").activeSelf, 3), "no coin reward after the win effect");
         Assert.Equal("X 100", Find("singleReward").GetComponent<SingleReward>().numTxt.text);
+        World.Do("wait 0.6");
+        int before = Player.m_coin;
+        World.Do("click SingleReward OnclickBtn");
+        World.Do("click SingleReward OnclickBtn");               // a second tap before it has closed
+        Assert.Equal(before + 100, Player.m_coin);
         bool giftOffered = false;
         // Then a card group, the level's gift pack or nothing, drawn by the map's weights.
         Assert.True(TakeTheRewardsToWin(() => giftOffered = true) >= 0, "the rewards never led to the Win scene");
