@@ -374,8 +374,10 @@ public class WeaponIntensifyPanel : BasePanel
 
 		_topData.m_tfLevel = info.m_level.ToString ();
 		_topData.m_goWeapon = (GameObject)Instantiate (_topData.m_goWeapon);
-		_topData.m_goElement = (GameObject)Instantiate (_topData.m_goElement);
-		_topData.m_goSkill = (GameObject)Instantiate (_topData.m_goSkill);
+		if (_topData.m_goElement != null)
+			_topData.m_goElement = (GameObject)Instantiate (_topData.m_goElement);
+		if (_topData.m_goSkill != null)
+			_topData.m_goSkill = (GameObject)Instantiate (_topData.m_goSkill);
 
 		m_tfLevel.text		= "Lv." + _topData.m_tfLevel + "/" + _topData.m_tfElevel;
 		m_tfLevelPre.text = "Lv." + _topData.m_tfLevel + "/" + _topData.m_tfElevel;
@@ -525,7 +527,8 @@ public class WeaponIntensifyPanel : BasePanel
 		upData.m_dbWeaponInfo = _dbWeaponInfo;
 		upData.m_weaponInfo = _weaponInfo;
 		// The upgrade panel gets its own copies of the icons rather than this panel's objects.
-		upData.m_goElement = (GameObject)Instantiate (_topData.m_goElement);
+		if (_topData.m_goElement != null)
+			upData.m_goElement = (GameObject)Instantiate (_topData.m_goElement);
 		upData.m_goWeapon = (GameObject)Instantiate (_topData.m_goWeapon);
 
 		Dictionary<string, object>	dataDict = new Dictionary<string, object> ();
@@ -552,7 +555,8 @@ public class WeaponIntensifyPanel : BasePanel
 		int pointIndex	= str.IndexOf (".");
 		int divIndex	= str.IndexOf ("/");
 		int lengthNum	= divIndex - pointIndex;
-		str 			= str.Substring (pointIndex + 1, lengthNum - 1);
+		if (pointIndex >= 0 && divIndex > pointIndex)
+			str 			= str.Substring (pointIndex + 1, lengthNum - 1);
 
 		if (int.Parse (str) >= _weaponInfo.m_eLevel) {
 			return false;

@@ -243,7 +243,8 @@ public class WeaponSelectPanel : BaseScene<WeaponSelectPanel> {
 		UpData upData = new UpData ();
 		upData.m_dbWeaponInfo = m_curSelectItem.m_dbSingleWeaponInfo;
 		upData.m_weaponInfo = m_curSelectItem.m_data.m_info;
-		upData.m_goElement = GameObject.Instantiate (m_curSelectItem.m_topData.m_goElement) as GameObject;
+		if (m_curSelectItem.m_topData.m_goElement != null)
+			upData.m_goElement = GameObject.Instantiate (m_curSelectItem.m_topData.m_goElement) as GameObject;
 		upData.m_goWeapon = GameObject.Instantiate (m_curSelectItem.m_topData.m_goWeapon) as GameObject;
 
 		Dictionary<string, object> dic = new Dictionary<string, object> ();
