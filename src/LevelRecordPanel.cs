@@ -89,7 +89,7 @@ public class ClGrid : MonoBehaviour
 			BaseAllSceneSingleton<DataMgr>.GetInstance().m_db.OpenDB();
 			_dbInfo.m_isGet = RewardState.Getted;
 			DBSingleItem dbItemInfo = BaseAllSceneSingleton<DataMgr>.GetInstance().m_dbItemLib.GetInfoByItemId(_rewardInfo.m_rewardId);
-			dbItemInfo.m_num += _rewardInfo.m_num;
+			dbItemInfo.m_num = _rewardInfo.m_num;
 			BaseAllSceneSingleton<DataMgr>.GetInstance().m_db.CloseDB();
 			ChangeState(_curState);
 

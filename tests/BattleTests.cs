@@ -307,14 +307,15 @@ public class BattleTests
             Assert.Equal(new[] { "英雄碎片", "x10" }, new[] { grid.m_tfName.text, grid.m_tfNum.text });
             Assert.True(grid.m_stateList[1].activeSelf);
         }
+        Player.AddMateralToDB(200006, 3);                                 // fragments held before add to the claim
         World.Do("click m_bar/m_gridList[0]/m_ctIcon/m200006(Clone)");
         Assert.True(lobby.m_bar.m_gridList[0].m_stateList[2].activeSelf);
-        Assert.Equal(10, LevelWorld.ItemCount(200006));
+        Assert.Equal(13, LevelWorld.ItemCount(200006));
         // Enough fragments: the hero they make.
         Assert.True(lobby.m_needBar.m_btGet.interactable);
         World.Do("click NeedBar OnClickBtGet");
         Assert.True(Hub.Data.m_dbHeroLib.hasOwnHero(100006));
-        Assert.Equal(0, LevelWorld.ItemCount(200006));
+        Assert.Equal(3, LevelWorld.ItemCount(200006));
     }
 
     [Fact]
