@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>The battle (scene "test", issue 13): jobs E01-E16 from the start, then the rules they rest on.</summary>
+/// <summary>The battle (scene "test"): jobs E01-E16 from the start, then the rules they rest on.</summary>
 public class BattleTests
 {
     static PlayerData Player => PlayerData.GetInstance();

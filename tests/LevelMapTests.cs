@@ -5,7 +5,7 @@ using Xunit;
 using static LevelWorld;
 using static Hub;
 
-/// <summary>Issue 12: the level map, the level popups, chapters, the ready panel and the mode lobbies.</summary>
+/// <summary>The level map, the level popups, chapters, the ready panel and the mode lobbies.</summary>
 public class LevelMapTests
 {
     // A08

@@ -4,7 +4,7 @@ using Xunit;
 using static LevelWorld;
 using static Hub;
 
-/// <summary>Issue 14: the result scenes after a battle and the level progress they show.</summary>
+/// <summary>The result scenes after a battle and the level progress they show.</summary>
 public class ResultTests
 {
     static BattleData Run => BattleData.GetInstance();
