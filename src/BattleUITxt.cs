@@ -63,10 +63,6 @@ public class BattleUITxt : MonoBehaviour
 		myTransform = transform;	
 	}
 
-	void Awake()
-	{
-	}
-
 	void OnEnable()
 	{	
 		// Handlers are added in OnEnable and removed in OnDisable, so re-enabling the object
