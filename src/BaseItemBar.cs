@@ -42,11 +42,11 @@ public abstract class BaseItemBar : MonoBehaviour {
             case CostType.RMB:
                 str = "￥";
                 break;
-            // DIAMOND and GOLD share the same label spacing and icon name.
+            // DIAMOND and GOLD share the same label spacing; each shows its own currency icon.
             case CostType.DIAMOND:
             case CostType.GOLD:
                 str = "  ";
-                iconString = "public_icon_diamond";
+                iconString = type == CostType.GOLD ? "public_icon_coin" : "public_icon_diamond";
                 break;
             default:
                 break;

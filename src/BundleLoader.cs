@@ -176,7 +176,7 @@ public class BundleLoader : BaseAllSceneSingleton<BundleLoader>
                 dictAssetBundleRefs.Add(keyName, abRef);
 
                 // LoadAllAssets unloads the bundle straight away, so getAssetBundle then returns
-                // null for it and only allAssets holds the objects.
+                // null for it and only allAssets holds the objects (LoadAsset reads them there).
                 LoadAllAssets(abRef);
 
                 //当完成依赖文件载入后加载主文件
@@ -239,7 +239,8 @@ public class BundleLoader : BaseAllSceneSingleton<BundleLoader>
         AssetBundle assetBundle = getAssetBundle(bundleUrl + _url, bundleVersion);
         if (assetBundle == null)
         {
-            return null;
+            // A loaded bundle is released at once (LoadAllAssets), its objects kept in allAssets.
+            return GetAsset(url);
         }
 
         return assetBundle.LoadAsset("Assets/" + url);

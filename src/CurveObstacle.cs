@@ -12,6 +12,7 @@ public class CurveObstacle : MonoBehaviour {
 	private List<Vector3> paths = new List<Vector3>();
 	private Vector3 triggerPos;
 	private float duration;
+	private Tween pathTween;
 
 	/// <summary>
 	/// Spin rate in degrees per second while active.
@@ -61,7 +62,7 @@ public class CurveObstacle : MonoBehaviour {
 		GetComponent<ItemLife> ().IsDie = IsDie;
 
 		// Follows a Catmull-Rom path through the waypoints for duration seconds, easing in.
-		transform.DOLocalPath (paths.ToArray (), duration, PathType.CatmullRom, PathMode.Full3D).SetEase (Ease.InSine);
+		pathTween = transform.DOLocalPath (paths.ToArray (), duration, PathType.CatmullRom, PathMode.Full3D).SetEase (Ease.InSine);
 	}
 
 	// ====================================
@@ -98,6 +99,7 @@ public class CurveObstacle : MonoBehaviour {
 			GetComponent<ItemLife> ().IsDie = IsDie;
 			GetComponent<ItemLife> ().Targeted = false;
 			
+			if (pathTween != null) pathTween.Kill();
 			PoolRoot.GetInstance().CurvePool.Recycle(gameObject);
 		}
 	}
@@ -126,6 +128,7 @@ public class CurveObstacle : MonoBehaviour {
 			IsDie = true;
 			GetComponent<ItemLife>().IsDie = IsDie;
 			GetComponent<ItemLife> ().Targeted = false;
+			if (pathTween != null) pathTween.Kill();
 			PoolRoot.GetInstance().CurvePool.Recycle(gameObject);
 		}
 	}
@@ -133,9 +136,8 @@ public class CurveObstacle : MonoBehaviour {
 	public void revive(prefabInfo info)
 	{
 		triggerPos = info.TriggerPos;
-		// paths shares the list object with info.Wps, so initPosList also changes info.Wps.
-		// Reviving twice from the same info shifts the points twice.
-		paths = info.Wps;
+		// A copy, since initPosList shifts the points in place and info may be revived again.
+		paths = new List<Vector3>(info.Wps);
 		duration = info.CurveTime;
 		
 		attr = GetComponent<ItemAttribute> ();

@@ -70,8 +70,8 @@ public class DBWeaponLib {
     }
 
     /// <summary>
-    /// Weapons 300001 through 300004 are always excluded. A weapon is added only when the last uid
-    /// is checked without a match. So an empty wearUidList returns an empty list, not every weapon.
+    /// Weapons 300001 through 300004 are always excluded. A weapon is added when the last uid is
+    /// checked without a match, or at once when wearUidList is empty.
     /// </summary>
     public List<DBSingleWeapon> GetUnWearInfoList(List<int> wearUidList)
     {
@@ -89,6 +89,7 @@ public class DBWeaponLib {
                 default:
                     break;
             }
+            if (wearUidList.Count == 0) tempList.Add(info);
             for (int j = 0; j < wearUidList.Count; j++)
             {
                 if (info.m_id == wearUidList[j])

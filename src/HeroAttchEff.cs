@@ -99,9 +99,9 @@ public class HeroAttchEff: MonoBehaviour{
 
     //UPDATE
 	void Update () {
-        // While the hero is dead the pause counter stops, so a slow-down started before death is
-        // not resumed here.
-        if (GetComponent<HeroLife>().IsDie) return;
+        // A slow-down started before death still runs out, so the fall and the revive offer
+        // run at full speed.
+        if (GetComponent<HeroLife>().IsDie && !IsSkillPause) return;
         //技能时间暂停
         if (IsSkillPause)
         {
@@ -218,9 +218,9 @@ public class HeroAttchEff: MonoBehaviour{
     //get center in world space
     public Vector3 GetCenterInWorldSpace()
     {
-        // Only the center is scaled by the hero's x scale, e.g. center (1, 2) at scale 1.5 gives
-        // position + (1.5, 3).
-        return myTransform.position + center * heroTransform.localScale.x;
+        // The offset takes the hero's scale and mirroring, e.g. center (1, 2) at scale 1.5 gives
+        // position + (1.5, 3), and position + (-1.5, 3) on the hero mirrored to the left.
+        return myTransform.position + Vector3.Scale(center, heroTransform.localScale);
     }
 
     //get center in local
@@ -232,8 +232,8 @@ public class HeroAttchEff: MonoBehaviour{
     //get foot in world space
     public Vector3 GetFootInWorldSpace()
     {
-       // Unlike the center, the foot offset is not multiplied by the hero's scale.
-       return myTransform.position + foot;
+       // Scaled and mirrored with the hero, as the center is.
+       return myTransform.position + Vector3.Scale(foot, heroTransform.localScale);
     }
 
     //remove all
@@ -392,6 +392,7 @@ public class HeroAttchEff: MonoBehaviour{
             goldConvert = Instantiate(go) as GameObject;
             goldConvert.transform.parent = myTransform;
             goldConvert.transform.localPosition = center;
+            goldConvert.transform.localScale = Vector3.one;
         }
     }
 
@@ -428,6 +429,7 @@ public class HeroAttchEff: MonoBehaviour{
             pre.transform.position = new Vector3(pre.transform.position.x, pre.transform.position.y, -3.0f);
             pre.transform.parent = myTransform;
             pre.transform.localPosition = center;
+            pre.transform.localScale = Vector3.one;
         }
     }
 

@@ -117,6 +117,8 @@ public class MapDataParser : MonoBehaviour
         // Parsing runs off the main thread, so Case must not touch Unity objects that require the
         // main thread.
         Thread t = new Thread(Case);
+        // The map files write decimals with '.', whatever the device's language.
+        t.CurrentCulture = System.Globalization.CultureInfo.InvariantCulture;
         t.Start();
     }
     
@@ -185,8 +187,6 @@ public class MapDataParser : MonoBehaviour
                             // Vector fields are written as x|y|z; fewer parts throw on the missing
                             // index.
                             string[] tmpStr = ce.InnerText.Split('|');
-                            // float.Parse uses the current culture, so the decimal separator in
-                            // the files must match it.
                             float tmpX = float.Parse(tmpStr[0]);
                             float tmpY = float.Parse(tmpStr[1]);
                             float tmpZ = float.Parse(tmpStr[2]);

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -103,6 +104,22 @@ public class BattleTests
     }
 
     [Fact]
+    public void E01_AMapReadsItsDecimalsAlikeOnADeviceThatWritesThemWithAComma()
+    {
+        CultureInfo was = CultureInfo.DefaultThreadCurrentCulture;
+        CultureInfo.DefaultThreadCurrentCulture = CultureInfo.GetCultureInfo("de-DE");
+        try
+        {
+            EnterBattle(BattleModel.BATTLE_LEVEL);
+            Assert.Equal(-3.14f, Find("fix(Clone)").transform.position.x, 3);   // map 101 puts it at x -3.14
+        }
+        finally
+        {
+            CultureInfo.DefaultThreadCurrentCulture = was;
+        }
+    }
+
+    [Fact]
     public void E02_TheHeroClimbsAndATapJumpsToTheOtherWall()
     {
         EnterBattle(BattleModel.BATTLE_LEVEL);
@@ -176,6 +193,15 @@ public class BattleTests
         Assert.NotNull(Hero.GetComponentInChildren<Shield>());
         World.Do("wait 0.5");
         Assert.InRange(Run.energy, 50, 99);               // the bar drains over the skill's 5 s
+        World.Do("touch 300 600");                        // on the left wall, the hero drawn mirrored
+        Assert.True(World.RunUntil(() => !Run.IsOnEnergySKill && Run.IsEnergyFull(), 30), "the energy never filled again");
+        World.Do("wait 0.5");
+        World.Do("click SkillButton HeroSkill");
+        Assert.Equal(Vector3.one, Hero.GetComponentsInChildren<Transform>().First(t => t.name == "skill_preparing(Clone)").localScale);
+        Assert.Equal(0.2f, Time.timeScale);               // the skill's slow-down
+        World.Do("click HeroLife Die");                   // a fall within it
+        World.Do("wait 1");
+        Assert.Equal(1f, Time.timeScale);                 // still runs out, for the fall and the revive offer
     }
 
     [Fact]
@@ -608,6 +634,18 @@ public class BattleTests
         Assert.True(World.RunUntil(() => Mathf.Abs(lockOn.transform.position.x - Hero.position.x) < 0.01f, 1));
         Assert.True(World.RunUntil(() => Hearts == 1, 3), "the lock never struck");
         Assert.Equal(0, Run.obstacleScore);
+    }
+
+    [Fact]
+    public void ACurveBrokenOnItsPathStopsThereAndRestsInItsPool()
+    {
+        EnterBattle(BattleModel.BATTLE_LEVEL, 9);
+        CurveObstacle curve = Object.FindObjectOfType<CurveObstacle>();
+        Hero.GetComponent<HeroLife>().Imba = 1;                           // unhurt through the course below it
+        Assert.True(World.RunUntil(() => !curve.IsDie && curve.transform.position.x > 1f, 10), "the curve never set off");
+        World.Do("click CurveObstacle Die");                             // struck on its way, as a bullet does
+        World.Do("wait 1");
+        Assert.Equal(Vector3.zero, curve.transform.position);
     }
 
     [Fact]

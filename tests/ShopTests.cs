@@ -154,6 +154,7 @@ public class ShopTests
 
         Hub.Tab(4);
         MaterialItemBar material = Hub.Pick<MaterialItemBar>(b => b.m_tfName.text == ConfigMgr.GetInstance().m_configParse.libItemInfo.GetInfoByID(200001).m_name);
+        Assert.Equal("public_icon_coin(Clone)", material.m_costIcon.GetChild(0).name);   // priced in coins, shown so
         int owned = Hub.Data.m_dbItemLib.GetInfoByItemId(200001).m_num;
         Hub.Tap(material.OnClickBtBuy);
         Assert.Equal(owned + 1, Hub.Data.m_dbItemLib.GetInfoByItemId(200001).m_num);
