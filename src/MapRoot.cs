@@ -331,11 +331,10 @@ public class MapRoot
 
     /// <summary>
     /// Takes the piece from its pool (or instantiates tool, guide and other pieces), places it at
-    /// the group base plus its position, and revives it with its own copy of the info.
+    /// the group base plus its position, and revives it with the info.
     /// </summary>
-    private void CreateObject(prefabInfo source)
+    private void CreateObject(prefabInfo info)
     {
-        prefabInfo info = source.Clone();
         PoolRoot pools = PoolRoot.GetInstance();
         GameObject go;
         switch (info.Obj)

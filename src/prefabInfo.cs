@@ -87,15 +87,4 @@ public class prefabInfo
     public int ShowMask;
     public int ShowHand;
     public string GuideDesc;
-
-    /// <summary>
-    /// A copy with its own waypoint list. CurveObstacle shifts the waypoints it is given in place,
-    /// so every placed object gets its own copy and a group can be placed again.
-    /// </summary>
-    public prefabInfo Clone()
-    {
-        prefabInfo copy = (prefabInfo)MemberwiseClone();
-        copy.Wps = new List<Vector3>(Wps);
-        return copy;
-    }
 }
